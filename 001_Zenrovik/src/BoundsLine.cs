@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Draws box-collider outlines for registered objects after rendering. Each instance subscribes to
+/// OnPostREvt, and the entries live in static fields.
+/// </summary>
+public class BoundsLine
+{
+    private static GameObject lastObj;
+    private Material lineMat = UnityEngine.Object.Instantiate<Material>(Resources.Load<Material>("Materials/Bounds"));
+    private List<GameObject> removedList = new List<GameObject>();
+
+    public BoundsLine()
+    {
+        // The handler is never removed, so every new instance draws all outlines once more.
+        UFrame.OnPostREvt += new Action(this.OnPostREvtHdl);
+    }
+
+    private void OnPostREvtHdl()
+    {
+        foreach (DrawData data in dicPrepare.Values)
+        {
+            // Destroyed objects test false here; they are queued and removed after the loop,
+            // because removing from dicPrepare while enumerating would throw.
+            if (!(bool)data.prepareObj)
+            {
+                this.removedList.Add(data.prepareObj);
+            }
+            else
+            {
+                this.lineMat.color = data.usedColor;
+                // Objects with only a MeshCollider get a BoxCollider, sized by Unity to the mesh
+                // bounds. An object with neither collider makes the lines below throw.
+                if (((bool)!data.prepareObj.GetComponent<BoxCollider>()) && (bool)data.prepareObj.GetComponent<MeshCollider>())
+                {
+                    data.prepareObj.AddComponent<BoxCollider>();
+                }
+                BoxCollider component = data.prepareObj.GetComponent<BoxCollider>();
+                Vector3 vector = component.center;
+                // width, height and depth are static and overwritten for each object, so they hold
+                // the last object drawn.
+                width = component.size.x;
+                height = component.size.y;
+                depth = component.size.z;
+                // Eight corners from local center ± half size, moved to world space. For example,
+                // center (0,0,0) and size (2,4,6) give local corners at (±1, ±2, ±3).
+                Vector3 vector3 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y - (height / 2f), vector.z - (depth / 2f)));
+                Vector3 vector4 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y - (height / 2f), vector.z - (depth / 2f)));
+                Vector3 vector5 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y - (height / 2f), vector.z + (depth / 2f)));
+                Vector3 vector6 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y - (height / 2f), vector.z + (depth / 2f)));
+                Vector3 vector7 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y + (height / 2f), vector.z - (depth / 2f)));
+                Vector3 vector8 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y + (height / 2f), vector.z - (depth / 2f)));
+                Vector3 vector9 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y + (height / 2f), vector.z + (depth / 2f)));
+                Vector3 vector10 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y + (height / 2f), vector.z + (depth / 2f)));
+                GL.PushMatrix();
+                this.lineMat.SetPass(0);
+                // Mode 2 is a line strip: the bottom face, closed by repeating the first corner.
+                // The second strip is the top face.
+                GL.Begin(2);
+                GL.Vertex(vector3);
+                GL.Vertex(vector4);
+                GL.Vertex(vector5);
+                GL.Vertex(vector6);
+                GL.Vertex(vector3);
+                GL.End();
+                GL.Begin(2);
+                GL.Vertex(vector7);
+                GL.Vertex(vector8);
+                GL.Vertex(vector9);
+                GL.Vertex(vector10);
+                GL.Vertex(vector7);
+                GL.End();
+                GL.End();
+                // Mode 1 is a list of lines: the four vertical edges join the bottom and top
+                // corners.
+                GL.Begin(1);
+                GL.Vertex(vector3);
+                GL.Vertex(vector7);
+                GL.End();
+                GL.Begin(1);
+                GL.Vertex(vector4);
+                GL.Vertex(vector8);
+                GL.End();
+                GL.Begin(1);
+                GL.Vertex(vector5);
+                GL.Vertex(vector9);
+                GL.End();
+                GL.Begin(1);
+                GL.Vertex(vector6);
+                GL.Vertex(vector10);
+                GL.End();
+                GL.PopMatrix();
+            }
+        }
+        // removedList is never cleared, so destroyed objects stay in it and are removed again on
+        // every frame.
+        foreach (GameObject obj2 in this.removedList)
+        {
+            CancelDraw(obj2);
+        }
+    }
+
+    /// <summary>
+    /// Only one object is outlined at a time; all earlier entries are cleared first.
+    /// </summary>
+    public static void DrawLine(GameObject obj, Color color)
+    {
+        CancelAllDraw();
+        if (dicPrepare.ContainsKey(obj))
+        {
+            dicPrepare[obj].usedColor = color;
+        }
+        else
+        {
+            dicPrepare.Add(obj, new DrawData()
+            {
+                prepareObj = obj,
+                usedColor = color
+            });
+        }
+        lastObj = obj;
+        if (lastObj)
+        {
+            if (!lastObj.GetComponent<OpenGLOutLine>())
+            {
+                lastObj.AddComponent<OpenGLOutLine>();
+            }
+            lastObj.GetComponent<OpenGLOutLine>().enabled = true;
+        }
+    }
+
+    public static void CancelDraw(GameObject obj)
+    {
+        dicPrepare.Remove(obj);
+    }
+
+    /// <summary>
+    /// Removes the last object from the draw list but leaves its OpenGLOutLine enabled.
+    /// </summary>
+    public static void CancelLastDraw()
+    {
+        if (lastObj)
+        {
+            dicPrepare.Remove(lastObj);
+        }
+    }
+
+    public static void CancelAllDraw()
+    {
+        dicPrepare.Clear();
+        if ((lastObj != null) && (lastObj.GetComponent<OpenGLOutLine>() != null))
+        {
+            lastObj.GetComponent<OpenGLOutLine>().enabled = false;
+        }
+    }
+
+    public static float depth = 0f;
+    public static Dictionary<GameObject, DrawData> dicPrepare = new Dictionary<GameObject, DrawData>();
+    public static float height = 0f;
+    public static float width = 0f;
+
+    public class DrawData
+    {
+        public GameObject prepareObj;
+        public Color usedColor;
+    }
+}

@@ -1,0 +1,1064 @@
+using System;
+using System.Collections.Generic;
+using AnalyticGeometry2D;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class DWinfo : MonoBehaviour
+{
+	public static float dve = 0.01f;
+
+	public string guid;
+
+	public string name0;
+
+	public string goodID;
+
+	public float heightFromGround;
+
+	public float width;
+
+	public float HalfLentgh;
+
+	public Transform holeFrame;
+
+	public DHEdge curAttach;
+
+	public GameObject dwOBJ;
+
+	private Vector3 _attachPoint;
+
+	public string attchDHEdgeName;
+
+	public float rotY;
+
+	public Transform p0;
+
+	public Transform p1;
+
+	public Transform p2;
+
+	public Transform p3;
+
+	private Transform v1;
+
+	public Transform v2;
+
+	private Transform v3;
+
+	private Transform v4;
+
+	public SkinnedMeshRenderer meshRenderer;
+
+	public Color32 oriCol;
+
+	public float Height = 2.4f;
+
+	private GameObject holeObj;
+
+	private int segCout;
+
+	public float arcHigh;
+
+	public Vector3 holeFramePosi = Vector3.zero;
+
+	public float ratio = 0.5f;
+
+	public readonly float gap;
+
+	public bool isAttchP;
+
+	public LitJson.JsonData json;
+
+	public Texture2D tex;
+
+	public Segment2D segment2D;
+
+	public Vector3 attachPoint
+	{
+		get
+		{
+			return _attachPoint;
+		}
+		set
+		{
+			if (curAttach != null)
+			{
+				// The name recorded is that of wallEdges[1], the second side of the attached edge,
+				// not the edge itself.
+				attchDHEdgeName = ((UnityEngine.Object)(object)curAttach.wallEdges[1].instanceObj).name;
+				// ratio is the distance from curAttach.p1 to the new point divided by the edge
+				// length; a point 1.5 from p1 on a 6 long edge gives 0.25. It is not clamped, so a
+				// point past either end gives a value outside 0..1, and a zero-length edge divides
+				// by zero.
+				DHPoint second = new DHPoint(value.x, value.z);
+				float num = Point.Distance(curAttach.p1, second);
+				float num2 = Point.Distance(curAttach.p1, curAttach.p2);
+				// ratio is only refreshed while attached; with no curAttach the point is stored
+				// and the old ratio kept.
+				ratio = num / num2;
+			}
+			_attachPoint = value;
+		}
+	}
+
+	/// <summary>
+	/// Requires the prefab hierarchy joint_parent/p0 and p1 with CL0/CL1 dummies below them; a
+	/// missing child throws here. Registers the object in DWManager.dwObjs, which _Destroy removes
+	/// again.
+	/// </summary>
+	public DWinfo Init(string _name, string _goodID, float _heightFromGround, string _holeName)
+	{
+		name0 = _name;
+		goodID = _goodID;
+		heightFromGround = _heightFromGround;
+		p0 = base.transform.Find("joint_parent/p0").transform;
+		p1 = base.transform.Find("joint_parent/p1").transform;
+		// Only "dkm" and "skm" set p2 and p3; for every other name they keep whatever value they
+		// already had.
+		if (_name == "dkm" || _name == "skm")
+		{
+			p2 = p0.Find("CL0").Find("Dummy012");
+			p3 = p1.Find("CL1").Find("Dummy011");
+		}
+		v1 = p0.Find("CL0/Dummy001");
+		v2 = p1.Find("CL1/Dummy002");
+		v3 = p1.Find("CL1/Dummy003");
+		v4 = p0.Find("CL0/Dummy004");
+		meshRenderer = base.transform.GetChild(0).gameObject.GetComponent<SkinnedMeshRenderer>();
+		// Material slot 1 is the one tinted red on an illegal placement, and this colour is what
+		// it is restored to.
+		oriCol = meshRenderer.materials[1].color;
+		HalfLentgh = Vector3.Distance(p0.position, p1.position) / 2f;
+		// For "pw" only the z spread of v2 and v3 counts as width; the other names use the full 3D
+		// distance between them.
+		if (name0 == "pw")
+		{
+			width = Math.Abs(v2.position.z - v3.position.z);
+		}
+		else
+		{
+			width = Vector3.Distance(v2.position, v3.position);
+		}
+		InitialHole(_holeName, 1, 0f);
+		DWManager.dwObjs.Add(this);
+		return this;
+	}
+
+	/// <summary>
+	/// holeObj is built only once and reused; the frame is rebuilt on every call. A null name
+	/// leaves the frame with all its faces hidden.
+	/// </summary>
+	public void InitialHole(string name = null, int segNumber = 1, float arcHight = 0f)
+	{
+		Vector2[] houlePointsV = GetHoulePointsV2();
+		if (holeObj == null)
+		{
+			holeObj = MeshGenerator.O_Extrude(houlePointsV, Height, DHConfig.wallMat3D, "holeBox");
+			holeObj.SetActive(value: false);
+			holeObj.transform.SetParent(base.transform);
+		}
+		Vector3[] points = ArcVector3(houlePointsV, segNumber, arcHight).ToArray();
+		CreateFrame(points, name + "holeFrame");
+		// The frame is moved to x=z=0 before reparenting, then reset to local zero in the parent,
+		// so the centre set by CreateFrame does not survive.
+		holeFrame.transform.position = new Vector3(0f, holeFrame.transform.position.y, 0f);
+		if (holeFramePosi != Vector3.zero)
+		{
+			holeFrame.transform.position = holeFramePosi;
+		}
+		holeFrame.transform.SetParent(base.transform.parent, worldPositionStays: false);
+		holeFrame.transform.localPosition = Vector3.zero;
+		holeFrame.gameObject.layer = LyMgr.L_WallLayer;
+		if (name == null)
+		{
+			holeFrame.transform.localPosition = Vector3.zero;
+			for (int i = 0; i < holeFrame.transform.childCount; i++)
+			{
+				holeFrame.GetChild(i).gameObject.SetActive(value: false);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Every four points make one quad. Quad 0 is tagged FLOOR, the last two are WALL and the rest
+	/// ROOF. If the count is not a multiple of 4 the old children are still cleared and no faces
+	/// are built.
+	/// </summary>
+	private void CreateFrame(Vector3[] points, string name)
+	{
+		if (holeFrame == null)
+		{
+			holeFrame = new GameObject(name).transform;
+		}
+		else
+		{
+			while (holeFrame.childCount > 0)
+			{
+				UnityEngine.Object.DestroyImmediate(holeFrame.GetChild(0).gameObject);
+			}
+		}
+		if (points.Length % 4 != 0)
+		{
+			return;
+		}
+		int num = points.Length / 4;
+		Vector3 vector = AnalyticGeometry3D.CalcCenter(points);
+		for (int i = 0; i < points.Length; i++)
+		{
+			// Points are made relative to their centre so the frame transform sits at that centre
+			// and the quads stay local to it.
+			points[i] -= vector;
+		}
+		holeFrame.position = new Vector3(vector.x, heightFromGround, vector.z);
+		for (int j = 0; j < num; j++)
+		{
+			GameObject gameObject = new GameObject(name + j);
+			Mesh mesh2;
+			List<Vector3> list;
+			if (j == 0)
+			{
+				Mesh mesh = new Mesh
+				{
+					vertices = new Vector3[4]
+					{
+						points[j],
+						points[j + 1],
+						points[j + 2],
+						points[j + 3]
+					},
+					triangles = new int[6] { 0, 1, 2, 0, 2, 3 }
+				};
+				mesh2 = mesh;
+				list = null;
+				list = new List<Vector3>();
+				list.Add(points[j]);
+				list.Add(points[j + 1]);
+				list.Add(points[j + 2]);
+				list.Add(points[j + 3]);
+				List<Vector3> v = list;
+				mesh2.RecalculateBounds();
+				mesh2.RecalculateNormals();
+				mesh2.RecalculateTangents();
+				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				gameObject.AddComponent<PolygonInfo>().polygon = v;
+				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
+				// Shifts each quad by the difference between the centre height and
+				// heightFromGround, because the frame itself was placed at heightFromGround.
+				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
+				gameObject.tag = "FLOOR";
+			}
+			else if (j == num - 1)
+			{
+				// The last quad uses reversed winding (2,1,0 / 3,2,0) so it faces the opposite way
+				// from quad 0.
+				Mesh mesh = new Mesh
+				{
+					vertices = new Vector3[4]
+					{
+						points[points.Length - 4],
+						points[points.Length - 3],
+						points[points.Length - 2],
+						points[points.Length - 1]
+					},
+					triangles = new int[6] { 2, 1, 0, 3, 2, 0 }
+				};
+				mesh2 = mesh;
+				list = null;
+				list = new List<Vector3>();
+				list.Add(points[points.Length - 4]);
+				list.Add(points[points.Length - 3]);
+				list.Add(points[points.Length - 2]);
+				list.Add(points[points.Length - 1]);
+				List<Vector3> v2 = list;
+				mesh2.RecalculateBounds();
+				mesh2.RecalculateNormals();
+				mesh2.RecalculateTangents();
+				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				gameObject.AddComponent<PolygonInfo>().polygon = v2;
+				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
+				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
+				gameObject.tag = "WALL";
+			}
+			else if (j == num - 2)
+			{
+				mesh2 = new Mesh
+				{
+					vertices = new Vector3[4]
+					{
+						points[points.Length - 8],
+						points[points.Length - 7],
+						points[points.Length - 6],
+						points[points.Length - 5]
+					},
+					triangles = new int[6] { 0, 1, 2, 0, 2, 3 }
+				};
+				List<Vector3> v3 = null;
+				v3 = new List<Vector3>();
+				v3.Add(points[points.Length - 8]);
+				v3.Add(points[points.Length - 7]);
+				v3.Add(points[points.Length - 6]);
+				v3.Add(points[points.Length - 5]);
+				mesh2.RecalculateBounds();
+				mesh2.RecalculateNormals();
+				mesh2.RecalculateTangents();
+				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				gameObject.AddComponent<PolygonInfo>().polygon = v3;
+				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
+				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
+				gameObject.tag = "WALL";
+			}
+			else
+			{
+				mesh2 = new Mesh
+				{
+					vertices = new Vector3[4]
+					{
+						points[j * 4],
+						points[j * 4 + 1],
+						points[j * 4 + 2],
+						points[j * 4 + 3]
+					},
+					triangles = new int[6] { 2, 1, 0, 3, 2, 0 }
+				};
+				List<Vector3> v4 = null;
+				v4 = new List<Vector3>();
+				v4.Add(points[j * 4]);
+				v4.Add(points[j * 4 + 1]);
+				v4.Add(points[j * 4 + 2]);
+				v4.Add(points[j * 4 + 3]);
+				mesh2.RecalculateBounds();
+				mesh2.RecalculateNormals();
+				mesh2.RecalculateTangents();
+				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
+				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				gameObject.AddComponent<PolygonInfo>().polygon = v4;
+				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
+				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
+				gameObject.tag = "ROOF";
+			}
+		}
+		// The BoxCollider is added once and sized from the first quad: width |p0p1| and depth
+		// |p1p2|. Later calls keep its first size, and the resize methods scale it instead.
+		if (holeFrame.gameObject.GetComponent<BoxCollider>() == null)
+		{
+			BoxCollider boxCollider = holeFrame.gameObject.AddComponent<BoxCollider>();
+			boxCollider.center = new Vector3(0f, Height / 2f, 0f);
+			boxCollider.size = new Vector3(Vector3.Distance(points[0], points[1]), Height, Vector3.Distance(points[1], points[2]));
+			boxCollider.enabled = false;
+		}
+		// ClickHole is only attached when goodID is "0", and only once; the collider is switched
+		// on just while it is set up and then off again.
+		if (goodID == "0" && holeFrame.GetComponent<ClickHole>() == null)
+		{
+			holeFrame.GetComponent<BoxCollider>().enabled = true;
+			ClickHole clickHole = holeFrame.gameObject.AddComponent<ClickHole>();
+			clickHole.width = Vector3.Distance(p0.position, p1.position);
+			clickHole.hight = Height;
+			clickHole.arcHight = 0f;
+			clickHole.dWinfo = this;
+			holeFrame.GetComponent<BoxCollider>().enabled = false;
+		}
+	}
+
+	/// <summary>
+	/// Returns the footprint corners: the p0-p1 axis offset both ways by half the wall thickness,
+	/// using curAttach.width when attached, else DHConfig.wallWidth. Order is p0+n, p1+n, p1-n,
+	/// p0-n.
+	/// </summary>
+	private Vector2[] GetHoulePointsV2()
+	{
+		Vector2 vector = new Vector2(p0.position.x, p0.position.z);
+		Vector2 vector2 = new Vector2(p1.position.x, p1.position.z);
+		Vector2 vector3;
+		if (curAttach == null)
+		{
+			// Turning the 2D direction 90° about z gives the in-plane normal of the p0-p1 axis.
+			vector3 = (Quaternion.Euler(0f, 0f, 90f) * (vector2 - vector)).normalized * DHConfig.wallWidth / 2f;
+		}
+		else
+		{
+			vector3 = (Quaternion.Euler(0f, 0f, 90f) * (vector2 - vector)).normalized * curAttach.width / 2f;
+		}
+		return new Vector2[4]
+		{
+			vector + vector3,
+			vector2 + vector3,
+			vector2 - vector3,
+			vector - vector3
+		};
+	}
+
+	/// <summary>
+	/// Output layout: bottom quad, then either the top quad (segNumber 1) or segNumber arc strips
+	/// of 4 points, then the two side quads. arcHight is capped at half the span; segCout and
+	/// arcHigh are stored for GetPoly.
+	/// </summary>
+	private List<Vector3> ArcVector3(Vector2[] v2s, int segNumber = 1, float arcHight = 0f)
+	{
+		if (segNumber <= 0)
+		{
+			segNumber = 1;
+		}
+		List<Vector3> list = new List<Vector3>();
+		Vector3 point = new Vector3(v2s[0].x, heightFromGround, v2s[0].y);
+		Vector3 point2 = new Vector3(v2s[1].x, heightFromGround, v2s[1].y);
+		Vector3 point3 = new Vector3(v2s[2].x, heightFromGround, v2s[2].y);
+		Vector3 point4 = new Vector3(v2s[3].x, heightFromGround, v2s[3].y);
+		list.Add(point);
+		list.Add(point2);
+		list.Add(point3);
+		list.Add(point4);
+		Vector3 vector = new Vector3(v2s[0].x, heightFromGround + Height - arcHight, v2s[0].y);
+		Vector3 vector2 = new Vector3(v2s[1].x, heightFromGround + Height - arcHight, v2s[1].y);
+		Vector3 vector3 = new Vector3(v2s[2].x, heightFromGround + Height - arcHight, v2s[2].y);
+		// With segNumber above 1 but arcHight 0, neither branch runs, so no top quad is added.
+		if (segNumber > 1 && arcHight > 0f)
+		{
+			if (arcHight > Vector3.Distance(vector, vector2) / 2f)
+			{
+				arcHight = Vector3.Distance(vector, vector2) / 2f;
+			}
+			float num = Vector3.Distance(vector, vector2) / 2f;
+			float r = GetR(arcHight, num);
+			Vector3 vector4 = (vector + vector2) / 2f;
+			Vector3 position = new Vector3(vector4.x, vector4.y - (r - arcHight), vector4.z);
+			// A temporary "center" object is parented here only to turn vector2 into local
+			// coordinates, and it is left in the scene.
+			GameObject gameObject = new GameObject("center")
+			{
+				transform = 
+				{
+					position = position
+				}
+			};
+			gameObject.transform.SetParent(base.transform);
+			Vector3 vector5 = gameObject.transform.InverseTransformPoint(vector2);
+			// num2 is the full arc angle and num3 starts at the angle of the arc's end point; each
+			// step advances by num2/segNumber.
+			float num2 = Mathf.Atan(vector5.x / vector5.y) * 2f;
+			float num3 = Mathf.Asin((r - arcHight) / r);
+			float magnitude = (vector3 - vector2).magnitude;
+			Vector3 vector6 = (vector3 - vector2).normalized * magnitude;
+			for (int i = 0; i < segNumber; i++)
+			{
+				Vector3 vector7 = position + new Vector3(r * Mathf.Cos(num3), r * Mathf.Sin(num3), 0f);
+				Vector3 point5 = vector7 + vector6;
+				list.Add(vector7);
+				list.Add(point5);
+				num3 += num2 / (float)segNumber;
+				Vector3 vector8 = position + new Vector3(r * Mathf.Cos(num3), r * Mathf.Sin(num3), 0f);
+				Vector3 point6 = vector8 + vector6;
+				list.Add(point6);
+				list.Add(vector8);
+			}
+		}
+		else if (segNumber == 1)
+		{
+			arcHight = 0f;
+			list.Add(new Vector3(v2s[0].x, heightFromGround + Height, v2s[0].y));
+			list.Add(new Vector3(v2s[1].x, heightFromGround + Height, v2s[1].y));
+			list.Add(new Vector3(v2s[2].x, heightFromGround + Height, v2s[2].y));
+			list.Add(new Vector3(v2s[3].x, heightFromGround + Height, v2s[3].y));
+		}
+		list.Add(new Vector3(v2s[0].x, heightFromGround, v2s[0].y));
+		list.Add(new Vector3(v2s[3].x, heightFromGround, v2s[3].y));
+		list.Add(new Vector3(v2s[3].x, heightFromGround + Height - arcHight, v2s[3].y));
+		list.Add(new Vector3(v2s[0].x, heightFromGround + Height - arcHight, v2s[0].y));
+		list.Add(new Vector3(v2s[1].x, heightFromGround, v2s[1].y));
+		list.Add(new Vector3(v2s[2].x, heightFromGround, v2s[2].y));
+		list.Add(new Vector3(v2s[2].x, heightFromGround + Height - arcHight, v2s[2].y));
+		list.Add(new Vector3(v2s[1].x, heightFromGround + Height - arcHight, v2s[1].y));
+		segCout = segNumber;
+		arcHigh = arcHight;
+		return list;
+	}
+
+	/// <summary>
+	/// Radius of a circle through a chord of half-length L with sagitta H: r = (L² + H²) / 2H. With
+	/// L = 0.5 and H = 0.25 this gives 0.625. H must not be 0.
+	/// </summary>
+	private float GetR(float H, float L)
+	{
+		return (L * L + H * H) / (2f * H);
+	}
+
+	/// <summary>
+	/// Gives the opening outline relative to the wall edge centre, with y measured from mid wall
+	/// height. Points are pushed half the wall thickness along the edge normal to reach this face.
+	/// </summary>
+	public Vector3[] GetPoly(InOutDHEdge edge)
+	{
+		float num = 0f;
+		num = ((curAttach != null) ? (curAttach.width / 2f) : (width / 2f));
+		Vector3 vector = attachPoint;
+		Vector3 vector2 = new Vector3(vector.x + edge.normal.normalized.x * num - edge.xCenter, 0f - DHConfig.WallHeight / 2f + heightFromGround, vector.z + edge.normal.normalized.y * num - edge.zCenter);
+		Vector3 vector3 = new Vector3(vector.x + edge.normal.normalized.x * num - edge.xCenter, Height - DHConfig.WallHeight / 2f + heightFromGround, vector.z + edge.normal.normalized.y * num - edge.zCenter);
+		Vector3 vector4 = new Vector3(edge.p2.x - edge.p1.x, 0f, edge.p2.y - edge.p1.y);
+		// Items whose goodID is not "0", and flat tops, always give a plain rectangle. Only arched
+		// holes get the extra top points.
+		if (segCout == 1 || arcHigh == 0f || goodID != "0")
+		{
+			return new Vector3[4]
+			{
+				vector2 + vector4.normalized * HalfLentgh,
+				vector3 + vector4.normalized * HalfLentgh,
+				vector3 - vector4.normalized * HalfLentgh,
+				vector2 - vector4.normalized * HalfLentgh
+			};
+		}
+		List<Vector3> list = new List<Vector3>();
+		list.Add(vector2 + vector4.normalized * HalfLentgh);
+		float num2 = Vector3.Distance(p1.position, p0.position) / 2f;
+		float r = GetR(arcHigh, num2);
+		Vector3 vector5 = new Vector3(vector2.x, vector2.y + Height - r, vector2.z);
+		Vector3 vector6 = vector3 + vector4.normalized * HalfLentgh;
+		Vector3 vector7 = new Vector3(vector6.x, vector6.y - arcHigh, vector6.z);
+		list.Add(vector7);
+		Vector3 vector8 = vector3 - vector4.normalized * HalfLentgh;
+		Vector3 item = new Vector3(vector8.x, vector8.y - arcHigh, vector8.z);
+		// The span is split into segCout equal steps, and one point is added at each inner step.
+		float num3 = 2f * num2 / (float)segCout;
+		for (int i = 1; i < segCout; i++)
+		{
+			Vector3 vector9 = vector7 - vector4.normalized * num3 * i;
+			float num4 = Mathf.Pow(r * r - (vector9.x - vector5.x) * (vector9.x - vector5.x), 0.5f) + vector5.y;
+			float num5 = Mathf.Pow(r * r - (vector9.z - vector5.z) * (vector9.z - vector5.z), 0.5f) + vector5.y;
+			vector9 = new Vector3(vector9.x, num4 * vector9.x / (vector9.x + vector9.z) + num5 * vector9.z / (vector9.x + vector9.z), vector9.z);
+			list.Add(vector9);
+		}
+		list.Add(item);
+		list.Add(vector2 - vector4.normalized * HalfLentgh);
+		return list.ToArray();
+	}
+
+	/// <summary>
+	/// Cuts or restores this opening in both wall faces. If curEdge is null or differs from
+	/// lastEdge, the hole is removed from lastEdge and true is returned. lastEdge must not be null.
+	/// </summary>
+	public bool CalcHole(DHEdge lastEdge, DHEdge curEdge)
+	{
+		if (curEdge == null || lastEdge != curEdge)
+		{
+			for (int i = 0; i < lastEdge.wallEdges.Length; i++)
+			{
+				lastEdge.wallEdges[i].ReMesh(this, isAdd: false);
+			}
+			lastEdge.dws.Remove(this);
+			return true;
+		}
+		// On a legal placement the opening is registered on the edge before the walls are
+		// remeshed; on an illegal one it is unregistered and the cut removed, returning false.
+		if (ChecklLegal(lastEdge))
+		{
+			lastEdge.dws.Add(this);
+			for (int j = 0; j < lastEdge.wallEdges.Length; j++)
+			{
+				lastEdge.wallEdges[j].ReMesh(this, isAdd: true);
+			}
+			return true;
+		}
+		lastEdge.dws.Remove(this);
+		for (int k = 0; k < lastEdge.wallEdges.Length; k++)
+		{
+			lastEdge.wallEdges[k].ReMesh(this, isAdd: false);
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// With no free segment2D this is always illegal. If the opening is as long as the segment or
+	/// longer, it is fitted to fill the segment exactly.
+	/// </summary>
+	private bool ChecklLegal(DHEdge e)
+	{
+		if (segment2D != null)
+		{
+			float num = Vector2.Distance(segment2D.startP, segment2D.endP);
+			Vector2 vector = (segment2D.startP + segment2D.endP) / 2f;
+			float num2 = Vector2.Distance(new Vector2(p0.position.x, p0.position.z), new Vector2(p1.position.x, p1.position.z));
+			if (num2 >= num)
+			{
+				Singleton<DWManager>.Instance.StopMoveDwUi();
+				// The parent is centred on the segment and attachPoint follows, which also
+				// refreshes ratio and attchDHEdgeName.
+				base.transform.parent.position = new Vector3(vector.x, base.transform.parent.position.y, vector.y);
+				attachPoint = new Vector3(vector.x, DHConfig.WallHeight, vector.y);
+				p0.position = new Vector3(segment2D.startP.x, p0.position.y, segment2D.startP.y);
+				p1.position = new Vector3(segment2D.endP.x, p1.position.y, segment2D.endP.y);
+				SetLength(Vector2.Distance(new Vector2(p0.position.x, p0.position.z), new Vector2(p1.position.x, p1.position.z)));
+				meshRenderer.materials[1].color = oriCol;
+				return true;
+			}
+			if (EndChecklLegal(e))
+			{
+				SetLength(num2);
+				meshRenderer.materials[1].color = oriCol;
+				return true;
+			}
+			return false;
+		}
+		return false;
+	}
+
+	private bool EndChecklLegal(DHEdge e)
+	{
+		// Illegal when an end point lies farther from the opposite edge end than the edge is long,
+		// which means it is past the edge.
+		if (e.p1.Distance(new Point(p1.position.x, p1.position.z)) > Point.Distance(e.p1, e.p2) || e.p2.Distance(new Point(p0.position.x, p0.position.z)) > Point.Distance(e.p1, e.p2))
+		{
+			meshRenderer.materials[1].color = new Color32(250, 0, 0, byte.MaxValue);
+			return false;
+		}
+		HashSet<DWinfo>.Enumerator enumerator = e.dws.GetEnumerator();
+		while (enumerator.MoveNext())
+		{
+			// Two openings overlap when their centres are closer than the sum of their
+			// half-lengths.
+			if (!enumerator.Current.Equals(this) && Vector3.Distance(base.transform.position, enumerator.Current.transform.position) < HalfLentgh + enumerator.Current.HalfLentgh)
+			{
+				meshRenderer.materials[1].color = new Color32(250, 0, 0, byte.MaxValue);
+				return false;
+			}
+		}
+		meshRenderer.materials[1].color = oriCol;
+		return true;
+	}
+
+	/// <summary>
+	/// Sets the opening length. A zero length is logged and ignored. Needs curAttach: p0 and p1 are
+	/// placed HalfLentgh from the foot of attachPoint, toward the feet of their own old positions.
+	/// </summary>
+	public void SetLength(float l)
+	{
+		if (l == 0f)
+		{
+			Debug.Log("模型错误");
+			return;
+		}
+		Vector3 size = GetComponent<BoxCollider>().size;
+		GetComponent<BoxCollider>().size = new Vector3(l, size.y, size.z);
+		if (dwOBJ != null)
+		{
+			Vector3 localScale = dwOBJ.transform.localScale;
+			Vector3 size2 = dwOBJ.GetComponent<BoxCollider>().size;
+			// Scales dwOBJ so that its collider width times the scale equals l.
+			dwOBJ.transform.localScale = new Vector3(l / size2.x, localScale.y, localScale.z);
+		}
+		HalfLentgh = l / 2f;
+		float y = p0.position.y;
+		Point p = new Point(attachPoint.x, attachPoint.z);
+		Point p2 = curAttach.FootPoint(p);
+		Vector2 vector = new Vector2(p2.x, p2.y);
+		Point p3 = new Point(p0.position.x, p0.position.z);
+		Point p4 = curAttach.FootPoint(p3);
+		Vector2 vector2 = new Vector2(p4.x, p4.y);
+		Point p5 = new Point(p1.position.x, p1.position.z);
+		Point p6 = curAttach.FootPoint(p5);
+		Vector2 vector3 = new Vector2(p6.x, p6.y);
+		Vector2 vector4 = vector + (vector2 - vector).normalized * HalfLentgh;
+		Vector2 vector5 = vector + (vector3 - vector).normalized * HalfLentgh;
+		p0.position = new Vector3(vector4.x, y, vector4.y);
+		p1.position = new Vector3(vector5.x, y, vector5.y);
+		if (holeFrame != null)
+		{
+			Vector3 size3 = holeFrame.GetComponent<BoxCollider>().size;
+			float num = l / size3.x * base.transform.localScale.x;
+			holeFrame.transform.localScale = new Vector3(num, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
+			if ((bool)holeObj)
+			{
+				holeObj.transform.localScale = new Vector3(num, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+			}
+		}
+		// Polygon.DengBiLi runs after the hole is rescaled and before the segment check.
+		Polygon.DengBiLi(this, name0, l);
+		// If exactly one end falls off segment2D, the centre is moved back inward from the foot of
+		// attachPoint by that end's distance to the nearer segment end. If both ends are off,
+		// nothing moves.
+		if (!PointOverWall(new Vector2(p0.position.x, p0.position.z), segment2D) || !PointOverWall(new Vector2(p1.position.x, p1.position.z), segment2D))
+		{
+			if (PointOverWall(new Vector2(p0.position.x, p0.position.z), segment2D) && !PointOverWall(new Vector2(p1.position.x, p1.position.z), segment2D))
+			{
+				float num2 = Mathf.Min(Vector2.Distance(new Vector2(p1.position.x, p1.position.z), segment2D.startP), Vector2.Distance(new Vector2(p1.position.x, p1.position.z), segment2D.endP));
+				Vector2 vector6 = vector + (vector2 - vector).normalized * num2;
+				base.transform.parent.position = new Vector3(vector6.x, base.transform.parent.position.y, vector6.y);
+				attachPoint = new Vector3(vector6.x, DHConfig.WallHeight, vector6.y);
+			}
+			else if (!PointOverWall(new Vector2(p0.position.x, p0.position.z), segment2D) && PointOverWall(new Vector2(p1.position.x, p1.position.z), segment2D))
+			{
+				float num3 = Mathf.Min(Vector2.Distance(new Vector2(p0.position.x, p0.position.z), segment2D.startP), Vector2.Distance(new Vector2(p0.position.x, p0.position.z), segment2D.endP));
+				Vector2 vector7 = vector + (vector3 - vector).normalized * num3;
+				base.transform.parent.position = new Vector3(vector7.x, base.transform.parent.position.y, vector7.y);
+				attachPoint = new Vector3(vector7.x, DHConfig.WallHeight, vector7.y);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Moves each of v1..v4 to the nearest corner of the edge-thickness rectangle around
+	/// attachPoint, then scales the hole depth to e.width. Two dummies can land on the same corner.
+	/// </summary>
+	public void SetWidth(DHEdge e)
+	{
+		Vector2 vector = new Vector2(attachPoint.x, attachPoint.z);
+		Vector2 vector2 = (new Vector2(e.p1.x, e.p1.y) - new Vector2(e.p2.x, e.p2.y)).normalized * HalfLentgh;
+		Vector2 item = vector + vector2;
+		Vector2 item2 = vector - vector2;
+		Vector2 vector3 = new Vector2(e.normal.normalized.x, e.normal.normalized.y) * e.width / 2f;
+		List<Vector2> list = new List<Vector2>();
+		list.Add(item + vector3);
+		list.Add(item - vector3);
+		list.Add(item2 - vector3);
+		list.Add(item2 + vector3);
+		Transform[] array = new Transform[4] { v1, v2, v3, v4 };
+		Dictionary<Transform, Vector2> dictionary = new Dictionary<Transform, Vector2>();
+		Transform[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			float num = float.PositiveInfinity;
+			Vector2 value = list[0];
+			for (int j = 0; j < list.Count; j++)
+			{
+				float num2 = Vector2.Distance(list[j], new Vector2(array2[i].transform.position.x, array2[i].transform.position.z));
+				if (num2 < num)
+				{
+					num = num2;
+					value = list[j];
+				}
+			}
+			if (!dictionary.ContainsKey(array2[i]))
+			{
+				dictionary.Add(array2[i], value);
+			}
+		}
+		Dictionary<Transform, Vector2>.Enumerator enumerator2 = dictionary.GetEnumerator();
+		while (enumerator2.MoveNext())
+		{
+			enumerator2.Current.Key.position = new Vector3(enumerator2.Current.Value.x, enumerator2.Current.Key.position.y, enumerator2.Current.Value.y);
+		}
+		width = e.width;
+		if (holeFrame != null)
+		{
+			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
+			float num3 = width / size.z * base.transform.localScale.z;
+			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeFrame.transform.localScale.y, num3);
+			if ((bool)holeObj)
+			{
+				holeObj.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeObj.transform.localScale.y, num3);
+			}
+		}
+		// dwOBJ depth is not rescaled for "pw".
+		if (dwOBJ != null && !(name0 == "pw"))
+		{
+			Vector3 size2 = GetComponent<BoxCollider>().size;
+			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, dwOBJ.transform.localScale.y, dwOBJ.transform.localScale.z * width / (dwOBJ.transform.localScale.z * size2.z));
+		}
+	}
+
+	public float GetLength()
+	{
+		// Returns the attached edge length times 1000; it needs curAttach.
+		return Point.Distance(curAttach.p1, curAttach.p2) * 1000f;
+	}
+
+	public void _Destroy()
+	{
+		DWManager.dwObjs.Remove(this);
+		if (curAttach != null)
+		{
+			curAttach.dws.Remove(this);
+			// dws is already cleared first, and the null curEdge makes CalcHole remove the cut
+			// from both wall faces.
+			CalcHole(curAttach, null);
+		}
+		// Destroys the parent, so the whole placed assembly goes, not just this component.
+		UnityEngine.Object.Destroy(base.transform.parent.gameObject);
+	}
+
+	/// <summary>
+	/// Resizes about the midpoint of p0 and p1. When attached, the hole is recut and the dummies
+	/// refitted to the edge thickness.
+	/// </summary>
+	public void InitLength(float l)
+	{
+		HalfLentgh = l / 2f;
+		Vector3 vector = (p0.position + p1.position) / 2f;
+		p0.position = vector + (p0.position - vector).normalized * HalfLentgh;
+		p1.position = vector + (p1.position - vector).normalized * HalfLentgh;
+		if (holeFrame != null)
+		{
+			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
+			float num = l / size.x * base.transform.localScale.x;
+			holeFrame.transform.localScale = new Vector3(num, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
+			if ((bool)holeObj)
+			{
+				holeObj.transform.localScale = new Vector3(num, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+			}
+		}
+		if (curAttach != null)
+		{
+			CalcHole(curAttach, curAttach);
+			SetWidth(curAttach);
+		}
+	}
+
+	public void SetHeight(float h)
+	{
+		if (holeFrame != null)
+		{
+			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
+			float x = h / size.y * base.transform.localScale.y;
+			// Frame height is scaled against the 2.4 default Height; holeObj gets x on its x axis.
+			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, h / 2.4f, holeFrame.transform.localScale.z);
+			if ((bool)holeObj)
+			{
+				holeObj.transform.localScale = new Vector3(x, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+			}
+		}
+		Height = h;
+	}
+
+	/// <summary>
+	/// heights at or below dve are raised to dve so the opening never sits at or below the floor.
+	/// name is not used.
+	/// </summary>
+	public void SetPos(float h, string name)
+	{
+		if (h <= dve)
+		{
+			h = dve;
+		}
+		Vector3 position = base.transform.parent.position;
+		base.transform.parent.position = new Vector3(position.x, h, position.z);
+		heightFromGround = h;
+	}
+
+	public void SetHeightDoor(float y, string name)
+	{
+		if (dwOBJ == null)
+		{
+			return;
+		}
+		float y2 = dwOBJ.GetComponent<BoxCollider>().size.y;
+		// Names are matched with and without the "(Clone)" suffix Unity gives instantiated copies.
+		// Unlisted names skip scaling but still get SetHeight.
+		switch (name)
+		{
+		case "dkm(Clone)":
+		case "dkm":
+		case "skm(Clone)":
+		case "skm":
+		case "ym(Clone)":
+		case "ym":
+		case "ld(Clone)":
+		case "ld":
+		case "wallHole(Clone)":
+		case "wallHole":
+		case "pw(Clone)":
+		case "pw":
+			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, y / y2, dwOBJ.transform.localScale.z);
+			break;
+		case "nw(Clone)":
+		case "nw":
+			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, y / y2, base.transform.parent.localScale.z);
+			break;
+		}
+		SetHeight(y);
+		// If the top would reach within dve of the wall top, the opening is lowered so it ends
+		// exactly dve below.
+		if (dwOBJ.GetComponent<BoxCollider>().size.y * dwOBJ.transform.localScale.y + heightFromGround > DHConfig.WallHeight - dve)
+		{
+			SetPos(DHConfig.WallHeight - dve - dwOBJ.GetComponent<BoxCollider>().size.y * dwOBJ.transform.localScale.y, name);
+		}
+		dwOBJ.transform.localPosition = Vector3.zero;
+	}
+
+	/// <summary>
+	/// Shrinks the free range found by Range by one wall thickness at each end; null when there is
+	/// no range.
+	/// </summary>
+	public Vector2[] ChangeRange(Point foot)
+	{
+		Vector2[] array = Range(foot);
+		if (array == null)
+		{
+			return null;
+		}
+		Vector2 item = array[0] + (array[1] - array[0]).normalized * DHConfig.wallWidth;
+		Vector2 item2 = array[1] + (array[0] - array[1]).normalized * DHConfig.wallWidth;
+		return new Vector2[2] { item, item2 };
+	}
+
+	/// <summary>
+	/// A null segment counts as over the wall. The result is false when foot is within half the
+	/// opening length of either segment end.
+	/// </summary>
+	public bool OverWall(Point foot, Segment2D sgment2D)
+	{
+		if (sgment2D == null)
+		{
+			return true;
+		}
+		Vector2 lhs = new Vector2(foot.x, foot.y);
+		Vector2 vector = new Vector2(p0.position.x, p0.position.z);
+		Vector2 vector2 = new Vector2(p1.position.x, p1.position.z);
+		float num = Vector2.Distance(vector, vector2);
+		Vector2 lhs2 = sgment2D.startP;
+		Vector2 vector3 = sgment2D.endP;
+		if (Vector2.Distance(lhs, lhs2) < num / 2f || Vector2.Distance(lhs, vector3) < num / 2f)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public bool PointOverWall(Vector2 dragDwP, Segment2D sgment2D)
+	{
+		if (sgment2D == null)
+		{
+			return false;
+		}
+		// The point lies between the ends when the directions to them are almost opposite (dot
+		// below -0.95). A point on an end gives a zero vector and false.
+		Vector2 v = (sgment2D.startP - dragDwP).normalized;
+		Vector2 b = (sgment2D.endP - dragDwP).normalized;
+		if (Vector2.Dot(v, b) < -0.95f)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Finds the free segment on the shorter wall face that contains foot, skipping spans covered
+	/// by other openings. Returns null if none is found or it is no longer than two wall widths.
+	/// The result is ordered to match p0→p1.
+	/// </summary>
+	private Vector2[] Range(Point foot)
+	{
+		if (curAttach == null)
+		{
+			return null;
+		}
+		DHEdge dHEdge = (DHEdge)DrawHouseUnit.Instance.allEdges[curAttach];
+		InOutDHEdge inOutDHEdge;
+		if (dHEdge.wallEdges[0].Length > dHEdge.wallEdges[1].Length)
+		{
+			inOutDHEdge = dHEdge.wallEdges[1];
+		}
+		else
+		{
+			inOutDHEdge = dHEdge.wallEdges[0];
+		}
+		Point point = dHEdge.FootPoint(inOutDHEdge.p1);
+		Point point2 = dHEdge.FootPoint(inOutDHEdge.p2);
+		List<Vector2> list = new List<Vector2>();
+		list.Add(new Vector2(point.x, point.y));
+		HashSet<Segment2D> hashSet = new HashSet<Segment2D>();
+		HashSet<DWinfo> dws = curAttach.dws;
+		HashSet<DWinfo>.Enumerator enumerator2 = dws.GetEnumerator();
+		while (enumerator2.MoveNext())
+		{
+			if (!enumerator2.Current.Equals(this))
+			{
+				Vector3 position = enumerator2.Current.p0.position;
+				Vector3 position2 = enumerator2.Current.p1.position;
+				list.Add(new Vector2(position.x, position.z));
+				list.Add(new Vector2(position2.x, position2.z));
+				// Both directions are stored so a covered span matches however its ends are
+				// ordered.
+				hashSet.Add(new Segment2D(new Vector2(position.x, position.z), new Vector2(position2.x, position2.z)));
+				hashSet.Add(new Segment2D(new Vector2(position2.x, position2.z), new Vector2(position.x, position.z)));
+			}
+		}
+		list.Add(new Vector2(point2.x, point2.y));
+		SortedDictionary<float, Vector2> sortedDictionary = new SortedDictionary<float, Vector2>();
+		for (int i = 1; i < list.Count; i++)
+		{
+			float key = Vector2.Distance(list[i], list[0]);
+			// Points at equal distance from the start are collapsed, so only the first one is
+			// kept.
+			if (!sortedDictionary.ContainsKey(key))
+			{
+				sortedDictionary.Add(key, list[i]);
+			}
+		}
+		List<Vector2> list2 = new List<Vector2>();
+		list2.Add(list[0]);
+		SortedDictionary<float, Vector2>.Enumerator enumerator3 = sortedDictionary.GetEnumerator();
+		while (enumerator3.MoveNext())
+		{
+			list2.Add(enumerator3.Current.Value);
+		}
+		int count = list2.Count;
+		List<Segment2D> list3 = new List<Segment2D>();
+		// Each point is joined to its nearest later point; joins equal to another opening's span
+		// are dropped, leaving the free gaps.
+		for (int j = 0; j < count - 1; j++)
+		{
+			float num = float.PositiveInfinity;
+			Vector2 vector = list2[j];
+			Vector2 end = vector;
+			for (int k = j + 1; k < list2.Count; k++)
+			{
+				float num2 = Vector2.Distance(list2[k], vector);
+				if (num2 < num)
+				{
+					num = num2;
+					end = list2[k];
+				}
+			}
+			HashSet<Segment2D>.Enumerator enumerator4 = hashSet.GetEnumerator();
+			bool flag = false;
+			while (enumerator4.MoveNext())
+			{
+				Segment2D current = enumerator4.Current;
+				if (current.startP == vector && current.endP == end)
+				{
+					flag = true;
+				}
+			}
+			if (!flag)
+			{
+				list3.Add(new Segment2D(vector, end));
+			}
+		}
+		Segment2D sgment2D = null;
+		for (int l = 0; l < list3.Count; l++)
+		{
+			Vector2 lhs = new Vector2(foot.x, foot.y);
+			Vector2 vector2 = list3[l].startP;
+			Vector2 vector3 = list3[l].endP;
+			Vector2 v = (vector2 - lhs).normalized;
+			Vector2 b = (vector3 - lhs).normalized;
+			if (Vector2.Dot(v, b) < -0.99f)
+			{
+				sgment2D = list3[l];
+				break;
+			}
+		}
+		if (sgment2D == null)
+		{
+			return null;
+		}
+		if (Vector2.Distance(sgment2D.startP, sgment2D.endP) <= DHConfig.wallWidth * 2f)
+		{
+			return null;
+		}
+		Vector2 vector4 = new Vector2(p0.position.x, p0.position.z);
+		Vector2 normalized = (new Vector2(p1.position.x, p1.position.z) - vector4).normalized;
+		Vector2 normalized2 = (sgment2D.endP - sgment2D.startP).normalized;
+		if (Vector2.Dot(normalized, normalized2) > 0.96f)
+		{
+			return new Vector2[2] { sgment2D.startP, sgment2D.endP };
+		}
+		return new Vector2[2] { sgment2D.endP, sgment2D.startP };
+	}
+}

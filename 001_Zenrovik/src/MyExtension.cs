@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class MyExtension
+{
+	/// <summary>
+	/// Drops the first result, which is taken to be go's own component; fails on an empty result.
+	/// </summary>
+	public static T[] GetComponentsInRealChildren<T>(this GameObject go)// Unity在 GameObject.GetComponentsInChildren(); 中加入了本身对象
+	{
+		var outList = new List<T>();
+		var list = go.GetComponentsInChildren<T>();
+		outList.AddRange(list);
+		outList.RemoveAt(0);
+		return outList.ToArray();
+	}
+
+
+
+	/// <summary>
+	/// 禁用双击事件
+	/// </summary>
+	public static bool DoubleClick(Transform trans)
+	{
+
+
+		return false;
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PhysicsModelLightData : MonoBehaviour
+{
+    /// <summary>
+    /// With no initializer, lightType starts as the enum's zero value.
+    /// </summary>
+    public RendLightType lightType;
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Sun brightness editor with an input field and a slider kept in sync.
+/// </summary>
+public class UISunSetting : UIBase
+{
+    public Button m_ColorBtn;
+    public InputField m_brightnessInput;
+    public Slider m_brightnessSlider;
+
+    private int m_maxValue;
+    private int m_minValue = 0;
+
+
+
+    public override bool Init(object data)
+    {
+
+        return true;
+    }
+	
+
+	 
+	protected override void Start()
+	{
+		base.Start();
+		m_ColorBtn.onClick.AddListener(OnColor);
+		m_brightnessInput.onEndEdit.AddListener(OnBrightNessInput);
+		m_brightnessSlider.onValueChanged.AddListener(OnBrigHtNessSlider);
+	}
+
+	private void OnColor()
+	{
+		UIRender.SColorPanel();
+	}
+
+	private void OnBrightNessInput(string arg0)
+	{
+		float brightness;
+		if (!float.TryParse(arg0, out brightness))
+		{
+			return;
+		}
+		// Typed values are applied as intensity unchanged, but a slider change applies value / 20,
+		// so typing 40 gives 40 while sliding to 40 gives 2.
+		Singleton<RenderSunLightData>.Instance.LightIntensity = brightness;
+		// Setting the slider fires OnBrigHtNessSlider, which then overwrites the intensity with
+		// brightness / 20.
+		m_brightnessSlider.value = brightness;
+
+	}
+
+    private void OnBrigHtNessSlider(float arg0)
+    {
+        Singleton<RenderSunLightData>.Instance.LightIntensity = arg0 / 20;
+		m_brightnessInput.text = arg0.ToString();
+	}
+
+
+    
+
+}

@@ -1,0 +1,7 @@
+namespace Zenrovik.EditPloy
+{
+    /// <summary>
+    /// Invoking it with no handler attached throws a NullReferenceException.
+    /// </summary>
+    public delegate void DrawDelegate();
+}

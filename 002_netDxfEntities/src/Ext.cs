@@ -1,0 +1,11 @@
+namespace netDxf.Entities
+{
+    internal static class Ext
+    {
+        public static bool HasFlag(this HatchBoundaryPathTypeFlags flags, HatchBoundaryPathTypeFlags flag)
+        {
+            // Tests for any overlapping bit rather than all bits; zero flag returns false.
+            return (flags & flag) != 0;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using netDxf.Tables;
+
+namespace netDxf.Entities
+{
+	internal static class Ext2
+	{
+		public static bool HasFlag(this VertexTypeFlags flags, VertexTypeFlags flag)
+		{
+			// Passing combined flags returns true when at least one of them is set.
+			return (flags & flag) != 0;
+		}
+	}
+}

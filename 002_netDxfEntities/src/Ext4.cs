@@ -1,0 +1,17 @@
+using netDxf.Objects;
+using netDxf.Tables;
+
+namespace netDxf.Entities
+{
+	/// <summary>
+	/// Gives a flag test on .NET Framework 4.5, where Enum.HasFlag boxes both values.
+	/// </summary>
+	internal static class Ext4
+	{
+		public static bool HasFlag(this PolylinetypeFlags flags, PolylinetypeFlags flag)
+		{
+			// True if any bit of flag is set, so multi-bit or zero flag differs from Enum.HasFlag.
+			return (flags & flag) != 0;
+		}
+	}
+}
