@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AnalyticGeometry2D;
 using DG.Tweening;
-using EnumList;
 using UnityEngine;
 
 public class BezierDHEdge : SelecteUtil

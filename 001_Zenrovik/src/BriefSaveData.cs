@@ -73,7 +73,7 @@ public class BriefSaveData : Singleton<BriefSaveData>
 				{
 					script.loginRegister.LoginSucces.OrderID = ((object)jsonData["id"]).ToString();
 				}
-				CommonUtils.SetTips(status: true, ((object)jsonData["show"]).ToString());
+				CommonUtils.SetTips(ison: true, ((object)jsonData["show"]).ToString());
 				if (XuanRanPanel.isCreateRenderingPanel)
 				{
 					XuanRanPanel.InitialRender();

@@ -1,16 +1,12 @@
 using MyClass;
 using netDxf;
 using netDxf.Entities;
-using netDxf.Tables;
-using netDxf.Units;
 using Definitions;
 using System.Collections.Generic;
 using TriLibCore.Dae;
 using TriLibCore.General;
 using TriLibCore.Utils;
 using UnityEngine;
-using static UnityEngine.ParticleSystem;
-using netDxf.Header;
 
 /// <summary>
 /// Builds DXF drawings: plan outlines of models tagged "model" (Export) or only the accumulated yz

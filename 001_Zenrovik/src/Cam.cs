@@ -185,7 +185,7 @@ public class Cam
     private static void Drag()
     {
         if (OperateTool.enterTool || freezeCam) return;
-        if (Input.GetMouseButton(2) || ((Input.GetMouseButton(0) && DrawHouseUnit.Instance.drawType == DrawHouseUnit.DrawType.None)))
+        if (Input.GetMouseButton(2) || ((Input.GetMouseButton(0) && DrawHouseUnit.Instance.drawType == EnumList.DrawType.None)))
         {
             // Raw axes, so panning has no input smoothing.
             Camera.main.transform.Translate(Vector3.right * -Input.GetAxisRaw("Mouse X") * panSpeed);

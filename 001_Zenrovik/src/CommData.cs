@@ -180,6 +180,8 @@ public class CommData
         LampControl,
         //管线排布
         PipelineLayout,
+        //主界面
+        Home,
     }
     public static List<string> SideStateNames=new List<string> { "左侧板", "右侧板", "双侧板", "无侧板" };
     public static List<string> SideThicknessNames = new List<string> {"18", "25", "36" };

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using static AnalyticGeometry2D;
 using static CollectCommandManager;
 using static EnumList;
-using static MessageDef;
+using MessageDef;
 using static MessageInterface<MessageDef.OnYZAttribute>;
 
 /// <summary>

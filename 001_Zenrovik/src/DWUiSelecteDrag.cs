@@ -4,7 +4,6 @@ using DG.Tweening;
 using HSVPicker.Examples;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
 using UnityEngine.EventSystems;
 using static AnalyticGeometry2D;
 using static EnumList;

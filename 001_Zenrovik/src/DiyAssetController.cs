@@ -18,7 +18,7 @@ public class DiyAssetController : ReadAssetBase
     /// </summary>
     public IEnumerator LoadBlock(JsonData json, BaseStorageGood baseStorageModel)
     {
-        if (ReadJsonTool.Instance.ContainsKey(json["data"], "file"))
+        if (ReadJSON.ContainsKey(json["data"], "file"))
         {
             GameObject pBar = null;
             // A progress bar is shown only for new placements; restoring a stored good passes
@@ -95,7 +95,7 @@ public class DiyAssetController : ReadAssetBase
         {
             Object.Destroy(pBar);
         }
-        AxisConversionNew.Instance.ResetCenterPosition(closet, null);
+        AxisConversion.ResetCenterPosition(closet, null);
         // Naming, parenting and placement happen only when ParseJson registered data under this
         // file URL.
         if (ReadJson.Instance.zeroSubModelsDataDic.ContainsKey(file_or_Url))

@@ -267,6 +267,10 @@ public class EnumList
         Goods,//商品列表
 
         search, //搜索列表
+        /// <summary>
+        /// The plain brand list, the same as Brand.
+        /// </summary>
+        Normal = Brand,
     }
     /// <summary>
     /// 按钮的状态
@@ -360,6 +364,11 @@ public class EnumList
         CombinatorialLibrary,//组合库
         brandHall,//品牌馆
         myRecord,//我的记录
+        myCollect,//我的收藏
+        /// <summary>
+        /// 户型, the same tab as huxing.
+        /// </summary>
+        Home = huxing,
 
         /// <summary>
         /// Hard-fitting members restart at 50 and lighting at 200, so new members of a group need
@@ -507,7 +516,8 @@ public class EnumList
         /// <summary>
         /// 圆形
         /// </summary>
-        Circle
+        Circle,
+        none = None,
     }   
     public enum EdgeDir
     {
@@ -541,6 +551,10 @@ public class EnumList
         /// 腰线
         /// </summary>
         yaoLine,
+        /// <summary>
+        /// A plain geometric edge, the same as normal.
+        /// </summary>
+        geometry = normal,
     }
     /// <summary>
     /// 编辑属性类型
@@ -849,7 +863,11 @@ public class EnumList
         /// <summary>
         /// 降粉
         /// </summary>
-        JunFen
+        JunFen,
+        /// <summary>
+        /// 线条 (kicking line, wave line)
+        /// </summary>
+        ToLine,
     };
     /// <summary>
     /// 投射物体，鼠标检测左键时候的标志
@@ -966,6 +984,11 @@ public class EnumList
         ReplacementModel = 40,//替换设备
         HyModule = 50,//厨卫模块
         none=51,
+        /// <summary>
+        /// The main design screen, the same state as General.
+        /// </summary>
+        Home = General,
+        Design = General,
     };
     public enum Model_m
     {
@@ -1135,7 +1158,9 @@ public class EnumList
         YiGui,//衣柜
         YingZhuang,//硬装
         ChuGui,//橱柜
-        MVR//MVR
+        MVR,//MVR
+        ObnodexHouse,
+        JIAJU,//家具
     }
     
     /// <summary>
@@ -1264,7 +1289,9 @@ public class EnumList
 
 
         BoDao_WuJiaoZhuan = 301,
-        YouJiaoZhuan = 302
+        YouJiaoZhuan = 302,
+        Sys = 400,
+        ZhuCheng = 401,
        
 
     }
@@ -1385,7 +1412,21 @@ public class EnumList
         /// <summary>
         /// 自由图模式
         /// </summary>
-        Free
+        Free,
+        /// <summary>
+        /// Older names used by some callers for the same views.
+        /// </summary>
+        Plan = TwoD,
+        Plane = TwoD,
+        Mode2D = TwoD,
+        front = TwoD,
+        View3D = ThreeD,
+        Tourists = Free,
+        /// <summary>
+        /// Views no code switches to yet.
+        /// </summary>
+        Main = 4,
+        TuZhiView = 5,
     }
     /// <summary>
     /// 硬装类型类型
@@ -1441,8 +1482,11 @@ public class EnumList
         /// <summary>
         /// 旋转
         /// </summary>
-        YiGuiRedoUndo_Rotate = 0x03
-       
+        YiGuiRedoUndo_Rotate = 0x03,
+        /// <summary>
+        /// 销毁; a delete, recorded by hiding the cabinet
+        /// </summary>
+        YiGuiUndoRedo_Destory = YiGuiRedoUndo_Delete,
     };
     /// <summary>
     /// 衣柜的视角模式

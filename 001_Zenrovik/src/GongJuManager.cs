@@ -1,6 +1,5 @@
 using netDxf;
 using netDxf.Entities;
-using netDxf.Header;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

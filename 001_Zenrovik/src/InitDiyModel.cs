@@ -38,7 +38,7 @@ public class InitDiyModel : BaseInitGood
         }
 
 
-        MessageDef.CurrentGoodInfo currentInfo = new MessageDef.CurrentGoodInfo();
+        script.common.CurrentGoodInfo currentInfo = new script.common.CurrentGoodInfo();
         currentInfo.size = obj.GetComponent<BoxCollider>().size;
         currentInfo.json = json["data"];
         currentInfo.type = this.layerType;

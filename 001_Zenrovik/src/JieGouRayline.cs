@@ -176,7 +176,7 @@ public class JieGouRayline
             // Height is kept; only x and z change.
             point = new Vector3(point.x, go.transform.position.y, point.z);
             go.transform.position = point;
-            if (EnumList.payProject == EnumList.PayProject.JIAJU)
+            if (EnumList.payProject == EnumList.PayProjec.JIAJU)
             {
                 OperateTool.UpdateTool(go.transform);
             }

@@ -168,7 +168,7 @@ public class LinMoTuMgr
         {
             // The image is shown only in ThreeD view with isCadVisoal set. This runs on every
             // update while subscribed.
-            if ((EnumList.ViewMode)EnumList.viewMode != EnumList.ViewMode.ThreeD || !isCadVisoal)
+            if (EnumList.viewMode != EnumList.ViewType.ThreeD || !isCadVisoal)
             {
                 copyCAD.SetActive(false);
             }

@@ -5,6 +5,7 @@ using netDxf.Entities;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using Vector2 = UnityEngine.Vector2;
 
 /// <summary>
 /// Controls for the CAD underlay: visibility, transparency, manual ruler scale and deletion. Starts

@@ -556,7 +556,7 @@ public class MouseEnter : MonoBehaviour, UnityEngine.EventSystems.IPointerEnterH
 public class ModelInfo : MonoBehaviour
 {
     //该物品的信息用于进行切换
-    public MessageDef.CurrentGoodInfo info;
+    public script.common.CurrentGoodInfo info;
     //该物品的实体物体
     public GameObject attractObj;
 }
@@ -565,7 +565,7 @@ public class ModelInfo : MonoBehaviour
 /// </summary>
 public class ModelUndoRedo
 {
-    public MessageDef.CurrentGoodInfo info;
+    public script.common.CurrentGoodInfo info;
     public Vector3 position;
     public Vector3 scale;
     public Vector3 anagle;

@@ -93,7 +93,7 @@ public class PointUnit : MonoBehaviour
     void OnMouseDown()
     {
         if (ShareFunction.CursorOnGUI || !DownAssetController.isOver) return;
-        if (DrawHouseUnit.Instance.drawType != DrawType.None) return;
+        if (DrawHouseUnit.Instance.drawType != EnumList.DrawType.None) return;
 
         // Snapshot of the position before the drag; OnMouseUp compares against it and Attach
         // receives it.
@@ -147,7 +147,7 @@ public class PointUnit : MonoBehaviour
         // Captured before any early return so the undo step holds the state from before the move.
         DrawHouseUnitUndo attachState = new DrawHouseUnitUndo(DrawHouseUnit.Instance);
 
-        if (DrawHouseUnit.Instance.drawType != DrawType.None) return;
+        if (DrawHouseUnit.Instance.drawType != EnumList.DrawType.None) return;
         if (op == null || p == op)
         {
             for (int i = 0; i < p.linkedEdges.Count; i++)
@@ -191,7 +191,7 @@ public class PointUnit : MonoBehaviour
     {
         if (!DownAssetController.isOver) return;
 
-        if (DrawHouseUnit.Instance.drawType != DrawType.None) return;
+        if (DrawHouseUnit.Instance.drawType != EnumList.DrawType.None) return;
 
         Cam.freezeCam = true;
 

@@ -58,7 +58,7 @@ public class RegainHouseMgr
                     PlaneUIMgr.BaseInfo.fengge = datas["style"].ToString();
                     PlaneUIMgr.BaseInfo.houseType = datas["zone"].ToString();
 
-                    if (ReadJsonTool.Instance.ContainsKey(datas, "content"))
+                    if (ReadJSON.ContainsKey(datas, "content"))
                     {
                         List<LitJson.JsonData> valueList = new List<LitJson.JsonData>(datas["content"].Count);
                         for (int j = 0; j < datas["content"].Count; j++)
@@ -334,7 +334,7 @@ public class RegainHouseMgr
             var p1 = new DHPoint(float.Parse(walldata["p1x"].ToString()), float.Parse(walldata["p1z"].ToString()));
             var p2 = new DHPoint(float.Parse(walldata["p2x"].ToString()), float.Parse(walldata["p2z"].ToString()));
             DHEdge item = null;
-            if (ReadJsonTool.Instance.ContainsKey(walldata, "wallType") && ReadJsonTool.Instance.ContainsKey(walldata, "height"))
+            if (ReadJSON.ContainsKey(walldata, "wallType") && ReadJSON.ContainsKey(walldata, "height"))
             {
                 EnumList.IsWall wallT = (EnumList.IsWall)int.Parse(walldata["wallType"].ToString());
                 item = new DHEdge(p1, p2, float.Parse(walldata["width"].ToString()), float.Parse(walldata["height"].ToString()), wallT);
@@ -345,7 +345,7 @@ public class RegainHouseMgr
             }
             edgesList.Add(item);
             // Edges sharing a bezierGuid are grouped into one curved wall, keyed by that guid.
-            if (ReadJsonTool.Instance.ContainsKey(walldata, "bezierGuid") && ReadJsonTool.Instance.ContainsKey(walldata, "bezierPointPosi") && ReadJsonTool.Instance.ContainsKey(walldata, "bezierP1P2"))
+            if (ReadJSON.ContainsKey(walldata, "bezierGuid") && ReadJSON.ContainsKey(walldata, "bezierPointPosi") && ReadJSON.ContainsKey(walldata, "bezierP1P2"))
             {
                 string guid = walldata["bezierGuid"].ToString();
                 float posiX = float.Parse(walldata["bezierPointPosi"]["x"].ToString());

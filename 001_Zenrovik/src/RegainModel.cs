@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Alchemy;
 using LitJson;
-using SystemEvt;
+using static SystemEvt;
 using System.Text.RegularExpressions;
 
 /// <summary>

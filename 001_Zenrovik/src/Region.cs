@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AnalyticGeometry2D;
-using EnumList;
+using static EnumList;
 using UnityEngine;
 
 /// <summary>

@@ -109,8 +109,7 @@ public class SystemEvt : MonoBehaviour
 
     private static void EventRegister()
     {
-        // Replaces the grid drawer set in InitManager, so DrawHouseUnit's version is the one used.
-        UFrame.DrawGridEvt = DrawHouseUnit.Instance.DrawGrid;
+        // The grid drawer stays the Grid.DrawGrid set in InitManager.
         UFrame.DrawSizeLineEvt = DrawHouseUnit.Instance.DrawSizeLine;
 
         CommandEvent.RevokeEvnet += CollectCommandManager.RevokeCommand;
@@ -184,6 +183,7 @@ public class SystemEvt : MonoBehaviour
         {
             //以高频率去获取订单账号状态失败，导致订单被网页抢走,锁单频率
             yield return new WaitForSeconds(5);
+            if (string.IsNullOrEmpty(script.loginRegister.LoginSucces.tokens)) continue;
             UnityWebRequest www = UnityWebRequest.Get(IUrl._instance.tokenExam +
                 "&token=" + script.loginRegister.LoginSucces.tokens + "&type=" + 0);
             CommonUtils.SendHead(www);

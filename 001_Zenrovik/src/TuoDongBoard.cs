@@ -27,7 +27,7 @@ public class TuoDongBoard:ModelSelect{
 
 	public void OnMouseDrag()
 	{
-		if (Define.selectMode == SelectMode.All ) {
+		if (Define.selectMode == Define.SelectStatus.Closet ) {
 			Cam.freezeCam = true;
 			// The board is a child, so the collider and scale are read from its parent model.
 			BoxCollider collder = this.transform.parent.gameObject.GetComponent<BoxCollider> ();

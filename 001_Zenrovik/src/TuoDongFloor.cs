@@ -198,7 +198,7 @@ public class TuoDongFloor : ModelSelect
                     UptoTop();
                 }
 
-                if (EnumList.viewMode == EnumList.ViewMode.Plane)
+                if (EnumList.viewMode == EnumList.ViewType.Plane)
                 {
                     FivePoints();
                 }
@@ -474,7 +474,7 @@ public class TuoDongFloor : ModelSelect
         OpenUI();
 
 
-        if (EnumList.viewMode == EnumList.ViewMode.Plane)
+        if (EnumList.viewMode == EnumList.ViewType.Plane)
         {
             gameObject.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE_RAY_INPUT;
         }

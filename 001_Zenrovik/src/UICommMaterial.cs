@@ -39,7 +39,7 @@ public class UICommMaterial : UIBase
         pageItemObj = UIManager.Instance.AddPrefabs(m_pageObj.transform, "pageItem", Vector3.zero);
         // The pager starts at page 1 of 1. SetPageCount updates the total once the first page has
         // loaded.
-        pageItemObj.SetPageData(1, 1, (m_id) =>
+        CommonUtils.SetPageData(pageItemObj, 1, 1, (m_id) =>
         {
             SystemEvt.StartCoroutineAction.Invoke(DownAssets(url, m_id));
         });
@@ -113,7 +113,7 @@ public class UICommMaterial : UIBase
 
                     int pageTotal = int.Parse(jsonData["extend_data"]["page_total"].ToString());
 
-                    pageItemObj.SetPageCount(pageTotal);
+                    CommonUtils.SetPageCount(pageItemObj, pageTotal);
                     int count = data.Count;
                     // With a page total of 0 the list is not reinitialised, so items from the
                     // previous page stay on screen.
@@ -182,7 +182,7 @@ public class UICommMaterial : UIBase
     IEnumerator LoadBlock(JsonData json)
     {
         // A response without a file entry loads nothing, and the panel stays open.
-        if (ReadJsonTool.Instance.ContainsKey(json["data"], "file"))
+        if (ReadJSON.ContainsKey(json["data"], "file"))
         {
             yield return DownloadUnZipManager.Instance.DownloadUnzip(json);
             yield return LoadCloset(json, DownloadUnZipManager.Instance.json);

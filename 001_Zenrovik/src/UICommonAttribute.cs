@@ -8,7 +8,7 @@ using LitJson;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.Networking;
-using static MessageDef;
+using MessageDef;
 using static ModelAttrDiffFunc;
 using script.loginRegister;
 
@@ -101,8 +101,8 @@ public class UICommonAttribute : UIBase
     private void OnShowObj(bool arg0)
     {
         m_JZObj.SetActive(!arg0);
-        m_defaultText.color = arg0.GetColor(CommonUtils.SetColorType.SetWhite_Black);
-        m_jzText.color = (!arg0).GetColor(CommonUtils.SetColorType.SetWhite_Black);
+        m_defaultText.color = CommonUtils.GetColor(arg0, CommonUtils.SetColorType.SetWhite_Black);
+        m_jzText.color = CommonUtils.GetColor(!arg0, CommonUtils.SetColorType.SetWhite_Black);
     }
 
     /// <summary>

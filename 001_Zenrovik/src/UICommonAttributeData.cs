@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EnumList;
+using static EnumList;
 using MessageDef;
 using UnityEngine;
 

@@ -65,7 +65,7 @@ public class UIProduct : UIBase
 
     bool canSaveData = true;//拖动的时候存储长宽高
     DWCommandData dWCommandData;
-    MessageDef.CurrentGoodInfo m_info;
+    script.common.CurrentGoodInfo m_info;
 
     private Vector3 CalRatioWHD(float w, float h, float d)
     {
@@ -403,7 +403,7 @@ public class UIProduct : UIBase
         }
         else
         {
-            MessageDef.CurrentGoodInfo info = obj.GetComponent<ModelInfo>().info;
+            script.common.CurrentGoodInfo info = obj.GetComponent<ModelInfo>().info;
             m_info = info;
             jsonData = info.json;//3DModel
             string name = jsonData["name"].ToString();

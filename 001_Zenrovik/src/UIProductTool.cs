@@ -18,7 +18,7 @@ public class UIProductTool : MonoBehaviour
     public Button m_tipBtn;
     public Button m_AddGroupBtn;
     public Button m_RemoveGroupBtn;
-    MessageDef.CurrentGoodInfo info;
+    script.common.CurrentGoodInfo info;
     string m_id;
     string m_type;
     // Use this for initialization

@@ -1,4 +1,3 @@
-using Assets.Script.Detail.UploadDraw;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Alchemy;
 using DG.Tweening;
-using EnumList;
+using static EnumList;
 using LitJson;
 using MessageDef;
 using UnityEngine;

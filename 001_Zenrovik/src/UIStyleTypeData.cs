@@ -1,4 +1,4 @@
-using EnumList;
+using static EnumList;
 using UnityEngine;
 using UnityEngine.UI;
 

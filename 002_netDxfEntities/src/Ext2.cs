@@ -1,5 +1,3 @@
-using netDxf.Tables;
-
 namespace netDxf.Entities
 {
 	internal static class Ext2

@@ -1,6 +1,3 @@
-using netDxf.Objects;
-using netDxf.Tables;
-
 namespace netDxf.Entities
 {
 	internal static class Ext5

@@ -35,7 +35,7 @@ namespace GameTool
 
             // Guards the name check below; with nothing selected only the handle update runs.
             if(JieGouDrag.lastEelecObj==null) return;
-            if (JieGouDrag.lastEelecObj.name.Contains("hengliang") && EnumList.viewMode == EnumList.ViewMode.PersonView && !ShareFunction.CursorOnGUI)
+            if (JieGouDrag.lastEelecObj.name.Contains("hengliang") && EnumList.viewMode == EnumList.ViewType.Free && !ShareFunction.CursorOnGUI)
             {
                 ModelAttribute_Struc.runingEnd = ModelAttribute_Struc.RuningEnd.Runing;
             }
@@ -48,7 +48,7 @@ namespace GameTool
             // Rechecked at release: End is set and the structure shown only if the same conditions
             // still hold.
             if (JieGouDrag.lastEelecObj == null) return;
-            if (JieGouDrag.lastEelecObj.name.Contains("hengliang") && EnumList.viewMode == EnumList.ViewMode.PersonView && !ShareFunction.CursorOnGUI)
+            if (JieGouDrag.lastEelecObj.name.Contains("hengliang") && EnumList.viewMode == EnumList.ViewType.Free && !ShareFunction.CursorOnGUI)
             {
                 MBaseEvent.Instane.mVisibleCtr(MEventType.EngineType.JIEGOU, true);
                 ModelAttribute_Struc.runingEnd = ModelAttribute_Struc.RuningEnd.End;

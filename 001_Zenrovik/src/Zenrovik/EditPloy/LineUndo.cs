@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Zenrovik.EditPloy;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Zenrovik.EditPloy;  
-using UnityEditor;
 using UnityEngine;
 
 namespace Zenrovik.EditPloy

@@ -1,0 +1,9 @@
+namespace MessageDef
+{
+    /// <summary>
+    /// An editor input field changed.
+    /// </summary>
+    public struct OnEditorInput
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which buttons UICommonTips shows.
+/// </summary>
+public enum TipsType
+{
+    sureAndCancel,
+    softUpdate,
+    saveAndQuit,
+}

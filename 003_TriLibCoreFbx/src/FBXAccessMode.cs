@@ -1,0 +1,10 @@
+namespace TriLibCore.Fbx
+{
+    /// <summary>Where a video's content is read from.</summary>
+    public enum FBXAccessMode
+    {
+        eDisk = 0,
+        eMemory = 1,
+        eDiskAsync = 2
+    }
+}

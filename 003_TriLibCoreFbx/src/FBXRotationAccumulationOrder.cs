@@ -1,0 +1,9 @@
+namespace TriLibCore.Fbx
+{
+    /// <summary>How an animation layer accumulates rotations.</summary>
+    public enum FBXRotationAccumulationOrder
+    {
+        eRotationByLayer = 0,
+        eRotationByChannel = 1
+    }
+}

@@ -1,0 +1,124 @@
+// Stands in for the Unity engine (UnityEngine.Screen, Application): plain stand-in, see README.
+using System;
+
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+        public int refreshRate;
+    }
+
+    /// <summary>
+    /// The window: a fixed size that the host sets.
+    /// </summary>
+    public static class Screen
+    {
+        private static int w = 1920;
+        private static int h = 1080;
+
+        public static int width
+        {
+            get { return w; }
+        }
+
+        public static int height
+        {
+            get { return h; }
+        }
+
+        public static bool fullScreen { get; set; }
+
+        public static float dpi
+        {
+            get { return 96f; }
+        }
+
+        /// <summary>The display size, as the host set it.</summary>
+        public static Resolution currentResolution
+        {
+            get { return new Resolution { width = w, height = h, refreshRate = 60 }; }
+        }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            w = width;
+            h = height;
+            fullScreen = fullscreen;
+        }
+
+        internal static void SetSize(int width, int height)
+        {
+            w = width;
+            h = height;
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        LinuxPlayer = 13
+    }
+
+    /// <summary>
+    /// The running program: folders set by the host, version, quit.
+    /// </summary>
+    public static class Application
+    {
+        public static string dataPath { get; internal set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-data");
+
+        public static string persistentDataPath { get; internal set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-persistent");
+
+        public static string streamingAssetsPath { get; internal set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-streaming");
+
+        public static string version
+        {
+            get { return "1.0.0"; }
+        }
+
+        public static string productName
+        {
+            get { return "Zenrovik"; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.WindowsPlayer; }
+        }
+
+        public static int targetFrameRate { get; set; }
+
+        public static bool runInBackground { get; set; }
+
+        /// <summary>True once Quit was called; the host ends its loop.</summary>
+        internal static bool isQuitting;
+
+        public static void Quit()
+        {
+            if (isQuitting)
+            {
+                return;
+            }
+            isQuitting = true;
+            Engine.Quit();
+        }
+
+        /// <summary>No browser here: the address is written to the log.</summary>
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL: " + url);
+        }
+    }
+}

@@ -1,0 +1,204 @@
+// Stands in for the Unity engine (UnityEngine.Color, Color32): plain stand-in, see README.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    /// <summary>An RGBA colour with float channels, normally 0..1.</summary>
+    [Serializable]
+    public struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b)
+            : this(r, g, b, 1f)
+        {
+        }
+
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return r;
+                    case 1: return g;
+                    case 2: return b;
+                    case 3: return a;
+                    default: throw new IndexOutOfRangeException("Invalid Color index.");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: r = value; break;
+                    case 1: g = value; break;
+                    case 2: b = value; break;
+                    case 3: a = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid Color index.");
+                }
+            }
+        }
+
+        public static Color red => new Color(1f, 0f, 0f, 1f);
+        public static Color green => new Color(0f, 1f, 0f, 1f);
+        public static Color blue => new Color(0f, 0f, 1f, 1f);
+        public static Color white => new Color(1f, 1f, 1f, 1f);
+        public static Color black => new Color(0f, 0f, 0f, 1f);
+        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
+        public static Color cyan => new Color(0f, 1f, 1f, 1f);
+        public static Color magenta => new Color(1f, 0f, 1f, 1f);
+        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static Color grey => gray;
+        public static Color clear => new Color(0f, 0f, 0f, 0f);
+
+        /// <summary>Perceived brightness.</summary>
+        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
+
+        public float maxColorComponent => Math.Max(Math.Max(r, g), b);
+
+        public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+
+        public static Color LerpUnclamped(Color a, Color b, float t)
+        {
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
+
+        /// <summary>RGB (alpha 1) from hue, saturation and value, all 0..1.</summary>
+        public static Color HSVToRGB(float H, float S, float V)
+        {
+            if (S <= 0f)
+            {
+                return new Color(V, V, V, 1f);
+            }
+            float h = Mathf.Repeat(H, 1f) * 6f;
+            int sector = (int)Math.Floor(h) % 6;
+            float f = h - (float)Math.Floor(h);
+            float p = V * (1f - S);
+            float q = V * (1f - S * f);
+            float t = V * (1f - S * (1f - f));
+            switch (sector)
+            {
+                case 0: return new Color(V, t, p, 1f);
+                case 1: return new Color(q, V, p, 1f);
+                case 2: return new Color(p, V, t, 1f);
+                case 3: return new Color(p, q, V, 1f);
+                case 4: return new Color(t, p, V, 1f);
+                default: return new Color(V, p, q, 1f);
+            }
+        }
+
+        /// <summary>Hue, saturation and value (0..1) of an RGB colour.</summary>
+        public static void RGBToHSV(Color rgb, out float H, out float S, out float V)
+        {
+            float max = Math.Max(rgb.r, Math.Max(rgb.g, rgb.b));
+            float min = Math.Min(rgb.r, Math.Min(rgb.g, rgb.b));
+            float d = max - min;
+            V = max;
+            S = max > 0f ? d / max : 0f;
+            if (d <= 0f)
+            {
+                H = 0f;
+                return;
+            }
+            float h;
+            if (max == rgb.r)
+            {
+                h = (rgb.g - rgb.b) / d;
+            }
+            else if (max == rgb.g)
+            {
+                h = 2f + (rgb.b - rgb.r) / d;
+            }
+            else
+            {
+                h = 4f + (rgb.r - rgb.g) / d;
+            }
+            h /= 6f;
+            H = h < 0f ? h + 1f : h;
+        }
+
+        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+        public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
+        public static Color operator *(float d, Color a) => a * d;
+        public static Color operator /(Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
+
+        /// <summary>Equal when the channels match within 1e-5.</summary>
+        public static bool operator ==(Color a, Color b) => (Vector4)a == (Vector4)b;
+        public static bool operator !=(Color a, Color b) => !(a == b);
+
+        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+
+        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+        public override bool Equals(object obj) => obj is Color c && Equals(c);
+        public override int GetHashCode() => ((Vector4)this).GetHashCode();
+
+        public override string ToString() => ToString("F3");
+
+        public string ToString(string format)
+        {
+            IFormatProvider p = CultureInfo.InvariantCulture.NumberFormat;
+            return "RGBA(" + r.ToString(format, p) + ", " + g.ToString(format, p) + ", " + b.ToString(format, p) + ", " + a.ToString(format, p) + ")";
+        }
+    }
+
+    /// <summary>An RGBA colour with byte channels.</summary>
+    [Serializable]
+    public struct Color32 : IEquatable<Color32>
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static Color32 Lerp(Color32 a, Color32 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+
+        public static Color32 LerpUnclamped(Color32 a, Color32 b, float t)
+        {
+            return new Color32(
+                (byte)(a.r + (b.r - a.r) * t),
+                (byte)(a.g + (b.g - a.g) * t),
+                (byte)(a.b + (b.b - a.b) * t),
+                (byte)(a.a + (b.a - a.a) * t));
+        }
+
+        /// <summary>Channels clamped to 0..1 and scaled to 0..255, rounded.</summary>
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        }
+
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+
+        private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+
+        public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
+        public override bool Equals(object obj) => obj is Color32 c && Equals(c);
+        public override int GetHashCode() => r | (g << 8) | (b << 16) | (a << 24);
+
+        public override string ToString() => "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
+    }
+}
