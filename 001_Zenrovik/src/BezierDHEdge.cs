@@ -369,8 +369,8 @@ public class BezierDHEdge : SelecteUtil
             // millimetres; for example 0.1 m × 1000 × 16 gives 1600. On a strong bend the segments
             // are not all equal, so this is approximate.
             CommInter.OnOpenWindow(EnumList.PanelName.UIWall, new UIWallData((int)(Mathf.Round(dHEdge.Length * 1000 * segmentNumber)), (int)(Mathf.Round(DHConfig.WallHeight * 1000)), (int)(Mathf.Round(dHEdge.width * 1000)), dHEdge.WallType, edges), true);
-            // The handler is added on every open and removed only in CloseUI, so opening again
-            // without closing adds it once more.
+            // Removed first, so opening again without closing does not add it twice.
+            MessageInterface<MessageDef.OnwallAttr>.msgHandler -= OnwallAttr;
             MessageInterface<MessageDef.OnwallAttr>.msgHandler += OnwallAttr;
         }
     }

@@ -2,14 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Alchemy;
 using LitJson;
-using MyClass;
-using RhinoSDK;
 using script.loginRegister;
 using UnityEngine;
-using AndrewVoirol;
 using UnityEngine.Networking;
 using System;
-using SimpleJSON;
 
 /// <summary>
 /// Builds the top (顶线) and base (脚线) trim of the current cabinet by lofting a downloaded profile

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Vectrosity;
 
 public delegate void BoundPointDelegateEvent(GameObject obj, MEventType.EventType type);
 /// <summary>

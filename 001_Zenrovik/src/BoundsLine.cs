@@ -9,6 +9,7 @@ using UnityEngine;
 public class BoundsLine
 {
     private static GameObject lastObj;
+    private static BoundsLine instance;
     private Material lineMat = UnityEngine.Object.Instantiate<Material>(Resources.Load<Material>("Materials/Bounds"));
     private List<GameObject> removedList = new List<GameObject>();
 
@@ -107,6 +108,8 @@ public class BoundsLine
     /// </summary>
     public static void DrawLine(GameObject obj, Color color)
     {
+        // One drawer is made on first use; its constructor hooks the post-render event.
+        if (instance == null) instance = new BoundsLine();
         CancelAllDraw();
         if (dicPrepare.ContainsKey(obj))
         {

@@ -1,9 +1,6 @@
-using Common.ClassManager;
-using InitGame;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using SFB;
-using Spine.Unity;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

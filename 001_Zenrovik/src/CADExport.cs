@@ -1,9 +1,6 @@
-using MyClass;
 using netDxf;
 using netDxf.Entities;
-using Definitions;
 using System.Collections.Generic;
-using TriLibCore.Dae;
 using TriLibCore.General;
 using TriLibCore.Utils;
 using UnityEngine;

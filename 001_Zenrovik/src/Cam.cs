@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.script.opration_assist;
-using static Alchemy.ClosetHelper;
 using DG.Tweening;
 
 /// <summary>

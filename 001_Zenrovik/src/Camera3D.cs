@@ -1,4 +1,3 @@
-using Highlighting.Examples;
 using UnityEngine;
 using DG.Tweening;
 

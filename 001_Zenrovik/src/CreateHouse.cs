@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AnalyticGeometry2D;
 using DG.Tweening;
-using MyPackage;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = System.Random;

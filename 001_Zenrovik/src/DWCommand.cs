@@ -160,7 +160,7 @@ public class DWCommand : BaseCommand
             {
                 DWinfo dWinfo = transform.GetChild(0).GetComponent<DWinfo>();
                 DHEdge dhEdge = dWinfo.curAttach;
-                dWinfo.CalcHole(dhEdge);
+                dWinfo.CalcHole(dhEdge, null);
                 // The info fields are strings and are parsed with float.Parse. A malformed value
                 // throws here, after the hole has already been recalculated.
                 AnalyticGeometry2D.Point curAnalyPoint = new AnalyticGeometry2D.Point(float.Parse(currCom.info.x), float.Parse(currCom.info.z));

@@ -1,5 +1,4 @@
 using AnalyticGeometry2D;
-using ICSharpCode.SharpZipLib;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,9 +1,7 @@
-using HSVPicker.Examples;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static AnalyticGeometry2D;
+using AnalyticGeometry2D;
 using static CollectCommandManager;
 using static EnumList;
 using MessageDef;

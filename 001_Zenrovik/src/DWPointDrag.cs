@@ -1,8 +1,7 @@
 using DG.Tweening;
-using HSVPicker.Examples;
 using UnityEngine;
 using UnityEngine.UI;
-using static AnalyticGeometry2D;
+using AnalyticGeometry2D;
 using static CollectCommandManager;
 using static Polygon;
 

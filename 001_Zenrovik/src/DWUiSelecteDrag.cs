@@ -1,13 +1,10 @@
 using System.Linq;
-using Definitions;
 using DG.Tweening;
-using HSVPicker.Examples;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using static AnalyticGeometry2D;
+using AnalyticGeometry2D;
 using static EnumList;
-using DHAttributes;
 
 /// <summary>
 /// Selectable door or window in the 2D view: a click toggles selection, shows both resize handles

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using script.Data;
-using script.Tool;
 using TriLibCore;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ZSpace.Components.Interactables;
 using DG.Tweening;
 using System;
 using Zenrovik.EditPloy;
@@ -146,11 +145,13 @@ public class EditRegion : Region
     /// Edge insertion is followed by wedge and region recalculation in that order, because regions
     /// are derived from the wedges.
     /// </summary>
-    public void AddNonCrossEdgeAndCalcRegion(EdEdge edge)
+    public bool AddNonCrossEdgeAndCalcRegion(EdEdge edge)
     {
+        var oldRegionCnt = regions.Count;
         AddNonCrossEdge(edge);
         CalcWeges();
         CalcRegion();
+        return oldRegionCnt != regions.Count;
     }
 
     /// <summary>

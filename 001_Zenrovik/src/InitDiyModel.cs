@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using RectangleStraitTopAlgorithm;
 using UnityEngine;
 using UnityEngine.UI;
 using Alchemy;
-using wecom.data;
-using utility;
 public class InitDiyModel : BaseInitGood
 {
 

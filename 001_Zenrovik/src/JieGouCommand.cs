@@ -11,7 +11,7 @@ public class JieGouCommandData
     public Transform tran;
 
     public bool del;//是否删除
-    public JieGouCommandData(string id, GoodData goodD, Transform tr, bool de)
+    public JieGouCommandData(string id, GoodData goodD, Transform tr, bool de = false)
     {
         guid = id;
         goodData = goodD;

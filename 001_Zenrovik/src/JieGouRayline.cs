@@ -127,7 +127,7 @@ public class JieGouRayline
         }
         else if (cbType == StrokeMgr.CabinetType.HOME_CUSTOMIZATION)  // 定制  
         {
-            if (dlWay == StrokeMgr.DrawLineWay.Edges)
+            if (dlWay == StrokeMgr.DrawLineWay.Center)
             {
                 back = new Vector3(center.x + size.x, center.y, center.z);
                 right = new Vector3(center.x, center.y, center.z + size.z);

@@ -1,4 +1,3 @@
-using Game.Cmd;
 using System.Collections;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Wilberforce;
 
 /// <summary>
 /// Main toolbar: undo and redo, save-as, clearing the scene or its furniture, and a display-option

@@ -1,4 +1,3 @@
-using RCD;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Alchemy.Inspector;
 using LitJson;
 using MessageDef;
 using System.Collections;

@@ -1,8 +1,6 @@
-using Aliyun.OSS.Model;
 using DG.Tweening;
 using LitJson;
 using netDxf.Entities;
-using STF_Tools;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

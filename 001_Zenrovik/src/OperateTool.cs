@@ -1,4 +1,3 @@
-using MyClass;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

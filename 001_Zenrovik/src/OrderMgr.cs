@@ -379,7 +379,7 @@ public class OrderMgr
                     Dictionary<string, object> dd = new Dictionary<string, object>
                     {
                         {  "isDW","false"},//单立面
-                        { "goodName","qqqqq"},//物品名称
+                        { "goodName",itemValue.good_name},//物品名称
                         { "guid", itemValue.goods_id},//物品guid
                         { "goodNum",itemValue.num},//物品数量
                         { "typeId"/*大类*/,itemValue.typeId},//物品类别

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Game.GDP;
 
 /// <summary>
 /// Pager with 1-based pages, shown as "current/total页".

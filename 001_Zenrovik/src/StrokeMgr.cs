@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ConstVars;
-using DevelopConfig;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using MyClass;
 
 /// <summary>
 /// Wires the main-menu buttons that open the wardrobe, kitchen-cabinet and hard-finishing panels,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Wilberforce;
 
 
 #region 拖动信息

@@ -1,4 +1,4 @@
-using DataMgr;
+using static DataMgr;
 using System.Linq;
 using script.common;
 using UnityEngine;

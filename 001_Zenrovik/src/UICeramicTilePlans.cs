@@ -1,6 +1,5 @@
 using Aliyun.OSS;
 using DG.Tweening;
-using EasyButtons;
 using SFB;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,11 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using LitJson;
-using script.logonin;
-using script.networkBase;
 using DG.Tweening;
 using Alchemy;
-using cn.sharesdk.unity3d;
 
 /// <summary>
 /// Toolbar panel that shows or hides tool groups when the ruler mode, navigation toggle or view

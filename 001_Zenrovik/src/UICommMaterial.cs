@@ -4,12 +4,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using LitJson;
-using script.logonin;
 using script.loginRegister;
-using script.networkBase;
 using DG.Tweening;
 using Alchemy;
-using cn.sharesdk.unity3d;
 
 /// <summary>
 /// Paged material catalog. Picking an item either swaps models or replaces boards on the sub-models

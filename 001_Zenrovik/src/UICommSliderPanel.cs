@@ -2,10 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
-using script.networkBase;
 using LitJson;
-using script.page;
-using script.logonin;
 
 /// <summary>
 /// Side panel for the model and group libraries with a category list, style and colour filters,

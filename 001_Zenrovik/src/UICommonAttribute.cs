@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using MyClass;
 using LitJson;
 using System.Collections.Generic;
 using DG.Tweening;

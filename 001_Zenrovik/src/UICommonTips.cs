@@ -3,14 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
 using LitJson;
-using script.networkBase;
-using script.logonin;
-using LitJson.Extensions;
-using BubblesMono;
-using SimpleJSON;
 using System.Text;
 using script.loginRegister;
-using script.page;
 
 /// <summary>
 /// 通用对话框

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using BRAMENIA;
-using RALTAVIO.CloudWallFloor.Light;
 
 /// <summary>
 /// 自定义光源设置

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using RALTAVIO.Serializer;
-using BOCTODO;
 using DG.Tweening;
-using Calvatro.Tool.EventSystem;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

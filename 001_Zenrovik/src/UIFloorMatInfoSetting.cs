@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using BOCTODO;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;

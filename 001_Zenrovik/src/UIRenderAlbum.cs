@@ -1,4 +1,3 @@
-using MyClass;
 using UnityEngine.UI;
 using UnityEngine;
 public class UIRenderAlbum : UIBase

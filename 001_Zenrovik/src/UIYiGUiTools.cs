@@ -1,14 +1,7 @@
-using MyClass;
 using UnityEngine;
 using script;
 using UnityEngine.UI;
-using BaseDataPackage;
-using HomemadeComputer;
-using cakeslice;
 using Aliyun.OSS;
-using static HomemadeComputer.FormulaOptions;
-using script.model;
-using StructUI;
 
 /// <summary>
 /// Tool bar for generating worktops, trim lines, doors, sinks and cooktops, and for switching

@@ -1,5 +1,4 @@
 using LitJson;
-using MyClass;
 using script;
 using script.Data;
 using System.Collections;

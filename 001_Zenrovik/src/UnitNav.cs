@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Navmesh;
 
 /// <summary>
 /// Navigation panel. unitNavObj must carry a RectTransform, which is cached in Start.

@@ -1,4 +1,3 @@
-using RCD;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using MyClass;
 using UnityEngine;
 
 

@@ -3,10 +3,8 @@
  *  声明带Json 或者 其他数据解析的结构
  */
 using UnityEngine;
-using SKUIVerify;
 using System.Collections.Generic;
 using static ModelAttribute_Struc;
-using static SKUIScrollView;
 using static EnumList;
 
 namespace MessageDef

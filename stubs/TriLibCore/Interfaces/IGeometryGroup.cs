@@ -16,7 +16,7 @@ namespace TriLibCore.Interfaces
         IList<Vector2> UVsList4 { get; set; }
         IList<Color> ColorsList { get; set; }
         IList<BoneWeight> BoneWeights { get; set; }
-        IDictionary<int, IList<BoneWeight1>> BoneWeightsDictionary { get; set; }
+        IDictionary<int, IList<TriLibCore.General.BoneWeight1>> BoneWeightsDictionary { get; set; }
         IList<IBlendShapeGeometryBinding> BlendShapeGeometryBindings { get; set; }
     }
 }

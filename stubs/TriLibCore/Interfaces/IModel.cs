@@ -14,5 +14,6 @@ namespace TriLibCore.Interfaces
         bool Visibility { get; set; }
         IGeometryGroup GeometryGroup { get; set; }
         IList<IMaterial> Materials { get; set; }
+        IList<IModel> Children { get; set; }
     }
 }

@@ -164,7 +164,8 @@ namespace UnityEngine
             {
                 return Serializable(t.GetGenericArguments()[0]);
             }
-            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
+            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
+                && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
         private static object CopyValue(object v, Dictionary<object, object> map, bool engine)

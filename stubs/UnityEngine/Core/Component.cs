@@ -54,16 +54,6 @@ namespace UnityEngine
             return owner.GetComponent(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return owner.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
@@ -122,16 +112,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type)
         {
             return owner.GetComponentInParent(type);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return owner.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName)

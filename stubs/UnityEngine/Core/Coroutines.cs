@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int waitFrame;
@@ -29,16 +28,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             this.seconds = seconds;
-        }
-    }
-
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            seconds = time;
         }
     }
 
@@ -70,36 +59,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     /// <summary>Work that ends later (scene load, web request); a coroutine yielding it waits for isDone.</summary>
     public class AsyncOperation : YieldInstruction
     {
@@ -116,28 +75,15 @@ namespace UnityEngine
             get { return doneFlag ? 1f : progressValue; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
         internal void SetProgress(float p)
         {
             progressValue = p;
         }
 
-        /// <summary>Marks the work done; the completed event runs on the frame loop.</summary>
+        /// <summary>Marks the work done (from any thread).</summary>
         internal void Finish()
         {
             doneFlag = true;
-            EngineHost.Post(() =>
-            {
-                if (completed != null)
-                {
-                    completed(this);
-                }
-            });
         }
     }
 }

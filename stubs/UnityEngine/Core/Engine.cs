@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>
-    /// The scene's objects and the frame loop: life cycle messages, coroutines, invokes, destroys.
+    /// The scene's objects and the frame loop: life cycle messages, coroutines, destroys.
     /// </summary>
     internal static class Engine
     {
@@ -18,16 +18,7 @@ namespace UnityEngine
         private static readonly List<GameObject> scene = new List<GameObject>();
         private static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
         private static readonly List<Coroutine> routines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-
-        private class InvokeEntry
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float at;
-            public float repeat;
-        }
 
         internal static void Register(GameObject go)
         {
@@ -39,21 +30,18 @@ namespace UnityEngine
             return scene.FindAll(g => !g.destroyed);
         }
 
-        internal static int RootIndex(GameObject go)
+        /// <summary>The first active object with the tag, without copying the scene list.</summary>
+        internal static GameObject FirstWithTag(string tag)
         {
-            int i = 0;
-            foreach (GameObject g in scene)
+            for (int i = 0; i < scene.Count; i++)
             {
-                if (g == go)
+                GameObject go = scene[i];
+                if (!go.destroyed && go.CompareTag(tag) && go.activeInHierarchy)
                 {
-                    return i;
-                }
-                if (g.transform.parent == null)
-                {
-                    i++;
+                    return go;
                 }
             }
-            return 0;
+            return null;
         }
 
         /// <summary>Objects of a type in the scene (active ones unless asked).</summary>
@@ -73,7 +61,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.components)
                 {
-                    if (!c.destroyed && type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour) || ((Behaviour)c).enabled))
+                    if (!c.destroyed && type.IsInstanceOfType(c))
                     {
                         list.Add(c);
                     }
@@ -225,7 +213,6 @@ namespace UnityEngine
             }
             Sleep(mb);
             StopAllCoroutines(mb);
-            CancelInvoke(mb, null);
             if (mb.awoken)
             {
                 Messages.Send(mb, "OnDestroy");
@@ -283,12 +270,11 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine();
             co.owner = owner;
             co.root = routine;
-            co.method = method;
             co.stack.Push(routine);
             if (owner.owner != null && !owner.owner.activeInHierarchy)
             {
@@ -301,11 +287,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine co, IEnumerator routine, string method)
+        internal static void StopCoroutines(MonoBehaviour owner, Coroutine co, IEnumerator routine)
         {
             foreach (Coroutine c in routines.ToArray())
             {
-                if (c.owner == owner && (c == co || (routine != null && c.root == routine) || (method != null && c.method == method)))
+                if (c.owner == owner && (c == co || (routine != null && c.root == routine)))
                 {
                     c.done = true;
                     routines.Remove(c);
@@ -367,11 +353,6 @@ namespace UnityEngine
                 {
                     co.resumeAt = Time.time + ws.seconds;
                 }
-                WaitForSecondsRealtime wr = y as WaitForSecondsRealtime;
-                if (wr != null)
-                {
-                    co.resumeAt = Time.realtimeSinceStartup + wr.seconds;
-                }
                 return;
             }
         }
@@ -394,17 +375,13 @@ namespace UnityEngine
             {
                 return phase == Phase.EndOfFrame;
             }
-            if (phase != Phase.Update)
+            if (phase != Phase.Update || Time.frameCount <= co.waitFrame)
             {
                 return false;
             }
             if (w is WaitForSeconds)
             {
                 return Time.time >= co.resumeAt;
-            }
-            if (w is WaitForSecondsRealtime)
-            {
-                return Time.realtimeSinceStartup >= co.resumeAt;
             }
             if (w is AsyncOperation)
             {
@@ -414,7 +391,7 @@ namespace UnityEngine
             {
                 return ((Coroutine)w).done;
             }
-            return Time.frameCount > co.waitFrame;
+            return true;
         }
 
         private static void RunRoutines(Phase phase)
@@ -424,44 +401,6 @@ namespace UnityEngine
                 if (!co.done && Ready(co, phase))
                 {
                     Step(co);
-                }
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-        {
-            invokes.Add(new InvokeEntry { target = mb, method = method, at = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            invokes.RemoveAll(e => e.target == (object)mb && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Exists(e => e.target == (object)mb && (method == null || e.method == method));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (Time.time < e.at || !invokes.Contains(e))
-                {
-                    continue;
-                }
-                if (e.repeat >= 0f)
-                {
-                    e.at += Math.Max(e.repeat, Time.deltaTime);
-                }
-                else
-                {
-                    invokes.Remove(e);
-                }
-                if (e.target)
-                {
-                    Messages.Send(e.target, e.method);
                 }
             }
         }
@@ -487,7 +426,7 @@ namespace UnityEngine
                     object r = Messages.Send(mb, "Start");
                     if (r is IEnumerator)
                     {
-                        StartCoroutine(mb, (IEnumerator)r, "Start");
+                        StartCoroutine(mb, (IEnumerator)r);
                     }
                 }
             }
@@ -504,7 +443,6 @@ namespace UnityEngine
             MouseEvents.Run();
             RunMessage("Update", true);
             RunRoutines(Phase.Update);
-            RunInvokes();
             RunMessage("LateUpdate", true);
             RunMessage("OnRenderObject", true);
             RunRoutines(Phase.EndOfFrame);
@@ -539,11 +477,11 @@ namespace UnityEngine
     /// </summary>
     internal static class Messages
     {
-        private static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
         internal static MethodInfo Find(Type type, string name)
         {
-            string key = type.AssemblyQualifiedName + ":" + name;
+            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
             MethodInfo m;
             if (cache.TryGetValue(key, out m))
             {
@@ -566,17 +504,16 @@ namespace UnityEngine
             return m;
         }
 
+        /// <summary>Calls a message that takes no arguments (Awake, Update...), if the script has one.</summary>
         internal static object Send(Object target, string name)
         {
-            return Call(target, name, null);
+            MethodInfo m = Find(target.GetType(), name);
+            return m == null || m.GetParameters().Length != 0 ? null : Call(target, name, null);
         }
 
         internal static void SendIfAny(Object target, string name)
         {
-            if (Find(target.GetType(), name) != null)
-            {
-                Call(target, name, null);
-            }
+            Send(target, name);
         }
 
         /// <summary>Calls the named method; an exception is logged as Unity does.</summary>

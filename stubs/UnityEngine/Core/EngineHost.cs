@@ -8,7 +8,7 @@ namespace UnityEngine
     /// <summary>
     /// The door through which a host program plays the engine's part: folders, screen, scenes, frames, input.
     /// </summary>
-    public static class EngineHost
+    public static partial class EngineHost
     {
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         private static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();

@@ -61,8 +61,6 @@ namespace UnityEngine
             set { tagName = value ?? "Untagged"; }
         }
 
-        public bool isStatic { get; set; }
-
         public bool CompareTag(string t)
         {
             return tagName == t;
@@ -91,11 +89,6 @@ namespace UnityEngine
         {
             get { return activeInHierarchy; }
             set { SetActive(value); }
-        }
-
-        public SceneManagement.Scene scene
-        {
-            get { return SceneManagement.SceneManager.GetActiveScene(); }
         }
 
         public void SetActive(bool value)
@@ -169,12 +162,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -304,24 +291,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    list.AddRange(t.gameObject.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
         public void SendMessage(string methodName)
         {
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -357,22 +326,23 @@ namespace UnityEngine
             {
                 return null;
             }
+            bool rooted = name.StartsWith("/");
             string path = name.TrimStart('/');
             int slash = path.IndexOf('/');
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy)
+                if (!go.activeInHierarchy || (rooted && go.transform.parent != null))
                 {
                     continue;
                 }
                 if (slash < 0)
                 {
-                    if (go.name == path && (!name.StartsWith("/") || go.transform.parent == null))
+                    if (go.name == path)
                     {
                         return go;
                     }
                 }
-                else if (go.transform.parent == null && go.name == path.Substring(0, slash))
+                else if (go.name == path.Substring(0, slash))
                 {
                     Transform t = go.transform.Find(path.Substring(slash + 1));
                     if (t != null && t.gameObject.activeInHierarchy)

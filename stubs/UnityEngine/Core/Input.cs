@@ -34,11 +34,6 @@ namespace UnityEngine
             get { return pressed.Count > 0 || buttonsDown[0] || buttonsDown[1] || buttonsDown[2]; }
         }
 
-        public static bool anyKey
-        {
-            get { return held.Count > 0 || buttons[0] || buttons[1] || buttons[2]; }
-        }
-
         public static bool GetKey(KeyCode key)
         {
             return held.Contains(key);

@@ -87,45 +87,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static void SetInt(string key, int value)
-        {
-            Set(key, value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            int r;
-            return int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float r;
-            return float.TryParse(GetString(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-        }
-
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void Save()

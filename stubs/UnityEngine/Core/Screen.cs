@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
     }
 
     /// <summary>
@@ -28,24 +27,16 @@ namespace UnityEngine
             get { return h; }
         }
 
-        public static bool fullScreen { get; set; }
-
-        public static float dpi
-        {
-            get { return 96f; }
-        }
-
         /// <summary>The display size, as the host set it.</summary>
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = w, height = h, refreshRate = 60 }; }
+            get { return new Resolution { width = w, height = h }; }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             w = width;
             h = height;
-            fullScreen = fullscreen;
         }
 
         internal static void SetSize(int width, int height)
@@ -53,13 +44,6 @@ namespace UnityEngine
             w = width;
             h = height;
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        LinuxPlayer = 13
     }
 
     /// <summary>
@@ -78,29 +62,10 @@ namespace UnityEngine
             get { return "1.0.0"; }
         }
 
-        public static string productName
-        {
-            get { return "Zenrovik"; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
         }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.WindowsPlayer; }
-        }
-
-        public static int targetFrameRate { get; set; }
-
-        public static bool runInBackground { get; set; }
 
         /// <summary>True once Quit was called; the host ends its loop.</summary>
         internal static bool isQuitting;

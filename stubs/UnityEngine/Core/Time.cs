@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; }
 
-        public static float fixedDeltaTime { get; set; } = Step;
-
         public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; private set; }
@@ -26,11 +24,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup
         {
             get { return (float)Engine.clock.Elapsed.TotalSeconds; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
         }
 
         internal static void Advance()

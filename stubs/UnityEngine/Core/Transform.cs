@@ -21,8 +21,6 @@ namespace UnityEngine
         private Quaternion localRot = Quaternion.identity;
         private Vector3 localScl = Vector3.one;
 
-        public bool hasChanged { get; set; }
-
         /// <summary>Takes the place of another Transform on the same object (a RectTransform replacing it).</summary>
         internal void TakeOver(Transform old)
         {
@@ -100,7 +98,6 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            hasChanged = true;
             Engine.ParentChanged(gameObject, wasActive);
         }
 
@@ -168,19 +165,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentT == null ? Engine.RootIndex(gameObject) : parentT.children.IndexOf(this);
-        }
-
         public virtual void SetSiblingIndex(int index)
         {
             if (parentT == null)
@@ -190,11 +174,6 @@ namespace UnityEngine
             List<Transform> list = parentT.children;
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()
@@ -213,8 +192,7 @@ namespace UnityEngine
             set
             {
                 localPos = value;
-                hasChanged = true;
-            }
+                }
         }
 
         public virtual Quaternion localRotation
@@ -223,8 +201,7 @@ namespace UnityEngine
             set
             {
                 localRot = value;
-                hasChanged = true;
-            }
+                }
         }
 
         public virtual Vector3 localScale
@@ -233,8 +210,7 @@ namespace UnityEngine
             set
             {
                 localScl = value;
-                hasChanged = true;
-            }
+                }
         }
 
         public Vector3 localEulerAngles
@@ -451,10 +427,5 @@ namespace UnityEngine
             }
         }
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r)
-        {
-            position = p;
-            rotation = r;
-        }
     }
 }

@@ -48,11 +48,6 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public interface IDropHandler : IEventSystemHandler
-    {
-        void OnDrop(PointerEventData eventData);
-    }
-
     public interface IScrollHandler : IEventSystemHandler
     {
         void OnScroll(PointerEventData eventData);
@@ -68,40 +63,13 @@ namespace UnityEngine.EventSystems
         void OnDeselect(BaseEventData eventData);
     }
 
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-        void OnSubmit(BaseEventData eventData);
-    }
-
     /// <summary>
-    /// What an event carries: the event system it came from.
+    /// What every event carries (made for an event system).
     /// </summary>
     public class BaseEventData
     {
-        private readonly EventSystem system;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            system = eventSystem;
-        }
-
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
-
-        public GameObject selectedObject
-        {
-            get { return system == null ? null : system.currentSelectedGameObject; }
-            set
-            {
-                if (system != null)
-                {
-                    system.SetSelectedGameObject(value, this);
-                }
-            }
         }
     }
 
@@ -111,16 +79,7 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
-        public int index;
-        public int depth;
-        public int sortingOrder;
         public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return gameObject != null; }
-        }
     }
 
     /// <summary>
@@ -144,8 +103,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject pointerPress { get; set; }
 
-        public GameObject rawPointerPress { get; set; }
-
         public GameObject lastPress { get; private set; }
 
         public GameObject pointerDrag { get; set; }
@@ -157,8 +114,6 @@ namespace UnityEngine.EventSystems
         public List<GameObject> hovered;
 
         public bool eligibleForClick { get; set; }
-
-        public int pointerId { get; set; }
 
         public Vector2 position { get; set; }
 
@@ -176,20 +131,14 @@ namespace UnityEngine.EventSystems
 
         public InputButton button { get; set; }
 
-        public Camera enterEventCamera
-        {
-            get { return Camera(pointerCurrentRaycast.gameObject); }
-        }
-
         public Camera pressEventCamera
         {
-            get { return Camera(pointerPressRaycast.gameObject); }
-        }
-
-        private static Camera Camera(GameObject go)
-        {
-            Canvas c = go == null ? null : go.GetComponentInParent<Canvas>();
-            return c == null ? null : c.EventCamera;
+            get
+            {
+                GameObject go = pointerPressRaycast.gameObject;
+                Canvas c = go == null ? null : go.GetComponentInParent<Canvas>();
+                return c == null ? null : c.EventCamera;
+            }
         }
 
         /// <summary>Sets the pressed object, remembering the one before.</summary>
@@ -250,11 +199,6 @@ namespace UnityEngine.EventSystems
             get { return (h, d) => h.OnEndDrag((PointerEventData)d); }
         }
 
-        public static EventFunction<IDropHandler> dropHandler
-        {
-            get { return (h, d) => h.OnDrop((PointerEventData)d); }
-        }
-
         public static EventFunction<IScrollHandler> scrollHandler
         {
             get { return (h, d) => h.OnScroll((PointerEventData)d); }
@@ -268,11 +212,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IDeselectHandler> deselectHandler
         {
             get { return (h, d) => h.OnDeselect(d); }
-        }
-
-        public static EventFunction<ISubmitHandler> submitHandler
-        {
-            get { return (h, d) => h.OnSubmit(d); }
         }
 
         /// <summary>The handlers of kind T on the object: enabled components of an active object.</summary>

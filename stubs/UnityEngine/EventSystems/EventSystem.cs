@@ -10,10 +10,6 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake()
-        {
-        }
-
         protected virtual void OnEnable()
         {
         }
@@ -23,10 +19,6 @@ namespace UnityEngine.EventSystems
         }
 
         protected virtual void OnDisable()
-        {
-        }
-
-        protected virtual void OnDestroy()
         {
         }
 
@@ -66,8 +58,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject firstSelectedGameObject { get; set; }
-
         public GameObject currentSelectedGameObject
         {
             get { return selected; }
@@ -105,7 +95,7 @@ namespace UnityEngine.EventSystems
         {
             if (selecting)
             {
-                Debug.LogError("Attempting to select " + selected + "while already selecting an object.");
+                Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
                 return;
             }
             if (selected == this.selected)
@@ -178,17 +168,9 @@ namespace UnityEngine.EventSystems
                 }
             }
             found.Sort((a, b) => b.Key.CompareTo(a.Key));
-            for (int i = 0; i < found.Count; i++)
+            foreach (KeyValuePair<long, Graphic> f in found)
             {
-                Canvas c = found[i].Value.canvas;
-                raycastResults.Add(new RaycastResult
-                {
-                    gameObject = found[i].Value.gameObject,
-                    index = i,
-                    depth = found.Count - i,
-                    sortingOrder = c.sortingOrder,
-                    screenPosition = eventData.position
-                });
+                raycastResults.Add(new RaycastResult { gameObject = f.Value.gameObject, screenPosition = eventData.position });
             }
         }
 
@@ -239,13 +221,12 @@ namespace UnityEngine.EventSystems
                 buttons = new PointerEventData[3];
                 for (int i = 0; i < 3; i++)
                 {
-                    buttons[i] = new PointerEventData(es) { button = (PointerEventData.InputButton)i, pointerId = -1 - i, position = Input.mousePosition };
+                    buttons[i] = new PointerEventData(es) { button = (PointerEventData.InputButton)i, position = Input.mousePosition };
                 }
             }
             Vector2 pos = Input.mousePosition;
             List<RaycastResult> hits = new List<RaycastResult>();
-            buttons[0].position = pos;
-            es.RaycastAll(buttons[0], hits);
+            es.RaycastAll(new PointerEventData(es) { position = pos }, hits);
             RaycastResult hit = hits.Count > 0 ? hits[0] : new RaycastResult();
             GameObject over = hit.gameObject;
             for (int i = 0; i < 3; i++)
@@ -296,7 +277,6 @@ namespace UnityEngine.EventSystems
             d.clickCount = pressed == d.lastPress && now - d.clickTime < 0.3f ? d.clickCount + 1 : 1;
             d.clickTime = now;
             d.SetPress(pressed);
-            d.rawPointerPress = over;
             d.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
         }
 
@@ -310,7 +290,6 @@ namespace UnityEngine.EventSystems
             }
             d.eligibleForClick = false;
             d.SetPress(null);
-            d.rawPointerPress = null;
             if (d.pointerDrag != null && d.dragging)
             {
                 ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.endDragHandler);
@@ -339,7 +318,6 @@ namespace UnityEngine.EventSystems
                 ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerUpHandler);
                 d.eligibleForClick = false;
                 d.SetPress(null);
-                d.rawPointerPress = null;
             }
             ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.dragHandler);
         }

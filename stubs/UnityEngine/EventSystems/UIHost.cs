@@ -37,7 +37,6 @@ namespace UnityEngine.EventSystems
                 pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             }
             d.SetPress(pressed);
-            d.rawPointerPress = go;
             ExecuteEvents.Execute(pressed, d, ExecuteEvents.pointerUpHandler);
             if (pressed != null && pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(go))
             {

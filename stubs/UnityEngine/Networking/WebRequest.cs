@@ -89,7 +89,6 @@ namespace UnityEngine.Networking
         private UnityWebRequestAsyncOperation operation;
         private volatile bool done;
         private volatile string failure;
-        private volatile bool networkFailure;
 
         public UnityWebRequest(string url, string method)
         {
@@ -116,16 +115,6 @@ namespace UnityEngine.Networking
         public string error
         {
             get { return failure; }
-        }
-
-        public bool isNetworkError
-        {
-            get { return done && networkFailure; }
-        }
-
-        public bool isHttpError
-        {
-            get { return done && !networkFailure && responseCode >= 400; }
         }
 
         public float downloadProgress
@@ -194,7 +183,6 @@ namespace UnityEngine.Networking
                     }
                     else
                     {
-                        networkFailure = true;
                         failure = "Cannot connect to destination host";
                     }
                 }
@@ -213,12 +201,10 @@ namespace UnityEngine.Networking
             }
             catch (OperationCanceledException)
             {
-                networkFailure = true;
                 failure = cancel.IsCancellationRequested && timeout > 0 ? "Request timeout" : "Request aborted";
             }
             catch (Exception e)
             {
-                networkFailure = true;
                 failure = "Cannot connect to destination host (" + e.Message + ")";
             }
             downloadHandler.isDone = true;

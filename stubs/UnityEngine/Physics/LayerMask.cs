@@ -45,11 +45,6 @@ namespace UnityEngine
             return System.Array.IndexOf(names, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public Collider collider { get; internal set; }
 
-        public int triangleIndex { get; internal set; }
-
         public Transform transform
         {
             get { return collider == null ? null : collider.transform; }
@@ -35,8 +33,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int AllLayers = -1;
 
         public static bool queriesHitBackfaces { get; set; }
 
@@ -132,7 +128,7 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(typeof(Collider), false))
             {
                 Collider c = (Collider)o;
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && q == QueryTriggerInteraction.Ignore))
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -150,7 +146,6 @@ namespace UnityEngine
     /// <summary>A shape that rays can hit.</summary>
     public abstract class Collider : Behaviour
     {
-        public bool isTrigger { get; set; }
 
         public abstract Bounds bounds { get; }
 
@@ -259,7 +254,6 @@ namespace UnityEngine
             hitInfo.distance = dist;
             hitInfo.normal = toLocal.transpose.MultiplyVector(n).normalized;
             hitInfo.collider = this;
-            hitInfo.triangleIndex = -1;
             return true;
         }
     }
@@ -350,7 +344,6 @@ namespace UnityEngine
                     hitInfo.distance = dist;
                     hitInfo.normal = n.normalized;
                     hitInfo.collider = this;
-                    hitInfo.triangleIndex = i / 3;
                 }
             }
             return found;

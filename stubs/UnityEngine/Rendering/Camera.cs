@@ -49,31 +49,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Engine.SceneObjects())
-                {
-                    if (go.CompareTag("MainCamera") && go.activeInHierarchy)
-                    {
-                        Camera c = go.GetComponent<Camera>();
-                        if (c != null && c.enabled)
-                        {
-                            return c;
-                        }
-                    }
-                }
-                return null;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Object o in Engine.FindAll(typeof(Camera), false))
-                {
-                    list.Add((Camera)o);
-                }
-                return list.ToArray();
+                GameObject go = Engine.FirstWithTag("MainCamera");
+                return go == null ? null : go.GetComponent<Camera>();
             }
         }
 
@@ -121,11 +98,6 @@ namespace UnityEngine
             set { aspectValue = value; }
         }
 
-        public void ResetAspect()
-        {
-            aspectValue = null;
-        }
-
         public Matrix4x4 projectionMatrix
         {
             get
@@ -147,17 +119,6 @@ namespace UnityEngine
         public void ResetProjectionMatrix()
         {
             projection = null;
-        }
-
-        /// <summary>World to camera space (camera looks down -z, as OpenGL).</summary>
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix
-        {
-            get { return worldToCameraMatrix.inverse; }
         }
 
         /// <summary>Nothing is drawn; the target texture gets the clear color.</summary>

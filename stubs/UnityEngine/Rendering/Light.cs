@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public LightShadows shadows { get; set; }
 
-        public float shadowStrength { get; set; } = 1f;
-
-        public float bounceIntensity { get; set; } = 1f;
-
         public Texture cookie { get; set; }
 
         public int cullingMask { get; set; } = -1;

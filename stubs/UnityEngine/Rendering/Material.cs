@@ -71,22 +71,6 @@ namespace UnityEngine
             set { SetTextureScale("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(keywords).ToArray(); }
-            set
-            {
-                keywords.Clear();
-                keywords.UnionWith(value);
-            }
-        }
-
         /// <summary>Copies the shader and every property of another material.</summary>
         public void CopyPropertiesFromMaterial(Material mat)
         {
@@ -142,21 +126,6 @@ namespace UnityEngine
             props[nameId] = (float)value;
         }
 
-        public int GetInt(string nameId)
-        {
-            return (int)Get(nameId, 0f);
-        }
-
-        public void SetVector(string nameId, Vector4 value)
-        {
-            props[nameId] = value;
-        }
-
-        public Vector4 GetVector(string nameId)
-        {
-            return Get(nameId, Vector4.zero);
-        }
-
         public void SetTexture(string nameId, Texture value)
         {
             props[nameId] = value;
@@ -179,18 +148,6 @@ namespace UnityEngine
             return new Vector2(v.x, v.y);
         }
 
-        public void SetTextureOffset(string nameId, Vector2 offset)
-        {
-            Vector4 v = ST(nameId);
-            st[nameId] = new Vector4(v.x, v.y, offset.x, offset.y);
-        }
-
-        public Vector2 GetTextureOffset(string nameId)
-        {
-            Vector4 v = ST(nameId);
-            return new Vector2(v.z, v.w);
-        }
-
         private Vector4 ST(string nameId)
         {
             Vector4 v;
@@ -205,11 +162,6 @@ namespace UnityEngine
         public void DisableKeyword(string keyword)
         {
             keywords.Remove(keyword);
-        }
-
-        public bool IsKeywordEnabled(string keyword)
-        {
-            return keywords.Contains(keyword);
         }
 
         /// <summary>Nothing is drawn: the pass is accepted.</summary>

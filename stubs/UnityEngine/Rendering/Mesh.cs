@@ -23,7 +23,6 @@ namespace UnityEngine
         private Vector4[] tans = new Vector4[0];
         private Vector2[] uv0 = new Vector2[0];
         private Vector2[] uv1 = new Vector2[0];
-        private Color[] cols = new Color[0];
         private List<int[]> subs = new List<int[]> { new int[0] };
         private Bounds box;
 
@@ -52,12 +51,6 @@ namespace UnityEngine
             set { norms = Fit(value); }
         }
 
-        public Vector4[] tangents
-        {
-            get { return (Vector4[])tans.Clone(); }
-            set { tans = Fit(value); }
-        }
-
         public Vector2[] uv
         {
             get { return (Vector2[])uv0.Clone(); }
@@ -68,12 +61,6 @@ namespace UnityEngine
         {
             get { return (Vector2[])uv1.Clone(); }
             set { uv1 = Fit(value); }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])cols.Clone(); }
-            set { cols = Fit(value); }
         }
 
         /// <summary>All sub-meshes' triangles; setting makes one sub-mesh.</summary>
@@ -92,6 +79,7 @@ namespace UnityEngine
             {
                 Check(value);
                 subs = new List<int[]> { value == null ? new int[0] : (int[])value.Clone() };
+                RecalculateBounds();
             }
         }
 
@@ -170,23 +158,6 @@ namespace UnityEngine
             return (int[])subs[submesh].Clone();
         }
 
-        public void SetVertices(List<Vector3> v)
-        {
-            vertices = v.ToArray();
-        }
-
-        public void SetUVs(int channel, List<Vector2> v)
-        {
-            if (channel == 0)
-            {
-                uv = v.ToArray();
-            }
-            else
-            {
-                uv2 = v.ToArray();
-            }
-        }
-
         public void Clear()
         {
             Clear(true);
@@ -199,7 +170,6 @@ namespace UnityEngine
             tans = new Vector4[0];
             uv0 = new Vector2[0];
             uv1 = new Vector2[0];
-            cols = new Color[0];
             subs = new List<int[]> { new int[0] };
             box = new Bounds();
         }
@@ -209,10 +179,6 @@ namespace UnityEngine
         }
 
         public void Optimize()
-        {
-        }
-
-        public void UploadMeshData(bool markNoLongerReadable)
         {
         }
 
@@ -317,9 +283,8 @@ namespace UnityEngine
             List<Vector3> n = new List<Vector3>();
             List<Vector2> u = new List<Vector2>();
             List<Vector2> u2 = new List<Vector2>();
-            List<Color> c = new List<Color>();
             List<int[]> parts = new List<int[]>();
-            bool hasN = true, hasU = true, hasU2 = true, hasC = true;
+            bool hasN = true, hasU = true, hasU2 = true;
             foreach (CombineInstance ci in combine)
             {
                 if (ci.mesh == null)
@@ -336,14 +301,12 @@ namespace UnityEngine
                 hasN &= m.norms.Length == m.verts.Length;
                 hasU &= m.uv0.Length == m.verts.Length;
                 hasU2 &= m.uv1.Length == m.verts.Length;
-                hasC &= m.cols.Length == m.verts.Length;
                 foreach (Vector3 p in m.norms)
                 {
                     n.Add(mat.MultiplyVector(p).normalized);
                 }
                 u.AddRange(m.uv0);
                 u2.AddRange(m.uv1);
-                c.AddRange(m.cols);
                 int[] src = m.subs[Mathf.Clamp(ci.subMeshIndex, 0, m.subs.Count - 1)];
                 int[] t = new int[src.Length];
                 for (int i = 0; i < src.Length; i++)
@@ -357,7 +320,6 @@ namespace UnityEngine
             norms = hasN ? n.ToArray() : new Vector3[0];
             uv0 = hasU ? u.ToArray() : new Vector2[0];
             uv1 = hasU2 ? u2.ToArray() : new Vector2[0];
-            cols = hasC ? c.ToArray() : new Color[0];
             if (mergeSubMeshes)
             {
                 List<int> all = new List<int>();

@@ -120,14 +120,7 @@ namespace UnityEngine
 
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
 
-        public bool receiveShadows { get; set; } = true;
-
         public int sortingOrder { get; set; }
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
 
         /// <summary>The local bounds of what is drawn.</summary>
         internal virtual Bounds LocalBounds()
@@ -164,10 +157,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-
-        public Transform[] bones { get; set; } = new Transform[0];
-
-        public Transform rootBone { get; set; }
 
         internal override Bounds LocalBounds()
         {

@@ -15,16 +15,17 @@ namespace UnityEngine
         /// <summary>Pixels, bottom row first, as Unity keeps them.</summary>
         internal Color[] pixels = new Color[0];
 
-        public virtual int width
+        /// <summary>Width in pixels; setting it makes a new blank image (as for a render texture).</summary>
+        public int width
         {
             get { return w; }
-            set { w = value; }
+            set { Allocate(value, h); }
         }
 
-        public virtual int height
+        public int height
         {
             get { return h; }
-            set { h = value; }
+            set { Allocate(w, value); }
         }
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
@@ -318,18 +319,6 @@ namespace UnityEngine
             }
         }
 
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                for (int i = 0; i < t.pixels.Length; i++)
-                {
-                    t.pixels[i] = Color.white;
-                }
-                return t;
-            }
-        }
     }
 
     /// <summary>
@@ -357,26 +346,7 @@ namespace UnityEngine
 
         public RenderTextureFormat format { get; set; }
 
-        public int antiAliasing { get; set; } = 1;
-
-        public override int width
-        {
-            get { return w; }
-            set { Allocate(value, h); }
-        }
-
-        public override int height
-        {
-            get { return h; }
-            set { Allocate(w, value); }
-        }
-
         public bool Create()
-        {
-            return true;
-        }
-
-        public bool IsCreated()
         {
             return true;
         }
@@ -436,10 +406,6 @@ namespace UnityEngine
 
         public Vector2 pivot { get; private set; }
 
-        public float pixelsPerUnit { get; private set; }
-
-        public Vector4 border { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return Create(texture, rect, pivot, 100f);
@@ -451,7 +417,6 @@ namespace UnityEngine
             s.texture = texture;
             s.rect = rect;
             s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            s.pixelsPerUnit = pixelsPerUnit;
             s.name = texture != null ? texture.name : "";
             return s;
         }

@@ -43,7 +43,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Loads from the folder the host set (EngineHost.ResourcesRoot): .prefab views become
-    /// GameObjects, .png/.jpg textures (or sprites), .mat materials, any other file a TextAsset.
+    /// GameObjects, .png/.jpg textures (or sprites), .mat materials, .asset files a ScriptableObject
+    /// or RenderTexture ("class: Name" then "field = value" lines), any other file a TextAsset.
     /// A path with no file gives null. Each asset is loaded once and then shared.
     /// </summary>
     public static class Resources
@@ -126,10 +127,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
         private static bool Fits(string file, Type type)
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();
@@ -146,9 +143,13 @@ namespace UnityEngine
             {
                 return ext == ".mat";
             }
+            if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(RenderTexture))
+            {
+                return ext == ".asset";
+            }
             if (type == typeof(TextAsset))
             {
-                return ext != ".prefab" && ext != ".mat" && !image;
+                return ext != ".prefab" && ext != ".mat" && ext != ".asset" && !image;
             }
             return type == typeof(Object);
         }
@@ -210,6 +211,15 @@ namespace UnityEngine
             else if (ext == ".mat")
             {
                 o = ReadMaterial(File.ReadAllLines(file));
+                o.name = assetName;
+            }
+            else if (ext == ".asset")
+            {
+                o = ViewLoader.LoadAsset(File.ReadAllLines(file), type);
+                if (o == null)
+                {
+                    return null;
+                }
                 o.name = assetName;
             }
             else

@@ -14,11 +14,6 @@ namespace UnityEngine.SceneManagement
             get { return sceneName; }
         }
 
-        public bool isLoaded
-        {
-            get { return sceneName != null; }
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             List<GameObject> list = Engine.SceneObjects().FindAll(g => g.transform.parent == null);

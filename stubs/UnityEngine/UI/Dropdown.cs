@@ -56,16 +56,9 @@ namespace UnityEngine.UI
 
         public Text captionText { get; set; }
 
-        public Image captionImage { get; set; }
-
         public List<OptionData> options
         {
             get { return optionList; }
-            set
-            {
-                optionList = value;
-                RefreshShownValue();
-            }
         }
 
         public DropdownEvent onValueChanged
@@ -78,11 +71,6 @@ namespace UnityEngine.UI
         {
             get { return valueV; }
             set { Set(value, true); }
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
         }
 
         private void Set(int input, bool notify)
@@ -99,7 +87,7 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Shows the chosen option's text and image in the caption.</summary>
+        /// <summary>Shows the chosen option's text in the caption.</summary>
         public void RefreshShownValue()
         {
             OptionData data = valueV >= 0 && valueV < optionList.Count ? optionList[valueV] : new OptionData();
@@ -107,35 +95,6 @@ namespace UnityEngine.UI
             {
                 captionText.text = data.text ?? "";
             }
-            if (captionImage != null)
-            {
-                captionImage.sprite = data.image;
-                captionImage.enabled = data.image != null;
-            }
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            optionList.AddRange(options);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (string s in options)
-            {
-                optionList.Add(new OptionData(s));
-            }
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
-        {
-            foreach (Sprite s in options)
-            {
-                optionList.Add(new OptionData(s));
-            }
-            RefreshShownValue();
         }
 
         public void ClearOptions()

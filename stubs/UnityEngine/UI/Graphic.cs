@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.UI.Graphic, MaskableGraphic, Text, Image, RawImage; UnityEngine.TextAnchor): plain stand-in, see README.
+// Stands in for the Unity engine (UnityEngine.UI.Graphic, Text, Image, RawImage; UnityEngine.TextAnchor): plain stand-in, see README.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -20,7 +20,7 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// Something a canvas shows: a colour, a material, and whether raycasts (clicks) find it.
+    /// Something a canvas shows: a colour, and whether raycasts (clicks) find it.
     /// Nothing is drawn.
     /// </summary>
     public abstract class Graphic : UIBehaviour
@@ -40,13 +40,6 @@ namespace UnityEngine.UI
             set { raycastTargetV = value; }
         }
 
-        public virtual Material material { get; set; }
-
-        public virtual Texture mainTexture
-        {
-            get { return null; }
-        }
-
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
@@ -59,15 +52,10 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable { get; set; } = true;
-    }
-
     /// <summary>
     /// A text label.
     /// </summary>
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         private string textV = "";
 
@@ -77,15 +65,13 @@ namespace UnityEngine.UI
             set { textV = value ?? ""; }
         }
 
-        public int fontSize { get; set; } = 14;
-
         public TextAnchor alignment { get; set; }
     }
 
     /// <summary>
     /// A sprite, possibly filled in part (fillAmount).
     /// </summary>
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         private float fill = 1f;
 
@@ -96,25 +82,13 @@ namespace UnityEngine.UI
             get { return fill; }
             set { fill = Mathf.Clamp01(value); }
         }
-
-        public override Texture mainTexture
-        {
-            get { return sprite == null ? null : sprite.texture; }
-        }
     }
 
     /// <summary>
-    /// A texture shown as it is (uvRect picks the part).
+    /// A texture shown as it is.
     /// </summary>
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture { get; set; }
-
-        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-        public override Texture mainTexture
-        {
-            get { return texture; }
-        }
     }
 }

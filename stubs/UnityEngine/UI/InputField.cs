@@ -63,11 +63,6 @@ namespace UnityEngine.UI
             set { ended = value; }
         }
 
-        public bool isFocused
-        {
-            get { return focused; }
-        }
-
         public Text textComponent
         {
             get { return textComponentV; }

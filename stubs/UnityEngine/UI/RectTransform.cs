@@ -10,20 +10,6 @@ namespace UnityEngine
     /// </summary>
     public class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
-
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
-        }
-
         private Vector2 anchorMinV = new Vector2(0.5f, 0.5f);
         private Vector2 anchorMaxV = new Vector2(0.5f, 0.5f);
         private Vector2 pivotV = new Vector2(0.5f, 0.5f);
@@ -37,19 +23,31 @@ namespace UnityEngine
         public Vector2 anchorMin
         {
             get { return anchorMinV; }
-            set { Keep(() => anchorMinV = value); }
+            set
+            {
+                Anchored();
+                anchorMinV = value;
+            }
         }
 
         public Vector2 anchorMax
         {
             get { return anchorMaxV; }
-            set { Keep(() => anchorMaxV = value); }
+            set
+            {
+                Anchored();
+                anchorMaxV = value;
+            }
         }
 
         public Vector2 pivot
         {
             get { return pivotV; }
-            set { Keep(() => pivotV = value); }
+            set
+            {
+                Anchored();
+                pivotV = value;
+            }
         }
 
         public Vector2 sizeDelta
@@ -65,16 +63,6 @@ namespace UnityEngine
             {
                 Anchored();
                 anchoredV = new Vector3(value.x, value.y, anchoredV.z);
-            }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return Anchored(); }
-            set
-            {
-                fresh = false;
-                anchoredV = value;
             }
         }
 
@@ -108,14 +96,6 @@ namespace UnityEngine
                 Vector2 s = Size();
                 return new Rect(-pivotV.x * s.x, -pivotV.y * s.y, s.x, s.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 sd = sizeDeltaV;
-            sd[i] = size - ParentSize()[i] * (anchorMaxV[i] - anchorMinV[i]);
-            sizeDeltaV = sd;
         }
 
         /// <summary>Corners in world space: bottom left, top left, top right, bottom right.</summary>
@@ -213,6 +193,7 @@ namespace UnityEngine
             return c != null && c.renderMode != RenderMode.WorldSpace && c.isRootCanvas ? c : null;
         }
 
+        /// <summary>The anchored position; the first time, taken from the local position of the replaced Transform.</summary>
         private Vector3 Anchored()
         {
             if (fresh)
@@ -223,13 +204,6 @@ namespace UnityEngine
                 anchoredV = new Vector3(lp.x - r.x, lp.y - r.y, lp.z);
             }
             return anchoredV;
-        }
-
-        /// <summary>Runs a change of anchors or pivot after reading the anchored position (which then stands).</summary>
-        private void Keep(Action change)
-        {
-            Anchored();
-            change();
         }
 
         /// <summary>The size of the rectangle: the stretched part of the parent plus sizeDelta.</summary>
@@ -263,25 +237,18 @@ namespace UnityEngine
             return pr.min + Vector2.Scale(pr.size, a);
         }
 
-        /// <summary>The rectangle on the screen (pixels), from the corners in the root canvas's space.</summary>
+        /// <summary>The rectangle on the screen (pixels): its corners seen through the canvas's camera.</summary>
         internal Rect ScreenRect()
         {
-            Canvas root = null;
-            for (Transform t = this; t != null; t = t.parent)
-            {
-                Canvas c = t.GetComponent<Canvas>();
-                if (c != null && c.isRootCanvas)
-                {
-                    root = c;
-                }
-            }
+            Canvas canvas = GetComponentInParent<Canvas>();
+            Camera cam = canvas == null ? null : canvas.EventCamera;
             Vector3[] corners = new Vector3[4];
             GetWorldCorners(corners);
             Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
             Vector2 max = new Vector2(float.MinValue, float.MinValue);
             for (int i = 0; i < 4; i++)
             {
-                Vector2 p = RectTransformUtility.WorldToScreenPoint(root == null ? null : root.EventCamera, corners[i]);
+                Vector2 p = RectTransformUtility.WorldToScreenPoint(cam, corners[i]);
                 min = Vector2.Min(min, p);
                 max = Vector2.Max(max, p);
             }
@@ -310,7 +277,7 @@ namespace UnityEngine
         {
             worldPoint = Vector3.zero;
             Ray ray = cam == null
-                ? new Ray(new Vector3(screenPoint.x, screenPoint.y, -100f), Vector3.forward)
+                ? new Ray(new Vector3(screenPoint.x, screenPoint.y, rect.position.z - 1f), Vector3.forward)
                 : cam.ScreenPointToRay(new Vector3(screenPoint.x, screenPoint.y, 0f));
             Plane plane = new Plane(rect.rotation * Vector3.back, rect.position);
             float d;
@@ -332,12 +299,6 @@ namespace UnityEngine
             }
             localPoint = rect.InverseTransformPoint(w);
             return true;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine.UI
 {
     /// <summary>
     /// Moves its content inside the viewport by drag and wheel, kept within the content's
-    /// bounds; normalizedPosition is where the view stands (0 left/bottom, 1 right/top).
+    /// bounds; the normalized position is where the view stands (0 left/bottom, 1 right/top).
     /// </summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
@@ -29,8 +29,6 @@ namespace UnityEngine.UI
 
         public RectTransform content { get; set; }
 
-        public RectTransform viewport { get; set; }
-
         public bool horizontal { get; set; } = true;
 
         public bool vertical { get; set; } = true;
@@ -45,29 +43,13 @@ namespace UnityEngine.UI
 
         private RectTransform View
         {
-            get { return viewport != null ? viewport : (RectTransform)transform; }
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalized(value.x, 0);
-                SetNormalized(value.y, 1);
-            }
+            get { return (RectTransform)transform; }
         }
 
         public float horizontalNormalizedPosition
         {
             get { return GetNormalized(0); }
             set { SetNormalized(value, 0); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return GetNormalized(1); }
-            set { SetNormalized(value, 1); }
         }
 
         /// <summary>The content's rectangle in the viewport's space.</summary>
@@ -136,7 +118,7 @@ namespace UnityEngine.UI
             content.localPosition += content.parent.InverseTransformVector(View.TransformVector(fix));
             if (content.anchoredPosition != before)
             {
-                changed.Invoke(normalizedPosition);
+                changed.Invoke(new Vector2(GetNormalized(0), GetNormalized(1)));
             }
         }
 

@@ -33,8 +33,6 @@ namespace UnityEngine.UI
 
         public Transition transition { get; set; } = Transition.ColorTint;
 
-        public Graphic targetGraphic { get; set; }
-
         public virtual bool IsInteractable()
         {
             return interactableV;
@@ -370,29 +368,6 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn()
         {
             return Toggles.Exists(t => t.isOn);
-        }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return Toggles.FindAll(t => t.isOn);
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in Toggles.ToArray())
-            {
-                if (sendCallback)
-                {
-                    t.isOn = false;
-                }
-                else
-                {
-                    t.SetIsOnWithoutNotify(false);
-                }
-            }
-            allowSwitchOff = old;
         }
     }
 }

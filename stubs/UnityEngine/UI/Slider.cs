@@ -70,11 +70,6 @@ namespace UnityEngine.UI
             set { this.value = Mathf.Lerp(min, max, value); }
         }
 
-        public void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         private void Set(float input, bool notify)
         {
             float v = Mathf.Clamp(input, Mathf.Min(min, max), Mathf.Max(min, max));

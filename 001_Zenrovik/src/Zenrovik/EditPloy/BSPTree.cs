@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Zenrovik.SimplePoly;
 using UnityEngine;
 
 namespace Zenrovik.EditPloy {

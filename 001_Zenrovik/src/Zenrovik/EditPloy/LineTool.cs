@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Zenrovik.UModeler;
-using EnumList = Zenrovik.UModeler.EnumList;
 using Vector3  = UnityEngine.Vector3;
 using Vector2  = UnityEngine.Vector2;
 using Color    = UnityEngine.Color;
-using DHConfig = Zenrovik.CustomModeling.PublswConfig;
 
 namespace Zenrovik.EditPloy
 {

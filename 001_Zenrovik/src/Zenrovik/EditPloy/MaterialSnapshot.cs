@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using EnumList = Zenrovik.UModeler.EnumList;
-using GLType = Zenrovik.UModeler.EnumList.GLType;
 using Vector3 = UnityEngine.Vector3;
 using Vector2 = UnityEngine.Vector2;
 using Color = UnityEngine.Color;
 using Bounds = UnityEngine.Bounds;
 using Plane = UnityEngine.Plane;
-using Plugins.cakeslice;
 using Object = System.Object;
 
 namespace Zenrovik.EditPloy

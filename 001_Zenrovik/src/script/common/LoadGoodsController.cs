@@ -1,5 +1,4 @@
 using LitJson;
-using script.task;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

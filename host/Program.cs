@@ -1,0 +1,217 @@
+// The host: plays the Unity engine's part for the program (builds the two scenes, runs frames,
+// delivers typed input). No feature of the program lives here.
+using System;
+using System.IO;
+using System.Linq;
+using Loxodon.Framework.Views;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string work = Path.Combine(Path.GetTempPath(), "zenrovik-host");
+            EngineHost.SetFolders(Path.Combine(work, "Data"), Path.Combine(work, "Persistent"), Path.Combine(work, "StreamingAssets"));
+            EngineHost.ResourcesRoot = FindResources();
+            EngineHost.SetScreen(1920, 1080);
+            EngineHost.RegisterScene("Login", BuildLogin);
+            EngineHost.RegisterScene("Main", BuildMain);
+            EngineHost.LoadScene("Login");
+            EngineHost.RunFrames(1);
+
+            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            string line;
+            while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                try
+                {
+                    Run(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("! " + e.GetType().Name + ": " + e.Message);
+                }
+            }
+            if (!EngineHost.QuitRequested)
+            {
+                EngineHost.Quit();
+            }
+            return 0;
+        }
+
+        /// <summary>The Resources folder of the program, found from the working folder upwards.</summary>
+        private static string FindResources()
+        {
+            for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+            {
+                string p = Path.Combine(d.FullName, "001_Zenrovik", "Resources");
+                if (Directory.Exists(p))
+                {
+                    return p;
+                }
+            }
+            throw new DirectoryNotFoundException("001_Zenrovik/Resources not found above the working folder");
+        }
+
+        /// <summary>Scene A: the persistent UI root, the window manager, the start scripts.</summary>
+        private static void BuildLogin()
+        {
+            new GameObject("IUrl", typeof(IUrl));
+            GameObject root = new GameObject("UIRoot");
+            GameObject uiCamera = Child(root, "UI Camera", typeof(Camera));
+            GameObject canvas = Child(root, "Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            canvas.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
+            canvas.GetComponent<Canvas>().worldCamera = uiCamera.GetComponent<Camera>();
+            canvas.GetComponent<CanvasScaler>().uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+            canvas.AddComponent<GlobalWindowManager>();
+            GameObject top = Child(root, "TopCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
+            GameObject tips = Child(top, "tipsPanel", typeof(RectTransform));
+            Child(tips, "Instruction", typeof(RectTransform), typeof(Text));
+            tips.SetActive(false);
+            Child(top, "EditorBtn", typeof(RectTransform), typeof(Image), typeof(Button)).SetActive(false);
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            new GameObject("AppInitScript", typeof(AppInitScript));
+            new GameObject("SystemEvt", typeof(SystemEvt));
+            new GameObject("LogOutAccount", typeof(LogOutAccount));
+            root.AddComponent<StartInit>();
+        }
+
+        /// <summary>Scene "Main": the editor.</summary>
+        private static void BuildMain()
+        {
+            GameObject cam = new GameObject("Main Camera", typeof(Camera));
+            cam.tag = "MainCamera";
+            new GameObject("Directional Light", typeof(Light)).GetComponent<Light>().type = LightType.Directional;
+            if (EventSystem.current == null)
+            {
+                new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            }
+            new GameObject("SystemInit", typeof(SystemInit));
+            new GameObject("Main", typeof(global::Main));
+        }
+
+        private static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            GameObject go = new GameObject(name, components);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        private static void Run(string line)
+        {
+            string[] w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (w[0])
+            {
+                case "frames":
+                    EngineHost.RunFrames(int.Parse(w[1]));
+                    break;
+                case "click":
+                    Console.WriteLine(UIHost.Click(Find(w[1])) ? "clicked " + w[1] : "no click handler on " + w[1]);
+                    EngineHost.RunFrames(1);
+                    break;
+                case "type":
+                    UIHost.Type(Find(w[1]), w.Length > 2 ? w[2] : "");
+                    EngineHost.RunFrames(1);
+                    break;
+                case "toggle":
+                    Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on";
+                    EngineHost.RunFrames(1);
+                    break;
+                case "mouse":
+                    EngineHost.SetMousePosition(float.Parse(w[1]), float.Parse(w[2]));
+                    EngineHost.RunFrames(1);
+                    break;
+                case "down":
+                case "up":
+                    EngineHost.SetMouseButton(int.Parse(w[1]), w[0] == "down");
+                    EngineHost.RunFrames(1);
+                    break;
+                case "key":
+                    EngineHost.SetKey(Key(w[1]), true);
+                    EngineHost.RunFrames(1);
+                    EngineHost.SetKey(Key(w[1]), false);
+                    EngineHost.RunFrames(1);
+                    break;
+                case "keydown":
+                case "keyup":
+                    EngineHost.SetKey(Key(w[1]), w[0] == "keydown");
+                    EngineHost.RunFrames(1);
+                    break;
+                case "wheel":
+                    EngineHost.SetScroll(float.Parse(w[1]));
+                    EngineHost.RunFrames(1);
+                    break;
+                case "dump":
+                    if (w.Length > 1)
+                    {
+                        Dump(Find(w[1]).transform, 0);
+                    }
+                    else
+                    {
+                        foreach (GameObject go in SceneManager.GetActiveScene().GetRootGameObjects())
+                        {
+                            Dump(go.transform, 0);
+                        }
+                    }
+                    break;
+                case "quit":
+                    EngineHost.Quit();
+                    break;
+                default:
+                    Console.WriteLine("? unknown command: " + w[0]);
+                    break;
+            }
+        }
+
+        private static KeyCode Key(string name)
+        {
+            return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        }
+
+        /// <summary>The object at a scene path (root name, then the path below it), active or not.</summary>
+        private static GameObject Find(string path)
+        {
+            string[] parts = path.Split(new[] { '/' }, 2);
+            GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == parts[0]);
+            Transform t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            if (t == null)
+            {
+                throw new ArgumentException("no object at " + path);
+            }
+            return t.gameObject;
+        }
+
+        private static void Dump(Transform t, int depth)
+        {
+            GameObject go = t.gameObject;
+            string line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)")
+                + " [" + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"
+                + " pos " + t.position;
+            MeshFilter mf = go.GetComponent<MeshFilter>();
+            if (mf != null && mf.sharedMesh != null)
+            {
+                line += " mesh " + mf.sharedMesh.vertexCount + "v " + mf.sharedMesh.triangles.Length / 3 + "t";
+            }
+            Text text = go.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text))
+            {
+                line += " \"" + text.text + "\"";
+            }
+            Console.WriteLine(line);
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Dump(t.GetChild(i), depth + 1);
+            }
+        }
+    }
+}
