@@ -21,8 +21,8 @@ public class BaseInitGood
     public GameObject downingMoveCtrObj;
 
     /// <summary>
-    /// Shows a progress bar that follows the mouse while the model downloads; its first child is
-    /// scaled on Y by the progress. Null when the goods record has no numeric id.
+    /// Shows a progress bar on the floor under the pointer while the model downloads; its first
+    /// child is scaled on Y by the progress. Null when the goods record has no numeric id.
     /// </summary>
     public GameObject PBarControl(JsonData json)
     {
@@ -36,11 +36,12 @@ public class BaseInitGood
         pBar.tag = "pBar";
         pBar.SetActive(true);
         pBar.transform.GetChild(0).localScale = new Vector3(1, 0, 1);
-        DowningMoveCtr.obj = pBar;
-        downingMoveCtrObj = new GameObject("DowningMoveCtr");
-        DowningMoveCtr ctr = downingMoveCtrObj.AddComponent<DowningMoveCtr>();
-        ctr.layer = layerType;
-        ctr.json = json;
+        Camera cam = Camera.main;
+        RaycastHit hit;
+        if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, 1 << LyMgr.L_FloorLayer))
+        {
+            pBar.transform.position = new Vector3(hit.point.x, 0.5f, hit.point.z);
+        }
         return pBar;
     }
 
@@ -60,14 +61,11 @@ public class BaseInitGood
 
         HitInfo hitinfo = new HitInfo();
         DowningMoveCtr.obj = hitinfo.model = obj;
-        if (downingMoveCtrObj == null)
-        {
-            downingMoveCtrObj = new GameObject("DowningMoveCtr");
-            DowningMoveCtr newCtr = downingMoveCtrObj.AddComponent<DowningMoveCtr>();
-            newCtr.layer = layerType;
-            newCtr.json = json;
-        }
-        downingMoveCtrObj.GetComponent<DowningMoveCtr>().hitInfo = hitinfo;
+        downingMoveCtrObj = new GameObject("DowningMoveCtr");
+        DowningMoveCtr ctr = downingMoveCtrObj.AddComponent<DowningMoveCtr>();
+        ctr.layer = layerType;
+        ctr.json = json;
+        ctr.hitInfo = hitinfo;
         if (CommonUtils.obj != null)
         {
             Vector3 barPos = CommonUtils.obj.transform.position;

@@ -142,10 +142,7 @@ public class DownAssetController : Singleton<DownAssetController>
             if (pBar != null)
             {
                 Destroy(pBar);
-                if (init.downingMoveCtrObj != null)
-                {
-                    Destroy(init.downingMoveCtrObj);
-                }
+                CommonUtils.obj = null;
             }
             yield break;
         }

@@ -214,7 +214,9 @@ public class DrawHouseUnit : Region
 
     private static float Snap(float f)
     {
-        return Mathf.Round(f / gridSize) * gridSize;
+        // Written so that no -0 comes out as a coordinate.
+        float r = Mathf.Round(f / gridSize) * gridSize;
+        return r == 0 ? 0 : r;
     }
 
     public override Point NewPoint(Point p)

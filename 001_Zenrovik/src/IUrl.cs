@@ -68,7 +68,7 @@ public class IUrl : MonoBehaviour
     public void Fill(string json)
     {
         JsonData data = JsonMapper.ToObject(json);
-        string root = data["base"].ToString().TrimEnd('/');
+        string root = data["base"].ToString();
         foreach (string key in data.Keys)
         {
             FieldInfo field = typeof(IUrl).GetField(key, BindingFlags.Public | BindingFlags.Instance);

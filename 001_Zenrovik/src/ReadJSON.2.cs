@@ -154,7 +154,7 @@ public class ReadJSON
     }
     public static bool ContainsKey(JsonData json, string str)
     {
-        return json.Contains(str) && json[str] != null;
+        return json.ContainsKey(str) && json[str] != null;
     }
     /// <summary>
     /// Returns null when the key is missing or its value is null.

@@ -14,9 +14,6 @@ namespace TriLibCore
         public enum HttpRequestMethod
         {
             GET,
-            POST,
-            PUT,
-            DELETE,
             HEAD
         }
 

@@ -1,4 +1,5 @@
 // Stands in for TriLib's model loader (the step that turns a loaded model into GameObjects): plain stand-in, see README.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using TriLibCore.General;
@@ -18,11 +19,13 @@ namespace TriLibCore
         {
             var built = new List<KeyValuePair<IModel, GameObject>>();
             var parent = context.WrapperGameObject != null ? context.WrapperGameObject.transform : null;
-            context.RootGameObject = Build(context.RootModel, parent, built);
+            var placeholder = new Material(Shader.Find("Standard")) { name = "Default" };
+            context.RootGameObject = Build(context.RootModel, parent, placeholder, built);
             return built;
         }
 
-        private static GameObject Build(IModel model, Transform parent, List<KeyValuePair<IModel, GameObject>> built)
+        /// <summary>Renderers start with the placeholder material in every slot until BuildMaterials runs.</summary>
+        private static GameObject Build(IModel model, Transform parent, Material placeholder, List<KeyValuePair<IModel, GameObject>> built)
         {
             var gameObject = new GameObject(model.Name);
             var transform = gameObject.transform;
@@ -36,14 +39,16 @@ namespace TriLibCore
             if (model.GeometryGroup != null && model.GeometryGroup.Geometries.Count > 0)
             {
                 gameObject.AddComponent<MeshFilter>().sharedMesh = BuildMesh(model.GeometryGroup);
-                gameObject.AddComponent<MeshRenderer>();
+                var slots = new Material[model.GeometryGroup.Geometries.Count];
+                Array.Fill(slots, placeholder);
+                gameObject.AddComponent<MeshRenderer>().sharedMaterials = slots;
             }
             built.Add(new KeyValuePair<IModel, GameObject>(model, gameObject));
             if (model.Children != null)
             {
                 foreach (var child in model.Children)
                 {
-                    Build(child, transform, built);
+                    Build(child, transform, placeholder, built);
                 }
             }
             if (!model.Visibility)
@@ -134,7 +139,7 @@ namespace TriLibCore
             return true;
         }
 
-        /// <summary>Gives every renderer one material per sub-mesh, from the model's materials.</summary>
+        /// <summary>Gives every renderer one material per sub-mesh, from the model's materials (placeholder where it has none).</summary>
         internal static void BuildMaterials(AssetLoaderContext context, List<KeyValuePair<IModel, GameObject>> built)
         {
             var made = new Dictionary<IMaterial, Material>();
@@ -146,16 +151,12 @@ namespace TriLibCore
                     continue;
                 }
                 var geometries = pair.Key.GeometryGroup.Geometries;
-                var materials = new Material[geometries.Count];
+                var materials = renderer.sharedMaterials;
                 for (var i = 0; i < materials.Length; i++)
                 {
                     var index = geometries[i].MaterialIndex;
                     var source = pair.Key.Materials != null && index >= 0 && index < pair.Key.Materials.Count ? pair.Key.Materials[index] : null;
-                    if (source == null)
-                    {
-                        materials[i] = new Material(Shader.Find("Standard")) { name = "Default" };
-                    }
-                    else if (!made.TryGetValue(source, out materials[i]))
+                    if (source != null && !made.TryGetValue(source, out materials[i]))
                     {
                         materials[i] = BuildMaterial(source, context.BasePath);
                         made.Add(source, materials[i]);

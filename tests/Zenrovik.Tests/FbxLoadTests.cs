@@ -56,6 +56,7 @@ namespace Zenrovik.Tests
             Assert.Equal("scene", loaded.RootGameObject.name);
             CheckScene(loaded.RootGameObject, true);
             UnityEngine.Object.DestroyImmediate(loaded.RootGameObject);
+            Directory.Delete(folder, true);
         }
 
         [Theory]

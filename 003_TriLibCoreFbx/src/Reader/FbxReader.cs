@@ -23,6 +23,10 @@ namespace TriLibCore.Fbx.Reader
                 stream.CopyTo(memory);
                 data = memory.ToArray();
             }
+            if (data.Length == 0)
+            {
+                throw new InvalidDataException("The FBX file is empty.");
+            }
             var isBinary = FbxBinaryReader.IsBinary(data);
             var rootNode = isBinary ? new FbxBinaryReader(data).ReadDocument() : FbxAsciiReader.ReadDocument(data);
             UpdateLoadingPercentage(0.5f);

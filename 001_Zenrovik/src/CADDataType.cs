@@ -1,0 +1,9 @@
+/// <summary>
+/// Which surface a construction-drawing entry shows.
+/// </summary>
+public enum CADDataType
+{
+    Floor,
+    Roof,
+    Wall,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of cabinet part an attribute belongs to.
+/// </summary>
+public enum PartType
+{
+    none,
+    handle,
+}
