@@ -60,7 +60,7 @@ public class CADExport : Singleton<CADExport>
         var you = cenX + 25;
         var xia = cenY - 20;
         var shang = cenY + 20;
-        DrawHengXian(new CADInfo(cadlIDs, cadNames), xia + 0.5, you - 0.5, cenX + 17);
+        DrawHengXian(new CADInfo(cadlIDs, cadNames), xia + 0.5, you - 0.5, cenX + 17, yzentityObj);
         // The outer frame uses the default colour; the blue inner frame is inset by 0.5 on every
         // side.
         yzentityObjs.Add(GetJuXing(zuo, you, cenY - 20, cenY + 20, AciColor.Default));
@@ -116,7 +116,7 @@ public class CADExport : Singleton<CADExport>
         var shang = cenY + 20;
         // Title rows start 0.5 above the bottom edge and reach from the frame's right edge back to
         // the divider at cenX+17.
-        DrawHengXian(new CADInfo(cadlIDs, cadNames), xia + 0.5, you - 0.5, cenX + 17);
+        DrawHengXian(new CADInfo(cadlIDs, cadNames), xia + 0.5, you - 0.5, cenX + 17, entityObj);
         entityObjs.Add(GetJuXing(zuo, you, cenY - 20, cenY + 20, AciColor.Default));
         entityObjs.Add(GetJuXing(zuo + 0.5f, you - 0.5f, cenY - 20 + 0.5f, cenY + 20 - 0.5f, AciColor.Blue));
 
@@ -227,7 +227,7 @@ public class CADExport : Singleton<CADExport>
     /// top, a vertical separator at chang+2, the ID left of it and the name right of it, text 0.3
     /// high.
     /// </summary>
-    private void DrawHengXian(CADExport.CADInfo cADInfo, double di, double zuo, double chang)
+    private void DrawHengXian(CADExport.CADInfo cADInfo, double di, double zuo, double chang, List<EntityObject> into)
     {
         for (int i = 0; i < cADInfo.cadID.Count; i++)
         {
@@ -239,10 +239,10 @@ public class CADExport : Singleton<CADExport>
             var txt1 = new netDxf.Entities.Text(cadlIDs[i], new netDxf.Vector2(chang + 0.2, di + 0.6), 0.3);
             line1.Color = netDxf.AciColor.Blue;
             line2.Color = netDxf.AciColor.Blue;
-            entityObj.Add(line1);
-            entityObj.Add(line2);
-            entityObj.Add(txt);
-            entityObj.Add(txt1);
+            into.Add(line1);
+            into.Add(line2);
+            into.Add(txt);
+            into.Add(txt1);
             di = di + 1.2;
         }
     }

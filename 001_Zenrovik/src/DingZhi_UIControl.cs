@@ -568,7 +568,7 @@ public class YiGui_GoodDrop : MonoBehaviour
 		GetComponent<Button>().onClick.AddListener(() =>
 		{
 			img.sprite = sp;
-			txt.text = this.name;
+			txt.text = m_name;
 			obj.name = id;
 		});
 	}

@@ -60,7 +60,7 @@ public class DrawCADManager : Singleton<DrawCADManager>
                 }
                 for (int j = 0; j < polygonInfo.holdPolygons.Count; j++)
                 {
-                    List<Vector3> wallHoldPoints = polygonInfo.holdPolygons[j];
+                    List<Vector3> wallHoldPoints = new List<Vector3>(polygonInfo.holdPolygons[j]);
                     for (int k = 0; k < wallHoldPoints.Count; k++)
                     {
                         wallHoldPoints[k] = wallHoldPoints[k] + inOutDHEdge.instanceObj.transform.position;

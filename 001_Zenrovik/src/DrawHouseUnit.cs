@@ -25,10 +25,27 @@ public class DrawHouseUnit : Region
         }
     }
 
+    private static bool active;
+
     /// <summary>
-    /// True while the wall tool takes clicks. Setting it false stops taking clicks.
+    /// True while the wall tool is on. Setting it false turns the tool off (EndDraw).
     /// </summary>
-    public static bool Active { get; set; }
+    public static bool Active
+    {
+        get
+        {
+            return active;
+        }
+        set
+        {
+            if (active && !value)
+            {
+                active = false;
+                EndDraw();
+            }
+            active = value;
+        }
+    }
 
     /// <summary>
     /// Snap distances in metres: to an aligned axis or a wall line, and to a stored point.

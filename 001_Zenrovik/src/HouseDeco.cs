@@ -6,6 +6,7 @@ using Zenrovik.EditPloy;
 using Alchemy;
 using DG.Tweening;
 using LitJson;
+using ShaderType = BRAMENIA.ShaderType;
 
 public class HouseDeco : MonoBehaviour {
     private static Texture2D noBorderImage;

@@ -196,7 +196,7 @@ public class MatsUtil : Singleton<MatsUtil>
     /// <param name="name"></param>
     /// <param name="matID"></param>
     /// <returns></returns>
-    public MatInfoEx Get(string name, int matID)
+    public MatInfoEx Get(string name, int matID = 0)
     {
         // This uses the same key format as SetMat, so the name must match the object's name at the
         // time it was applied.
@@ -222,7 +222,7 @@ public class MatsUtil : Singleton<MatsUtil>
     /// <param name="name"></param>
     /// <param name="matID"></param>
     /// <returns></returns>
-    public bool Remove(string name, int matID)
+    public bool Remove(string name, int matID = 0)
     {
         string _name = GetKey(name, matID);
         if (matInfos.ContainsKey(_name))

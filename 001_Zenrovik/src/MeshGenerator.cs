@@ -37,7 +37,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
     }
 
 
-    public static Vector2[] T_BuildUVW(Mesh mesh, float length, float width, float height)
+    public static Vector2[] T_BuildUVW(Mesh mesh, float length, float width = 1, float height = 1)
     {
         Vector2[] vUVs = new Vector2[mesh.vertices.Length];
 

@@ -1,3 +1,4 @@
+using ShaderType = BRAMENIA.ShaderType;
 using UnityEngine;
 
 public class MeshShaderType : MonoBehaviour

@@ -261,7 +261,7 @@ public class RenderMaterials : Singleton<RenderMaterials>
                 renderMat.color = color;
             }
         }
-        else if (meshShaderType.shaderType[0] != ShaderType.none)
+        else if (meshShaderType.shaderType[0] != ShaderType.None_0)
         {
             string mattype = System.Enum.GetName(typeof(ShaderType), meshShaderType.shaderType[0]);
             RendValue rendValue = Resources.Load(string.Format("Render/RendValue/{0}", mattype), typeof(RendValue)) as RendValue;
@@ -278,12 +278,12 @@ public class RenderMaterials : Singleton<RenderMaterials>
                 renderMat.SetColor("_EmissionColor", Color.black);
             }
         }
-        else if (obj.GetComponent<MeshShaderType>().shaderType[0] == ShaderType.none && obj.tag == "FLOOR" && obj.layer == LayerMask.NameToLayer("FloorLayer"))
+        else if (obj.GetComponent<MeshShaderType>().shaderType[0] == ShaderType.None_0 && obj.tag == "FLOOR" && obj.layer == LayerMask.NameToLayer("FloorLayer"))
         {
             renderMat.SetFloat("_Metallic", 0.3f);
             renderMat.SetFloat("_Glossiness", 0.78f);
         }
-        else if (obj.GetComponent<MeshShaderType>().shaderType[0] == ShaderType.none && obj.layer == LyMgr.L_WallLayer)
+        else if (obj.GetComponent<MeshShaderType>().shaderType[0] == ShaderType.None_0 && obj.layer == LyMgr.L_WallLayer)
         {
             if (obj.tag == "WALL_out")
             {
@@ -296,7 +296,7 @@ public class RenderMaterials : Singleton<RenderMaterials>
                 renderMat.SetFloat("_Glossiness", 0.5f);
             }
         }
-        else if (obj.GetComponent<MeshShaderType>().shaderType[0] == ShaderType.none && obj.tag == "ROOF" && obj.layer == LyMgr.L_RoofLayer)
+        else if (obj.GetComponent<MeshShaderType>().shaderType[0] == ShaderType.None_0 && obj.tag == "ROOF" && obj.layer == LyMgr.L_RoofLayer)
         {
             renderMat.SetFloat("_Metallic", 0.2f);
             renderMat.SetFloat("_Glossiness", 0.5f);

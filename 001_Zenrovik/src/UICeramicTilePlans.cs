@@ -230,8 +230,8 @@ public class UICeramicTilePlans : UIBase
     private void OnWholeHouse()
     {
         Texture2D tex = mMyData.m_mainTexture as Texture2D;
-        Texture2D cadTuzhi = TuZhi.CreatTopCADTuzhi(tex);
-        cadTuzhi = TuZhi.MergeTexture(tex, cadTuzhi);
+        Texture2D cadTuzhi = OrderMgr.CreatTopCADTuzhi(tex);
+        cadTuzhi = TuZhiEx.TwoToOne(cadTuzhi, tex);
         byte[] bytes = cadTuzhi.EncodeToJPG();
         string path = StandaloneFileBrowser.SaveFilePanel("Title", "", "sample", "png");
         // An empty path means the dialog was cancelled, and nothing is written.
@@ -453,7 +453,8 @@ public class UICeramicTilePlansData : UIData
     }
     public UICeramicTilePlansData(List<Texture2D> _mainTextures, int index)
     {
-        
+        m_mainTextures = _mainTextures;
+        m_mainTexture = _mainTextures[index];
     }
 
 }

@@ -74,7 +74,7 @@ public class UICommMaterial : UIBase
             {
                 foreach (var I in _subModels)
                 {
-                    GameObject oldObj = I.GetStringObj();
+                    GameObject oldObj = ClosetTools.GetStringObj(I);
                     I.obsBrandGoodId = go.name;
                     AssetDownloadMgr.LoadModel(IUrl._instance.goods_info + "&id=" + go.name + "&token=" + LoginSucces.tokens, LoadHandle, oldObj);
                 }
@@ -205,13 +205,13 @@ public class UICommMaterial : UIBase
                 if (ReadJson.Instance.zeroSubModelsDataDic.ContainsKey(GUID))
                 {
                     NewObj.name = ReadJson.Instance.zeroSubModelsDataDic[GUID].modelName;
-                    GameObject obj = item.GetStringObj();
+                    GameObject obj = ClosetTools.GetStringObj(item);
                     NewObj.transform.SetParent(obj.transform.parent);
                     // A zero local position is read as never placed, so the stored absolute
                     // position is used instead, converted from millimetres (1500 becomes 1.5).
                     if (obj.transform.localPosition == Vector3.zero)
                     {
-                        NewObj.transform.localPosition = item.absPosition.GetPos() / 1000;
+                        NewObj.transform.localPosition = TreeView.GetPos(item.absPosition) / 1000;
                     }
                     else
                     {
@@ -226,7 +226,7 @@ public class UICommMaterial : UIBase
 
 
                     obj.name = NewObj.name;
-                    item.ChangePiece(oneSubModels).RefreshZeroModel();
+                    ClosetTools.RefreshZeroModel(ClosetTools.ChangePiece(item, oneSubModels));
                     // The old object is renamed before it is destroyed. Destroy only takes effect
                     // at the end of the frame.
                     Destroy(obj);
@@ -251,12 +251,12 @@ public class UICommMaterial : UIBase
             var col = newObj.AddComponent<BoxCollider>();
    
 
-            Vector3 pos = sub.boxSize.GetPos();
+            Vector3 pos = TreeView.GetPos(sub.boxSize);
             // Board sizes are in millimetres. For example, a boxSize of 600 gives a collider 0.6
             // wide.
             col.size = pos / 1000;
             newSize = col.size;
-            col.center = sub.absPosition.GetPos() / 1000;
+            col.center = TreeView.GetPos(sub.absPosition) / 1000;
         }
 
         if (oldObj.GetComponent<BoxCollider>())
@@ -277,7 +277,7 @@ public class UICommMaterialData : UIData
     public RawImage rawImg;
     public List<OneSubModels> model;
 
-    public UICommMaterialData(string m_url, RawImage m_RawImg, List<OneSubModels> subs)
+    public UICommMaterialData(string m_url, RawImage m_RawImg, List<OneSubModels> subs = null)
     {
         url = m_url;
         rawImg = m_RawImg;

@@ -33,6 +33,7 @@ public class UICommonAttributeData : UIData
         }
 
         m_ParaAttr = _parAttr;
+        CloseFunc = closeFunc;
         // Int32.Parse throws on a null or non-numeric _putPoID; the default "0" gives m_putPoID 0.
         m_putPoID = Int32.Parse(_putPoID);
     }

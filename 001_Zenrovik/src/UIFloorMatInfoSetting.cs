@@ -69,6 +69,7 @@ public class UIFloorMatInfoSetting : UIBase
     public override bool Init(object data)
     {
         m_IsNull = true;
+        m_nameText = data is UIRoomPanelData ? ((UIRoomPanelData)data).m_nameText : null;
         roomTypeObj.SetActive(false);
         return true;
     }

@@ -17,8 +17,9 @@ public class UILoginConfirm : UIBase
         return true;
     }
 
-    private void Start()
+    protected override void Start()
     {
+        base.Start();
         continueBtn.onClick.AddListener(ContinueUse);
         exitBtn.onClick.AddListener(OnClosePanel);
     }

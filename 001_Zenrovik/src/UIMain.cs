@@ -177,7 +177,7 @@ public class UIMain : UIBase
         }
         else
         {
-            DrawHouseUnit.StartDraw();
+            DrawHouseUnit.EndDraw();
         }
     }
     /// <summary>

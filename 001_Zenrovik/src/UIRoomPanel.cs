@@ -25,6 +25,7 @@ public class UIRoomPanel : UIBase
         // m_IsNull is set here, before Start runs.
         m_IsNull = true;
         mMyData = data as UIRoomPanelData;
+        m_nameText = mMyData != null ? mMyData.m_nameText : null;
         return true;
     }
     /// <summary>

@@ -17,8 +17,9 @@ public class UIStateConfirm : UIBase
         _mMyData = data as UIStateData;
         return true;
     }
-    private void Start()
+    protected override void Start()
     {
+        base.Start();
         exitBtn.onClick.AddListener(SaveAndExit);
     }
 

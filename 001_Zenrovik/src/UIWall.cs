@@ -281,10 +281,11 @@ public class UIWall : UIBase
     }
     protected override void OnEnable()
     {
+        base.OnEnable();
         selecteWall = true;
     }
 
-    void OnDisabled()
+    void OnDisable()
     {
         selecteWall = false;
     }

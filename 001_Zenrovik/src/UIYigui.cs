@@ -190,7 +190,7 @@ public class UIYiGUI : UIBase
 
     private void OnClickExportDrawings()
     {
-        UICeramicTilePlansData data = new UICeramicTilePlansData(TuZhi.CreatTopCADPic());
+        UICeramicTilePlansData data = new UICeramicTilePlansData(OrderMgr.CreatTopCADPic(0));
         CommInter.OnOpenWindow(EnumList.PanelName.UITuZhi, data, true);
     }
 
@@ -370,7 +370,7 @@ public class UIYiGUI : UIBase
                 // The drop entry keeps references to the parent button's image and text.
                 item.img = childs.transform.Find("image").GetComponent<Image>();
                 item.obj = childs;
-                item.name = name;
+                item.m_name = name;
                 item.txt = childs.transform.Find("Text").GetComponent<Text>();
             }
         }
