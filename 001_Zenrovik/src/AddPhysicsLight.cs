@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using RendLightType = EnumList.RendLightType;
 
 public class AddPhysicsLight : Singleton<AddPhysicsLight>
 {

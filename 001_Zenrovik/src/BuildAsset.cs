@@ -24,6 +24,7 @@ public class BuildAsset :MonoBehaviour
     {
         excelIDs.Clear();
         excelNames.Clear();        
+        countDic.Clear();
     }
 
     public static void ExportXlsxFile()
@@ -147,7 +148,7 @@ public class BuildAsset :MonoBehaviour
             worksheet.Cells["G" + tempIndex].Value = 1;
             worksheet.Cells["H" + tempIndex].Value = 1;
             worksheet.Cells["I" + tempIndex].Value = 1;
-            worksheet.Cells["J" + tempIndex].Value = 1;
+            worksheet.Cells["J" + tempIndex].Value = countDic[excelInfo.excelID[i]];
             worksheet.Cells["K" + tempIndex].Value = 1;
             worksheet.Cells["L" + tempIndex].Value = 1;
             worksheet.Cells["M" + tempIndex].Value = 1;

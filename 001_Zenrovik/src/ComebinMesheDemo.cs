@@ -12,6 +12,16 @@ public class ComebinMesheDemo : MonoBehaviour
 {
     public GameObject combineObj;
 
+    void Update()
+    {
+        // The joined copy exists for the replacement mode only; outside it, it is hidden so
+        // nothing that walks the model's renderers sees its parts twice.
+        if (combineObj != null && combineObj.activeSelf != EnumList.isCZTH)
+        {
+            combineObj.SetActive(EnumList.isCZTH);
+        }
+    }
+
     public void StartInit()
     {
         if (combineObj != null)

@@ -234,7 +234,7 @@ public class CommonUtils
         EnumList.m_isDel = m_type;
         if (ison)
         {
-            CommInter.OnOpenWindow(EnumList.PanelName.UIDel, new UIDelData(Vector3.zero, delegate { OnDel?.Invoke(); }));
+            CommInter.OnOpenWindow(EnumList.PanelName.UIDel, new UIDelData(Vector3.zero, () => { OnDel?.Invoke(); }));
         }
         else
         {

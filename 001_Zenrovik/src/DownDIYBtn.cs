@@ -41,7 +41,8 @@ public class DownDIYBtn : MonoBehaviour, IPointerClickHandler, IPointerEnterHand
     /// </summary>
     public void OnPointerClick(PointerEventData data)
     {
-        if (data.button != PointerEventData.InputButton.Left)
+        // UIYigui adds the component again each time a reused cell is filled; only the first one loads.
+        if (data.button != PointerEventData.InputButton.Left || GetComponent<DownDIYBtn>() != this)
         {
             return;
         }

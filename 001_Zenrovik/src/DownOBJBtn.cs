@@ -23,8 +23,7 @@ public class DownOBJBtn : MonoBehaviour, IPointerClickHandler, IPointerEnterHand
 
     public void OnPointerClick(PointerEventData data)
     {
-        // One placement at a time: a click while a model still follows the mouse does nothing.
-        if (data.button != PointerEventData.InputButton.Left || DowningMoveCtr.isActive)
+        if (data.button != PointerEventData.InputButton.Left)
         {
             return;
         }

@@ -1296,6 +1296,21 @@ public class EnumList
 
     }
     /// <summary>
+    /// 灯具类型: AddPhysicsLight maps the fixture codes "61" to "64" to the names ending in them. The
+    /// name is also the resource name of the light (BOCSRender/RendValue/Light/{name}_Light) and of
+    /// its glow material (Render/RendValue/Modle/{name}). Used bare through a using alias as well.
+    /// </summary>
+    public enum RendLightType
+    {
+        Ceilinglight_16,
+        Ceilinglight_32,
+        Ceilinglight_48,
+        CraneLight_61,
+        WallLight_62,
+        FloorLight_63,
+        Spotlight_64,
+    };
+    /// <summary>
     /// 灯光模式
     /// </summary>
     public enum RenderLightMode

@@ -20,6 +20,10 @@ public static class FloorTiledMgr
     /// Colour of the grout lines.
     /// </summary>
     static readonly Color groutColor = new Color(0.85f, 0.85f, 0.85f, 1f);
+    /// <summary>
+    /// Placements reach this far (in tile lengths) past their edges, so that pixels on a shared edge are not lost.
+    /// </summary>
+    const float Eps = 0.001f;
 
     #region 单砖
     /// <summary>直铺: square tiles in a plain grid.</summary>
@@ -331,7 +335,9 @@ public static class FloorTiledMgr
     {
         int unit = Mathf.Clamp(tiles[0] != null ? tiles[0].width : 256, 32, Mathf.Max(32, (int)(1024 / Mathf.Max(cellW, cellH))));
         int w = Mathf.Max(1, Mathf.RoundToInt(cellW * unit)), h = Mathf.Max(1, Mathf.RoundToInt(cellH * unit));
-        int[] ids = new int[w * h];
+        Vector2 scale = new Vector2(w / cellW, h / cellH);
+        // Placement drawn at each pixel and which repeat of the cell it was drawn from.
+        int[] ids = new int[w * h], repX = new int[w * h], repY = new int[w * h];
         Color[] plain = new Color[w * h];
         for (int i = 0; i < ids.Length; i++)
         {
@@ -347,7 +353,8 @@ public static class FloorTiledMgr
         {
             float[] p = Parse(items[k], out char shape);
             int t = (int)p[0];
-            Vector2 o = new Vector2(p[1], p[2]) * unit, u = new Vector2(p[3], p[4]) * unit, v = new Vector2(p[5], p[6]) * unit;
+            // Scaled per axis so that the cell fills w x h exactly and repeats without a seam.
+            Vector2 o = Vector2.Scale(new Vector2(p[1], p[2]), scale), u = Vector2.Scale(new Vector2(p[3], p[4]), scale), v = Vector2.Scale(new Vector2(p[5], p[6]), scale);
             float det = u.x * v.y - u.y * v.x;
             Vector2 min = Vector2.Min(Vector2.Min(o, o + u), Vector2.Min(o + v, o + u + v));
             Vector2 max = Vector2.Max(Vector2.Max(o, o + u), Vector2.Max(o + v, o + u + v));
@@ -358,7 +365,7 @@ public static class FloorTiledMgr
                     // Pixel centre in the placement's own (a, b) coordinates, 0..1 over the tile.
                     float dx = px + .5f - o.x, dy = py + .5f - o.y;
                     float a = (dx * v.y - dy * v.x) / det, b = (u.x * dy - u.y * dx) / det;
-                    if (a < 0 || a >= 1 || b < 0 || b >= 1)
+                    if (a < -Eps || a >= 1 + Eps || b < -Eps || b >= 1 + Eps)
                         continue;
                     if (shape == 'T' && a + b > 1)
                         continue;
@@ -366,23 +373,30 @@ public static class FloorTiledMgr
                         continue;
                     int index = Wrap(px, w) + Wrap(py, h) * w;
                     ids[index] = k;
+                    repX[index] = Floor(px, w);
+                    repY[index] = Floor(py, h);
                     plain[index] = Sample(tiles[t], pixels[t], a, b);
                 }
             }
         }
 
-        // A pixel is grout where a different placement (or none) lies within lineWidth pixels to the right or above.
+        // A pixel is grout where another tile (or none) lies within lineWidth pixels to the right or
+        // above; the same placement drawn from another repeat of the cell is another tile.
         Color[] lined = (Color[])plain.Clone();
         for (int y = 0; y < h; y++)
         {
             for (int x = 0; x < w; x++)
             {
-                int id = ids[x + y * w];
-                bool grout = id < 0;
+                int i = x + y * w;
+                bool grout = ids[i] < 0;
                 for (int d = 1; d <= lineWidth && !grout; d++)
-                    grout = ids[Wrap(x + d, w) + y * w] != id || ids[x + Wrap(y + d, h) * w] != id;
+                {
+                    int right = Wrap(x + d, w) + y * w, up = x + Wrap(y + d, h) * w;
+                    grout = ids[right] != ids[i] || repX[right] - Floor(x + d, w) != repX[i] || repY[right] != repY[i]
+                        || ids[up] != ids[i] || repX[up] != repX[i] || repY[up] - Floor(y + d, h) != repY[i];
+                }
                 if (grout)
-                    lined[x + y * w] = groutColor;
+                    lined[i] = groutColor;
             }
         }
 
@@ -431,6 +445,11 @@ public static class FloorTiledMgr
     static int Wrap(int i, int n)
     {
         return ((i % n) + n) % n;
+    }
+
+    static int Floor(int i, int n)
+    {
+        return (i - Wrap(i, n)) / n;
     }
 
     static Texture2D MakeTexture(int w, int h, Color[] colors)

@@ -1254,9 +1254,8 @@ public class FunctionInterFace
 			btn.GetComponent<Button>().interactable = true;
 			if (m_assIson)
 			{
-				// AddComponent runs every time the cell is set up, so a button that is set up
-				// again gets more than one DownOBJBtn.
-				DownOBJBtn m_downBtn = btn.AddComponent<DownOBJBtn>();
+				// A cell that is set up again keeps its one DownOBJBtn.
+				DownOBJBtn m_downBtn = btn.GetComponent<DownOBJBtn>() ? btn.GetComponent<DownOBJBtn>() : btn.AddComponent<DownOBJBtn>();
 				m_downBtn.jsonData = jsonShare[i];
 				m_downBtn.showCurs = false;
 			}

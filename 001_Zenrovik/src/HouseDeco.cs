@@ -826,6 +826,20 @@ public class HouseDeco : MonoBehaviour {
     }
 
     /// <summary>
+    /// 砖缝宽度: lays the tile texture again with the new grout width, as an undo step.
+    /// </summary>
+    /// <param name="arg"></param>
+    public static void OnTileWidthChange(MessageDef.OnEditorWidthTile arg)
+    {
+        MatInfoEx info = MatsUtil.Instance.Get(arg.arg_obj.name);
+        if (info.matUVInfo.lineWidth == arg.arg_width)
+            return;
+        CollectCommandManager.ForwardCommand(new MatChangeComm(info.matUVInfo.lineWidth, arg));
+        info.matUVInfo.lineWidth = arg.arg_width;
+        MatsUtil.Instance.SetMat(info);
+    }
+
+    /// <summary>
     /// 腰线修改纹理
     /// </summary>
     /// <param name="info"></param>

@@ -125,6 +125,14 @@ public class MatChangeComm : BaseCommand
             else if (type == CommType.Cleans)
             {
                 Singleton<MatsUtil>.Instance.SetMat(cleanInfo,null);
+            }
+            else if (type == CommType.AttriChange)
+            {
+                SetAttribute(x_move, y_move, angle_move, alitype);
+            }
+            else if (type == CommType.WidthChange)
+            {
+                SetWidth(linewidth);
             }else if (type == CommType.FloorChange)
             {
                 if (floorobj!=null)
@@ -168,7 +176,15 @@ public class MatChangeComm : BaseCommand
         }
         else
         {
-            if (type == CommType.Cleans)
+            if (type == CommType.AttriChange)
+            {
+                SetAttribute(onReAttribute.arg_x, onReAttribute.arg_y, onReAttribute.arg_angle, onReAttribute.arg_alignMent);
+            }
+            else if (type == CommType.WidthChange)
+            {
+                SetWidth(onReWidthRe.arg_width);
+            }
+            else if (type == CommType.Cleans)
             {
                 // Redoing a clean deletes the registry entry before resetting the material, then
                 // closes the regional settings panel.
@@ -202,5 +218,32 @@ public class MatChangeComm : BaseCommand
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Puts offset, angle and alignment on the surface's record first, so that
+    /// HouseDeco.OnTilePropertyChange finds nothing to record; the message then lays the UVs and
+    /// moves the settings panel's sliders.
+    /// </summary>
+    void SetAttribute(float x, float y, float angle, EnumList.AlignmentType ali)
+    {
+        MatUVInfo uv = Singleton<MatsUtil>.Instance.Get(onReAttribute.arg_obj.name).matUVInfo;
+        uv.ofstX = x;
+        uv.ofstY = y;
+        uv.angle = angle;
+        uv.aliType = ali;
+        MessageInterface<MessageDef.OnEditorFloorTile>.Dispatch(new MessageDef.OnEditorFloorTile() { arg_obj = onReAttribute.arg_obj, arg_x = x, arg_y = y, arg_angle = angle, arg_alignMent = ali });
+    }
+
+    /// <summary>
+    /// Lays the tile texture again with the grout width; the message then moves the settings
+    /// panel's slider, and HouseDeco.OnTileWidthChange finds nothing to record.
+    /// </summary>
+    void SetWidth(float width)
+    {
+        MatInfoEx info = Singleton<MatsUtil>.Instance.Get(onReWidthRe.arg_obj.name);
+        info.matUVInfo.lineWidth = width;
+        Singleton<MatsUtil>.Instance.SetMat(info);
+        MessageInterface<MessageDef.OnEditorWidthTile>.Dispatch(new MessageDef.OnEditorWidthTile() { arg_obj = onReWidthRe.arg_obj, arg_width = width });
     }
 }

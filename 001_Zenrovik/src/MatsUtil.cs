@@ -148,7 +148,7 @@ public class MatsUtil : Singleton<MatsUtil>
                 mes.vertices = verts.ToArray();
                 mes.RecalculateBounds();
                 // Offsets are stored in thousandths and passed in units, so ofstX 300 becomes 0.3.
-                MeshGenerator.T_BuildUV(mes, new Vector2(info.matUVInfo.width, info.matUVInfo.height), new Vector2(info.matUVInfo.ofstX / 1000, info.matUVInfo.ofstY / 1000),
+                info.obj.GetComponent<MeshFilter>().mesh.uv = MeshGenerator.T_BuildUV(mes, new Vector2(info.matUVInfo.width, info.matUVInfo.height), new Vector2(info.matUVInfo.ofstX / 1000, info.matUVInfo.ofstY / 1000),
                     info.matUVInfo.angle, info.matUVInfo.aliType);
 
             }
@@ -161,10 +161,10 @@ public class MatsUtil : Singleton<MatsUtil>
                     // 踢脚线添加材质
                     case EnumList.YZ_type.KickingLine:
                     case EnumList.YZ_type.DecoratingLine:
-                        MeshGenerator.T_BuildUVW(info.obj.GetComponent<MeshFilter>().mesh, 1);
+                        info.obj.GetComponent<MeshFilter>().mesh.uv = MeshGenerator.T_BuildUVW(info.obj.GetComponent<MeshFilter>().mesh, 1);
                         break;
                     default:
-                        MeshGenerator.T_BuildUV(info.obj.GetComponent<MeshFilter>().mesh, new Vector2(info.matUVInfo.width, info.matUVInfo.height), new Vector2(info.matUVInfo.ofstX / 1000, info.matUVInfo.ofstY / 1000),
+                        info.obj.GetComponent<MeshFilter>().mesh.uv = MeshGenerator.T_BuildUV(info.obj.GetComponent<MeshFilter>().mesh, new Vector2(info.matUVInfo.width, info.matUVInfo.height), new Vector2(info.matUVInfo.ofstX / 1000, info.matUVInfo.ofstY / 1000),
                             info.matUVInfo.angle, info.matUVInfo.aliType);
                         break;
                 }

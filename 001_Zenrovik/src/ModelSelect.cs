@@ -156,6 +156,8 @@ public class ModelSelect : SelecteUtil
         var tool = CommonUtils.SetProductTool();
         if (tool == null) return;
         var tool_rect = tool.GetComponent<RectTransform>();
+        // The toolbar commands work on the object last shown here.
+        if (m_SetleObj != null) OverrideModelToolPlaneController.GetSelectObj(m_SetleObj);
         if (m_SetleObj != null && m_SetleObj.GetComponent<TuoDongFloorGroup>())
         {
             tool.gameObject.SetActive(true);
@@ -228,6 +230,7 @@ public class ModelSelect : SelecteUtil
             var tool_rect = tool.GetComponent<RectTransform>();
             if (m_SetleObj != null)
             {
+                OverrideModelToolPlaneController.GetSelectObj(m_SetleObj);
                 if (Define.defType == Define.DefaultType.YiGuiBanJian)
                 {
                     //隐藏 编辑模式

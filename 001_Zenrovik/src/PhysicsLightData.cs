@@ -1,4 +1,5 @@
 using UnityEngine;
+using RendLightType = EnumList.RendLightType;
 
 public class PhysicsLightData : MonoBehaviour
 {

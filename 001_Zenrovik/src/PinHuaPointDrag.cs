@@ -20,8 +20,8 @@ public class PinHuaPointDrag : MonoBehaviour {
             var trans = ModelAttribute_Struc.curObj.transform;
             var jieGouInfo = ModelAttribute_Struc.curObj.GetComponent<JieGouInfo>();
             var guid = jieGouInfo.guid;
-            // Builds a snapshot of the selected part, which is not passed on anywhere.
-            var data = new GoodData { goodType = jieGouInfo.goodID, position = trans.position, angle = trans.eulerAngles, scale = trans.localScale };
+            // Snapshot of the selected part before the drag; OnMouseUp pushes the undo step.
+            Singleton<DWJieGouShareFunc>.Instance.DownRecordJG(gameObject);
 
 
         }
@@ -64,7 +64,7 @@ public class PinHuaPointDrag : MonoBehaviour {
                     var trans = ModelAttribute_Struc.curObj.transform;
                     var jieGouInfo = ModelAttribute_Struc.curObj.GetComponent<JieGouInfo>();
                     var guid = jieGouInfo.guid;
-                    var data = new GoodData { goodType = jieGouInfo.goodID, position = trans.position, angle = trans.eulerAngles, scale = trans.localScale };
+                    Singleton<DWJieGouShareFunc>.Instance.UpRecordJG(gameObject);
 
                     break;
                 }

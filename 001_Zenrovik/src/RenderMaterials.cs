@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using BRAMENIA;
+using RendLightType = EnumList.RendLightType;
 
 /// <summary>
 /// 材质

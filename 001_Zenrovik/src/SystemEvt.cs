@@ -120,6 +120,7 @@ public class SystemEvt : MonoBehaviour
         MessageInterface<MessageDef.OnReMaterial>.msgHandler += HouseDeco.OnTexChangge;
         MessageInterface<MessageDef.IsCommTexture>.msgHandler += HouseDeco.OnTexItemClick;
         MessageInterface<MessageDef.OnEditorFloorTile>.msgHandler += HouseDeco.OnTilePropertyChange;
+        MessageInterface<MessageDef.OnEditorWidthTile>.msgHandler += HouseDeco.OnTileWidthChange;
 
         InputEvt.LeftMouseBtnDown += HouseDeco._LeftMouseButtonDown;
         InputEvt.LeftMouseBtnUp += HouseDeco._LeftMouseButtonUp;

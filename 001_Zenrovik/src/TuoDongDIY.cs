@@ -40,8 +40,8 @@ public class TuoDongDIY : ModelSelect
         {
             if (!IsShiftDown)
             {
-                gameObject.GetComponent<script.common.OpenGLOutLine>().MGLType = script.common.StrokeMgr.GLType.STROKE;
-                gameObject.GetComponent<script.common.OpenGLOutLine>().enabled = true;
+                gameObject.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
+                gameObject.GetComponent<OpenGLOutLine>().enabled = true;
             }
         }
     }
@@ -84,7 +84,7 @@ public class TuoDongDIY : ModelSelect
         {
             if (!IsShiftDown)
             {
-                gameObject.GetComponent<script.common.OpenGLOutLine>().enabled = false;
+                gameObject.GetComponent<OpenGLOutLine>().enabled = false;
             }
         }
     }
@@ -157,7 +157,7 @@ public class TuoDongDIY : ModelSelect
         bFirstMouseDown = true;
         OpenUI();
         gameObject.GetComponent<OpenGLOutLine>().enabled = true;
-        gameObject.GetComponent<OpenGLOutLine>().MGLType = script.common.StrokeMgr.GLType.STROKE_RAY_INPUT;
+        gameObject.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE_RAY_INPUT;
         // Only direct children get their colliders turned on again. Grandchildren are left as they
         // are.
         foreach (Transform child in this.transform)

@@ -67,6 +67,13 @@ public class UICommMaterial : UIBase
         if (rawImages.texture)
         {
             mMyData.rawImg.texture = rawImages.texture;
+            // Pickers without sub-models (rails, sink, tap) get the pick back as PartAttrStruct.
+            if (_subModels == null)
+            {
+                MessageInterface<MessageDef.PartAttrStruct>.Dispatch(new MessageDef.PartAttrStruct() { arg_attr = new AttrData() { id = go.name, texture2D = rawImages.texture as Texture2D } });
+                OnClose();
+                return;
+            }
 
             // Only the first sub-model's category is checked, so a mixed list follows the path
             // chosen by element 0. An empty list throws here.

@@ -206,7 +206,7 @@ public class UICommSliderPanel : UIBase
     protected override void Start()
     {
         base.Start();
-        SystemEvt.StartCoroutineAction.Invoke(FunctionInterFace.RefreshList(EnumList.OnGoodsClass.getColor));
+        SystemEvt.StartCoroutineAction.Invoke(FunctionInterFace.RefreshList(EnumList.OnGoodsClass.getColor, "", m_ContentGo));
     }
     void OnSearch()
     {

@@ -69,6 +69,8 @@ public class UICommonAttribute : UIBase
         closeBtn.onClick.AddListener(OnClose);
         m_defaultTogg.onValueChanged.AddListener(OnDefaultTogg);
         m_jzTogg.onValueChanged.AddListener(OnJZTogg);
+        UIEventTriggerListener.Get(gameObject).onEnter = OnEnter;
+        UIEventTriggerListener.Get(gameObject).onExit = OnExit;
 
         m_defaultText = m_defaultTogg.transform.Find("Text").GetComponent<Text>();
         m_jzText = m_jzTogg.transform.Find("Text").GetComponent<Text>();
@@ -1444,6 +1446,7 @@ public class UICommonAttribute : UIBase
         MessageInterface<OnIsHandPoDir>.msgHandler += OnIsHandPoDirArg;     /////判断把手方向
 
         MessageInterface<EndDestroyObj>.msgHandler += OnEndDestroyObj;
+        MessageInterface<ChangeAdvAttr>.msgHandler += OnChangeAdvAttr;
 
     }
     protected override void OnDestroy()
@@ -1456,6 +1459,7 @@ public class UICommonAttribute : UIBase
         MessageInterface<OnIsHandPoDir>.msgHandler -= OnIsHandPoDirArg;     /////判断把手方向
 
         MessageInterface<EndDestroyObj>.msgHandler -= OnEndDestroyObj;
+        MessageInterface<ChangeAdvAttr>.msgHandler -= OnChangeAdvAttr;
     }
 
     private int m_RetainID;

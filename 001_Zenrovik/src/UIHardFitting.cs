@@ -196,7 +196,7 @@ public class UIYinZ : UIData
 {
     public bool isModel;
 
-    public UIYinZ(bool trans)
+    public UIYinZ(bool trans = false)
     {
         isModel = trans;
     }

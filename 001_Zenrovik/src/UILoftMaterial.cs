@@ -235,7 +235,7 @@ public class UILoftMaterial : UIBase
             }
             else if (m_Id == 1)
             {
-                SystemEvt.StartCoroutineAction(MaterialList(string.Format(IUrl._instance.material_Class, id, 1)));
+                SystemEvt.StartCoroutineAction(MaterialList(IUrl._instance.material_Class + id + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=1"));
             }
             OnDelInit(m_Id);
         });

@@ -331,8 +331,8 @@ public class UIMy : MonoBehaviour
                             string m_id2 = data[i]["guid"].ToString();
                             btn.name = m_id2;
                             btn.GetComponent<Button>().interactable = true;
-                            // Adds another DownOBJBtn each time a reused cell is filled.
-                            btn.AddComponent<DownOBJBtn>();
+                            // A reused cell keeps its one DownOBJBtn.
+                            if (!btn.GetComponent<DownOBJBtn>()) btn.AddComponent<DownOBJBtn>();
                             yield break;
                     }
                    

@@ -152,7 +152,7 @@ public class UISliderPanel: UIBase
         // The thumbnail loads asynchronously; the item may be recycled or destroyed before it
         // arrives.
         SystemEvt.StartCoroutineAction(SetTempletBtn(jsonData[num]["img"].ToString(), go, model_guid, layer, jsonData[num]));
-        go.AddComponent<DownOBJBtn>().jsonData = data;
+        (go.GetComponent<DownOBJBtn>() ? go.GetComponent<DownOBJBtn>() : go.AddComponent<DownOBJBtn>()).jsonData = data;
         go.GetComponent<DownOBJBtn>().showCurs = true;
     }
     public GameObject[] tempObj;

@@ -14,7 +14,7 @@ public class UISliderPanelData : UIData
     public delegate void OnJumpBtn(int id);
 
     public OnJumpBtn mFunc { get; private set; }
-    public UISliderPanelData(EnumList.CommIngType _type,string _url,int _countPage, int _currPage, OnJumpBtn _mFunc = null)
+    public UISliderPanelData(EnumList.CommIngType _type,string _url,int _countPage = 1, int _currPage = 1, OnJumpBtn _mFunc = null)
     {
         type = _type;
         countPage = _countPage;

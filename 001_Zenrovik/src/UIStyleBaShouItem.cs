@@ -105,6 +105,7 @@ public class UIStyleBaShouItem : MonoBehaviour {
 
     void OnDelete()
     {
+        MessageInterface<MessageDef.OnEditHandle>.Dispatch(new MessageDef.OnEditHandle() { arg_obj = arg_obj, arg_type = MessageDef.EditHandleType.delete });
         Destroy(this.gameObject);
     }
 

@@ -499,21 +499,21 @@ public class UIStyleMaterial : UIBase
         string url = "";
         if (mType == AttrType.frontWater)
         {
-            // These four types format goods_by_cate with {0} category and {1} page, unlike the
-            // other builders, which append to it.
-            url = String.Format(IUrl._instance.goods_by_cate, 241, m_index);
+            // These four types ask for a fixed category (241 to 244) at the given page; the
+            // category and page are appended to goods_by_cate, as everywhere else.
+            url = IUrl._instance.goods_by_cate + 241 + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=" + m_index;
         }
         else if (mType == AttrType.backWater)
         {
-            url = String.Format(IUrl._instance.goods_by_cate, 242, m_index);
+            url = IUrl._instance.goods_by_cate + 242 + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=" + m_index;
         }
         else if (mType == AttrType.dingxian)
         {
-            url = String.Format(IUrl._instance.goods_by_cate, 243, m_index);
+            url = IUrl._instance.goods_by_cate + 243 + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=" + m_index;
         }
         else if (mType == AttrType.jiaoxian)
         {
-            url = String.Format(IUrl._instance.goods_by_cate, 244, m_index);
+            url = IUrl._instance.goods_by_cate + 244 + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=" + m_index;
         }
         else if (mType == AttrType.floorTileMaterial)
         {
@@ -782,7 +782,7 @@ public class UIStyleMaterial : UIBase
         {
             int nameIndex = int.Parse(obj.name);
             if (nameIndex == 0) SystemEvt.StartCoroutineAction(MaterialList(IUrl._instance.material_Type, 0));
-            else if (nameIndex == 1) SystemEvt.StartCoroutineAction(MaterialList(string.Format(IUrl._instance.material_Class, id, 1)));
+            else if (nameIndex == 1) SystemEvt.StartCoroutineAction(MaterialList(IUrl._instance.material_Class + id + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=1"));
             OnDelInit(nameIndex);
         });
     }

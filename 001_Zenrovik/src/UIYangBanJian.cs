@@ -89,7 +89,7 @@ public class UIYangBanJian : MonoBehaviour
                 {
                     m_roomStyleID = go.name;
                 }
-                   SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content,m_roomTypeID,m_roomStyleID,""));
+                   SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content,m_roomStyleID,m_roomTypeID,""));
                 CommonUtils.SetTextColor(sortObj, go);
             });
         }

@@ -40,6 +40,9 @@ public class UIYIGUiTools : MonoBehaviour
             YiMenMgr.UImgr += UIctr;
         }
         EnterClosetModeEvtHdl();
+        mClearBtn.onClick.AddListener(OnClear);
+        m_btnRevoke.onClick.AddListener(BtnRevokeOnClick);
+        m_btnRecover.onClick.AddListener(BtnRecoverOnClick);
     }
 
     private void OnCabinetsShow(bool m_ison, int m_index)

@@ -56,6 +56,7 @@ public class UIYiMen : UIBase
     void OnBottomRail()
     {
         string url = IUrl._instance.goods_by_cate + "&position=" + 13 + "&token=" + script.loginRegister.LoginSucces.tokens;
+        CommInter.OnOpenWindow(EnumList.PanelName.UICommMaterial, new UICommMaterialData(url, bottomRailImg), true, null, UIManager.UITrasType.DefUI);
     }
     /// <summary>
     /// 顶部门轨选择
