@@ -87,9 +87,8 @@ namespace BRAMENIA
             }
             _spotAngle = light.spotAngle;
 
-            Color c = light.color;
             BocsNodeBase emission = new BocsNodeBase("emission");
-            emission.AddSlot("color", c.r + " " + c.g + " " + c.b);
+            emission.AddSlot("color", BocsCyclesNodeManager.ColorToString(light.color));
             emission.AddSlot("strength", (strength * BocsCyclesGlobals.lightStrength).ToString());
             BocsNodeBase output = new BocsNodeBase("output");
             emission.AddSlot("emission").Connect(output.AddSlot("surface"));

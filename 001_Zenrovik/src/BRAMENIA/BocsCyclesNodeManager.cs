@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using UnityEngine;
 
 namespace BRAMENIA
 {
@@ -93,6 +94,14 @@ namespace BRAMENIA
                     link.Item1.Connect(input);
                 }
             }
+        }
+
+        /// <summary>
+        /// A colour as the renderer reads it, "r g b".
+        /// </summary>
+        public static string ColorToString(Color c)
+        {
+            return c.r + " " + c.g + " " + c.b;
         }
 
         /// <summary>
