@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using AnalyticGeometry2D;
 using UnityEngine;
+using BRAMENIA;
 
 /// <summary>
 /// Places ceiling lights and render sun lights for the rooms drawn in DrawHouseUnit.
@@ -160,7 +161,7 @@ public class AddLight : Singleton<AddLight>
 						light.type = LightType.Spot;
 						light.color = Singleton<RenderSunLightData>.Instance.LightColor;
 						light.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 3000f;
-						gameObject.transform.localRotation = Quaternion.Euler(num2, Vector3.SignedAngle(Vector3.forward, 0f - vector, Vector3.up), 0f);
+						gameObject.transform.localRotation = Quaternion.Euler(num2, Vector3.SignedAngle(Vector3.forward, -vector, Vector3.up), 0f);
 						gameObject.transform.position = position + vector.normalized * Singleton<RenderSunLightData>.Instance.ToWdDis;
 						// The cone is sized from the opening's diagonal: the half diagonal seen
 						// from the slant distance, doubled, gives the full spot angle.

@@ -85,7 +85,7 @@ public class BShotRenderManager : Singleton<BShotRenderManager>
 	private IEnumerator BostRend(Camera cam)
 	{
 		yield return SetTexturesRender();
-		BocsCyclesServer.CyclesStart(open: true);
+		BocsCyclesServer.CyclesStart(force_restart: true);
 		BocsCyclesServer.CyclesSetDevice("cpu");
 		BocsCyclesServer.CyclesSetRenderCamera(cam, cam.GetComponent<BocsCyclesCamera>());
 		BocsCyclesServer.CyclesSetRenderSize(renderX, renderY);

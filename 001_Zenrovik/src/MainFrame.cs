@@ -83,6 +83,11 @@ public class MainFrame : MonoBehaviour
         ShowTopFurnitureObj = m_tansBtn.Find("topFurniture").gameObject;
         ShowBottomFurnitureObj = m_tansBtn.Find("bottpmFurniture").gameObject;
         IsWallObj = m_tansBtn.Find("isWall").gameObject;
+        ShowRoomNameObj.GetComponent<Toggle>().onValueChanged.AddListener(OnShowRoom);
+        ShowAreaObj.GetComponent<Toggle>().onValueChanged.AddListener(OnShowArea);
+        ShowTopFurnitureObj.GetComponent<Toggle>().onValueChanged.AddListener(OnTopFurniture);
+        ShowBottomFurnitureObj.GetComponent<Toggle>().onValueChanged.AddListener(OnShowBottomFurniture);
+        IsWallObj.GetComponent<Toggle>().onValueChanged.AddListener(OnIsWall);
 
         #endregion
 

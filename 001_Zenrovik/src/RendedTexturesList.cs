@@ -59,11 +59,11 @@ public class RendedTexturesList : Singleton<RendedTexturesList>
     {
         get
         {
-            if (_parent == null)
+            if (_xrparent == null)
             {
-                _parent = CommonUtils.SetCanvas().Find("UIComm/xuanran/xuanranPanel/scrollRect/gridLayoutContent");
+                _xrparent = CommonUtils.SetCanvas().Find("UIComm/xuanran/xuanranPanel/scrollRect/gridLayoutContent");
             }
-            return _parent;
+            return _xrparent;
         }
     }
     /// <summary>

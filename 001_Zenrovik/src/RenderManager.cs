@@ -29,7 +29,18 @@ public class RenderManager : Singleton<RenderManager>
         RenderLights.Instance.RendLightsValue();
 
         RenderMaterials.Instance.RendModelMats();
-
+        // Walls and roofs get their render colours, picked by layer; EndRend puts them back.
+        foreach (var meshRenderer in UnityEngine.Object.FindObjectsOfType<MeshRenderer>())
+        {
+            if (meshRenderer.gameObject.layer == LyMgr.L_WallLayer)
+            {
+                RenderMaterials.Instance.RendResWall(meshRenderer.gameObject, true);
+            }
+            else if (meshRenderer.gameObject.layer == LyMgr.L_RoofLayer)
+            {
+                RenderMaterials.Instance.RendResRoof(meshRenderer.gameObject, true);
+            }
+        }
     }
 
     public void EndRend()

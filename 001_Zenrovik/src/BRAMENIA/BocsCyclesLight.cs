@@ -54,7 +54,8 @@ namespace BRAMENIA
 
         /// <summary>
         /// Preset for room lights and fixtures set in Unity terms (实际): strength = intensity times
-        /// shiJiaPower; the Light's shadow mode decides whether it casts shadows and how soft.
+        /// shiJiaPower (a directional light keeps its intensity, the sun's strength); the Light's
+        /// shadow mode decides whether it casts shadows and how soft.
         /// </summary>
         public void ShiJiaAddFunc()
         {

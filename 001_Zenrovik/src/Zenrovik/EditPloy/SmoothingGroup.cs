@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Zenrovik.EditPloy
+{
+    /// <summary>
+    /// Polygons whose shared corners get one averaged normal when compiled.
+    /// </summary>
+    public class SmoothingGroup
+    {
+        private static int nextInstanceID_;
+        private int instanceID_;
+        internal readonly List<SimplePolygon> polygons = new List<SimplePolygon>();
+
+        public void AssignInstanceID()
+        {
+            instanceID_ = ++nextInstanceID_;
+        }
+
+        public int InstanceID { get { return instanceID_; } }
+    }
+}
