@@ -18,6 +18,9 @@ namespace Host
             string work = Path.Combine(Path.GetTempPath(), "zenrovik-host");
             EngineHost.SetFolders(Path.Combine(work, "Data"), Path.Combine(work, "Persistent"), Path.Combine(work, "StreamingAssets"));
             EngineHost.ResourcesRoot = FindResources();
+            // The program starts the renderer from dataPath (design.md section 8).
+            Directory.CreateDirectory(Application.dataPath);
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "sj.exe"), Path.Combine(Application.dataPath, "sj.exe"), true);
             EngineHost.SetScreen(1920, 1080);
             EngineHost.RegisterScene("Login", BuildLogin);
             EngineHost.RegisterScene("Main", BuildMain);

@@ -4,6 +4,7 @@ using DG.Tweening;
 using System;
 using Zenrovik.EditPloy;
 using AnalyticGeometry2D;
+using Edge = AnalyticGeometry2D.Edge;
 
 public class EditRegion : Region
 {

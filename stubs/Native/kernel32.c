@@ -13,6 +13,7 @@
 intptr_t OpenFileMappingA(uint32_t access, int inherit, const char *name)
 {
     char path[256];
+    (void)inherit;
     snprintf(path, sizeof path, "/%s", name ? name : "");
     int fd = shm_open(path, (access & FILE_MAP_WRITE) ? O_RDWR : O_RDONLY, 0);
     return fd < 0 ? 0 : fd + 1;

@@ -1137,7 +1137,7 @@ namespace BRAMENIA
                 SendMessage(hWnd, WM_DESTROY, IntPtr.Zero, IntPtr.Zero);
             }
 
-            Process[] ps = Process.GetProcessesByName("sj");
+            Process[] ps = Process.GetProcessesByName("cycles");
             foreach (Process p in ps)
             {
                 p.Kill();

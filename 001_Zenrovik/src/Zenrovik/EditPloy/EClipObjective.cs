@@ -98,6 +98,7 @@ namespace Zenrovik.EditPloy
         {
             Ready,
             Select,
+            Selected,
             Scale,
             Done,
             AssignProperties
@@ -128,8 +129,9 @@ namespace Zenrovik.EditPloy
         public enum EPolygonFlag
         {
             /// <summary>
-            /// These are single bits with no zero member, so a value with no flags set has no name.
+            /// The flags are single bits; None is the value with no flag set.
             /// </summary>
+            None = 0,
             UVUnwrapped = (1 << 0),
             Selected = (1 << 1)
         }
