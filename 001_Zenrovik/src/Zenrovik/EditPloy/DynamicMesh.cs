@@ -12,8 +12,6 @@ namespace Zenrovik.EditPloy
         public List<Vertex> vertices = new List<Vertex>();
         public List<int> indices = new List<int>();
 
-        public int TriangleCount { get { return indices.Count / 3; } }
-
         /// <summary>
         /// One closed polygon per triangle, each on the plane of its own three corners. Degenerate
         /// triangles are skipped.

@@ -16,7 +16,6 @@ namespace Zenrovik.EditPloy
             /// One material per sub-mesh, in sub-mesh order.
             /// </summary>
             public Material[] materials;
-            public int triangleCount;
         }
 
         /// <summary>
@@ -73,17 +72,14 @@ namespace Zenrovik.EditPloy
             mesh.normals = normals.ToArray();
             mesh.uv = uvs.ToArray();
             mesh.subMeshCount = subCount;
-            int triangleCount = 0;
             for (int i = 0; i < subCount; ++i)
             {
                 mesh.SetTriangles(triangles[i], i);
-                triangleCount += triangles[i].Count / 3;
             }
             mesh.RecalculateBounds();
 
             CompileResult result = new CompileResult();
             result.materials = materials.ToArray();
-            result.triangleCount = triangleCount;
             return result;
         }
     }

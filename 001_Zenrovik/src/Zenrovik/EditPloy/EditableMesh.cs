@@ -257,7 +257,11 @@ namespace Zenrovik.EditPloy
                 Vector3 worldDir = localToWorld.MultiplyVector(ray.direction);
                 if (Vector3.Dot(worldNormal, worldDir) <= 0)
                 {
-                    if (hit < bestT) { bestT = hit; best = polygon; }
+                    if (hit < bestT)
+                    {
+                        bestT = hit;
+                        best = polygon;
+                    }
                 }
                 else if (hit < bestBackT)
                 {

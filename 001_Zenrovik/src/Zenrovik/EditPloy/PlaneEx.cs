@@ -47,7 +47,6 @@ namespace Zenrovik.EditPloy
         }
 
         public Vector3 Normal { get { return normal_; } }
-        public float Distance { get { return distance_; } }
         public Vector3 uAxis { get { return uAxis_; } }
         public Vector3 vAxis { get { return vAxis_; } }
 

@@ -634,12 +634,22 @@ namespace Zenrovik.EditPloy
                 for (int i = 0; i < links.Count && start < 0; ++i)
                 {
                     if (used[i]) continue;
-                    if (degree[links[i][0]] == 1) { start = i; startNode = links[i][0]; }
-                    else if (degree[links[i][1]] == 1) { start = i; startNode = links[i][1]; }
+                    if (degree[links[i][0]] == 1)
+                    {
+                        start = i;
+                        startNode = links[i][0];
+                    }
+                    else if (degree[links[i][1]] == 1)
+                    {
+                        start = i;
+                        startNode = links[i][1];
+                    }
                 }
                 for (int i = 0; i < links.Count && start < 0; ++i)
                 {
-                    if (!used[i]) { start = i; startNode = links[i][0]; }
+                    if (used[i]) continue;
+                    start = i;
+                    startNode = links[i][0];
                 }
                 if (start < 0) break;
 
@@ -923,6 +933,9 @@ namespace Zenrovik.EditPloy
             return true;
         }
 
+        /// <summary>
+        /// Gives a new id, so copies made for undo are told apart from the originals.
+        /// </summary>
         public void AssignInstanceID()
         {
             instanceID_ = ++nextInstanceID_;
@@ -1008,7 +1021,11 @@ namespace Zenrovik.EditPloy
                 changed = false;
                 for (int i = vs.Count - 1; i > 0; --i)
                 {
-                    if (Comparer.IsEquivalent(vs[i].pos, vs[i - 1].pos)) { vs.RemoveAt(i); changed = true; }
+                    if (Comparer.IsEquivalent(vs[i].pos, vs[i - 1].pos))
+                    {
+                        vs.RemoveAt(i);
+                        changed = true;
+                    }
                 }
                 if (!seg.open && vs.Count > 1 && Comparer.IsEquivalent(vs[0].pos, vs[vs.Count - 1].pos))
                 {

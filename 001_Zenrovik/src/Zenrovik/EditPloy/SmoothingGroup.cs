@@ -11,6 +11,9 @@ namespace Zenrovik.EditPloy
         private int instanceID_;
         internal readonly List<SimplePolygon> polygons = new List<SimplePolygon>();
 
+        /// <summary>
+        /// Gives a new id, so copies made for undo are told apart from the originals.
+        /// </summary>
         public void AssignInstanceID()
         {
             instanceID_ = ++nextInstanceID_;

@@ -40,6 +40,9 @@ namespace Zenrovik.EditPloy
             polygons.RemoveAll(p => !p.IsUnwrapped() || !mesh_.ContainsAnywhere(p));
         }
 
+        /// <summary>
+        /// Gives a new id, so copies made for undo are told apart from the originals.
+        /// </summary>
         public void AssignInstanceID()
         {
             instanceID_ = ++nextInstanceID_;
