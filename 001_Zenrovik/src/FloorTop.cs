@@ -197,15 +197,12 @@ public class FloorTop : MonoBehaviour
 
     void OnPingMain()
     {
-
-
+        Zenrovik.EditPloy.UModelerEditor.Switch3D(EnumList.ViewType.TwoD);
     }
 
     void OnTopMain()
     {
-
-
-
+        Zenrovik.EditPloy.UModelerEditor.Switch3D(EnumList.ViewType.ThreeD);
     }
 
     void On2DClicked()
@@ -228,15 +225,20 @@ public class FloorTop : MonoBehaviour
     }
     void OnClean()
     {
-
+        // The wipe is its own undo step: WipeUndo keeps the mesh, and its redo wipes again.
+        if (Zenrovik.EditPloy.EditPolyEx.Context == null)
+            return;
+        var wipe = new Zenrovik.EditPloy.WipeUndo();
+        CollectCommandManager.ForwardCommand(wipe);
+        wipe.Recovery();
     }
     void OnCheXiao()
     {
-
+        CollectCommandManager.RevokeCommand();
     }
     void OnHuifu()
     {
-
+        CollectCommandManager.RecoveryCommand();
     }
 
     //文件列表

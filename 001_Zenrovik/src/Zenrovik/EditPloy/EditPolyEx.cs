@@ -57,11 +57,12 @@ namespace Zenrovik.EditPloy
         public static BaseTool CurrentTool { get; private set; }
 
         /// <summary>
-        /// The vertex tool.
+        /// The default is no tool: the plain hard-decoration view, where clicks go to the
+        /// surfaces (and the camera) rather than to the mesh.
         /// </summary>
         public static void SwitchToolToDefault()
         {
-            SwitchTool(ToolFactory.FindTool(typeof(VertexTool)), ESwitchOptions.None);
+            SwitchTool(null, ESwitchOptions.None);
         }
 
         /// <summary>

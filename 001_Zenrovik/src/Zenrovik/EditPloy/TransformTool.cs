@@ -29,7 +29,7 @@ namespace Zenrovik.EditPloy
         /// Gates every mouse move and property reapply; while false, clicks still select but
         /// nothing moves.
         /// </summary>
-        protected bool canTrans=false;
+        protected bool canTrans=true;
 
         public TransformTool(EElementType element_type)
             : base(element_type)

@@ -30,14 +30,19 @@ namespace Zenrovik.EditPloy
         bool mouseDown_;
 
         /// <summary>
-        /// Made on first use on its own GameObject.
+        /// Made on first use on its own GameObject. The component is left disabled so the engine
+        /// never calls Start by itself: the application enters and leaves modelling (HouseDeco,
+        /// EditRegion), and input arrives through InputEvt.
         /// </summary>
         public static UModelerEditor Instance
         {
             get
             {
                 if (instance_ == null)
+                {
                     instance_ = new GameObject("UModelerEditor").AddComponent<UModelerEditor>();
+                    instance_.enabled = false;
+                }
                 return instance_;
             }
         }
@@ -49,7 +54,7 @@ namespace Zenrovik.EditPloy
         }
 
         /// <summary>
-        /// Enters modelling with the default tool; does nothing when already in it.
+        /// Enters modelling with the default (no) tool; does nothing when already in it.
         /// </summary>
         public void Start()
         {
@@ -57,13 +62,7 @@ namespace Zenrovik.EditPloy
                 return;
             initialized_ = true;
 
-            if (editablePoly_ == null)
-            {
-                GameObject go = new GameObject("UModelerObject");
-                editablePoly_ = go.AddComponent<EditablePoly>();
-                go.AddComponent<MeshCollider>();
-            }
-            EditablePoly.ActiveObj = editablePoly_;
+            EnsureObject();
 
             InputEvt.LeftMouseBtnDown += OnLMBDown;
             InputEvt.LeftMouseBtnUp += OnLMBUp;
@@ -73,6 +72,7 @@ namespace Zenrovik.EditPloy
             InputEvt.ReturnDown += OnEnter;
             InputEvt.KeypadEnterDown += OnEnter;
             InputEvt.anyKeyDown += OnAnyKey;
+            InputEvt.updateEvt += OnUpdate;
             UFrame.OnPostREvt += Display;
 
             EditPolyEx.SwitchToolToDefault();
@@ -85,12 +85,30 @@ namespace Zenrovik.EditPloy
         {
             if (!initialized_)
                 return;
-            initialized_ = false;
-            mouseDown_ = false;
-
             EditPolyEx.SwitchTool(null, ESwitchOptions.None);
             EditPolyEx.SelectedElements.Clear();
+            Unhook();
+        }
 
+        /// <summary>
+        /// On teardown the objects the tool works on may be gone already, so the tool is dropped
+        /// without ending it.
+        /// </summary>
+        void OnDestroy()
+        {
+            if (initialized_)
+            {
+                EditPolyEx.SwitchTool(null, ESwitchOptions.Skip_Finish_Current_Tool);
+                Unhook();
+            }
+            if (instance_ == this)
+                instance_ = null;
+        }
+
+        void Unhook()
+        {
+            initialized_ = false;
+            mouseDown_ = false;
             InputEvt.LeftMouseBtnDown -= OnLMBDown;
             InputEvt.LeftMouseBtnUp -= OnLMBUp;
             InputEvt.OnMouseMove -= OnMouseMove;
@@ -99,14 +117,8 @@ namespace Zenrovik.EditPloy
             InputEvt.ReturnDown -= OnEnter;
             InputEvt.KeypadEnterDown -= OnEnter;
             InputEvt.anyKeyDown -= OnAnyKey;
+            InputEvt.updateEvt -= OnUpdate;
             UFrame.OnPostREvt -= Display;
-        }
-
-        void OnDestroy()
-        {
-            UnInitial();
-            if (instance_ == this)
-                instance_ = null;
         }
 
         /// <summary>
@@ -173,7 +185,23 @@ namespace Zenrovik.EditPloy
         {
             if (!initialized_)
                 Start();
+            EnsureObject();
             EditPolyEx.SwitchTool(ToolFactory.FindTool(toolType), ESwitchOptions.None);
+        }
+
+        /// <summary>
+        /// Makes the drawing object active again, or a new one when it was deleted (a wiped
+        /// canvas) or another object was made active.
+        /// </summary>
+        void EnsureObject()
+        {
+            if (editablePoly_ == null || EditablePoly.ActiveObj != editablePoly_)
+            {
+                GameObject go = new GameObject("UModelerObject");
+                editablePoly_ = go.AddComponent<EditablePoly>();
+                go.AddComponent<MeshCollider>();
+            }
+            EditablePoly.ActiveObj = editablePoly_;
         }
 
         /// <summary>
@@ -247,18 +275,22 @@ namespace Zenrovik.EditPloy
             }
         }
 
-        void Update()
+        /// <summary>
+        /// The mouse wheel goes to the tool each frame it turns.
+        /// </summary>
+        void OnUpdate()
         {
             BaseTool tool = EditPolyEx.CurrentTool;
             float wheel = Input.mouseScrollDelta.y;
-            if (initialized_ && tool != null && wheel != 0 && !ShareFunction.CursorOnGUI)
+            if (tool != null && wheel != 0 && !ShareFunction.CursorOnGUI)
                 tool.OnMouseScrollWheel(wheel);
         }
 
         void OnLMBDown()
         {
-            if (ShareFunction.CursorOnGUI || EditPolyEx.CurrentTool == null || EditPolyEx.Context == null)
+            if (ShareFunction.CursorOnGUI || EditPolyEx.CurrentTool == null)
                 return;
+            EnsureObject();
             mouseDown_ = true;
             EditPolyEx.CurrentTool.OnLMBDown();
         }
