@@ -15,18 +15,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            string work = Path.Combine(Path.GetTempPath(), "zenrovik-host");
-            EngineHost.SetFolders(Path.Combine(work, "Data"), Path.Combine(work, "Persistent"), Path.Combine(work, "StreamingAssets"));
-            EngineHost.ResourcesRoot = FindResources();
-            // The program starts the renderer from dataPath (design.md section 8).
-            Directory.CreateDirectory(Application.dataPath);
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "sj.exe"), Path.Combine(Application.dataPath, "sj.exe"), true);
-            EngineHost.SetScreen(1920, 1080);
-            EngineHost.RegisterScene("Login", BuildLogin);
-            EngineHost.RegisterScene("Main", BuildMain);
-            EngineHost.LoadScene("Login");
-            EngineHost.RunFrames(1);
-
+            Start();
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             string line;
             while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
@@ -52,22 +41,41 @@ namespace Host
             return 0;
         }
 
-        /// <summary>The Resources folder of the program, found from the working folder upwards.</summary>
-        private static string FindResources()
+        /// <summary>Sets the engine's folders and screen, registers the two scenes and loads the login scene.</summary>
+        public static void Start()
         {
-            for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+            string work = Path.Combine(Path.GetTempPath(), "zenrovik-host");
+            EngineHost.SetFolders(Path.Combine(work, "Data"), Path.Combine(work, "Persistent"), Path.Combine(work, "StreamingAssets"));
+            EngineHost.ResourcesRoot = FindResources();
+            // The program starts the renderer from dataPath (design.md section 8).
+            Directory.CreateDirectory(Application.dataPath);
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "sj.exe"), Path.Combine(Application.dataPath, "sj.exe"), true);
+            EngineHost.SetScreen(1920, 1080);
+            EngineHost.RegisterScene("Login", BuildLogin);
+            EngineHost.RegisterScene("Main", BuildMain);
+            EngineHost.LoadScene("Login");
+            EngineHost.RunFrames(1);
+        }
+
+        /// <summary>The Resources folder of the program, found from the working folder (or the host's own) upwards.</summary>
+        public static string FindResources()
+        {
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
             {
-                string p = Path.Combine(d.FullName, "001_Zenrovik", "Resources");
-                if (Directory.Exists(p))
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    return p;
+                    string p = Path.Combine(d.FullName, "001_Zenrovik", "Resources");
+                    if (Directory.Exists(p))
+                    {
+                        return p;
+                    }
                 }
             }
             throw new DirectoryNotFoundException("001_Zenrovik/Resources not found above the working folder");
         }
 
         /// <summary>Scene A: the persistent UI root, the window manager, the start scripts.</summary>
-        private static void BuildLogin()
+        public static void BuildLogin()
         {
             new GameObject("IUrl", typeof(IUrl));
             GameObject root = new GameObject("UIRoot");
@@ -90,7 +98,7 @@ namespace Host
         }
 
         /// <summary>Scene "Main": the editor.</summary>
-        private static void BuildMain()
+        public static void BuildMain()
         {
             GameObject cam = new GameObject("Main Camera", typeof(Camera));
             cam.tag = "MainCamera";
@@ -110,7 +118,7 @@ namespace Host
             return go;
         }
 
-        private static void Run(string line)
+        public static void Run(string line)
         {
             string[] w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             switch (w[0])
@@ -182,7 +190,7 @@ namespace Host
         }
 
         /// <summary>The object at a scene path (root name, then the path below it), active or not.</summary>
-        private static GameObject Find(string path)
+        public static GameObject Find(string path)
         {
             string[] parts = path.Split(new[] { '/' }, 2);
             GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == parts[0]);
