@@ -41,7 +41,7 @@ namespace Host
             return 0;
         }
 
-        /// <summary>Sets the engine's folders and screen, registers the two scenes and loads the login scene.</summary>
+        /// <summary>Sets the engine's folders and screen, registers the two scenes and loads the login scene (no frame run yet).</summary>
         public static void Start()
         {
             string work = Path.Combine(Path.GetTempPath(), "zenrovik-host");
@@ -54,7 +54,6 @@ namespace Host
             EngineHost.RegisterScene("Login", BuildLogin);
             EngineHost.RegisterScene("Main", BuildMain);
             EngineHost.LoadScene("Login");
-            EngineHost.RunFrames(1);
         }
 
         /// <summary>The Resources folder of the program, found from the working folder (or the host's own) upwards.</summary>

@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Zenrovik.Tests
+{
+    /// <summary>
+    /// The program as a user has it: the server stand-in on a free loopback port, the host's two
+    /// scenes, the settings pointed at that server, and the demo user logged in.
+    /// </summary>
+    public sealed class ProgramFixture : IDisposable
+    {
+        private readonly Process server;
+        public readonly string BaseUrl;
+
+        public ProgramFixture()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            BaseUrl = "http://127.0.0.1:" + port;
+            server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" --urls " + BaseUrl)
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            });
+            server.OutputDataReceived += (s, e) => { };
+            server.BeginOutputReadLine();
+            WaitForServer();
+            Environment.SetEnvironmentVariable("ZENROVIK_OSS", BaseUrl);
+
+            Directory.SetCurrentDirectory(RepoRoot());
+            Host.Program.Start();
+            string settings = Resources.Load<TextAsset>("Settings/IUrl").text;
+            IUrl._instance.Fill(settings.Replace("http://127.0.0.1:5080", BaseUrl));
+            Run("frames 5");
+            Run("type UIRoot/Canvas/MAIN/UILogin/Login/User demo");
+            Run("type UIRoot/Canvas/MAIN/UILogin/Login/Pass demo123");
+            Run("click UIRoot/Canvas/MAIN/UILogin/Login/Login");
+            Assert.True(RunUntil(() => GameObject.Find("Main") != null, 600), "the main scene did not load");
+        }
+
+        /// <summary>The repository's root, from this source file's place in it.</summary>
+        private static string RepoRoot([CallerFilePath] string file = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
+        }
+
+        private void WaitForServer()
+        {
+            using (HttpClient client = new HttpClient())
+            {
+                for (int i = 0; i < 300; i++)
+                {
+                    try
+                    {
+                        client.GetAsync(BaseUrl + "/").Wait();
+                        return;
+                    }
+                    catch (AggregateException)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
+            }
+            throw new TimeoutException("the server stand-in did not start");
+        }
+
+        /// <summary>A typed host command, as a user gives it.</summary>
+        public void Run(string command)
+        {
+            Host.Program.Run(command);
+        }
+
+        /// <summary>Runs frames until the condition holds (true) or the count is spent (false).</summary>
+        public bool RunUntil(Func<bool> condition, int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                EngineHost.RunFrames(1);
+                Thread.Sleep(1);
+            }
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            if (!server.HasExited)
+            {
+                server.Kill(true);
+            }
+        }
+    }
+
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramFixture>
+    {
+    }
+}
