@@ -41,10 +41,13 @@ namespace Host
             return 0;
         }
 
-        /// <summary>Sets the engine's folders and screen, registers the two scenes and loads the login scene (no frame run yet).</summary>
-        public static void Start()
+        /// <summary>
+        /// Sets the engine's folders (under WORK, by default a temp folder) and screen, registers the
+        /// two scenes and loads the login scene (no frame run yet).
+        /// </summary>
+        public static void Start(string work = null)
         {
-            string work = Path.Combine(Path.GetTempPath(), "zenrovik-host");
+            work = work ?? Path.Combine(Path.GetTempPath(), "zenrovik-host");
             EngineHost.SetFolders(Path.Combine(work, "Data"), Path.Combine(work, "Persistent"), Path.Combine(work, "StreamingAssets"));
             EngineHost.ResourcesRoot = FindResources();
             // The program starts the renderer from dataPath (design.md section 8).

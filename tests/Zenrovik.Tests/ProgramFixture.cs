@@ -40,7 +40,7 @@ namespace Zenrovik.Tests
             Environment.SetEnvironmentVariable("ZENROVIK_OSS", BaseUrl);
 
             Directory.SetCurrentDirectory(RepoRoot());
-            Host.Program.Start();
+            Host.Program.Start(Directory.CreateTempSubdirectory("zenrovik-test").FullName);
             string settings = Resources.Load<TextAsset>("Settings/IUrl").text;
             IUrl._instance.Fill(settings.Replace("http://127.0.0.1:5080", BaseUrl));
             Run("frames 5");
