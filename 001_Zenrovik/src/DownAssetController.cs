@@ -122,6 +122,12 @@ public class DownAssetController : Singleton<DownAssetController>
             yield return new DiyAssetController().LoadBlock(json, restore);
             yield break;
         }
+        // A finish (tile, wallpaper) from a catalogue cell: its picture is picked up to paint with.
+        if (ReadJSON.Check_Json(json["data"], "type") == "texture")
+        {
+            LoadGood(id, place, null, null, EnumList.ProgramMapType.ZhiPu);
+            yield break;
+        }
         BaseInitGood init = restore is DWRegainInfo ? new InitDWModel() : new BaseInitGood();
         init.layerType = ReadJSON.Check_Json(json["data"], "layer") ?? init.layerType;
         GameObject pBar = place && restore == null ? init.PBarControl(json) : null;

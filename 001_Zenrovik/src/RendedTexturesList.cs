@@ -179,7 +179,7 @@ public class RendedTexturesList : Singleton<RendedTexturesList>
                 }
             });
         }
-        OnPos(count);
+        OnPos(count, Parent);
         yield return true;
     }
     public IEnumerator NewCreateUI(Transform parent, int count, JsonData m_jsonDta)
@@ -246,10 +246,10 @@ public class RendedTexturesList : Singleton<RendedTexturesList>
 
         }
     }
-    void OnPos(int m_count)
+    void OnPos(int m_count, Transform grid)
     {
-        RectTransform sizedeleta = Parent.transform.GetComponent<RectTransform>();
-        GridLayoutGroup card = Parent.transform.GetComponent<GridLayoutGroup>();
+        RectTransform sizedeleta = grid.GetComponent<RectTransform>();
+        GridLayoutGroup card = grid.GetComponent<GridLayoutGroup>();
         sizedeleta.sizeDelta = new Vector2(sizedeleta.sizeDelta.x, card.cellSize.y * m_count + card.spacing.y * (m_count - 1));
     }
     /// <summary>
@@ -375,7 +375,7 @@ public class RendedTexturesList : Singleton<RendedTexturesList>
             Singleton<RenderManager>.Instance.EndRend();
             currRendUiItemGo.transform.Find("Image").gameObject.SetActive(false);
             GameObject.Destroy(currRendUiItemGo);
-            OnPos(XRParent.childCount);
+            OnPos(XRParent.childCount, XRParent);
         });
     }
     IEnumerator UpRenderTextureToIXVOVIK( string m_type, Texture2D tex, AnalyticGeometry2D.Point index = null)
@@ -453,8 +453,7 @@ public class RendedTexturesList : Singleton<RendedTexturesList>
         {
             CommInter.OnOpenTopPanelData(EnumList.PanelName.UIRenderAlbumContent, new UIRenderAlbumContentData(btn.name, imgJson.Count, imgJson), UIManager.UITrasType.TopUI);
         });
-        int m_count = Parent.childCount;
-        OnPos(m_count);
+        OnPos(XRParent.childCount, XRParent);
     }
     /// <summary>
     /// Order matters: the file must be written before it is loaded. Afterwards every cached file is

@@ -19,6 +19,8 @@ public class RenderTopViewCamera : MonoBehaviour {
     void Start()
     {
         render2DCarm = GetComponent<Camera>();
+        // Zoom from the size RenderSet.PreRenderSet fitted to the plan.
+        currentSize = desiredSize = render2DCarm.orthographicSize;
     }
 
     void Update()

@@ -81,9 +81,8 @@ public class UISliderPanel: UIBase
                 }
                 CommonUtils.SetPageItemCount(itemPage, pageAount);
                 int count = data2.Count;
-                // Passes count minus one, so for 10 entries the wrap content gets 9, which reads
-                // as the last index rather than a count.
-                wrapContent.Init(count - 1);
+                // One cell per goods of the page.
+                wrapContent.Init(count);
 
             }
             else

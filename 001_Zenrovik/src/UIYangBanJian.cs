@@ -139,8 +139,9 @@ public class UIYangBanJian : MonoBehaviour
     private static UIWrapContent extWrapContent;
     private void OnSearch()
     {
-        // Search only reads the input; no request is sent.
+        // The text goes to the template search with the chosen style and room type.
         string m_str = searchInput.text;
+        SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content, m_roomStyleID, m_roomTypeID, m_str));
     }
     void OnInititem(GameObject go, int dataIndex)
     {

@@ -159,7 +159,7 @@ namespace Server
         public JsonObject Logout(Args a)
         {
             JsonNode s = Session(a["token"]);
-            if (s == null || Text(s["state"]) != "live")
+            if (s == null || Text(s["state"]) == "ended")
             {
                 return Fail(100, "未登录");
             }
@@ -198,11 +198,14 @@ namespace Server
             return token == "" ? null : store.List("sessions").FirstOrDefault(s => Text(s["token"]) == token);
         }
 
-        /// <summary>The uid of a live token, or 0.</summary>
+        /// <summary>
+        /// The uid of a token not ended, or 0. A taken token still works: the client, told 103,
+        /// saves the plan and logs out with it (UIStateConfirm).
+        /// </summary>
         private int Uid(Args a)
         {
             JsonNode s = Session(a["token"]);
-            return s != null && Text(s["state"]) == "live" ? (int)s["uid"] : 0;
+            return s != null && Text(s["state"]) != "ended" ? (int)s["uid"] : 0;
         }
 
         private static int NextUid(JsonArray users)
@@ -457,10 +460,20 @@ namespace Server
 
         #region plans
 
-        /// <summary>templetHouse: the template houses.</summary>
+        /// <summary>
+        /// templetHouse: the template houses. The client reads rows up to a last entry that is not
+        /// a row (no id): it carries the count.
+        /// </summary>
         public JsonObject Templets(Args a)
         {
-            return Ok(new JsonArray(Orders(0, true).Select(o => (JsonNode)PlanRow(o, a)).ToArray()));
+            return TempletRows(Orders(0, true), a);
+        }
+
+        private static JsonObject TempletRows(IEnumerable<JsonObject> found, Args a)
+        {
+            var rows = new JsonArray(found.Select(o => (JsonNode)PlanRow(o, a)).ToArray());
+            rows.Add(new JsonObject { ["count"] = rows.Count });
+            return Ok(rows);
         }
 
         /// <summary>search_TempletHouse: templates by style, room type and name (empty = any).</summary>
@@ -470,7 +483,7 @@ namespace Server
             var found = Orders(0, true).Where(o => (a["style"] == "" || Text(o["style"]) == a["style"])
                 && (a["type"] == "" || Text(o["zone"]) == a["type"])
                 && Text(o["name"]).Contains(text));
-            return Ok(new JsonArray(found.Select(o => (JsonNode)PlanRow(o, a)).ToArray()));
+            return TempletRows(found, a);
         }
 
         /// <summary>saveHuxingJson: the user's saved plans, newest first.</summary>
@@ -498,7 +511,7 @@ namespace Server
             }
             byte[] picture = null;
             string sent = a["img"];
-            if (sent != "" && !sent.StartsWith("http") && !sent.StartsWith("/"))
+            if (sent != "" && !sent.StartsWith("http") && !sent.StartsWith("/files/"))
             {
                 picture = new byte[sent.Length];
                 if (!Convert.TryFromBase64String(sent, picture, out int size))

@@ -1,0 +1,268 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using AnalyticGeometry2D;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Zenrovik.Tests
+{
+    /// <summary>Doors, windows and wall holes: placing them on a wall, the cut, resize, move, flip, delete, undo, properties, restore.</summary>
+    [Collection("Program")]
+    public class DoorWindowTests
+    {
+        private const string Huxing = "UIRoot/Canvas/UIMain/bg/panel/panel_0/";
+        private readonly ProgramFixture program;
+
+        public DoorWindowTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>Each plan-panel toggle gives its opening, snapped onto the wall under the mouse, cut through both wall faces.</summary>
+        [Fact]
+        public void TogglesPlaceOpeningsThatCutTheWall()
+        {
+            NewRoom();
+            var cases = new[]
+            {
+                ("danKaiMen", "dkm", 1f, 0f), ("shuangKaiMen", "skm", 3f, 0f), ("tuiLaMen", "ym", 1.2f, 3f),
+                ("chuang", "nw", 3f, 3f), ("luoDiChuang", "ld", 0f, 1.5f), ("piaoChuang", "pw", 4f, 1.5f),
+            };
+            foreach (var (toggle, name0, x, z) in cases)
+            {
+                DWinfo dw = Place(toggle, x, z);
+                Assert.Equal(name0, dw.name0);
+                AssertCut(dw);
+                Assert.Equal(x, dw.transform.parent.position.x, 1);
+                Assert.Equal(z, dw.transform.parent.position.z, 1);
+            }
+            Assert.Equal(6, DWManager.dwObjs.Count);
+        }
+
+        /// <summary>An opening that overlaps another, one dropped off every wall, and one cancelled with Esc are all removed.</summary>
+        [Fact]
+        public void IllegalOrCancelledPlacementsAreRemoved()
+        {
+            NewRoom();
+            DWinfo first = Place("danKaiMen", 2, 0);
+            DWinfo overlapping = Place("shuangKaiMen", 2.3f, 0);
+            DWinfo offWall = Place("chuang", 2, 1.5f);
+            program.Run("click " + Huxing + "chuang");
+            DWinfo cancelled = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
+            Mouse(1, 3);
+            program.Run("key Escape");
+            program.Run("frames 2");
+            Assert.True(first != null, "first");
+            Assert.True(overlapping == null, "overlap");
+            Assert.True(offWall == null, "offwall");
+            Assert.True(cancelled == null, "cancel");
+            Assert.Equal(new[] { first }, DWManager.dwObjs.ToArray());
+            AssertCut(first);
+        }
+
+        /// <summary>Dragging the selected opening's end handle along the wall lengthens it; undo gives the old length back.</summary>
+        [Fact]
+        public void EndHandleResizesAndUndoRestores()
+        {
+            NewRoom();
+            DWinfo dw = Loaded(Place("danKaiMen", 2, 0));
+            float half = dw.HalfLentgh;
+            Click(2, 0);
+            Assert.True(dw.p1.gameObject.activeSelf);
+            Transform end = dw.p0.position.x > dw.p1.position.x ? dw.p0 : dw.p1;
+            float fixedX = 2 - half;
+            Mouse(end.position.x, 0);
+            program.Run("down 0");
+            Mouse(end.position.x + 0.2f, 0);
+            Mouse(end.position.x + 0.5f, 0);
+            program.Run("up 0");
+            Assert.Equal(half + 0.25f, dw.HalfLentgh, 2);
+            Assert.Equal(fixedX + dw.HalfLentgh, dw.transform.parent.position.x, 2);
+            AssertCut(dw);
+            Undo();
+            Assert.Equal(half, dw.HalfLentgh, 2);
+            Assert.Equal(2, dw.transform.parent.position.x, 2);
+        }
+
+        /// <summary>Pressing on an opening and dragging it moves it along the wall, its cut with it.</summary>
+        [Fact]
+        public void DragMovesAlongTheWall()
+        {
+            NewRoom();
+            DWinfo dw = Loaded(Place("chuang", 1.5f, 0));
+            Mouse(1.5f, 0);
+            program.Run("down 0");
+            Mouse(2f, 0);
+            Mouse(2.8f, 0);
+            program.Run("up 0");
+            program.Run("frames 3");
+            Assert.Equal(2.8f, dw.transform.parent.position.x, 1);
+            AssertCut(dw);
+        }
+
+        /// <summary>The 2D menu of a selected door flips it and deletes it (the cut closes); undo brings it back on its wall.</summary>
+        [Fact]
+        public void MenuFlipsAndDeletesAndUndoBringsItBack()
+        {
+            NewRoom();
+            DWinfo dw = Loaded(Place("danKaiMen", 2, 0));
+            DHEdge wall = dw.curAttach;
+            Click(2, 0);
+            program.Run("click UIRoot/Canvas/UIMenu/bg/rotate");
+            Assert.Equal(-1, dw.transform.parent.localScale.x);
+            program.Run("click UIRoot/Canvas/UIMenu/bg/del");
+            program.Run("frames 2");
+            Assert.Empty(DWManager.dwObjs);
+            Assert.Empty(wall.wallEdges[0].dws);
+            Undo();
+            DWinfo back = DWManager.dwObjs.Single();
+            Assert.Equal(dw.guid, back.guid);
+            Assert.Equal(2, back.transform.parent.position.x, 2);
+            AssertCut(back);
+        }
+
+        /// <summary>The wall-hole tool cuts a hole; its panel's arch height turns the flat top into an arch in the wall faces.</summary>
+        [Fact]
+        public void WallHoleArchFromItsPanel()
+        {
+            NewRoom();
+            DWinfo hole = Place("hole", 2, 0);
+            Assert.Equal("0", hole.goodID);
+            AssertCut(hole);
+            Assert.Equal(4, Hole(hole.curAttach.wallEdges[0]).Count);
+            ClickHole click = hole.holeFrame.GetComponent<ClickHole>();
+            click.SendMessage("OnMouseDown");
+            program.Run("frames 2");
+            program.Run("type UIRoot/Canvas/UIHoleAtt/bg/hudu/InputField 300");
+            Assert.Equal(0.3f, hole.arcHigh, 3);
+            Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
+        }
+
+        /// <summary>A door's saved entry (DWManager.SaveData) is put back on the same wall of a redrawn plan, with its size.</summary>
+        [Fact]
+        public void SavedDoorIsRestoredWithThePlan()
+        {
+            NewRoom();
+            DWinfo dw = Loaded(Place("danKaiMen", 1.5f, 3));
+            OrderMgr.upload.Clear();
+            DWManager.SaveData();
+            JsonData saved = JsonMapper.ToObject(JsonMapper.ToJson(OrderMgr.upload));
+            List<Info> infos = new List<Info>();
+            for (int i = 0; i < saved.Count; i++)
+            {
+                infos.Add(new Info((JsonData)saved[i].ToJson()));
+            }
+            NewRoom();
+            Assert.Empty(DWManager.dwObjs);
+            DWManager.Instance.RestoreDW(infos);
+            DWinfo back = Loaded(DWManager.dwObjs.Single());
+            Assert.Equal("dkm", back.name0);
+            Assert.Equal(1.5f, back.transform.parent.position.x, 2);
+            Assert.Equal(3, back.transform.parent.position.z, 2);
+            AssertCut(back);
+        }
+
+        /// <summary>In 3D, a click on the door model opens its properties; a typed width resizes the opening and its cut.</summary>
+        [Fact]
+        public void PropertiesPanelSetsWidth()
+        {
+            NewRoom();
+            DWinfo dw = Loaded(Place("danKaiMen", 2, 0));
+            program.Run("frames 2");
+            ViewState.OnViewState(EnumList.ViewType.ThreeD);
+            program.Run("frames 2");
+            dw.dwOBJ.SendMessage("OnMouseDown");
+            program.Run("frames 3");
+            program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 1500");
+            Assert.Equal(0.75f, dw.HalfLentgh, 2);
+            AssertCut(dw);
+            ViewState.OnViewState(EnumList.ViewType.TwoD);
+        }
+
+        /// <summary>The opening is on its wall and cut out of both faces of it.</summary>
+        private static void AssertCut(DWinfo dw)
+        {
+            Assert.NotNull(dw.curAttach);
+            Assert.Contains(dw, dw.curAttach.dws);
+            foreach (InOutDHEdge face in dw.curAttach.wallEdges)
+            {
+                Assert.Contains(dw, face.dws);
+                Assert.NotEmpty(face.instanceObj.GetComponent<PolygonInfo>().holdPolygons);
+            }
+        }
+
+        private static List<Vector3> Hole(InOutDHEdge face)
+        {
+            return face.instanceObj.GetComponent<PolygonInfo>().holdPolygons.Single();
+        }
+
+        /// <summary>A fresh plan (the program's clear, openings left over removed) with a 4 x 3 room at the origin.</summary>
+        private void NewRoom()
+        {
+            DrawHouseUnit.EndDraw();
+            Clean.CleanScenes();
+            foreach (DWinfo old in DWManager.dwObjs.ToList())
+            {
+                old._Destroy();
+            }
+            program.Run("frames 2");
+            List<Edge> edges = new List<Edge>();
+            float[] xs = { 0, 4, 4, 0 };
+            float[] zs = { 0, 0, 3, 3 };
+            for (int i = 0; i < 4; i++)
+            {
+                edges.Add(new DHEdge(new DHPoint(xs[i], zs[i]), new DHPoint(xs[(i + 1) % 4], zs[(i + 1) % 4]), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            Cam.Top(DrawHouseUnit.Instance.Center(10));
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
+        }
+
+        /// <summary>Picks the opening on the plan panel, brings the mouse to the wall at (x, z) and clicks there; null when it was not kept.</summary>
+        private DWinfo Place(string toggle, float x, float z)
+        {
+            if (!Host.Program.Find(Huxing + toggle).activeInHierarchy)
+            {
+                program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+                program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            }
+            program.Run("click " + Huxing + toggle);
+            DWinfo dw = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
+            Mouse(x + 0.3f, z + 0.3f);
+            Click(x, z);
+            program.Run("frames 2");
+            return dw;
+        }
+
+        /// <summary>Waits for the opening's model (and goods record) from the server.</summary>
+        private DWinfo Loaded(DWinfo dw)
+        {
+            Assert.True(program.RunUntil(() => dw.dwOBJ != null && dw.json != null, 300), "the opening's model did not load");
+            return dw;
+        }
+
+        private void Undo()
+        {
+            program.Run("keydown LeftControl");
+            program.Run("key Z");
+            program.Run("keyup LeftControl");
+            program.Run("frames 2");
+        }
+
+        private void Click(float x, float z)
+        {
+            Mouse(x, z);
+            program.Run("down 0");
+            program.Run("up 0");
+        }
+
+        private void Mouse(float x, float z)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
+            program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
+        }
+    }
+}

@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Zenrovik.Tests
+{
+    /// <summary>Exports (DXF, Excel) and CAD imports, driven from the tool panels.</summary>
+    [Collection("Program")]
+    public class ExportTests
+    {
+        private const string Tool = "UIRoot/Canvas/UIComm/GongJu/tool/Pnl/";
+        private readonly ProgramFixture program;
+        private readonly string dir = Directory.CreateTempSubdirectory("zenrovik-export").FullName;
+
+        public ExportTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>Job: DXF export from the tool panel writes the framed sheet and the plan outline of each placed model.</summary>
+        [Fact]
+        public void CadExportDrawsPlacedModelsInTheFrame()
+        {
+            NewRoom(4, 3);
+            GameObject sofa = PlaceGood("101", new Vector3(1, 0, 1));
+            string path = Export(Tool + "exportCad", "plan.dxf");
+
+            List<Entity> lines = Entities(path).Where(e => e.Type == "LINE").ToList();
+            Console.WriteLine(File.ReadAllText(path).Replace("\r\n", " "));
+            AssertFrame(lines, 0, 0);
+            List<Entity> model = lines.Where(e => !e.Has(62)).ToList();
+            Assert.NotEmpty(model);
+            BoxCollider box = sofa.GetComponent<BoxCollider>();
+            Vector3 c = sofa.transform.TransformPoint(box.center);
+            Vector3 half = Vector3.Scale(box.size, sofa.transform.lossyScale) / 2;
+            double[] xs = model.SelectMany(e => new[] { e.D(10), e.D(11) }).ToArray();
+            double[] ys = model.SelectMany(e => new[] { e.D(20), e.D(21) }).ToArray();
+            Assert.Equal(c.x - half.x, xs.Min(), 2);
+            Assert.Equal(c.x + half.x, xs.Max(), 2);
+            Assert.Equal(c.z - half.z, ys.Min(), 2);
+            Assert.Equal(c.z + half.z, ys.Max(), 2);
+        }
+
+        /// <summary>A cancelled save dialog writes nothing, and the next export holds one frame only.</summary>
+        [Fact]
+        public void CancelledCadExportLeavesNothingBehind()
+        {
+            NewRoom(4, 3);
+            SFB.StandaloneFileBrowser.SetNextPath(null);
+            program.Run("click " + Tool + "exportCad");
+            program.Run("frames 1");
+            Assert.Empty(Directory.GetFiles(dir));
+
+            List<Entity> lines = Entities(Export(Tool + "exportCad", "again.dxf")).Where(e => e.Type == "LINE").ToList();
+            Assert.Equal(9, lines.Count);
+            AssertFrame(lines, 0, 0);
+        }
+
+        /// <summary>Job: the tile bar's CAD sheet button (YZExport) writes the empty framed sheet.</summary>
+        [Fact]
+        public void CadPlansButtonWritesTheFramedSheet()
+        {
+            NewRoom(4, 3);
+            Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
+            program.Run("frames 1");
+            try
+            {
+                List<Entity> all = Entities(Export("UIRoot/Canvas/UIComm/FloorTile/m_top/CadPlans", "sheet.dxf"));
+                Assert.All(all, e => Assert.Equal("LINE", e.Type));
+                Assert.Equal(9, all.Count);
+                AssertFrame(all, 0, 0);
+            }
+            finally
+            {
+                Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
+            }
+        }
+
+        /// <summary>
+        /// Job: construction drawings list floor, roof and each wall of the room; the shown drawing is
+        /// exported: the floor as the room's inner outline, a wall as its length by height.
+        /// </summary>
+        [Fact]
+        public void ConstructionDrawingsExportTheShownDrawing()
+        {
+            NewRoom(4, 3);
+            Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
+            program.Run("frames 1");
+            try
+            {
+                program.Run("click UIRoot/Canvas/UIComm/FloorTile/m_top/ConstructionPlans");
+                program.Run("frames 2");
+                UICalPlanDrawing window = GameObject.FindObjectOfType<UICalPlanDrawing>();
+                PlanDrawingItem[] rows = window.itemParent.GetComponentsInChildren<PlanDrawingItem>();
+                Assert.Equal(new[] { "地面", "顶面", "墙面1", "墙面2", "墙面3", "墙面4" }, rows.Select(r => r.nameText.text.Split(' ')[1]));
+                string export = "click " + PathOf(window.exportBtn.transform);
+
+                Entity floor = Face(ExportRow(rows[0], export, "floor.dxf"));
+                CreateHouse.RoomInfo room = CreateHouse.roomsInfos.Values.Single();
+                for (int i = 0; i < 4; i++)
+                {
+                    Assert.Equal(room.points[i].x, floor.D(10 + i), 3);
+                    Assert.Equal(room.points[i].y, floor.D(20 + i), 3);
+                }
+
+                Entity wall = Face(ExportRow(rows[2], export, "wall.dxf"));
+                double[] xs = Enumerable.Range(0, 4).Select(i => wall.D(10 + i)).ToArray();
+                double[] ys = Enumerable.Range(0, 4).Select(i => wall.D(20 + i)).ToArray();
+                Assert.Equal(0, ys.Min(), 3);
+                Assert.Equal(DHConfig.WallHeight, ys.Max(), 3);
+                Assert.Contains(Math.Round(xs.Max() - xs.Min(), 2), new[] { 3.88, 2.88 });
+            }
+            finally
+            {
+                Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
+            }
+        }
+
+        /// <summary>Job: the Excel quotation lists each placed good once, with its name and count.</summary>
+        [Fact]
+        public void ExcelQuotationListsPlacedGoods()
+        {
+            NewRoom(4, 3);
+            PlaceGood("101", new Vector3(1, 0, 1));
+            PlaceGood("101", new Vector3(3, 0, 1));
+            PlaceGood("102", new Vector3(2, 0, 2));
+            string path = Export(Tool + "exportExcel", "quote.xlsx");
+
+            using (OfficeOpenXml.ExcelPackage package = new OfficeOpenXml.ExcelPackage(new FileInfo(path)))
+            {
+                OfficeOpenXml.ExcelWorksheet sheet = package.Workbook.Worksheets["sheet1"];
+                Assert.Equal("名称", sheet.Cells[6, 4].Value);
+                Assert.Equal("101 布艺沙发 2", sheet.Cells["A7"].Text + " " + sheet.Cells["D7"].Text + " " + sheet.Cells["J7"].Text);
+                Assert.Equal("102 方形茶几 1", sheet.Cells["A8"].Text + " " + sheet.Cells["D8"].Text + " " + sheet.Cells["J8"].Text);
+                Assert.Null(sheet.Cells["A9"].Value);
+            }
+        }
+
+        /// <summary>Rules: an old file at the chosen path is replaced, not opened; a cancelled dialog leaves it as it was.</summary>
+        [Fact]
+        public void ExcelExportReplacesAnOldFileAndCancelKeepsIt()
+        {
+            NewRoom(4, 3);
+            string path = Path.Combine(dir, "old.xlsx");
+            File.WriteAllText(path, "not a workbook");
+            SFB.StandaloneFileBrowser.SetNextPath(path);
+            program.Run("click " + Tool + "exportExcel");
+            using (OfficeOpenXml.ExcelPackage package = new OfficeOpenXml.ExcelPackage(new FileInfo(path)))
+            {
+                Assert.Equal("报价清单", package.Workbook.Worksheets["sheet1"].Cells[1, 2].Value);
+                Assert.Null(package.Workbook.Worksheets["sheet1"].Cells["A7"].Value);
+            }
+            byte[] written = File.ReadAllBytes(path);
+            SFB.StandaloneFileBrowser.SetNextPath(null);
+            program.Run("click " + Tool + "exportExcel");
+            Assert.Equal(written, File.ReadAllBytes(path));
+        }
+
+        private string ExportRow(PlanDrawingItem row, string export, string file)
+        {
+            Assert.True(UnityEngine.EventSystems.UIHost.Click(row.gameObject));
+            SFB.StandaloneFileBrowser.SetNextPath(Path.Combine(dir, file));
+            program.Run(export);
+            program.Run("frames 1");
+            return Path.Combine(dir, file);
+        }
+
+        private static Entity Face(string path)
+        {
+            return Entities(path).Single(e => e.Type == "3DFACE");
+        }
+
+        /// <summary>Clicks the export button with the save dialog answered by a file in the test folder.</summary>
+        private string Export(string button, string file)
+        {
+            string path = Path.Combine(dir, file);
+            SFB.StandaloneFileBrowser.SetNextPath(path);
+            program.Run("click " + button);
+            program.Run("frames 1");
+            Assert.True(File.Exists(path), "nothing written to " + path);
+            return path;
+        }
+
+        /// <summary>The title frame around (cx, cy): outer rectangle (colour 7), inner one and the divider at cx+17 (colour 5).</summary>
+        private static void AssertFrame(List<Entity> lines, double cx, double cy)
+        {
+            Assert.Equal(4, lines.Count(e => e.Has(62) && e.D(62) == 7));
+            Assert.Contains(lines, e => e.D(10) == cx - 15 && e.D(20) == cy - 20 && e.D(11) == cx + 25 && e.D(21) == cy - 20);
+            Assert.Equal(5, lines.Count(e => e.Has(62) && e.D(62) == 5));
+            Assert.Contains(lines, e => e.Has(62) && e.D(62) == 5 && e.D(10) == cx + 17 && e.D(11) == cx + 17);
+        }
+
+        private static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>A fresh plan with one w x d room at the origin, drawn as a reopened plan draws its walls.</summary>
+        private void NewRoom(float w, float d)
+        {
+            Clean.CleanScenes();
+            // The title rows of the last construction drawing stay in these lists.
+            CADExport.cadlIDs.Clear();
+            CADExport.cadNames.Clear();
+            program.Run("frames 2");
+            Vector2[] c = { new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d) };
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2 a = c[i], b = c[(i + 1) % 4];
+                edges.Add(new DHEdge(new DHPoint(a.x, a.y), new DHPoint(b.x, b.y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            program.Run("frames 2");
+        }
+
+        /// <summary>A catalogue good picked (as its list item does) and put down with a click at the floor point.</summary>
+        private GameObject PlaceGood(string id, Vector3 at)
+        {
+            int before = GameObject.FindGameObjectsWithTag("model").Length;
+            Vector3 s = Camera.main.WorldToScreenPoint(at);
+            program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
+            Singleton<DownAssetController>.Instance.LoadGood(id, true);
+            Assert.True(program.RunUntil(() => GameObject.Find("DowningMoveCtr") != null, 600), "the good did not load");
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("frames 1");
+            program.Run("up 0");
+            program.Run("frames 2");
+            GameObject[] models = GameObject.FindGameObjectsWithTag("model");
+            Assert.Equal(before + 1, models.Length);
+            return models.Last();
+        }
+
+        private sealed class Entity
+        {
+            public string Type;
+            public List<KeyValuePair<int, string>> Pairs = new List<KeyValuePair<int, string>>();
+
+            public bool Has(int code)
+            {
+                return Pairs.Any(p => p.Key == code);
+            }
+
+            public double D(int code)
+            {
+                return double.Parse(Pairs.First(p => p.Key == code).Value, CultureInfo.InvariantCulture);
+            }
+        }
+
+        /// <summary>The entities of an ASCII DXF's ENTITIES section, read from its group codes.</summary>
+        private static List<Entity> Entities(string path)
+        {
+            string[] lines = File.ReadAllLines(path);
+            List<Entity> result = new List<Entity>();
+            bool inEntities = false;
+            for (int i = 0; i + 1 < lines.Length; i += 2)
+            {
+                int code = int.Parse(lines[i].Trim());
+                string value = lines[i + 1].Trim();
+                if (code == 2 && value == "ENTITIES")
+                {
+                    inEntities = true;
+                }
+                else if (code == 0 && value == "ENDSEC")
+                {
+                    inEntities = false;
+                }
+                else if (inEntities && code == 0)
+                {
+                    result.Add(new Entity { Type = value });
+                }
+                else if (inEntities && result.Count > 0)
+                {
+                    result[result.Count - 1].Pairs.Add(new KeyValuePair<int, string>(code, value));
+                }
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Zenrovik.Tests
+{
+    /// <summary>
+    /// Finishes: hard-decoration mode, materials from the catalogue on a floor, tile settings and
+    /// their undo.
+    /// </summary>
+    [Collection("Program")]
+    public class FinishTests
+    {
+        private const string Canvas = "UIRoot/Canvas/";
+        private const string Floor = "0Room0_Floor";
+        private readonly ProgramFixture program;
+        private readonly ITestOutputHelper output;
+
+        public FinishTests(ProgramFixture program, ITestOutputHelper output)
+        {
+            this.program = program;
+            this.output = output;
+        }
+
+        /// <summary>A fresh plan with one 4 x 3 m room, drawn through DrawHouseUnit as its callers do.</summary>
+        private void DrawRoom()
+        {
+            SystemEvt.CleanData();
+            Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2 a = p[i], b = p[(i + 1) % 4];
+                edges.Add(new DHEdge(new DHPoint(a.x, a.y), new DHPoint(b.x, b.y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            program.Run("frames 2");
+        }
+
+        /// <summary>
+        /// The hard-decoration menu button as ToolController.GetBtn wires it (no view holds the
+        /// menu yet), clicked; then the panel's finishes catalogue.
+        /// </summary>
+        private void EnterHardDecoration()
+        {
+            if (GameObject.Find("UIHardFitting") == null)
+            {
+                GameObject menu = new GameObject("finishMenu", typeof(RectTransform));
+                menu.transform.SetParent(GameObject.Find("UIRoot/Canvas").transform, false);
+                GameObject list = new GameObject("list", typeof(RectTransform));
+                list.transform.SetParent(menu.transform, false);
+                GameObject button = new GameObject("YingZhuang", typeof(RectTransform), typeof(Image), typeof(Button));
+                button.transform.SetParent(list.transform, false);
+                ToolController.GetBtn(button);
+                program.Run("click " + Canvas + "finishMenu/list/YingZhuang");
+                Object.DestroyImmediate(menu);
+            }
+            GameObject hf = GameObject.Find(Canvas + "UIHardFitting");
+            output.WriteLine("hf " + (hf != null) + " " + (hf != null && hf.activeInHierarchy) + " b1 " + (hf != null && hf.transform.Find("button1").gameObject.activeInHierarchy) + " def " + Define.defType + " state " + EnumList.m_mainState + " pay " + EnumList.payProject + " comps " + string.Join(",", System.Linq.Enumerable.Select(hf.transform.Find("button1").GetComponents<Component>(), c => c.GetType().Name)) + " " + hf.GetComponent<UIHardFitting>().button1.isActiveAndEnabled + " " + hf.GetComponent<UIHardFitting>().button1.enabled + " click " + UnityEngine.EventSystems.UIHost.Click(hf.transform.Find("button1").gameObject));
+            program.Run("click " + Canvas + "UIHardFitting/button1");
+            Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null, 200), "the tile is not listed");
+        }
+
+        /// <summary>Picks the tile from the catalogue and puts it down on the room's floor.</summary>
+        private void PaintFloorWithTile()
+        {
+            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
+            Vector3 at = Camera.main.WorldToScreenPoint(GameObject.Find(Floor).GetComponent<Collider>().bounds.center);
+            program.Run("mouse " + (int)at.x + " " + (int)at.y);
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            program.Run("down 0");
+            program.Run("up 0");
+        }
+
+        private static Texture FloorTexture()
+        {
+            return GameObject.Find(Floor).GetComponent<MeshRenderer>().material.mainTexture;
+        }
+
+        [Fact]
+        public void HardDecorationModeIsEnteredAndLeft()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            Assert.Equal(EnumList.MainState.YingZhuang, EnumList.m_mainState);
+            Assert.Equal(EnumList.PayProjec.YingZhuang, EnumList.payProject);
+            Assert.NotNull(GameObject.Find(Canvas + "UIHardFitting/content1/161"));
+
+            program.Run("click " + Canvas + "UIHardFitting/close");
+            Assert.Equal(EnumList.PayProjec.NONE, EnumList.payProject);
+            Assert.NotEqual(EnumList.MainState.YingZhuang, EnumList.m_mainState);
+            Assert.Null(GameObject.Find(Canvas + "UIHardFitting"));
+        }
+
+        [Fact]
+        public void CatalogueTileIsLaidOnTheFloor()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            PaintFloorWithTile();
+            MatInfoEx info = MatsUtil.Instance.Get(Floor);
+            Assert.NotNull(info);
+            Assert.Equal("GD0000000301", info.matUVInfo.mainTexIds[0]);
+            Assert.Equal("GD0000000301", FloorTexture().name);
+        }
+    }
+}

@@ -1,0 +1,225 @@
+using System.Collections.Generic;
+using System.IO;
+using BRAMENIA;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Zenrovik.Tests
+{
+    /// <summary>
+    /// Lights and render: the render panel opened from the side bar (after the save), sizes,
+    /// a render by the renderer stand-in up to the uploaded list item, the album, the light panels.
+    /// </summary>
+    [Collection("Program")]
+    public class RenderTests
+    {
+        private const string Render = "UIRoot/Canvas/UIRender/bg/";
+        private const string Lights = "UIRoot/Canvas/UICustomLightSource/bg/";
+        private readonly ProgramFixture program;
+
+        public RenderTests(ProgramFixture program)
+        {
+            this.program = program;
+            System.Console.SetError(new System.IO.StreamWriter("/tmp/trender/err.log", true) { AutoFlush = true });
+        }
+
+        /// <summary>A fresh plan (the clear-scene button) with one room drawn as a loaded plan draws it.</summary>
+        private void NewRoom(float w, float d)
+        {
+            if (!Clean.AliveHouse())
+            {
+                program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+                program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            }
+            Vector2[] p = { new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d) };
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i < 4; i++)
+            {
+                edges.Add(new DHEdge(new DHPoint(p[i].x, p[i].y), new DHPoint(p[(i + 1) % 4].x, p[(i + 1) % 4].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            program.Run("frames 2");
+        }
+
+        /// <summary>The side bar's render button on a new 4 x 3 room: the save dialog, then the render panel.</summary>
+        private void OpenRenderPanel()
+        {
+            NewRoom(4, 3);
+            program.Run("click UIRoot/Canvas/UIComm/xuanran/xuanran_Btn");
+            program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
+            program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null, 50), "the render panel did not open");
+        }
+
+        private static Transform RenderList()
+        {
+            return GameObject.Find("UIRoot").transform.Find("Canvas/UIComm/xuanran/xuanranPanel/scrollRect/gridLayoutContent");
+        }
+
+        /// <summary>Starts an 800 x 450 render from the panel; returns the list item it makes.</summary>
+        private Transform StartRender()
+        {
+            program.Run("toggle " + Render + "size/M800_450 on");
+            program.Run("click " + Render + "renderBtn");
+            Assert.Null(GameObject.Find("UIRender"));
+            return RenderList().GetChild(0);
+        }
+
+        [Fact]
+        public void RenderButtonSavesPlanAndOpensRenderPanel()
+        {
+            OpenRenderPanel();
+            Assert.False(string.IsNullOrEmpty(script.loginRegister.LoginSucces.OrderID));
+            Camera cam = Singleton<RendCamera>.Instance.rendCamera;
+            Assert.Equal(2f, cam.transform.position.x, 1);
+            Assert.Equal(1.5f, cam.transform.position.z, 1);
+            Assert.Same(cam.targetTexture, GameObject.Find("UIRender").GetComponent<UIRender>().m_viewImg.texture);
+            Assert.Equal(Singleton<RenderManager>.Instance.xyMaxWidth / 2f + 0.15f, RenderSet.renderTopCam.orthographicSize, 3);
+
+            program.Run("click " + Render + "close");
+            program.Run("frames 1");
+            Assert.Null(GameObject.Find("UIRender"));
+            Assert.True(RenderSet.renderTopCam == null);
+            Assert.False(XuanRanPanel.isCreateRenderingPanel);
+        }
+
+        [Fact]
+        public void SizeTogglesSetTheRenderSize()
+        {
+            OpenRenderPanel();
+            BShotRenderManager shot = Singleton<BShotRenderManager>.Instance;
+            program.Run("toggle " + Render + "size/M1920_1080 on");
+            Assert.Equal((1920, 1080, 2), (shot.renderX, shot.renderY, Singleton<RenderSetData>.Instance.Resolution));
+            program.Run("toggle " + Render + "size/M800_450 on");
+            Assert.Equal((800, 450, 1), (shot.renderX, shot.renderY, Singleton<RenderSetData>.Instance.Resolution));
+            program.Run("click " + Render + "close");
+
+            // Once the panel is closed the size no longer follows the message.
+            MessageInterface<MessageDef.IsRenderPoto>.Dispatch(new MessageDef.IsRenderPoto { arg_jisuSize = EnumList.IsJiSuSize.M2560_1440 });
+            Assert.Equal(800, shot.renderX);
+        }
+
+        [Fact]
+        public void RenderRunsToAnUploadedListItem()
+        {
+            OpenRenderPanel();
+            Transform item = StartRender();
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            Assert.False(BocsCyclesServer.CyclesIsRunning());
+            Assert.False(item.Find("Image").gameObject.activeSelf);
+            Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800, 50));
+            Assert.Equal(450, item.GetComponent<RawImage>().texture.height);
+            Assert.NotNull(item.GetComponent<Button>());
+            // The render lights (ceiling grid, sun) were placed for the room.
+            Assert.True(Singleton<RenderLights>.Instance.InRoomParent.childCount > 0);
+            Assert.True(Singleton<RenderLights>.Instance.OutRoomParent.childCount >= 6);
+        }
+
+        [Fact]
+        public void StopButtonEndsTheRender()
+        {
+            OpenRenderPanel();
+            Transform item = StartRender();
+            int count = RenderList().childCount;
+            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf, 500));
+            Click(item.Find("Image/StopRendBut"));
+            Assert.False(BocsCyclesServer.CyclesIsRunning());
+            Assert.Equal(count - 1, RenderList().childCount);
+        }
+
+        [Fact]
+        public void MissingRendererLeavesARenderThatStops()
+        {
+            string exe = Path.Combine(Application.dataPath, "sj.exe");
+            File.Move(exe, exe + ".off");
+            try
+            {
+                OpenRenderPanel();
+                Transform item = StartRender();
+                program.Run("frames 10");
+                Assert.False(BocsCyclesServer.CyclesIsRunning());
+                Assert.Equal("0%", item.Find("Image/Ratio").GetComponent<Text>().text);
+                Click(item.Find("Image/StopRendBut"));
+                Assert.True(item == null);
+            }
+            finally
+            {
+                File.Move(exe + ".off", exe);
+            }
+        }
+
+        [Fact]
+        public void AlbumDeleteRemovesTheRender()
+        {
+            OpenRenderPanel();
+            Transform item = StartRender();
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            string url = item.name;
+            Click(item);
+            Transform thumbs = null;
+            Assert.True(program.RunUntil(() => (thumbs = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbumContent/xuanranPanel/n_bg(2)/n_bg(3)/n_bg(1)")) != null && thumbs.Find(url) != null, 100));
+            int count = thumbs.childCount;
+            program.Run("click UIRoot/TopCanvas/UIRenderAlbumContent/xuanranPanel/del");
+            Assert.True(program.RunUntil(() => thumbs.childCount == count - 1, 100));
+            Assert.Null(thumbs.Find(url));
+            Assert.DoesNotContain(url, Singleton<RendedTexturesList>.Instance.names);
+            program.Run("click UIRoot/TopCanvas/UIRenderAlbumContent/xuanranPanel/close");
+        }
+
+        [Fact]
+        public void TemplateRecoloursTheRoomLights()
+        {
+            OpenRenderPanel();
+            program.Run("click " + Render + "lightBtn");
+            program.Run("toggle " + Lights + "base/b0 on");
+            Transform dm = Singleton<RenderLights>.Instance.InRoomParent.Find("DMLights");
+            Light light = dm.GetChild(dm.childCount - 1).GetComponent<Light>();
+            Assert.Equal((Color)RenderLights.roomsLightColors[0], light.color);
+            program.Run("toggle " + Lights + "template/t2 on");
+            Assert.Equal((Color)RenderLights.roomsLightColors[2], light.color);
+            Assert.NotNull(light.GetComponent<BocsCyclesLight>());
+            program.Run("click " + Render + "close");
+            Assert.Null(GameObject.Find("UICustomLightSource"));
+        }
+
+        [Fact]
+        public void SunSettingsSetTheSunBrightness()
+        {
+            OpenRenderPanel();
+            program.Run("click " + Render + "lightBtn");
+            program.Run("click " + Lights + "sunSetting");
+            const string sun = "UIRoot/Canvas/UISunSetting/bg/";
+            program.Run("type " + sun + "brightness 40");
+            Assert.Equal(2f, Singleton<RenderSunLightData>.Instance.LightIntensity);
+            Assert.Equal(40f, GameObject.Find("UISunSetting").GetComponent<UISunSetting>().m_brightnessSlider.value);
+            program.Run("click " + sun + "color");
+            Assert.True(GameObject.Find("UIRender").GetComponent<UIRender>().m_colorPanel.activeSelf);
+            program.Run("click " + Render + "close");
+        }
+
+        [Fact]
+        public void CeilingLightsSitOnTheOddCellsOfTheRoomGrid()
+        {
+            NewRoom(6, 6);
+            List<HouseLightsPos> rooms = Singleton<AddLight>.Instance.CreatLights();
+            HouseLightsPos room = Assert.Single(rooms);
+            Assert.Equal(3f, room.center.x, 1);
+            Assert.Equal(3f, room.center.y, 1);
+            Assert.Equal(4, room.pos.Count);
+            foreach (Vector2 p in room.pos)
+            {
+                Assert.True(Mathf.Abs(p.x - 1.5f) < 0.1f || Mathf.Abs(p.x - 4.5f) < 0.1f, "x " + p.x);
+                Assert.True(Mathf.Abs(p.y - 1.5f) < 0.1f || Mathf.Abs(p.y - 4.5f) < 0.1f, "y " + p.y);
+            }
+        }
+
+        /// <summary>A click on a list item (its name, a URL, can't be written as a path).</summary>
+        private void Click(Transform t)
+        {
+            Assert.True(UnityEngine.EventSystems.UIHost.Click(t.gameObject));
+            program.Run("frames 2");
+        }
+    }
+}

@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+using script.loginRegister;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Zenrovik.Tests
+{
+    /// <summary>
+    /// Plans on the server: saving (toolbar save, save window), the saved list, reopening, editing
+    /// and saving again, template houses, clearing the scene, and the session (poll, taken
+    /// account, logout on quit).
+    /// </summary>
+    [Collection("Program")]
+    public class SaveTests
+    {
+        private const string Frame = "UIRoot/Canvas/UIComm/GongJu/mainFrame/";
+        private const string Panel = "UIRoot/Canvas/UIMain/bg/panel/";
+        private readonly ProgramFixture program;
+
+        public SaveTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        [Fact]
+        public void SaveButtonUploadsThePlanAndKeepsItsOrder()
+        {
+            NewPlan();
+            Room(4, 3);
+            string name = "保存 " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            SaveAs(name);
+            Assert.NotEqual("0", LoginSucces.OrderID);
+            JsonData order = Detail(LoginSucces.OrderID);
+            Assert.Equal(name, order["name"].ToString());
+            Assert.EndsWith(".jpg", order["img"].ToString());
+            string url = order["content"][0]["content"].ToString();
+            Assert.Contains("/oss/", url);
+            JsonData design = Get(url)["Design"][0];
+            Assert.Equal(4, design["walls"].Count);
+            Assert.Equal(1, design["roomInfo"].Count);
+        }
+
+        [Fact]
+        public void SaveRefusesWhatCannotBeSaved()
+        {
+            NewPlan();
+            program.Run("click " + Frame + "save_as_btn");
+            Assert.Null(GameObject.Find("UISave"));
+            Assert.Contains("请绘制一个闭合户型图", Tip());
+
+            Room(4, 3);
+            int before = MyPlans().Count;
+            program.Run("click " + Frame + "save_as_btn");
+            program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            Assert.Contains("请输入户型名称", Tip());
+            Assert.NotNull(GameObject.Find("UISave"));
+
+            string order = LoginSucces.OrderID;
+            string token = LoginSucces.tokens;
+            LoginSucces.tokens = "expired";
+            program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField 过期");
+            program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            program.Run("frames 2");
+            LoginSucces.tokens = token;
+            Assert.Equal(order, LoginSucces.OrderID);
+            Assert.Equal(before, MyPlans().Count);
+        }
+
+        [Fact]
+        public void SavedPlanIsListedAndReopensAsSaved()
+        {
+            NewPlan();
+            Room(5, 4);
+            string name = "再开 " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            SaveAs(name);
+            string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
+            List<string> walls = Walls();
+            NewPlan();
+
+            GameObject cell = OpenMyList(guid);
+            Assert.Equal(name, cell.transform.Find("UserName").GetComponent<Text>().text);
+            program.Run("click " + Path(cell.transform));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            Assert.Equal(walls, Walls());
+            Assert.Single(DrawHouseUnit.Instance.regions);
+            Assert.Equal(name, PlaneUIMgr.BaseInfo.planeName);
+            Assert.Equal(guid, LoginSucces.OrderID);
+        }
+
+        [Fact]
+        public void ReopenedPlanEditedIsSavedAsANewVersion()
+        {
+            NewPlan();
+            Room(6, 4);
+            SaveAs("改动 " + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
+            NewPlan();
+            program.Run("click " + Path(OpenMyList(guid).transform));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            int plans = MyPlans().Count;
+
+            AddWalls(new Vector2(3, 0), new Vector2(3, 4));
+            program.Run("click " + Frame + "save_as_btn");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find("UISave"));
+            Assert.Equal(guid, LoginSucces.OrderID);
+            Assert.Equal(plans, MyPlans().Count);
+            JsonData content = Detail(guid)["content"];
+            Assert.Equal(2, content.Count);
+            JsonData design = Get(content[1]["content"].ToString())["Design"][0];
+            Assert.Equal(7, design["walls"].Count);
+            Assert.Equal(2, design["roomInfo"].Count);
+        }
+
+        [Fact]
+        public void TemplateHousesAreListedSearchedAndOpened()
+        {
+            NewPlan();
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
+            Assert.True(program.RunUntil(() => Cells(list).Count == 2, 200), "the templates are not listed");
+            Assert.Contains("两室户 6×4", Cells(list).Select(c => c.Find("UserName").GetComponent<Text>().text));
+
+            program.Run("type " + Panel + "panel_1/search 两室");
+            program.Run("click " + Panel + "panel_1/searchBtn");
+            Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002", 200), "the search found no template");
+            program.Run("click " + Path(Cells(list)[0]));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 200), "the template did not open");
+            program.Run("frames 2");
+            Assert.Equal(2, DrawHouseUnit.Instance.regions.Count);
+            Assert.Equal("0", LoginSucces.OrderID);
+        }
+
+        [Fact]
+        public void ClearingTheSceneAsksFirstAndEmptiesThePlan()
+        {
+            NewPlan();
+            program.Run("click " + Frame + "file/Pnl/newBuild");
+            Assert.Contains("当前场景为空", Tip());
+            Assert.Null(GameObject.Find("UICommonTips"));
+
+            Room(4, 3);
+            PlaneUIMgr.BaseInfo.planeName = "清空";
+            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn0");
+            Assert.Equal(4, DrawHouseUnit.Instance.allEdges.Count);
+            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            program.Run("frames 2");
+            Assert.True(Clean.AliveHouse());
+            Assert.Empty(DrawHouseUnit.Instance.walls);
+            Assert.Null(PlaneUIMgr.BaseInfo.planeName);
+        }
+
+        [Fact]
+        public void TakenAccountSavesTheWorkAndLogsOutOnQuit()
+        {
+            NewPlan();
+            Room(4, 3);
+            string old = LoginSucces.tokens;
+            program.Run("frames 400");
+            Assert.Null(GameObject.Find("UIStateConfirm"));
+
+            WWWForm form = new WWWForm();
+            form.AddField("username", "demo");
+            form.AddField("password", "demo123");
+            form.AddField("type", "1");
+            string token = Send(UnityWebRequest.Post(IUrl._instance.login, form))["pr_token"].ToString();
+            try
+            {
+                Assert.True(program.RunUntil(() => GameObject.Find("UIStateConfirm") != null, 400), "the taken account was not reported");
+                int plans = MyPlans(token).Count;
+                program.Run("click UIRoot/Canvas/UIStateConfirm/bg/exit");
+                program.Run("frames 2");
+                Assert.Equal(plans + 1, MyPlans(token).Count);
+                Assert.Equal("100", Get(IUrl._instance.tokenExam + "&token=" + old + "&type=0")["code"].ToString());
+            }
+            finally
+            {
+                LoginSucces.tokens = token;
+            }
+        }
+
+        /// <summary>An empty plan: walls (if any) cleared through the toolbar's new-plan dialog.</summary>
+        private void NewPlan()
+        {
+            DrawHouseUnit.EndDraw();
+            if (Clean.AliveHouse())
+            {
+                Room(1, 1);
+            }
+            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            program.RunUntil(() => !Cam.InAnimation, 120);
+            Assert.True(Clean.AliveHouse());
+        }
+
+        /// <summary>A w x d room at the origin.</summary>
+        private void Room(float w, float d)
+        {
+            AddWalls(new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d), new Vector2(0, 0));
+        }
+
+        /// <summary>Walls through the corners, added as a reopened plan adds them (DrawHouseUnit.AddEdges, CalcHouse).</summary>
+        private void AddWalls(params Vector2[] c)
+        {
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i + 1 < c.Length; i++)
+            {
+                edges.Add(new DHEdge(new DHPoint(c[i].x, c[i].y), new DHPoint(c[i + 1].x, c[i + 1].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            program.Run("frames 1");
+        }
+
+        /// <summary>The toolbar's save; a new plan gets its name in the save window.</summary>
+        private void SaveAs(string name)
+        {
+            program.Run("click " + Frame + "save_as_btn");
+            program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField " + name);
+            program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find("UISave"));
+        }
+
+        /// <summary>The walls as sorted "x1,z1-x2,z2" texts.</summary>
+        private static List<string> Walls()
+        {
+            return DrawHouseUnit.Instance.allEdges.Keys.Select(e => string.Join("-", new[] { e.p1, e.p2 }.Select(p => p.x + "," + p.y).OrderBy(s => s))).OrderBy(s => s).ToList();
+        }
+
+        /// <summary>The "my" tab's saved-plan list, until the cell of the plan shows.</summary>
+        private GameObject OpenMyList(string guid)
+        {
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle5 on");
+            Transform list = Host.Program.Find(Panel + "panel_5/list/Viewport/Content").transform;
+            Assert.True(program.RunUntil(() => list.Find(guid) != null, 200), "the saved plan is not listed");
+            return list.Find(guid).gameObject;
+        }
+
+        private static List<Transform> Cells(Transform list)
+        {
+            return list.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+        }
+
+        private static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
+        private static string Tip()
+        {
+            return GameObject.Find("TopCanvas").transform.Find("tipsPanel/Instruction").GetComponent<Text>().text;
+        }
+
+        /// <summary>The user's saved plans (first page) as the server lists them.</summary>
+        private static JsonData MyPlans(string token = null)
+        {
+            return Get(string.Format(IUrl._instance.saveHuxingJson, token ?? LoginSucces.tokens, 1))["data"];
+        }
+
+        private static JsonData Detail(string order)
+        {
+            return Get(IUrl._instance.backHuxingOrderDeatail + LoginSucces.tokens + "&oid=" + order)["data"];
+        }
+
+        private static JsonData Get(string url)
+        {
+            return Send(UnityWebRequest.Get(url));
+        }
+
+        /// <summary>A request signed as the program signs it, its JSON answer.</summary>
+        private static JsonData Send(UnityWebRequest www)
+        {
+            using (www)
+            {
+                CommonUtils.SendHead(www);
+                www.SendWebRequest();
+                while (!www.isDone)
+                {
+                }
+                return JsonMapper.ToObject(www.downloadHandler.text);
+            }
+        }
+    }
+}
