@@ -134,28 +134,17 @@ public class Polygon
     }
 
     /// <summary>
-    /// Area centroid of the outline; the mean of the points when the area is zero.
+    /// Geometric centre: the mean of the points. Callers also pass unordered point sets
+    /// (CreateHouse.CalcPlan sorts a wall's corners around it), where an area centroid has no meaning.
     /// </summary>
     private static Vector2 Center(IList<Vector2> poly)
     {
-        double a = 0, cx = 0, cy = 0;
         Vector2 mean = Vector2.zero;
-        int n = poly.Count;
-        for (int i = 0; i < n; i++)
+        for (int i = 0; i < poly.Count; i++)
         {
-            Vector2 p = poly[i];
-            Vector2 q = poly[(i + 1) % n];
-            double cross = (double)p.x * q.y - (double)q.x * p.y;
-            a += cross;
-            cx += (p.x + q.x) * cross;
-            cy += (p.y + q.y) * cross;
-            mean += p;
+            mean += poly[i];
         }
-        if (Math.Abs(a) < 1e-9)
-        {
-            return n == 0 ? Vector2.zero : mean / n;
-        }
-        return new Vector2((float)(cx / (3 * a)), (float)(cy / (3 * a)));
+        return poly.Count == 0 ? Vector2.zero : mean / poly.Count;
     }
 
     public static Vector2 CalcCenter(List<Vector2> poly)

@@ -76,6 +76,8 @@ namespace Zenrovik.Tests
             var hits = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
             UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition }, hits);
             output.WriteLine("over GUI " + ShareFunction.CursorOnGUI + " mouse " + Input.mousePosition + " hits " + string.Join(",", hits.Select(h => Path(h.gameObject.transform))) + " mouseOnTool " + OperateTool.mouseOnTool + " czth " + EnumList.isCZTH + " pay " + EnumList.payProject);
+            foreach (var h in hits) { var m = typeof(RectTransform).GetMethod("ScreenRect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance); output.WriteLine(h.gameObject.name + " " + m.Invoke(h.gameObject.transform, null)); }
+            for (float z = 0.2f; z < 3; z += 0.4f) { string line = ""; for (float x = 0.2f; x < 4; x += 0.4f) { Vector3 sp = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z)); hits.Clear(); UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = sp }, hits); line += hits.Count > 0 ? "#" : "."; } output.WriteLine(line); }
             try { placed.GetComponent<TuoDongFloor>().Selecte(); } catch (Exception e) { output.WriteLine(e.ToString()); }
             output.WriteLine("UIProduct " + (GameObject.Find("UIProduct") != null) + " tool " + Find("UIRoot/Canvas/UIComm/ProductTool").activeInHierarchy + " sel " + CommData.m_seleObject);
             var sw = new System.IO.StringWriter();

@@ -46,9 +46,9 @@ namespace Zenrovik.Tests
         public void IllegalOrCancelledPlacementsAreRemoved()
         {
             NewRoom();
-            DWinfo first = Place("danKaiMen", 2, 0);
-            DWinfo overlapping = Place("shuangKaiMen", 2.3f, 0);
-            DWinfo offWall = Place("chuang", 2, 1.5f);
+            DWinfo first = Place("danKaiMen", 4, 1);
+            DWinfo overlapping = Place("shuangKaiMen", 4, 1.9f);
+            DWinfo offWall = Place("chuang", 0.8f, 1);
             program.Run("click " + Huxing + "chuang");
             DWinfo cancelled = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
             Mouse(1, 3);
@@ -67,12 +67,12 @@ namespace Zenrovik.Tests
         public void EndHandleResizesAndUndoRestores()
         {
             NewRoom();
-            DWinfo dw = Loaded(Place("danKaiMen", 2, 0));
+            DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             float half = dw.HalfLentgh;
-            Click(2, 0);
+            Click(1, 0);
             Assert.True(dw.p1.gameObject.activeSelf);
             Transform end = dw.p0.position.x > dw.p1.position.x ? dw.p0 : dw.p1;
-            float fixedX = 2 - half;
+            float fixedX = 1 - half;
             Mouse(end.position.x, 0);
             program.Run("down 0");
             Mouse(end.position.x + 0.2f, 0);
@@ -83,7 +83,7 @@ namespace Zenrovik.Tests
             AssertCut(dw);
             Undo();
             Assert.Equal(half, dw.HalfLentgh, 2);
-            Assert.Equal(2, dw.transform.parent.position.x, 2);
+            Assert.Equal(1, dw.transform.parent.position.x, 2);
         }
 
         /// <summary>Pressing on an opening and dragging it moves it along the wall, its cut with it.</summary>
@@ -91,10 +91,10 @@ namespace Zenrovik.Tests
         public void DragMovesAlongTheWall()
         {
             NewRoom();
-            DWinfo dw = Loaded(Place("chuang", 1.5f, 0));
-            Mouse(1.5f, 0);
+            DWinfo dw = Loaded(Place("chuang", 1, 0));
+            Mouse(1, 0);
             program.Run("down 0");
-            Mouse(2f, 0);
+            Mouse(2, 0);
             Mouse(2.8f, 0);
             program.Run("up 0");
             program.Run("frames 3");
@@ -107,9 +107,9 @@ namespace Zenrovik.Tests
         public void MenuFlipsAndDeletesAndUndoBringsItBack()
         {
             NewRoom();
-            DWinfo dw = Loaded(Place("danKaiMen", 2, 0));
+            DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             DHEdge wall = dw.curAttach;
-            Click(2, 0);
+            Click(1, 0);
             program.Run("click UIRoot/Canvas/UIMenu/bg/rotate");
             Assert.Equal(-1, dw.transform.parent.localScale.x);
             program.Run("click UIRoot/Canvas/UIMenu/bg/del");
@@ -119,7 +119,7 @@ namespace Zenrovik.Tests
             Undo();
             DWinfo back = DWManager.dwObjs.Single();
             Assert.Equal(dw.guid, back.guid);
-            Assert.Equal(2, back.transform.parent.position.x, 2);
+            Assert.Equal(1, back.transform.parent.position.x, 2);
             AssertCut(back);
         }
 
@@ -128,7 +128,7 @@ namespace Zenrovik.Tests
         public void WallHoleArchFromItsPanel()
         {
             NewRoom();
-            DWinfo hole = Place("hole", 2, 0);
+            DWinfo hole = Place("hole", 1, 0);
             Assert.Equal("0", hole.goodID);
             AssertCut(hole);
             Assert.Equal(4, Hole(hole.curAttach.wallEdges[0]).Count);
@@ -169,8 +169,7 @@ namespace Zenrovik.Tests
         public void PropertiesPanelSetsWidth()
         {
             NewRoom();
-            DWinfo dw = Loaded(Place("danKaiMen", 2, 0));
-            program.Run("frames 2");
+            DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             ViewState.OnViewState(EnumList.ViewType.ThreeD);
             program.Run("frames 2");
             dw.dwOBJ.SendMessage("OnMouseDown");
@@ -231,7 +230,6 @@ namespace Zenrovik.Tests
             }
             program.Run("click " + Huxing + toggle);
             DWinfo dw = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
-            Mouse(x + 0.3f, z + 0.3f);
             Click(x, z);
             program.Run("frames 2");
             return dw;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,8 @@ namespace Zenrovik.Tests
     public class ExportTests
     {
         private const string Tool = "UIRoot/Canvas/UIComm/GongJu/tool/Pnl/";
+        private const string Window = "UIRoot/TopCanvas/UICalPlanDrawing/bg/";
+        private const string Huxing = "UIRoot/Canvas/UIMain/bg/panel/panel_0/";
         private readonly ProgramFixture program;
         private readonly string dir = Directory.CreateTempSubdirectory("zenrovik-export").FullName;
 
@@ -30,7 +33,6 @@ namespace Zenrovik.Tests
             string path = Export(Tool + "exportCad", "plan.dxf");
 
             List<Entity> lines = Entities(path).Where(e => e.Type == "LINE").ToList();
-            Console.WriteLine(File.ReadAllText(path).Replace("\r\n", " "));
             AssertFrame(lines, 0, 0);
             List<Entity> model = lines.Where(e => !e.Has(62)).ToList();
             Assert.NotEmpty(model);
@@ -82,24 +84,16 @@ namespace Zenrovik.Tests
 
         /// <summary>
         /// Job: construction drawings list floor, roof and each wall of the room; the shown drawing is
-        /// exported: the floor as the room's inner outline, a wall as its length by height.
+        /// exported: the floor as the room's inner outline, a wall as its length by height, titled.
         /// </summary>
         [Fact]
         public void ConstructionDrawingsExportTheShownDrawing()
         {
             NewRoom(4, 3);
-            Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
-            program.Run("frames 1");
-            try
+            Drawings(rows =>
             {
-                program.Run("click UIRoot/Canvas/UIComm/FloorTile/m_top/ConstructionPlans");
-                program.Run("frames 2");
-                UICalPlanDrawing window = GameObject.FindObjectOfType<UICalPlanDrawing>();
-                PlanDrawingItem[] rows = window.itemParent.GetComponentsInChildren<PlanDrawingItem>();
                 Assert.Equal(new[] { "地面", "顶面", "墙面1", "墙面2", "墙面3", "墙面4" }, rows.Select(r => r.nameText.text.Split(' ')[1]));
-                string export = "click " + PathOf(window.exportBtn.transform);
-
-                Entity floor = Face(ExportRow(rows[0], export, "floor.dxf"));
+                Entity floor = Face(ExportRow(rows[0], "floor.dxf"));
                 CreateHouse.RoomInfo room = CreateHouse.roomsInfos.Values.Single();
                 for (int i = 0; i < 4; i++)
                 {
@@ -107,17 +101,51 @@ namespace Zenrovik.Tests
                     Assert.Equal(room.points[i].y, floor.D(20 + i), 3);
                 }
 
-                Entity wall = Face(ExportRow(rows[2], export, "wall.dxf"));
-                double[] xs = Enumerable.Range(0, 4).Select(i => wall.D(10 + i)).ToArray();
-                double[] ys = Enumerable.Range(0, 4).Select(i => wall.D(20 + i)).ToArray();
+                List<Entity> wall = Entities(ExportRow(rows[2], "wall.dxf"));
+                Entity face = wall.Single(e => e.Type == "3DFACE");
+                double[] xs = Enumerable.Range(0, 4).Select(i => face.D(10 + i)).ToArray();
+                double[] ys = Enumerable.Range(0, 4).Select(i => face.D(20 + i)).ToArray();
                 Assert.Equal(0, ys.Min(), 3);
                 Assert.Equal(DHConfig.WallHeight, ys.Max(), 3);
-                Assert.Contains(Math.Round(xs.Max() - xs.Min(), 2), new[] { 3.88, 2.88 });
-            }
-            finally
+                string size = Math.Round((xs.Max() - xs.Min()) * 1000) + "x" + Math.Round(ys.Max() * 1000);
+                List<string> texts = wall.Where(e => e.Type == "TEXT").Select(e => e.S(1)).ToList();
+                Assert.Contains("尺寸", texts);
+                Assert.Contains(size, texts);
+                Assert.Contains(rows[2].nameText.text, texts);
+            });
+        }
+
+        /// <summary>Rule: opening the drawings (twice) leaves the wall's opening where it is, and the wall drawing shows it.</summary>
+        [Fact]
+        public void ConstructionDrawingsLeaveWallHolesInPlace()
+        {
+            NewRoom(4, 3);
+            if (!Host.Program.Find(Huxing + "chuang").activeInHierarchy)
             {
-                Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
+                program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+                program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
             }
+            program.Run("click " + Huxing + "chuang");
+            Mouse(new Vector3(2, 0, 3));
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            PolygonInfo[] holed = GameObject.FindObjectsOfType<PolygonInfo>().Where(p => p.holdPolygons.Count > 0).ToArray();
+            Assert.NotEmpty(holed);
+            List<Vector3> before = holed.SelectMany(p => p.holdPolygons.SelectMany(h => h)).ToList();
+
+            Drawings(rows => { });
+            Drawings(rows =>
+            {
+                Assert.Equal(before, holed.SelectMany(p => p.holdPolygons.SelectMany(h => h)));
+                List<Entity>[] walls = rows.Skip(2).Select((r, i) => Entities(ExportRow(r, "wall" + i + ".dxf"))).ToArray();
+                List<Entity> faces = walls.Single(w => w.Count(e => e.Type == "3DFACE") == 2).Where(e => e.Type == "3DFACE").ToList();
+                for (int i = 0; i < 4; i++)
+                {
+                    Assert.InRange(faces[1].D(10 + i), Enumerable.Range(0, 4).Min(k => faces[0].D(10 + k)), Enumerable.Range(0, 4).Max(k => faces[0].D(10 + k)));
+                    Assert.InRange(faces[1].D(20 + i), 0.01, DHConfig.WallHeight - 0.01);
+                }
+            });
         }
 
         /// <summary>Job: the Excel quotation lists each placed good once, with its name and count.</summary>
@@ -128,6 +156,7 @@ namespace Zenrovik.Tests
             PlaceGood("101", new Vector3(1, 0, 1));
             PlaceGood("101", new Vector3(3, 0, 1));
             PlaceGood("102", new Vector3(2, 0, 2));
+            Assert.Equal("101 102", string.Join(" ", BuildAsset.excelIDs));
             string path = Export(Tool + "exportExcel", "quote.xlsx");
 
             using (OfficeOpenXml.ExcelPackage package = new OfficeOpenXml.ExcelPackage(new FileInfo(path)))
@@ -160,13 +189,30 @@ namespace Zenrovik.Tests
             Assert.Equal(written, File.ReadAllBytes(path));
         }
 
-        private string ExportRow(PlanDrawingItem row, string export, string file)
+        /// <summary>Opens the construction drawings from the tile bar (hard-finishing mode), hands over its rows, then closes it.</summary>
+        private void Drawings(Action<PlanDrawingItem[]> use)
+        {
+            Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
+            program.Run("frames 1");
+            try
+            {
+                program.Run("click UIRoot/Canvas/UIComm/FloorTile/m_top/ConstructionPlans");
+                program.Run("frames 2");
+                use(GameObject.FindObjectOfType<UICalPlanDrawing>().itemParent.GetComponentsInChildren<PlanDrawingItem>());
+            }
+            finally
+            {
+                program.Run("click " + Window + "close");
+                Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
+                program.Run("frames 1");
+            }
+        }
+
+        /// <summary>Clicks the row (rows share one name, so the object itself), then the window's export.</summary>
+        private string ExportRow(PlanDrawingItem row, string file)
         {
             Assert.True(UnityEngine.EventSystems.UIHost.Click(row.gameObject));
-            SFB.StandaloneFileBrowser.SetNextPath(Path.Combine(dir, file));
-            program.Run(export);
-            program.Run("frames 1");
-            return Path.Combine(dir, file);
+            return Export(Window + "export", file);
         }
 
         private static Entity Face(string path)
@@ -194,37 +240,43 @@ namespace Zenrovik.Tests
             Assert.Contains(lines, e => e.Has(62) && e.D(62) == 5 && e.D(10) == cx + 17 && e.D(11) == cx + 17);
         }
 
-        private static string PathOf(Transform t)
-        {
-            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-        }
-
-        /// <summary>A fresh plan with one w x d room at the origin, drawn as a reopened plan draws its walls.</summary>
+        /// <summary>A fresh plan (the program's clear; openings left over removed) with one w x d room at the origin, drawn as a reopened plan draws its walls.</summary>
         private void NewRoom(float w, float d)
         {
+            DrawHouseUnit.EndDraw();
             Clean.CleanScenes();
+            foreach (DWinfo old in DWManager.dwObjs.ToList())
+            {
+                old._Destroy();
+            }
             // The title rows of the last construction drawing stay in these lists.
             CADExport.cadlIDs.Clear();
             CADExport.cadNames.Clear();
             program.Run("frames 2");
-            Vector2[] c = { new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d) };
+            float[] xs = { 0, w, w, 0 };
+            float[] zs = { 0, 0, d, d };
             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
             for (int i = 0; i < 4; i++)
             {
-                Vector2 a = c[i], b = c[(i + 1) % 4];
-                edges.Add(new DHEdge(new DHPoint(a.x, a.y), new DHPoint(b.x, b.y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+                edges.Add(new DHEdge(new DHPoint(xs[i], zs[i]), new DHPoint(xs[(i + 1) % 4], zs[(i + 1) % 4]), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
             }
             DrawHouseUnit.Instance.AddEdges(edges, null);
             DrawHouseUnit.Instance.CalcHouse();
-            program.Run("frames 2");
+            Cam.Top(DrawHouseUnit.Instance.Center(10));
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200), "cam " + Cam.InAnimation + " " + Camera.main.orthographic + " " + EnumList.viewMode + " " + EnumList.m_mainState);
+        }
+
+        private void Mouse(Vector3 at)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(at);
+            program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
         }
 
         /// <summary>A catalogue good picked (as its list item does) and put down with a click at the floor point.</summary>
         private GameObject PlaceGood(string id, Vector3 at)
         {
             int before = GameObject.FindGameObjectsWithTag("model").Length;
-            Vector3 s = Camera.main.WorldToScreenPoint(at);
-            program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
+            Mouse(at);
             Singleton<DownAssetController>.Instance.LoadGood(id, true);
             Assert.True(program.RunUntil(() => GameObject.Find("DowningMoveCtr") != null, 600), "the good did not load");
             program.Run("frames 2");
@@ -232,6 +284,7 @@ namespace Zenrovik.Tests
             program.Run("frames 1");
             program.Run("up 0");
             program.Run("frames 2");
+            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down: " + UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject());
             GameObject[] models = GameObject.FindGameObjectsWithTag("model");
             Assert.Equal(before + 1, models.Length);
             return models.Last();
@@ -245,6 +298,12 @@ namespace Zenrovik.Tests
             public bool Has(int code)
             {
                 return Pairs.Any(p => p.Key == code);
+            }
+
+            /// <summary>A text value, with the \\U+XXXX escapes of the writer turned back into characters.</summary>
+            public string S(int code)
+            {
+                return Regex.Replace(Pairs.First(p => p.Key == code).Value, @"\\U\+([0-9A-F]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
             }
 
             public double D(int code)

@@ -28,6 +28,7 @@ namespace Zenrovik.Tests
         private void DrawRoom()
         {
             SystemEvt.CleanData();
+            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null, 200), "no default floor texture");
             Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
             for (int i = 0; i < 4; i++)
@@ -58,8 +59,6 @@ namespace Zenrovik.Tests
                 program.Run("click " + Canvas + "finishMenu/list/YingZhuang");
                 Object.DestroyImmediate(menu);
             }
-            GameObject hf = GameObject.Find(Canvas + "UIHardFitting");
-            output.WriteLine("hf " + (hf != null) + " " + (hf != null && hf.activeInHierarchy) + " b1 " + (hf != null && hf.transform.Find("button1").gameObject.activeInHierarchy) + " def " + Define.defType + " state " + EnumList.m_mainState + " pay " + EnumList.payProject + " comps " + string.Join(",", System.Linq.Enumerable.Select(hf.transform.Find("button1").GetComponents<Component>(), c => c.GetType().Name)) + " " + hf.GetComponent<UIHardFitting>().button1.isActiveAndEnabled + " " + hf.GetComponent<UIHardFitting>().button1.enabled + " click " + UnityEngine.EventSystems.UIHost.Click(hf.transform.Find("button1").gameObject));
             program.Run("click " + Canvas + "UIHardFitting/button1");
             Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null, 200), "the tile is not listed");
         }
@@ -102,9 +101,43 @@ namespace Zenrovik.Tests
             EnterHardDecoration();
             PaintFloorWithTile();
             MatInfoEx info = MatsUtil.Instance.Get(Floor);
-            Assert.NotNull(info);
-            Assert.Equal("GD0000000301", info.matUVInfo.mainTexIds[0]);
-            Assert.Equal("GD0000000301", FloorTexture().name);
+            Assert.Equal(new[] { "GD0000000301" }, info.matUVInfo.mainTexIds);
+            Assert.Equal("GD0000000301", info.texs[0].name);
+            Assert.Same(info.MainTex, FloorTexture());
+        }
+
+        [Fact]
+        public void TileOffsetAngleAndGroutAreSetAndUndone()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            PaintFloorWithTile();
+            program.Run("down 0");
+            program.Run("up 0");
+            string panel = Canvas + "UIRegionalSetting/bg/";
+            Assert.True(GameObject.Find(panel + "gap").activeInHierarchy, "the grout row is hidden for a tile");
+            MatInfoEx info = MatsUtil.Instance.Get(Floor);
+            Vector2[] uv = GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv;
+            float grout = info.matUVInfo.lineWidth;
+
+            program.Run("type " + panel + "x/InputField 300");
+            program.Run("type " + panel + "angle/InputField 45");
+            program.Run("type " + panel + "gap/InputField 5");
+            Assert.Equal(300f, info.matUVInfo.ofstX);
+            Assert.Equal(45f, info.matUVInfo.angle);
+            Assert.Equal(5f, info.matUVInfo.lineWidth);
+            Assert.NotEqual(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);
+
+            output.WriteLine("node " + CollectCommandManager.CurNode?.Value + " over " + DownAssetController.isOver + " tips " + CommonUtils.SetHouseTips(true));
+            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            output.WriteLine("node " + CollectCommandManager.CurNode?.Value);
+            Assert.Equal(grout, info.matUVInfo.lineWidth);
+            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            Assert.Equal(0f, info.matUVInfo.ofstX);
+            Assert.Equal(0f, info.matUVInfo.angle);
+            Assert.Equal(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);
+            Assert.Equal("0", GameObject.Find(panel + "x/InputField").GetComponent<InputField>().text);
         }
     }
 }

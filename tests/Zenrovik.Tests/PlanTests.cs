@@ -6,7 +6,11 @@ using Xunit.Abstractions;
 
 namespace Zenrovik.Tests
 {
-    /// <summary>The house plan: walls drawn with the mouse, rooms, wall edits, undo/redo, wall panel, structures.</summary>
+    /// <summary>
+    /// The house plan: walls drawn with the mouse in the 2D view, rooms and the 3D house, wall and
+    /// corner edits, undo and redo, the wall panel, structure parts. The panels sit at the screen's
+    /// centre (the views have no layout), so the plan is drawn away from the origin.
+    /// </summary>
     [Collection("Program")]
     public class PlanTests
     {
@@ -21,64 +25,217 @@ namespace Zenrovik.Tests
             this.output = output;
         }
 
+        private static DrawHouseUnit Plan
+        {
+            get { return DrawHouseUnit.Instance; }
+        }
+
         [Fact]
-        public void Explore()
+        public void DrawingARoomBuildsTheHouse()
         {
             NewPlan();
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            DrawRoom(2, 1, 4, 3);
+            Assert.Equal(4, Plan.allEdges.Count);
+            Assert.Single(Plan.regions);
+            GameObject floor = GameObject.Find("0Room0_Floor");
+            Assert.NotNull(floor);
+            Vector3 size = floor.GetComponent<MeshFilter>().sharedMesh.bounds.size;
+            Assert.Equal(4 - DHConfig.wallWidth, size.x, 2);
+            Assert.Equal(3 - DHConfig.wallWidth, size.z, 2);
+            Assert.Equal(4, GameObject.Find("ROOT/House3D/House0/Room0/walls").transform.childCount);
+            Assert.Equal(4, GameObject.Find("ROOT/House3D/House0/OutWalls").transform.childCount);
+        }
+
+        [Fact]
+        public void AWallAcrossARoomSplitsItInTwo()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
             program.Run("toggle " + Huxing + "draw on");
-            Camera cam = Camera.main;
-            output.WriteLine("cam " + cam.transform.position + " ortho " + cam.orthographic + " size " + cam.orthographicSize + " view " + EnumList.viewMode);
-            Vector3 sp = cam.WorldToScreenPoint(new Vector3(4, 0, 3));
-            output.WriteLine("rot " + cam.transform.eulerAngles + " screen " + sp + " back " + cam.ScreenToWorldPoint(sp) + " aspect " + cam.aspect + " " + Screen.width + "x" + Screen.height);
-            output.WriteLine("proj " + cam.projectionMatrix);
-            Room(2, 1, 4, 3);
-            output.WriteLine("edges " + DrawHouseUnit.Instance.allEdges.Count + " regions " + DrawHouseUnit.Instance.regions.Count);
-            program.Run("dump ROOT");
+            Click(4, 0);
+            Click(4, 5);
+            program.Run("toggle " + Huxing + "draw off");
+            // The new wall and the two walls it crosses are cut at the crossings.
+            Assert.Equal(9, Plan.allEdges.Count);
+            Assert.Equal(2, Plan.regions.Count);
+        }
+
+        [Fact]
+        public void UndoAndRedoButtonsAndKeysStepThroughWallEdits()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            program.Run("click " + Frame + "chexiao");
+            Assert.Equal(3, Plan.allEdges.Count);
+            Assert.Empty(Plan.regions);
+            program.Run("click " + Frame + "huifu");
+            Assert.Equal(4, Plan.allEdges.Count);
+            Assert.Single(Plan.regions);
+            program.Run("keydown LeftControl");
+            program.Run("key Z");
+            program.Run("keyup LeftControl");
+            Assert.Empty(Plan.regions);
+            program.Run("keydown LeftControl");
+            program.Run("key Y");
+            program.Run("keyup LeftControl");
+            Assert.Single(Plan.regions);
+        }
+
+        [Fact]
+        public void TheWallPanelSetsThicknessAndHeight()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Click(4, 1);
+            program.Run("frames 1");
+            GameObject panel = GameObject.Find("UIWall");
+            Assert.True(panel != null && panel.activeInHierarchy, "the wall panel did not open");
+            Assert.Equal("4000", panel.transform.Find("bg/length/InputField").GetComponent<UnityEngine.UI.InputField>().text);
+            program.Run("type " + Path(panel) + "/bg/depth/InputField 240");
+            program.Run("type " + Path(panel) + "/bg/height/InputField 2000");
+            DHEdge wall = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 1 && e.p2.y == 1);
+            Assert.Equal(0.24f, wall.width, 3);
+            Assert.Equal(2f, wall.height, 3);
+            // The floor is cut back by the thicker wall.
+            Vector3 size = GameObject.Find("0Room0_Floor").GetComponent<MeshFilter>().sharedMesh.bounds.size;
+            Assert.Equal(3 - DHConfig.wallWidth / 2 - 0.12f, size.z, 2);
+        }
+
+        [Fact]
+        public void DraggingAWallMovesItAndUndoPutsItBack()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Drag(new Vector2(4, 1), new Vector2(4.5f, 0));
+            output.WriteLine(string.Join(" ", Plan.allPoints.Values.Select(p => "(" + p.x + "," + p.y + ")")) + " cam " + Camera.main.transform.position);
+            Assert.Single(Plan.regions);
+            Assert.Contains(Plan.allPoints.Values, p => p.x == 2 && p.y == 0);
+            Assert.DoesNotContain(Plan.allPoints.Values, p => p.x == 2 && p.y == 1);
+            program.Run("click " + Frame + "chexiao");
+            Assert.Contains(Plan.allPoints.Values, p => p.x == 2 && p.y == 1);
+        }
+
+        [Fact]
+        public void DraggingACornerReshapesTheRoom()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Drag(new Vector2(6, 4), new Vector2(7, 5));
+            Assert.Equal(4, Plan.allEdges.Count);
+            Assert.Single(Plan.regions);
+            Assert.Contains(Plan.allPoints.Values, p => Mathf.Abs(p.x - 7) < 0.01f && Mathf.Abs(p.y - 5) < 0.01f);
+            Assert.DoesNotContain(Plan.allPoints.Values, p => p.x == 6 && p.y == 4);
+        }
+
+        [Fact]
+        public void DeletingAWallOpensTheRoomAndUndoClosesIt()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Click(4, 1);
+            Assert.Single(SelecteUtil.selectedObjs);
+            SelecteUtil.selectedObjs.First().Delete();
+            program.Run("frames 2");
+            Assert.Equal(3, Plan.allEdges.Count);
+            Assert.Empty(Plan.regions);
+            Assert.Null(GameObject.Find("0Room0_Floor"));
+            program.Run("click " + Frame + "chexiao");
+            Assert.Single(Plan.regions);
+        }
+
+        [Fact]
+        public void AColumnIsPlacedWhereTheUserClicks()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Mouse(3, 2);
+            program.Run("click " + Huxing + "zhuzi");
+            output.WriteLine("view " + EnumList.viewMode + " parent " + GameObject.Find("JieGouParent"));
+            Mouse(3.5f, 2.5f);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 3");
+            GameObject parent = GameObject.Find("JieGouParent");
+            Assert.NotNull(parent);
+            Transform column = parent.transform.Cast<Transform>().Single(t => t.name.StartsWith("zhuzi"));
+            Assert.Equal(3.5f, column.position.x, 1);
+            Assert.Equal(2.5f, column.position.z, 1);
+        }
+
+        [Fact]
+        public void SettingTheWallHeightRebuildsTheHouse()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            float old = DHConfig.WallHeight;
+            try
+            {
+                DHConfig.WallHeight = 3.2f;
+                program.Run("frames 1");
+                Assert.Equal(3.2f, GameObject.Find("ROOT/House3D/House0/Room0/0roof0").transform.position.y, 2);
+            }
+            finally
+            {
+                DHConfig.WallHeight = old;
+            }
         }
 
         /// <summary>A fresh plan, as the toolbar's clear-scene confirm does it (Clean.CleanScenes), in the 2D view.</summary>
         private void NewPlan()
         {
-            DrawHouseUnit.EndDraw();
+            program.Run("toggle " + Huxing + "draw off");
             Clean.CleanScenes();
             program.RunUntil(() => !Cam.InAnimation, 120);
         }
 
-        /// <summary>Draws a closed w x d room with corner (x, z), one click a corner.</summary>
-        private void Room(float x, float z, float w, float d)
+        /// <summary>Draws a closed w x d room with corner (x, z) with the 户型 panel's draw tool, one click a corner.</summary>
+        private void DrawRoom(float x, float z, float w, float d)
         {
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("toggle " + Huxing + "draw on");
             Click(x, z);
             Click(x + w, z);
             Click(x + w, z + d);
             Click(x, z + d);
             Click(x, z);
+            program.Run("toggle " + Huxing + "draw off");
         }
 
         /// <summary>A left click on the floor at world point (x, z).</summary>
         private void Click(float x, float z)
         {
             Mouse(x, z);
-            output.WriteLine("mouse " + Input.mousePosition + " -> " + Camera.main.ScreenToWorldPoint(Input.mousePosition) + " cam " + Camera.main.transform.position + " size " + Camera.main.orthographicSize+ " o " + Camera.main.orthographic);
-            var hits = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
-            var d = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition };
-            UnityEngine.EventSystems.EventSystem.current.RaycastAll(d, hits);
-            output.WriteLine("ui hits: " + string.Join(", ", hits.Select(h => h.gameObject.name)));
             program.Run("down 0");
             program.Run("up 0");
-            output.WriteLine("view " + EnumList.viewMode);
-            foreach (var pair in DrawHouseUnit.Instance.allEdges)
-            {
-                DHEdge e = (DHEdge)pair.Value;
-                output.WriteLine("  edge " + e.p1 + "-" + e.p2 + " f0 " + e.wallEdges[0]?.p1 + "-" + e.wallEdges[0]?.p2 + " f1 " + e.wallEdges[1]?.p1 + "-" + e.wallEdges[1]?.p2
-                    + " plan " + string.Join(" ", CreateHouse.Instance.CalcPlan(new[] { new Vector3(e.p1.x, 0, e.p1.y), new Vector3(e.wallEdges[1].p1.x, 0, e.wallEdges[1].p1.y), new Vector3(e.wallEdges[1].p2.x, 0, e.wallEdges[1].p2.y), new Vector3(e.p2.x, 0, e.p2.y), new Vector3(e.wallEdges[0].p1.x, 0, e.wallEdges[0].p1.y), new Vector3(e.wallEdges[0].p2.x, 0, e.wallEdges[0].p2.y) })));
-            }
+        }
+
+        /// <summary>Presses at one floor point, moves in two steps to another and releases.</summary>
+        private void Drag(Vector2 from, Vector2 to)
+        {
+            Mouse(from.x, from.y);
+            program.Run("down 0");
+            Vector2 half = (from + to) / 2;
+            Mouse(half.x, half.y);
+            Mouse(to.x, to.y);
+            program.Run("up 0");
+            program.Run("frames 1");
         }
 
         private void Mouse(float x, float z)
         {
             Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
             program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
+        }
+
+        private static string Path(GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            return path;
         }
     }
 }

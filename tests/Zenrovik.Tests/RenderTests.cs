@@ -21,7 +21,6 @@ namespace Zenrovik.Tests
         public RenderTests(ProgramFixture program)
         {
             this.program = program;
-            System.Console.SetError(new System.IO.StreamWriter("/tmp/trender/err.log", true) { AutoFlush = true });
         }
 
         /// <summary>A fresh plan (the clear-scene button) with one room drawn as a loaded plan draws it.</summary>
@@ -112,6 +111,10 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800, 50));
             Assert.Equal(450, item.GetComponent<RawImage>().texture.height);
             Assert.NotNull(item.GetComponent<Button>());
+            // The side list is sized to its items.
+            GridLayoutGroup grid = RenderList().GetComponent<GridLayoutGroup>();
+            int n = RenderList().childCount;
+            Assert.Equal(grid.cellSize.y * n + grid.spacing.y * (n - 1), RenderList().GetComponent<RectTransform>().sizeDelta.y);
             // The render lights (ceiling grid, sun) were placed for the room.
             Assert.True(Singleton<RenderLights>.Instance.InRoomParent.childCount > 0);
             Assert.True(Singleton<RenderLights>.Instance.OutRoomParent.childCount >= 6);
@@ -159,13 +162,18 @@ namespace Zenrovik.Tests
             string url = item.name;
             Click(item);
             Transform thumbs = null;
-            Assert.True(program.RunUntil(() => (thumbs = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbumContent/xuanranPanel/n_bg(2)/n_bg(3)/n_bg(1)")) != null && thumbs.Find(url) != null, 100));
+            Assert.True(program.RunUntil(() => (thumbs = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbumContent/xuanranPanel/n_bg(2)/n_bg(3)/n_bg(1)")) != null && Has(thumbs, url), 100));
             int count = thumbs.childCount;
             program.Run("click UIRoot/TopCanvas/UIRenderAlbumContent/xuanranPanel/del");
             Assert.True(program.RunUntil(() => thumbs.childCount == count - 1, 100));
-            Assert.Null(thumbs.Find(url));
+            Assert.False(Has(thumbs, url));
             Assert.DoesNotContain(url, Singleton<RendedTexturesList>.Instance.names);
+            // Closing the big view shows the album of the order's renders, without the deleted one.
             program.Run("click UIRoot/TopCanvas/UIRenderAlbumContent/xuanranPanel/close");
+            Transform album = null;
+            Assert.True(program.RunUntil(() => (album = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbum/gridLayoutContent")) != null && album.childCount == count - 1, 100));
+            Assert.False(Has(album, url));
+            program.Run("click UIRoot/TopCanvas/UIRenderAlbum/return");
         }
 
         [Fact]
@@ -213,6 +221,19 @@ namespace Zenrovik.Tests
                 Assert.True(Mathf.Abs(p.x - 1.5f) < 0.1f || Mathf.Abs(p.x - 4.5f) < 0.1f, "x " + p.x);
                 Assert.True(Mathf.Abs(p.y - 1.5f) < 0.1f || Mathf.Abs(p.y - 4.5f) < 0.1f, "y " + p.y);
             }
+        }
+
+        /// <summary>Whether a child has this name (a URL: Transform.Find would take it as a path).</summary>
+        private static bool Has(Transform parent, string name)
+        {
+            foreach (Transform child in parent)
+            {
+                if (child.name == name)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>A click on a list item (its name, a URL, can't be written as a path).</summary>

@@ -177,6 +177,7 @@ namespace Zenrovik.Tests
                 int plans = MyPlans(token).Count;
                 program.Run("click UIRoot/Canvas/UIStateConfirm/bg/exit");
                 program.Run("frames 2");
+                Console.Error.WriteLine("DBG tip=" + Tip() + " order=" + LoginSucces.OrderID + " points=" + DrawHouseUnit.Instance.allPoints.Count + " old=" + Get(IUrl._instance.tokenExam + "&token=" + old + "&type=0").ToJson() + " list=" + MyPlans(token).ToJson() + " oldlist=" + Get(string.Format(IUrl._instance.saveHuxingJson, old, 1)).ToJson());
                 Assert.Equal(plans + 1, MyPlans(token).Count);
                 Assert.Equal("100", Get(IUrl._instance.tokenExam + "&token=" + old + "&type=0")["code"].ToString());
             }
@@ -192,7 +193,7 @@ namespace Zenrovik.Tests
             DrawHouseUnit.EndDraw();
             if (Clean.AliveHouse())
             {
-                Room(1, 1);
+                Room(4, 3);
             }
             program.Run("click " + Frame + "file/Pnl/newBuild");
             program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
