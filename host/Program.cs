@@ -87,6 +87,7 @@ namespace Host
             canvas.GetComponent<Canvas>().worldCamera = uiCamera.GetComponent<Camera>();
             canvas.GetComponent<CanvasScaler>().uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
             canvas.AddComponent<GlobalWindowManager>();
+            Child(canvas, "m_import", typeof(RectTransform));
             GameObject top = Child(root, "TopCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
             GameObject tips = Child(top, "tipsPanel", typeof(RectTransform));
             Child(tips, "Instruction", typeof(RectTransform), typeof(Text));

@@ -1,40 +1,256 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Zenrovik.Tests
 {
+    /// <summary>
+    /// The catalogue: the category menu, goods lists with paging, brand hall, search and
+    /// recommendations; placing, selecting, editing, copying, deleting and undoing furniture;
+    /// favourites and usage records.
+    /// </summary>
     [Collection("Program")]
     public class CatalogueTests
     {
-        private readonly ProgramFixture program;
-        private readonly ITestOutputHelper output;
         private const string Main = "UIRoot/Canvas/UIMain/bg/";
+        private const string Slider = Main + "panel/UICommSliderPanel/";
+        private const string Tool = "UIRoot/Canvas/UIComm/ProductTool/";
+        private readonly ProgramFixture program;
 
-        public CatalogueTests(ProgramFixture program, ITestOutputHelper output)
+        private readonly Xunit.Abstractions.ITestOutputHelper output;
+        public CatalogueTests(ProgramFixture program, Xunit.Abstractions.ITestOutputHelper output)
         {
             this.program = program;
             this.output = output;
         }
+
+        [Fact]
+        public void MenuAndBrandLabelsAreBuiltFromTheServerAtStart()
+        {
+            Transform menu = Find(Main + "modelObj").transform;
+            Assert.Equal("家具", menu.Find("1/Text").GetComponent<Text>().text);
+            Assert.Equal("卧室", menu.Find("1/1/Viewport/Content/12/Text").GetComponent<Text>().text);
+            Assert.Equal("沙发", menu.Find("1/1/Viewport/Content/erjiPlane11/Viewport/Content/111/Text").GetComponent<Text>().text);
+            Assert.Null(menu.Find("16"));
+            Assert.Equal("臻品家居", Find(Main + "panel/panel_4/panel_0/obj/1").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void CategoryButtonsListTheirGoodsWithTheLevelBelow()
+        {
+            OpenLibrary();
+            Click(Main + "modelObj/1");
+            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
+            Assert.Equal("1/1页", Find(Slider + "page/pageItem(Clone)/page").GetComponent<Text>().text);
+            // A third-level button sits in the panel that the pointer opens over its first level.
+            GameObject first = Find(Main + "modelObj/1");
+            Vector2 p = ScreenCenter(first);
+            program.Run("mouse " + p.x + " " + p.y);
+            var hits = new List<RaycastResult>(); EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = p }, hits);
+            output.WriteLine("hover " + p + " " + string.Join(",", hits.Select(h => Path(h.gameObject.transform))) + " panel " + Find(Main + "modelObj/1/1").activeSelf);
+            Click(Main + "modelObj/1/1/Viewport/Content/erjiPlane11/Viewport/Content/111");
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
+        }
+
+        [Fact]
+        public void SearchListsGoodsByNameAndTipsOnEmptyOrNoMatch()
+        {
+            OpenLibrary();
+            program.Run("type " + Slider + "search 沙发");
+            Click(Slider + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100));
+            program.Run("type " + Slider + "search");
+            program.Run("click " + Slider + "searchBtn");
+            Assert.Equal("请输入搜索内容", Find("UIRoot/TopCanvas/tipsPanel/Instruction").GetComponent<Text>().text + Find("UIRoot/TopCanvas/tipsPanel").activeSelf+Find(Slider + "search").GetComponent<InputField>().text);
+            program.Run("type " + Slider + "search 不存在的商品");
+            Click(Slider + "searchBtn");
+            Assert.True(program.RunUntil(() => Tip() == "暂无商品", 100));
+        }
+
+        [Fact]
+        public void BrandHallPagesThroughABrandsGoodsAndStopsAtTheLastPage()
+        {
+            EnsureHouse();
+            program.Run("toggle " + Main + "togg/toggle4 on");
+            string list = Main + "panel/panel_4/";
+            Assert.True(program.RunUntil(() => Cells(list, false).Contains("1"), 100));
+            Click(list + "list/Viewport/Content/1");
+            string page = list + "bottom/pageItem(Clone)/";
+            Assert.True(program.RunUntil(() => Text(page + "page") == "1/2页" && Cells(list).Count == 12, 100), Text(page + "page"));
+            Click(page + "next");
+            Assert.True(program.RunUntil(() => Text(page + "page") == "2/2页" && Cells(list).Count < 12, 100), Text(page + "page"));
+            Click(page + "next");
+            program.Run("frames 10");
+            Assert.Equal("2/2页", Text(page + "page"));
+        }
+
+        [Fact]
+        public void PlacingAGoodsPutsItsModelOnTheFloorWhereClicked()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Assert.EndsWith("&101", model.name);
+            Assert.NotNull(model.GetComponent<TuoDongFloor>());
+            Assert.Equal(LyMgr.L_Jiaju_floor, model.layer);
+            Assert.True(Vector3.Distance(new Vector3(at.x, 0, at.z), model.transform.position) < 0.01f, model.transform.position.ToString());
+            Assert.Equal(1, BuildAsset.countDic["101"]);
+        }
+
+        [Fact]
+        public void AGoodsWithoutModelFilePlacesNothing()
+        {
+            ClearFurniture();
+            OpenLibrary();
+            program.Run("type " + Slider + "search 床头柜");
+            Click(Slider + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000107"), 100));
+            Click(Slider + "list/Viewport/Content/GD0000000107");
+            program.Run("frames 60");
+            Assert.Empty(Placed());
+            Assert.False(DowningMoveCtr.follow && DowningMoveCtr.obj != null);
+        }
+
+        [Fact]
+        public void SelectingOpensThePropertyPanelWhoseTypedSizesScaleWithinTheirRange()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            for (int i = 0; i < 5; i++) { output.WriteLine("frame " + i + " product " + (GameObject.Find("UIProduct") != null ? Path(GameObject.Find("UIProduct").transform) : "none") + " sel " + CommData.m_seleObject?.name + " tool " + OperateTool.mouseOnTool); program.Run("frames 1"); }
+            Assert.Equal("布艺沙发", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
+            Assert.True(Find(Tool.TrimEnd('/')).activeSelf);
+            program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 1500");
+            Assert.Equal(1.5f, model.transform.localScale.x, 3);
+            program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 9000");
+            Assert.Equal("2000", Find("UIRoot/Canvas/UIProduct/bg/kuandu/InputField").GetComponent<InputField>().text);
+            Assert.Equal(2f, model.transform.localScale.x, 3);
+        }
+
+        [Fact]
+        public void RecommendedSlotsOfThePanelHoldRecommendedGoods()
+        {
+            Vector3 at;
+            Select(Place("布艺沙发", "GD0000000101", out at));
+            Transform grid = Find("UIRoot/Canvas/UIProduct/bg/gridContent").transform;
+            Assert.True(program.RunUntil(() => grid.GetChild(0).gameObject.activeSelf, 100));
+            Assert.Equal("GD0000000101", grid.GetChild(0).name);
+            Assert.False(grid.GetChild(0).GetComponent<DownOBJBtn>().m_ison);
+        }
+
+        [Fact]
+        public void RotateButtonTurnsAndUndoRedoReplayIt()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            Click(Tool + "XuanZhuan");
+            Assert.Equal(90f, model.transform.eulerAngles.y, 1);
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            Assert.Equal(0f, model.transform.eulerAngles.y, 1);
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/huifu");
+            Assert.Equal(90f, model.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void UndoOfAPlacementTakesTheModelAwayAndRedoBringsItBack()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            Assert.False(model.activeSelf);
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/huifu");
+            Assert.True(model.activeSelf);
+            Assert.True(Vector3.Distance(new Vector3(at.x, 0, at.z), model.transform.position) < 0.01f);
+        }
+
+        [Fact]
+        public void CopyFollowsTheMouseUntilPutDownAndDeleteRemovesTheCopy()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            Click(Tool + "Copy");
+            GameObject copy = Placed().Single(m => m != model);
+            Assert.EndsWith("&101FZ", copy.name);
+            Vector3 to = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => Vector3.Distance(p, at) > 1.6f);
+            Mouse(to);
+            program.Run("frames 2");
+            output.WriteLine("copy at " + copy.transform.position + " to " + to + " comps " + string.Join(",", copy.GetComponents<Component>().Select(c => c.GetType().Name)));
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(Vector3.Distance(new Vector3(to.x, 0, to.z), new Vector3(copy.transform.position.x, 0, copy.transform.position.z)) < 0.05f, copy.transform.position + " " + to);
+            Select(copy);
+            Click(Tool + "Del");
+            Assert.False(copy.activeSelf);
+            Assert.Single(Placed());
+        }
+
+        [Fact]
+        public void DraggingAModelMovesItOnTheFloor()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Vector3 grip = ModelSpot(model);
+            Vector3 to = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => Vector3.Distance(p, grip) > 1f);
+            Mouse(grip);
+            program.Run("down 0");
+            Mouse((grip + to) / 2);
+            Mouse(to);
+            program.Run("up 0");
+            Vector3 moved = model.transform.position - at;
+            Assert.True(Vector3.Distance(new Vector3(moved.x, 0, moved.z), new Vector3(to.x - grip.x, 0, to.z - grip.z)) < 0.1f, model.transform.position + " " + at);
+        }
+
+        [Fact]
+        public void FavouriteAndUsageRecordListsShowThePlacedGoods()
+        {
+            Vector3 at;
+            Select(Place("双人床", "GD0000000103", out at));
+            Click(Tool + "ShouCang");
+            Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
+            program.Run("toggle " + Main + "togg/toggle5 on");
+            Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
+            kind.value = 1;
+            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
+            kind.value = 2;
+            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).FirstOrDefault() == "GD0000000103", 100));
+        }
+
+        [Fact]
+        public void CeilingGoodsHangUnderTheCeiling()
+        {
+            Vector3 at;
+            GameObject lamp = Place("吸顶灯", "GD0000000104", out at);
+            Assert.NotNull(lamp.GetComponent<TuoDongRoof>());
+            Assert.Equal(DHConfig.WallHeight - 0.01f, lamp.transform.position.y, 2);
+        }
+
+        // ---- the user's steps ----
 
         private static GameObject Find(string path)
         {
             return Host.Program.Find(path);
         }
 
-        private void EnsureHouse()
+        private static string Text(string path)
         {
-            if (DrawHouseUnit.Instance.allEdges.Count > 0)
-            {
-                return;
-            }
-            program.Run("toggle " + Main + "togg/toggle1 on");
-            Assert.True(program.RunUntil(() => Find(Main + "panel/panel_1/list/Viewport/Content").transform.Find("TPL0000000001") != null, 300));
-            program.Run("click " + Main + "panel/panel_1/list/Viewport/Content/TPL0000000001");
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 300));
+            return Find(path).GetComponent<Text>().text;
+        }
+
+        private static string Tip()
+        {
+            GameObject tips = Find("UIRoot/TopCanvas/tipsPanel");
+            return tips.activeSelf ? tips.transform.Find("Instruction").GetComponent<Text>().text : null;
+        }
+
+        private void Click(string path)
+        {
+            program.Run("click " + path);
+            program.Run("frames 2");
         }
 
         private void Mouse(Vector3 world)
@@ -43,52 +259,118 @@ namespace Zenrovik.Tests
             program.Run("mouse " + p.x + " " + p.y);
         }
 
-        [Fact]
-        public void Explore()
+        /// <summary>The names of the active cells in a panel's list (by default only goods cells).</summary>
+        private static List<string> Cells(string panel, bool goods = true)
         {
-            EnsureHouse();
-            program.Run("toggle " + Main + "togg/toggle2 on");
-            program.Run("frames 30");
-            program.Run("click " + Main + "modelObj/1");
-            Assert.True(program.RunUntil(() => Find(Main + "panel").GetComponentsInChildren<DownOBJBtn>().Any(b => b.name == "GD0000000101"), 100));
-            GameObject cell = Find(Main + "panel").GetComponentsInChildren<DownOBJBtn>().First(b => b.name == "GD0000000101").gameObject;
-            program.Run("click " + Path(cell.transform));
-            Mouse(new Vector3(2, 0, 1.5f));
-            bool ok = program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.follow, 300);
-            output.WriteLine("follow " + ok + " obj " + DowningMoveCtr.obj);
-            Mouse(new Vector3(1, 0, 1f));
-            program.Run("frames 3");
-            output.WriteLine("pos " + DowningMoveCtr.obj?.transform.position);
-            program.Run("down 0");
-            program.Run("up 0");
-            program.Run("frames 3");
-            output.WriteLine("placed " + DowningMoveCtr.obj?.transform.position + " follow " + DowningMoveCtr.follow + " model " + DownAssetController.Model?.transform.childCount);
-            GameObject placed = DownAssetController.Model.transform.GetChild(DownAssetController.Model.transform.childCount - 1).gameObject;
-            output.WriteLine("placed obj " + placed.name + " layer " + placed.layer + " comps " + string.Join(",", placed.GetComponents<Component>().Select(c => c.GetType().Name)));
-            program.Run("frames 3");
-            output.WriteLine("box " + placed.GetComponent<BoxCollider>().size + " center " + placed.GetComponent<BoxCollider>().center + " scale " + placed.transform.lossyScale+ " pos " + placed.transform.position);
-            Mouse(new Vector3(1.3f, 0.2f, 1.3f));
-            program.Run("down 0");
-            output.WriteLine("after down: " + string.Join(",", Enumerable.Range(0, Find("UIRoot/Canvas").transform.childCount).Select(i => Find("UIRoot/Canvas").transform.GetChild(i).name)));
-            program.Run("up 0");
-            output.WriteLine("after up: " + string.Join(",", Enumerable.Range(0, Find("UIRoot/Canvas").transform.childCount).Select(i => Find("UIRoot/Canvas").transform.GetChild(i).name)));
-            program.Run("frames 5");
-            var hits = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
-            UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition }, hits);
-            output.WriteLine("over GUI " + ShareFunction.CursorOnGUI + " mouse " + Input.mousePosition + " hits " + string.Join(",", hits.Select(h => Path(h.gameObject.transform))) + " mouseOnTool " + OperateTool.mouseOnTool + " czth " + EnumList.isCZTH + " pay " + EnumList.payProject);
-            foreach (var h in hits) { var m = typeof(RectTransform).GetMethod("ScreenRect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance); output.WriteLine(h.gameObject.name + " " + m.Invoke(h.gameObject.transform, null)); }
-            for (float z = 0.2f; z < 3; z += 0.4f) { string line = ""; for (float x = 0.2f; x < 4; x += 0.4f) { Vector3 sp = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z)); hits.Clear(); UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = sp }, hits); line += hits.Count > 0 ? "#" : "."; } output.WriteLine(line); }
-            try { placed.GetComponent<TuoDongFloor>().Selecte(); } catch (Exception e) { output.WriteLine(e.ToString()); }
-            output.WriteLine("UIProduct " + (GameObject.Find("UIProduct") != null) + " tool " + Find("UIRoot/Canvas/UIComm/ProductTool").activeInHierarchy + " sel " + CommData.m_seleObject);
-            var sw = new System.IO.StringWriter();
-            Console.SetOut(sw);
-            program.Run("dump UIRoot/Canvas/UIProduct");
-            output.WriteLine(sw.ToString());
+            Transform content = Find(panel + "list/Viewport/Content").transform;
+            return content.Cast<Transform>().Where(t => t.gameObject.activeSelf && (!goods || t.GetComponent<DownOBJBtn>() != null))
+                .Select(t => t.name).ToList();
+        }
+
+        /// <summary>The placed furniture still in the plan.</summary>
+        private static List<GameObject> Placed()
+        {
+            return DownAssetController.Model == null ? new List<GameObject>()
+                : DownAssetController.Model.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject).ToList();
         }
 
         private static string Path(Transform t)
         {
             return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
+        private static Vector2 ScreenCenter(GameObject ui)
+        {
+            Vector3[] c = new Vector3[4];
+            ((RectTransform)ui.transform).GetWorldCorners(c);
+            return RectTransformUtility.WorldToScreenPoint(ui.GetComponentInParent<Canvas>().worldCamera, (c[0] + c[2]) / 2);
+        }
+
+        /// <summary>A point of the area that no panel covers on the screen.</summary>
+        private static Vector3 FreeSpot(Vector3 min, Vector3 max, Func<Vector3, bool> also = null)
+        {
+            EventSystem es = EventSystem.current;
+            List<RaycastResult> hits = new List<RaycastResult>();
+            for (float z = min.z; z <= max.z; z += 0.1f)
+            {
+                for (float x = min.x; x <= max.x; x += 0.1f)
+                {
+                    Vector3 w = new Vector3(x, min.y, z);
+                    es.RaycastAll(new PointerEventData(es) { position = Camera.main.WorldToScreenPoint(w) }, hits);
+                    if (hits.Count == 0 && (also == null || also(w)))
+                    {
+                        return w;
+                    }
+                }
+            }
+            throw new InvalidOperationException("panels cover the whole area");
+        }
+
+        /// <summary>A point on the model's top, clear of the gizmo's knob at its middle.</summary>
+        private static Vector3 ModelSpot(GameObject model)
+        {
+            Vector3 c = model.transform.position;
+            return FreeSpot(c + new Vector3(-0.4f, 0, -0.4f), c + new Vector3(0.4f, 0, 0.4f),
+                p => Mathf.Abs(p.x - c.x) > 0.2f || Mathf.Abs(p.z - c.z) > 0.2f);
+        }
+
+        /// <summary>A plan with walls: the first template house, when the plan has none.</summary>
+        private void EnsureHouse()
+        {
+            if (DrawHouseUnit.Instance.allEdges.Count > 0)
+            {
+                return;
+            }
+            program.Run("toggle " + Main + "togg/toggle1 on");
+            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_1/", false).Contains("TPL0000000001"), 300));
+            Click(Main + "panel/panel_1/list/Viewport/Content/TPL0000000001");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 300));
+        }
+
+        private void OpenLibrary()
+        {
+            EnsureHouse();
+            program.Run("toggle " + Main + "togg/toggle2 off");
+            program.Run("toggle " + Main + "togg/toggle2 on");
+            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
+        }
+
+        /// <summary>The display menu's "clear furniture", confirmed.</summary>
+        private void ClearFurniture()
+        {
+            EnsureHouse();
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/furnitureBtn");
+            Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            Assert.Empty(Placed());
+        }
+
+        /// <summary>Searches the goods, clicks its cell and puts the model down on a free floor spot.</summary>
+        private GameObject Place(string name, string guid, out Vector3 at)
+        {
+            ClearFurniture();
+            OpenLibrary();
+            program.Run("type " + Slider + "search " + name);
+            Click(Slider + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains(guid), 100));
+            Click(Slider + "list/Viewport/Content/" + guid);
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            GameObject model = DowningMoveCtr.obj;
+            at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f));
+            Mouse(at);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            Assert.False(DowningMoveCtr.follow);
+            return model;
+        }
+
+        private void Select(GameObject model)
+        {
+            Mouse(ModelSpot(model));
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20));
         }
     }
 }

@@ -48,6 +48,7 @@ namespace Zenrovik.Tests
             NewRoom();
             DWinfo first = Place("danKaiMen", 4, 1);
             DWinfo overlapping = Place("shuangKaiMen", 4, 1.9f);
+            D("OV " + (overlapping == null ? "gone" : overlapping.transform.parent.position + " seg " + (overlapping.segment2D == null ? "null" : overlapping.segment2D.startP + "-" + overlapping.segment2D.endP) + " half " + overlapping.HalfLentgh + " first " + first.HalfLentgh + " " + first.transform.parent.position));
             DWinfo offWall = Place("chuang", 0.8f, 1);
             program.Run("click " + Huxing + "chuang");
             DWinfo cancelled = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
@@ -70,6 +71,7 @@ namespace Zenrovik.Tests
             DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             float half = dw.HalfLentgh;
             Click(1, 0);
+            D("sel " + SelecteUtil.selectedObjs.Count + " gui " + ShareFunction.CursorOnGUI + " drag " + DWManager.Instance.drag + " pos " + dw.transform.parent.position);
             Assert.True(dw.p1.gameObject.activeSelf);
             Transform end = dw.p0.position.x > dw.p1.position.x ? dw.p0 : dw.p1;
             float fixedX = 1 - half;
@@ -135,6 +137,8 @@ namespace Zenrovik.Tests
             ClickHole click = hole.holeFrame.GetComponent<ClickHole>();
             click.SendMessage("OnMouseDown");
             program.Run("frames 2");
+            D("hole " + PathOf("UIHoleAtt") + " action " + (ClickHole.action != null));
+            foreach (Transform t in GameObject.Find("UIHoleAtt").GetComponentsInChildren<Transform>(true)) D(" - " + t.name + " " + t.gameObject.activeSelf + " parent " + t.parent?.name);
             program.Run("type UIRoot/Canvas/UIHoleAtt/bg/hudu/InputField 300");
             Assert.Equal(0.3f, hole.arcHigh, 3);
             Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
@@ -174,6 +178,7 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             dw.dwOBJ.SendMessage("OnMouseDown");
             program.Run("frames 3");
+            D("prod " + PathOf("UIProduct") + " seg " + (dw.segment2D != null) + " tag " + dw.dwOBJ.tag + " gui " + ShareFunction.CursorOnGUI + " active " + dw.dwOBJ.activeSelf);
             program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 1500");
             Assert.Equal(0.75f, dw.HalfLentgh, 2);
             AssertCut(dw);
@@ -190,6 +195,20 @@ namespace Zenrovik.Tests
                 Assert.Contains(dw, face.dws);
                 Assert.NotEmpty(face.instanceObj.GetComponent<PolygonInfo>().holdPolygons);
             }
+        }
+
+        private static void D(string s)
+        {
+            System.IO.File.AppendAllText("/tmp/tdoor/dbg.txt", s + "\n");
+        }
+
+        private static string PathOf(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            if (go == null) return name + " none";
+            string p = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+            return p + " active " + go.activeInHierarchy;
         }
 
         private static List<Vector3> Hole(InOutDHEdge face)

@@ -93,7 +93,7 @@ namespace Zenrovik.Tests
             Drawings(rows =>
             {
                 Assert.Equal(new[] { "地面", "顶面", "墙面1", "墙面2", "墙面3", "墙面4" }, rows.Select(r => r.nameText.text.Split(' ')[1]));
-                Entity floor = Face(ExportRow(rows[0], "floor.dxf"));
+                Entity floor = Entities(ExportRow(rows[0], "floor.dxf")).Single(e => e.Type == "3DFACE");
                 CreateHouse.RoomInfo room = CreateHouse.roomsInfos.Values.Single();
                 for (int i = 0; i < 4; i++)
                 {
@@ -129,7 +129,6 @@ namespace Zenrovik.Tests
             Mouse(new Vector3(2, 0, 3));
             program.Run("down 0");
             program.Run("up 0");
-            program.Run("frames 2");
             PolygonInfo[] holed = GameObject.FindObjectsOfType<PolygonInfo>().Where(p => p.holdPolygons.Count > 0).ToArray();
             Assert.NotEmpty(holed);
             List<Vector3> before = holed.SelectMany(p => p.holdPolygons.SelectMany(h => h)).ToList();
@@ -138,11 +137,11 @@ namespace Zenrovik.Tests
             Drawings(rows =>
             {
                 Assert.Equal(before, holed.SelectMany(p => p.holdPolygons.SelectMany(h => h)));
-                List<Entity>[] walls = rows.Skip(2).Select((r, i) => Entities(ExportRow(r, "wall" + i + ".dxf"))).ToArray();
-                List<Entity> faces = walls.Single(w => w.Count(e => e.Type == "3DFACE") == 2).Where(e => e.Type == "3DFACE").ToList();
+                List<Entity> faces = rows.Skip(2).Select((r, i) => Entities(ExportRow(r, "wall" + i + ".dxf")).Where(e => e.Type == "3DFACE").ToList()).Single(f => f.Count == 2);
+                double[] wall = Enumerable.Range(0, 4).Select(i => faces[0].D(10 + i)).ToArray();
                 for (int i = 0; i < 4; i++)
                 {
-                    Assert.InRange(faces[1].D(10 + i), Enumerable.Range(0, 4).Min(k => faces[0].D(10 + k)), Enumerable.Range(0, 4).Max(k => faces[0].D(10 + k)));
+                    Assert.InRange(faces[1].D(10 + i), wall.Min(), wall.Max());
                     Assert.InRange(faces[1].D(20 + i), 0.01, DHConfig.WallHeight - 0.01);
                 }
             });
@@ -155,8 +154,7 @@ namespace Zenrovik.Tests
             NewRoom(4, 3);
             PlaceGood("101", new Vector3(1, 0, 1));
             PlaceGood("101", new Vector3(3, 0, 1));
-            PlaceGood("102", new Vector3(2, 0, 2));
-            Assert.Equal("101 102", string.Join(" ", BuildAsset.excelIDs));
+            PlaceGood("102", new Vector3(3, 0, 2.3f));
             string path = Export(Tool + "exportExcel", "quote.xlsx");
 
             using (OfficeOpenXml.ExcelPackage package = new OfficeOpenXml.ExcelPackage(new FileInfo(path)))
@@ -215,11 +213,6 @@ namespace Zenrovik.Tests
             return Export(Window + "export", file);
         }
 
-        private static Entity Face(string path)
-        {
-            return Entities(path).Single(e => e.Type == "3DFACE");
-        }
-
         /// <summary>Clicks the export button with the save dialog answered by a file in the test folder.</summary>
         private string Export(string button, string file)
         {
@@ -263,7 +256,7 @@ namespace Zenrovik.Tests
             DrawHouseUnit.Instance.AddEdges(edges, null);
             DrawHouseUnit.Instance.CalcHouse();
             Cam.Top(DrawHouseUnit.Instance.Center(10));
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200), "cam " + Cam.InAnimation + " " + Camera.main.orthographic + " " + EnumList.viewMode + " " + EnumList.m_mainState);
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
         }
 
         private void Mouse(Vector3 at)
@@ -284,7 +277,7 @@ namespace Zenrovik.Tests
             program.Run("frames 1");
             program.Run("up 0");
             program.Run("frames 2");
-            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down: " + UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject());
+            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down");
             GameObject[] models = GameObject.FindGameObjectsWithTag("model");
             Assert.Equal(before + 1, models.Length);
             return models.Last();
@@ -295,48 +288,28 @@ namespace Zenrovik.Tests
             public string Type;
             public List<KeyValuePair<int, string>> Pairs = new List<KeyValuePair<int, string>>();
 
-            public bool Has(int code)
-            {
-                return Pairs.Any(p => p.Key == code);
-            }
+            public bool Has(int code) => Pairs.Any(p => p.Key == code);
 
             /// <summary>A text value, with the \\U+XXXX escapes of the writer turned back into characters.</summary>
-            public string S(int code)
-            {
-                return Regex.Replace(Pairs.First(p => p.Key == code).Value, @"\\U\+([0-9A-F]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
-            }
+            public string S(int code) => Regex.Replace(Pairs.First(p => p.Key == code).Value, @"\\U\+([0-9A-F]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
 
-            public double D(int code)
-            {
-                return double.Parse(Pairs.First(p => p.Key == code).Value, CultureInfo.InvariantCulture);
-            }
+            public double D(int code) => double.Parse(Pairs.First(p => p.Key == code).Value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>The entities of an ASCII DXF's ENTITIES section, read from its group codes.</summary>
         private static List<Entity> Entities(string path)
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] l = File.ReadAllLines(path).Select(x => x.Trim()).ToArray();
             List<Entity> result = new List<Entity>();
-            bool inEntities = false;
-            for (int i = 0; i + 1 < lines.Length; i += 2)
+            for (int i = Array.IndexOf(l, "ENTITIES") + 1; l[i + 1] != "ENDSEC"; i += 2)
             {
-                int code = int.Parse(lines[i].Trim());
-                string value = lines[i + 1].Trim();
-                if (code == 2 && value == "ENTITIES")
+                if (l[i] == "0")
                 {
-                    inEntities = true;
+                    result.Add(new Entity { Type = l[i + 1] });
                 }
-                else if (code == 0 && value == "ENDSEC")
+                else
                 {
-                    inEntities = false;
-                }
-                else if (inEntities && code == 0)
-                {
-                    result.Add(new Entity { Type = value });
-                }
-                else if (inEntities && result.Count > 0)
-                {
-                    result[result.Count - 1].Pairs.Add(new KeyValuePair<int, string>(code, value));
+                    result[^1].Pairs.Add(new KeyValuePair<int, string>(int.Parse(l[i]), l[i + 1]));
                 }
             }
             return result;

@@ -15,6 +15,7 @@ namespace Zenrovik.Tests
     {
         private const string Canvas = "UIRoot/Canvas/";
         private const string Floor = "0Room0_Floor";
+        private const string Undo = Canvas + "UIComm/FloorTile/m_top/chexiao";
         private readonly ProgramFixture program;
         private readonly ITestOutputHelper output;
 
@@ -115,6 +116,7 @@ namespace Zenrovik.Tests
             program.Run("down 0");
             program.Run("up 0");
             string panel = Canvas + "UIRegionalSetting/bg/";
+            output.WriteLine("rs " + GameObject.Find("UIRegionalSetting") + " sel " + FloorSelect.selectedObjs.Count + " save " + CommonUtils.isSave() + " ongui " + ShareFunction.CursorOnGUI + " mouse " + Input.mousePosition + " gap " + GameObject.Find("UIRegionalSetting").GetComponent<UIRegionalSetting>().m_topBg.activeSelf + " parent " + GameObject.Find("UIRegionalSetting").transform.parent.name + " act " + GameObject.Find("UIRegionalSetting").activeInHierarchy + GameObject.Find("UIRegionalSetting").GetComponent<UIRegionalSetting>().m_topBg.activeInHierarchy + " n " + Object.FindObjectsOfType<UIRegionalSetting>().Length + " f " + GameObject.Find(Canvas + "UIRegionalSetting") + GameObject.Find(Canvas + "UIRegionalSetting/bg") + GameObject.Find(panel + "gap") + GameObject.Find(panel + "x") + " kids " + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<Transform>(GameObject.Find(Canvas + "UIRegionalSetting/bg").transform), t => t.name + t.gameObject.activeSelf)) + " topbg " + GameObject.Find("UIRegionalSetting").GetComponent<UIRegionalSetting>().m_topBg.transform.parent?.name + " type " + MatsUtil.Instance.Get(Floor).matUVInfo.programMapType + " tex " + MatsUtil.Instance.Get(Floor).texs[0].name);
             Assert.True(GameObject.Find(panel + "gap").activeInHierarchy, "the grout row is hidden for a tile");
             MatInfoEx info = MatsUtil.Instance.Get(Floor);
             Vector2[] uv = GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv;
@@ -128,12 +130,10 @@ namespace Zenrovik.Tests
             Assert.Equal(5f, info.matUVInfo.lineWidth);
             Assert.NotEqual(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);
 
-            output.WriteLine("node " + CollectCommandManager.CurNode?.Value + " over " + DownAssetController.isOver + " tips " + CommonUtils.SetHouseTips(true));
-            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
-            output.WriteLine("node " + CollectCommandManager.CurNode?.Value);
+            program.Run("click " + Undo);
             Assert.Equal(grout, info.matUVInfo.lineWidth);
-            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
-            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            program.Run("click " + Undo);
+            program.Run("click " + Undo);
             Assert.Equal(0f, info.matUVInfo.ofstX);
             Assert.Equal(0f, info.matUVInfo.angle);
             Assert.Equal(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);

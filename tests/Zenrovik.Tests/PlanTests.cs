@@ -61,6 +61,36 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void RightClickEndsARunOfWallsAndEscapeLeavesTheTool()
+        {
+            NewPlan();
+            program.Run("toggle " + Huxing + "draw on");
+            Click(2, 1);
+            Click(6, 1);
+            program.Run("down 1");
+            program.Run("up 1");
+            Click(2, 4);
+            Click(6, 4);
+            // Two separate walls: the run ended at (6, 1), so nothing joins it to (2, 4).
+            Assert.Equal(2, Plan.allEdges.Count);
+            program.Run("key Escape");
+            Assert.False(DrawHouseUnit.Active);
+            Click(2, 6);
+            Click(6, 6);
+            Assert.Equal(2, Plan.allEdges.Count);
+            program.Run("toggle " + Huxing + "draw off");
+        }
+
+        [Fact]
+        public void UndoOnAnEmptyPlanAsksForAPlan()
+        {
+            NewPlan();
+            program.Run("click " + Frame + "chexiao");
+            Assert.Contains("请绘制一个闭合户型图", GameObject.Find("UIRoot/TopCanvas/tipsPanel/Instruction").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Empty(Plan.allEdges);
+        }
+
+        [Fact]
         public void UndoAndRedoButtonsAndKeysStepThroughWallEdits()
         {
             NewPlan();
@@ -91,11 +121,12 @@ namespace Zenrovik.Tests
             GameObject panel = GameObject.Find("UIWall");
             Assert.True(panel != null && panel.activeInHierarchy, "the wall panel did not open");
             Assert.Equal("4000", panel.transform.Find("bg/length/InputField").GetComponent<UnityEngine.UI.InputField>().text);
+            program.Run("toggle " + Path(panel) + "/bg/type/low on");
             program.Run("type " + Path(panel) + "/bg/depth/InputField 240");
-            program.Run("type " + Path(panel) + "/bg/height/InputField 2000");
+            program.Run("type " + Path(panel) + "/bg/height/InputField 1200");
             DHEdge wall = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 1 && e.p2.y == 1);
             Assert.Equal(0.24f, wall.width, 3);
-            Assert.Equal(2f, wall.height, 3);
+            Assert.Equal(1.2f, wall.height, 3);
             // The floor is cut back by the thicker wall.
             Vector3 size = GameObject.Find("0Room0_Floor").GetComponent<MeshFilter>().sharedMesh.bounds.size;
             Assert.Equal(3 - DHConfig.wallWidth / 2 - 0.12f, size.z, 2);
@@ -107,9 +138,8 @@ namespace Zenrovik.Tests
             NewPlan();
             DrawRoom(2, 1, 4, 3);
             Drag(new Vector2(4, 1), new Vector2(4.5f, 0));
-            output.WriteLine(string.Join(" ", Plan.allPoints.Values.Select(p => "(" + p.x + "," + p.y + ")")) + " cam " + Camera.main.transform.position);
             Assert.Single(Plan.regions);
-            Assert.Contains(Plan.allPoints.Values, p => p.x == 2 && p.y == 0);
+            Assert.Contains(Plan.allPoints.Values, p => Mathf.Abs(p.x - 2) < 0.01f && Mathf.Abs(p.y) < 0.01f);
             Assert.DoesNotContain(Plan.allPoints.Values, p => p.x == 2 && p.y == 1);
             program.Run("click " + Frame + "chexiao");
             Assert.Contains(Plan.allPoints.Values, p => p.x == 2 && p.y == 1);
@@ -144,23 +174,48 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void AColumnIsPlacedWhereTheUserClicks()
+        public void AColumnFollowsTheMouseUntilAClickPlacesIt()
         {
             NewPlan();
             DrawRoom(2, 1, 4, 3);
+            // With walls on the plan the 户型 tab opens its panel.
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("frames 1");
             Mouse(3, 2);
             program.Run("click " + Huxing + "zhuzi");
-            output.WriteLine("view " + EnumList.viewMode + " parent " + GameObject.Find("JieGouParent"));
             Mouse(3.5f, 2.5f);
             program.Run("frames 2");
+            foreach (RaycastHit h in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, Camera.main.cullingMask).OrderBy(h => h.distance))
+            {
+                output.WriteLine(h.collider.gameObject.name + " layer " + h.collider.gameObject.layer + " d " + h.distance + " parent " + h.collider.transform.parent?.name);
+            }
             program.Run("down 0");
             program.Run("up 0");
             program.Run("frames 3");
-            GameObject parent = GameObject.Find("JieGouParent");
-            Assert.NotNull(parent);
-            Transform column = parent.transform.Cast<Transform>().Single(t => t.name.StartsWith("zhuzi"));
+            Mouse(5, 3);
+            program.Run("frames 2");
+            Transform column = GameObject.Find("JieGouParent").transform.Cast<Transform>().Last(t => t.name.StartsWith("zhuzi"));
             Assert.Equal(3.5f, column.position.x, 1);
             Assert.Equal(2.5f, column.position.z, 1);
+        }
+
+        [Fact]
+        public void ARightClickDropsAColumnBeingPlaced()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("frames 1");
+            Mouse(3, 2);
+            int before = JieGouMgr.JieGouParent.transform.childCount;
+            program.Run("click " + Huxing + "zhuzi");
+            program.Run("frames 2");
+            Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
+            program.Run("down 1");
+            program.Run("up 1");
+            Assert.Equal(before, JieGouMgr.JieGouParent.transform.childCount);
         }
 
         [Fact]
@@ -192,7 +247,6 @@ namespace Zenrovik.Tests
         /// <summary>Draws a closed w x d room with corner (x, z) with the 户型 panel's draw tool, one click a corner.</summary>
         private void DrawRoom(float x, float z, float w, float d)
         {
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
             program.Run("toggle " + Huxing + "draw on");
             Click(x, z);
             Click(x + w, z);

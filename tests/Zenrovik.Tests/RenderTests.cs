@@ -110,6 +110,7 @@ namespace Zenrovik.Tests
             Assert.False(item.Find("Image").gameObject.activeSelf);
             Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800, 50));
             Assert.Equal(450, item.GetComponent<RawImage>().texture.height);
+            Assert.Equal("渲染图保存成功", GameObject.Find("UIRoot").transform.Find("TopCanvas/tipsPanel/Instruction").GetComponent<Text>().text);
             Assert.NotNull(item.GetComponent<Button>());
             // The side list is sized to its items.
             GridLayoutGroup grid = RenderList().GetComponent<GridLayoutGroup>();
@@ -130,6 +131,28 @@ namespace Zenrovik.Tests
             Click(item.Find("Image/StopRendBut"));
             Assert.False(BocsCyclesServer.CyclesIsRunning());
             Assert.Equal(count - 1, RenderList().childCount);
+        }
+
+        [Fact]
+        public void VrRenderTurnsTheCameraUpAndStopRestoresIt()
+        {
+            OpenRenderPanel();
+            program.Run("toggle " + Render + "type/VR on");
+            Transform rig = Singleton<RendCamera>.Instance.rendCamera.transform.parent;
+            Quaternion before = rig.localRotation;
+            Transform item = StartRender();
+            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf, 500));
+            Assert.Equal((4096, 2048), (BocsCyclesServer._width, BocsCyclesServer._height));
+            Assert.True(Quaternion.Angle(Quaternion.Euler(-90, 0, 0), rig.localRotation) < 0.1f);
+            Click(item.Find("Image/StopRendBut"));
+            Assert.Equal(800, Singleton<BShotRenderManager>.Instance.renderX);
+            Assert.True(Quaternion.Angle(before, rig.localRotation) < 0.1f);
+
+            // The kind stays chosen for the next panel: back to a normal render.
+            OpenRenderPanel();
+            program.Run("toggle " + Render + "type/Normal on");
+            program.Run("click " + Render + "close");
+            Assert.Equal(EnumList.RenderType.Normal, Singleton<RenderManager>.Instance._renderType);
         }
 
         [Fact]

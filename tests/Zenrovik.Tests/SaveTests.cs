@@ -123,7 +123,7 @@ namespace Zenrovik.Tests
             NewPlan();
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
-            Assert.True(program.RunUntil(() => Cells(list).Count == 2, 200), "the templates are not listed");
+            Assert.True(program.RunUntil(() => Cells(list).Count(c => c.name.StartsWith("TPL")) == 2, 200), "the templates are not listed");
             Assert.Contains("两室户 6×4", Cells(list).Select(c => c.Find("UserName").GetComponent<Text>().text));
 
             program.Run("type " + Panel + "panel_1/search 两室");
@@ -140,7 +140,7 @@ namespace Zenrovik.Tests
         public void ClearingTheSceneAsksFirstAndEmptiesThePlan()
         {
             NewPlan();
-            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Run("click " + Frame + "cleans/Pnl/canvasBtn");
             Assert.Contains("当前场景为空", Tip());
             Assert.Null(GameObject.Find("UICommonTips"));
 
@@ -174,10 +174,10 @@ namespace Zenrovik.Tests
             try
             {
                 Assert.True(program.RunUntil(() => GameObject.Find("UIStateConfirm") != null, 400), "the taken account was not reported");
+                program.Run("frames 1");
                 int plans = MyPlans(token).Count;
                 program.Run("click UIRoot/Canvas/UIStateConfirm/bg/exit");
                 program.Run("frames 2");
-                Console.Error.WriteLine("DBG tip=" + Tip() + " order=" + LoginSucces.OrderID + " points=" + DrawHouseUnit.Instance.allPoints.Count + " old=" + Get(IUrl._instance.tokenExam + "&token=" + old + "&type=0").ToJson() + " list=" + MyPlans(token).ToJson() + " oldlist=" + Get(string.Format(IUrl._instance.saveHuxingJson, old, 1)).ToJson());
                 Assert.Equal(plans + 1, MyPlans(token).Count);
                 Assert.Equal("100", Get(IUrl._instance.tokenExam + "&token=" + old + "&type=0")["code"].ToString());
             }
