@@ -165,9 +165,9 @@ public class LinMoTuMgr
     {
         if (copyCAD)
         {
-            // The image is shown only in ThreeD view with isCadVisoal set. This runs on every
-            // update while subscribed.
-            if (EnumList.viewMode != EnumList.ViewType.ThreeD || !isCadVisoal)
+            // The image is shown only in the 2D plan view (the old ViewMode.ThreeD value) with
+            // isCadVisoal set. This runs on every update while subscribed.
+            if (EnumList.viewMode != EnumList.ViewType.TwoD || !isCadVisoal)
             {
                 copyCAD.SetActive(false);
             }

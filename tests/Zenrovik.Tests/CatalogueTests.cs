@@ -317,10 +317,16 @@ namespace Zenrovik.Tests
         /// <summary>A plan with walls: the first template house, when the plan has none.</summary>
         private void EnsureHouse()
         {
+            try { EnsureHouse0(); } catch { foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>()) if (g.rectTransform == null) output.WriteLine("no rect: " + Path(g.transform)); throw; }
+        }
+
+        private void EnsureHouse0()
+        {
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
             {
                 return;
             }
+            foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>()) if (g.rectTransform == null) output.WriteLine("no rect: " + Path(g.transform));
             program.Run("toggle " + Main + "togg/toggle1 on");
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_1/", false).Contains("TPL0000000001"), 300));
             Click(Main + "panel/panel_1/list/Viewport/Content/TPL0000000001");

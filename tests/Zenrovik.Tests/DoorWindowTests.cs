@@ -33,6 +33,7 @@ namespace Zenrovik.Tests
             foreach (var (toggle, name0, x, z) in cases)
             {
                 DWinfo dw = Place(toggle, x, z);
+                D(toggle + " " + (dw == null ? "gone" : dw.transform.parent.position + " half " + dw.HalfLentgh + " attach " + (dw.curAttach != null)));
                 Assert.Equal(name0, dw.name0);
                 AssertCut(dw);
                 Assert.Equal(x, dw.transform.parent.position.x, 1);
@@ -139,7 +140,7 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             D("hole " + PathOf("UIHoleAtt") + " action " + (ClickHole.action != null));
             foreach (Transform t in GameObject.Find("UIHoleAtt").GetComponentsInChildren<Transform>(true)) D(" - " + t.name + " " + t.gameObject.activeSelf + " parent " + t.parent?.name);
-            program.Run("type UIRoot/Canvas/UIHoleAtt/bg/hudu/InputField 300");
+            program.Run("type UIRoot/Canvas/UIHoleAtt/bg/lidi/InputField 300");
             Assert.Equal(0.3f, hole.arcHigh, 3);
             Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
         }

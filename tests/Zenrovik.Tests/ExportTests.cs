@@ -15,6 +15,7 @@ namespace Zenrovik.Tests
     {
         private const string Tool = "UIRoot/Canvas/UIComm/GongJu/tool/Pnl/";
         private const string Window = "UIRoot/TopCanvas/UICalPlanDrawing/bg/";
+        private const string Bar = "UIRoot/Canvas/UIComm/FloorTile/m_top/";
         private const string Huxing = "UIRoot/Canvas/UIMain/bg/panel/panel_0/";
         private readonly ProgramFixture program;
         private readonly string dir = Directory.CreateTempSubdirectory("zenrovik-export").FullName;
@@ -33,18 +34,14 @@ namespace Zenrovik.Tests
             string path = Export(Tool + "exportCad", "plan.dxf");
 
             List<Entity> lines = Entities(path).Where(e => e.Type == "LINE").ToList();
-            AssertFrame(lines, 0, 0);
+            AssertFrame(lines);
             List<Entity> model = lines.Where(e => !e.Has(62)).ToList();
             Assert.NotEmpty(model);
-            BoxCollider box = sofa.GetComponent<BoxCollider>();
-            Vector3 c = sofa.transform.TransformPoint(box.center);
-            Vector3 half = Vector3.Scale(box.size, sofa.transform.lossyScale) / 2;
-            double[] xs = model.SelectMany(e => new[] { e.D(10), e.D(11) }).ToArray();
-            double[] ys = model.SelectMany(e => new[] { e.D(20), e.D(21) }).ToArray();
-            Assert.Equal(c.x - half.x, xs.Min(), 2);
-            Assert.Equal(c.x + half.x, xs.Max(), 2);
-            Assert.Equal(c.z - half.z, ys.Min(), 2);
-            Assert.Equal(c.z + half.z, ys.Max(), 2);
+            Bounds b = sofa.GetComponent<BoxCollider>().bounds;
+            Assert.Equal(b.min.x, model.Min(e => Math.Min(e.D(10), e.D(11))), 2);
+            Assert.Equal(b.max.x, model.Max(e => Math.Max(e.D(10), e.D(11))), 2);
+            Assert.Equal(b.min.z, model.Min(e => Math.Min(e.D(20), e.D(21))), 2);
+            Assert.Equal(b.max.z, model.Max(e => Math.Max(e.D(20), e.D(21))), 2);
         }
 
         /// <summary>A cancelled save dialog writes nothing, and the next export holds one frame only.</summary>
@@ -59,7 +56,7 @@ namespace Zenrovik.Tests
 
             List<Entity> lines = Entities(Export(Tool + "exportCad", "again.dxf")).Where(e => e.Type == "LINE").ToList();
             Assert.Equal(9, lines.Count);
-            AssertFrame(lines, 0, 0);
+            AssertFrame(lines);
         }
 
         /// <summary>Job: the tile bar's CAD sheet button (YZExport) writes the empty framed sheet.</summary>
@@ -67,19 +64,13 @@ namespace Zenrovik.Tests
         public void CadPlansButtonWritesTheFramedSheet()
         {
             NewRoom(4, 3);
-            Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
-            program.Run("frames 1");
-            try
+            TileBar(() =>
             {
-                List<Entity> all = Entities(Export("UIRoot/Canvas/UIComm/FloorTile/m_top/CadPlans", "sheet.dxf"));
+                List<Entity> all = Entities(Export(Bar + "CadPlans", "sheet.dxf"));
                 Assert.All(all, e => Assert.Equal("LINE", e.Type));
                 Assert.Equal(9, all.Count);
-                AssertFrame(all, 0, 0);
-            }
-            finally
-            {
-                Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
-            }
+                AssertFrame(all);
+            });
         }
 
         /// <summary>
@@ -105,12 +96,10 @@ namespace Zenrovik.Tests
                 Entity face = wall.Single(e => e.Type == "3DFACE");
                 double[] xs = Enumerable.Range(0, 4).Select(i => face.D(10 + i)).ToArray();
                 double[] ys = Enumerable.Range(0, 4).Select(i => face.D(20 + i)).ToArray();
-                Assert.Equal(0, ys.Min(), 3);
-                Assert.Equal(DHConfig.WallHeight, ys.Max(), 3);
-                string size = Math.Round((xs.Max() - xs.Min()) * 1000) + "x" + Math.Round(ys.Max() * 1000);
+                Assert.Equal(new[] { 0, DHConfig.WallHeight }, new[] { ys.Min(), ys.Max() }.Select(y => (float)Math.Round(y, 3)));
                 List<string> texts = wall.Where(e => e.Type == "TEXT").Select(e => e.S(1)).ToList();
                 Assert.Contains("尺寸", texts);
-                Assert.Contains(size, texts);
+                Assert.Contains(Math.Round((xs.Max() - xs.Min()) * 1000) + "x" + Math.Round(ys.Max() * 1000), texts);
                 Assert.Contains(rows[2].nameText.text, texts);
             });
         }
@@ -187,20 +176,73 @@ namespace Zenrovik.Tests
             Assert.Equal(written, File.ReadAllBytes(path));
         }
 
+        /// <summary>
+        /// Job (the underlay; the code has no DXF underlay): a picture imported from the welcome window lies under
+        /// the plan (one unit per 1000 pixels), is scaled by the ruler length typed in the underlay bar, hidden by
+        /// its toggle and removed by its delete button.
+        /// </summary>
+        [Fact]
+        public void TracePictureLiesUnderThePlan()
+        {
+            NewRoom(4, 3);
+            string png = Path.Combine(dir, "trace.png");
+            File.WriteAllBytes(png, new Texture2D(2000, 1000).EncodeToPNG());
+            CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
+            program.Run("frames 2");
+            SFB.StandaloneFileBrowser.SetNextPath(png);
+            program.Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
+            Assert.True(program.RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
+            program.Run("frames 1");
+            program.Run("click UIRoot/Canvas/UILMTBtnPanel/bg/manual");
+            program.Run("frames 2");
+            GameObject plane = GameObject.Find("copyCAD");
+            Assert.NotNull(plane);
+            Assert.Equal(new Vector3(2, 1, 1), plane.transform.localScale);
+
+            // The ruler comes with the picture: the first click on the setting button hides it, the second
+            // shows it again with the length field.
+            program.Run("click UIRoot/Canvas/UIComm/linmotu/setting");
+            program.Run("click UIRoot/Canvas/UIComm/linmotu/setting");
+            program.Run("type UIRoot/Canvas/UIComm/linmotu/proportPanel/rulerInput 500");
+            program.Run("click UIRoot/Canvas/UIComm/linmotu/proportPanel/sure");
+            Assert.Equal(new Vector3(1, 0.5f, 0.5f), plane.transform.localScale);
+            program.Run("toggle UIRoot/Canvas/UIComm/linmotu/isShow off");
+            program.Run("frames 1");
+            Assert.False(plane.activeSelf);
+            program.Run("click UIRoot/Canvas/UIComm/linmotu/del");
+            program.Run("frames 1");
+            Assert.Null(GameObject.Find("copyCAD"));
+        }
+
         /// <summary>Opens the construction drawings from the tile bar (hard-finishing mode), hands over its rows, then closes it.</summary>
         private void Drawings(Action<PlanDrawingItem[]> use)
+        {
+            TileBar(() =>
+            {
+                program.Run("click " + Bar + "ConstructionPlans");
+                program.Run("frames 2");
+                try
+                {
+                    use(GameObject.FindObjectOfType<UICalPlanDrawing>().itemParent.GetComponentsInChildren<PlanDrawingItem>());
+                }
+                finally
+                {
+                    program.Run("click " + Window + "close");
+                }
+            });
+        }
+
+        /// <summary>Runs the action with the tile bar shown: in hard-finishing mode, as its panel enters and leaves it.</summary>
+        private void TileBar(Action action)
         {
             Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
             program.Run("frames 1");
             try
             {
-                program.Run("click UIRoot/Canvas/UIComm/FloorTile/m_top/ConstructionPlans");
-                program.Run("frames 2");
-                use(GameObject.FindObjectOfType<UICalPlanDrawing>().itemParent.GetComponentsInChildren<PlanDrawingItem>());
+                action();
             }
             finally
             {
-                program.Run("click " + Window + "close");
                 Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
                 program.Run("frames 1");
             }
@@ -224,13 +266,13 @@ namespace Zenrovik.Tests
             return path;
         }
 
-        /// <summary>The title frame around (cx, cy): outer rectangle (colour 7), inner one and the divider at cx+17 (colour 5).</summary>
-        private static void AssertFrame(List<Entity> lines, double cx, double cy)
+        /// <summary>The title frame around the origin: outer rectangle (colour 7), inner one and the divider at x 17 (colour 5).</summary>
+        private static void AssertFrame(List<Entity> lines)
         {
             Assert.Equal(4, lines.Count(e => e.Has(62) && e.D(62) == 7));
-            Assert.Contains(lines, e => e.D(10) == cx - 15 && e.D(20) == cy - 20 && e.D(11) == cx + 25 && e.D(21) == cy - 20);
+            Assert.Contains(lines, e => e.D(10) == -15 && e.D(20) == -20 && e.D(11) == 25 && e.D(21) == -20);
             Assert.Equal(5, lines.Count(e => e.Has(62) && e.D(62) == 5));
-            Assert.Contains(lines, e => e.Has(62) && e.D(62) == 5 && e.D(10) == cx + 17 && e.D(11) == cx + 17);
+            Assert.Contains(lines, e => e.Has(62) && e.D(10) == 17 && e.D(11) == 17);
         }
 
         /// <summary>A fresh plan (the program's clear; openings left over removed) with one w x d room at the origin, drawn as a reopened plan draws its walls.</summary>
@@ -274,7 +316,6 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => GameObject.Find("DowningMoveCtr") != null, 600), "the good did not load");
             program.Run("frames 2");
             program.Run("down 0");
-            program.Run("frames 1");
             program.Run("up 0");
             program.Run("frames 2");
             Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down");

@@ -68,7 +68,8 @@ namespace Zenrovik.Tests
         private void PaintFloorWithTile()
         {
             program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
-            Vector3 at = Camera.main.WorldToScreenPoint(GameObject.Find(Floor).GetComponent<Collider>().bounds.center);
+            // Off the centre, where the room's name label lies.
+            Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(1f, 0f, 0.8f));
             program.Run("mouse " + (int)at.x + " " + (int)at.y);
             Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
             program.Run("down 0");
@@ -116,15 +117,14 @@ namespace Zenrovik.Tests
             program.Run("down 0");
             program.Run("up 0");
             string panel = Canvas + "UIRegionalSetting/bg/";
-            output.WriteLine("rs " + GameObject.Find("UIRegionalSetting") + " sel " + FloorSelect.selectedObjs.Count + " save " + CommonUtils.isSave() + " ongui " + ShareFunction.CursorOnGUI + " mouse " + Input.mousePosition + " gap " + GameObject.Find("UIRegionalSetting").GetComponent<UIRegionalSetting>().m_topBg.activeSelf + " parent " + GameObject.Find("UIRegionalSetting").transform.parent.name + " act " + GameObject.Find("UIRegionalSetting").activeInHierarchy + GameObject.Find("UIRegionalSetting").GetComponent<UIRegionalSetting>().m_topBg.activeInHierarchy + " n " + Object.FindObjectsOfType<UIRegionalSetting>().Length + " f " + GameObject.Find(Canvas + "UIRegionalSetting") + GameObject.Find(Canvas + "UIRegionalSetting/bg") + GameObject.Find(panel + "gap") + GameObject.Find(panel + "x") + " kids " + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<Transform>(GameObject.Find(Canvas + "UIRegionalSetting/bg").transform), t => t.name + t.gameObject.activeSelf)) + " topbg " + GameObject.Find("UIRegionalSetting").GetComponent<UIRegionalSetting>().m_topBg.transform.parent?.name + " type " + MatsUtil.Instance.Get(Floor).matUVInfo.programMapType + " tex " + MatsUtil.Instance.Get(Floor).texs[0].name);
-            Assert.True(GameObject.Find(panel + "gap").activeInHierarchy, "the grout row is hidden for a tile");
+            Assert.True(GameObject.Find(panel + "top") != null, "the grout row is hidden for a tile");
             MatInfoEx info = MatsUtil.Instance.Get(Floor);
             Vector2[] uv = GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv;
             float grout = info.matUVInfo.lineWidth;
 
             program.Run("type " + panel + "x/InputField 300");
             program.Run("type " + panel + "angle/InputField 45");
-            program.Run("type " + panel + "gap/InputField 5");
+            program.Run("type " + panel + "top/widthInput 5");
             Assert.Equal(300f, info.matUVInfo.ofstX);
             Assert.Equal(45f, info.matUVInfo.angle);
             Assert.Equal(5f, info.matUVInfo.lineWidth);

@@ -186,13 +186,20 @@ namespace Zenrovik.Tests
             program.Run("click " + Huxing + "zhuzi");
             Mouse(3.5f, 2.5f);
             program.Run("frames 2");
-            foreach (RaycastHit h in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, Camera.main.cullingMask).OrderBy(h => h.distance))
+            var uh = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
+            UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition }, uh);
+            output.WriteLine("ui " + string.Join(", ", uh.Select(h => Path(h.gameObject) + " " + ((RectTransform)h.gameObject.transform).ScreenRect())));
+            output.WriteLine("gui " + ShareFunction.CursorOnGUI + " mask " + Camera.main.cullingMask + " ray " + Camera.main.ScreenPointToRay(Input.mousePosition));
+            foreach (RaycastHit h in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, ~0).OrderBy(h => h.distance))
             {
-                output.WriteLine(h.collider.gameObject.name + " layer " + h.collider.gameObject.layer + " d " + h.distance + " parent " + h.collider.transform.parent?.name);
+                output.WriteLine(string.Join(",", h.collider.gameObject.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + h.collider.gameObject.name + " layer " + h.collider.gameObject.layer + " d " + h.distance + " parent " + h.collider.transform.parent?.name);
             }
             program.Run("down 0");
+            output.WriteLine("last " + JieGouDrag.lastEelecObj + " sel " + string.Join(",", SelecteUtil.selectedObjs.Select(o => o.name)));
             program.Run("up 0");
+            output.WriteLine("last " + JieGouDrag.lastEelecObj + " sel " + string.Join(",", SelecteUtil.selectedObjs.Select(o => o.name)));
             program.Run("frames 3");
+            output.WriteLine("last " + JieGouDrag.lastEelecObj + " sel " + string.Join(",", SelecteUtil.selectedObjs.Select(o => o.name)));
             Mouse(5, 3);
             program.Run("frames 2");
             Transform column = GameObject.Find("JieGouParent").transform.Cast<Transform>().Last(t => t.name.StartsWith("zhuzi"));

@@ -204,6 +204,7 @@ namespace Zenrovik.Tests
         {
             OpenRenderPanel();
             program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
             program.Run("toggle " + Lights + "base/b0 on");
             Transform dm = Singleton<RenderLights>.Instance.InRoomParent.Find("DMLights");
             Light light = dm.GetChild(dm.childCount - 1).GetComponent<Light>();
@@ -220,9 +221,11 @@ namespace Zenrovik.Tests
         {
             OpenRenderPanel();
             program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
             program.Run("click " + Lights + "sunSetting");
+            program.Run("frames 2");
             const string sun = "UIRoot/Canvas/UISunSetting/bg/";
-            program.Run("type " + sun + "brightness 40");
+            program.Run("type " + sun + "brightnessInput 40");
             Assert.Equal(2f, Singleton<RenderSunLightData>.Instance.LightIntensity);
             Assert.Equal(40f, GameObject.Find("UISunSetting").GetComponent<UISunSetting>().m_brightnessSlider.value);
             program.Run("click " + sun + "color");

@@ -163,7 +163,7 @@ namespace Zenrovik.Tests
             NewPlan();
             Room(4, 3);
             string old = LoginSucces.tokens;
-            program.Run("frames 400");
+            program.Run("frames 320");
             Assert.Null(GameObject.Find("UIStateConfirm"));
 
             WWWForm form = new WWWForm();

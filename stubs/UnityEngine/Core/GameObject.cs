@@ -122,6 +122,11 @@ namespace UnityEngine
                 components[0] = t;
                 return t;
             }
+            if (typeof(UI.Graphic).IsAssignableFrom(type) && !(transform is RectTransform))
+            {
+                // A Graphic requires a RectTransform, as Unity's RequireComponent adds it.
+                AddComponent(typeof(RectTransform));
+            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);

@@ -14,7 +14,8 @@ namespace UnityEngine
             GameObject now = null;
             Camera cam = Camera.main;
             RaycastHit hit;
-            if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, cam.farClipPlane, cam.cullingMask))
+            // As in Unity, objects on the Ignore Raycast layer (2) get no mouse messages.
+            if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, cam.farClipPlane, cam.cullingMask & ~(1 << 2)))
             {
                 now = hit.collider.gameObject;
             }
