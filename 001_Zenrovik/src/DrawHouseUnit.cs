@@ -627,6 +627,7 @@ public class DrawHouseUnit : Region
         label.transform.SetParent(CommonUtils.IsImportObj());
         label.transform.localScale = Vector3.one;
         Text text = label.AddComponent<Text>();
+        text.raycastTarget = false;
         text.text = Mathf.RoundToInt(length * 1000).ToString();
         text.alignment = TextAnchor.MiddleCenter;
         text.color = Color.black;

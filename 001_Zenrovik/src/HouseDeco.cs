@@ -41,6 +41,7 @@ public class HouseDeco : MonoBehaviour {
         // Ids gets a copy rather than a reference, so a later _LoadGood clearing IdsStr does not
         // empty the id list that ClickOnObj saves into mainTexIds.
         Ids = new List<string>(IdsStr);
+        textures.Clear();
         foreach (string id in Ids)
         {
             //贴图id获取贴图，获取后传入贴图按计划排布
@@ -420,12 +421,15 @@ public class HouseDeco : MonoBehaviour {
         if (arg.showMouseIcon)
         {
             tmpTex = arg.arg_texture;
-            // Ids and textures are each reset to the single dragged item, so the next left click
-            // applies just this texture with the given pattern type.
-            Ids.Clear();
-            Ids.Add(arg.arg_id);
+            // A texture of the pattern that OnItemClick is loading joins the others (a pattern
+            // takes 2-7); any other texture resets Ids and textures to the single dragged item.
+            if (!Ids.Contains(arg.arg_id) || textures.Count >= Ids.Count)
+            {
+                Ids.Clear();
+                Ids.Add(arg.arg_id);
+                textures.Clear();
+            }
             texType = arg.programType;
-            textures.Clear();
             textures.Add(arg.arg_texture);
             SystemEvt.StartCoroutineAction(DownTex(arg.arg_texture as Texture2D));
         }

@@ -47,8 +47,7 @@ public abstract class SelecteUtil : MonoBehaviour
         if (cam != null)
         {
             RaycastHit hit;
-            // The object under the pointer as the mouse messages find it (Ignore Raycast left out).
-            if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, cam.cullingMask & ~(1 << LyMgr.L_IgnoreRaycast)))
+            if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, cam.cullingMask))
             {
                 hitObj = hit.collider.GetComponentInParent<SelecteUtil>();
             }

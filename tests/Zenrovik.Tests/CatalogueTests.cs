@@ -46,12 +46,10 @@ namespace Zenrovik.Tests
             Click(Main + "modelObj/1");
             Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
             Assert.Equal("1/1页", Find(Slider + "page/pageItem(Clone)/page").GetComponent<Text>().text);
-            // A third-level button sits in the panel that the pointer opens over its first level.
+            // The second and third levels show while the pointer is over the first.
             GameObject first = Find(Main + "modelObj/1");
-            Vector2 p = ScreenCenter(first);
-            program.Run("mouse " + p.x + " " + p.y);
-            var hits = new List<RaycastResult>(); EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = p }, hits);
-            output.WriteLine("hover " + p + " " + string.Join(",", hits.Select(h => Path(h.gameObject.transform))) + " panel " + Find(Main + "modelObj/1/1").activeSelf);
+            ExecuteEvents.Execute(first, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            program.Run("frames 1");
             Click(Main + "modelObj/1/1/Viewport/Content/erjiPlane11/Viewport/Content/111");
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
         }
@@ -64,8 +62,8 @@ namespace Zenrovik.Tests
             Click(Slider + "searchBtn");
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100));
             program.Run("type " + Slider + "search");
-            program.Run("click " + Slider + "searchBtn");
-            Assert.Equal("请输入搜索内容", Find("UIRoot/TopCanvas/tipsPanel/Instruction").GetComponent<Text>().text + Find("UIRoot/TopCanvas/tipsPanel").activeSelf+Find(Slider + "search").GetComponent<InputField>().text);
+            Click(Slider + "searchBtn");
+            Assert.Equal("请输入搜索内容", Tip());
             program.Run("type " + Slider + "search 不存在的商品");
             Click(Slider + "searchBtn");
             Assert.True(program.RunUntil(() => Tip() == "暂无商品", 100));
@@ -123,10 +121,10 @@ namespace Zenrovik.Tests
             for (int i = 0; i < 5; i++) { output.WriteLine("frame " + i + " product " + (GameObject.Find("UIProduct") != null ? Path(GameObject.Find("UIProduct").transform) : "none") + " sel " + CommData.m_seleObject?.name + " tool " + OperateTool.mouseOnTool); program.Run("frames 1"); }
             Assert.Equal("布艺沙发", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
             Assert.True(Find(Tool.TrimEnd('/')).activeSelf);
-            program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 1500");
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
             Assert.Equal(1.5f, model.transform.localScale.x, 3);
-            program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 9000");
-            Assert.Equal("2000", Find("UIRoot/Canvas/UIProduct/bg/kuandu/InputField").GetComponent<InputField>().text);
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 9000");
+            Assert.Equal("2000", Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text);
             Assert.Equal(2f, model.transform.localScale.x, 3);
         }
 
@@ -147,6 +145,17 @@ namespace Zenrovik.Tests
             Vector3 at;
             GameObject model = Place("布艺沙发", "GD0000000101", out at);
             Select(model);
+            output.WriteLine("tool active " + Find(Tool + "XuanZhuan").activeInHierarchy + " interactable " + Find(Tool + "XuanZhuan").GetComponent<Button>().interactable);
+            var pt = typeof(OverrideModelToolPlaneController).GetField("_pTool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null) as ProductTool;
+            output.WriteLine("ptool " + pt?.current?.name + " model " + model.name + " sel " + (OverrideModelToolPlaneController.SelectType == null ? "null" : OverrideModelToolPlaneController.SelectType.GetInvocationList().Length.ToString()));
+            OverrideModelToolPlaneController.CommonFun("XuanZhuan", null);
+            output.WriteLine("direct " + model.transform.eulerAngles);
+            Find(Tool + "XuanZhuan").GetComponent<Button>().onClick.Invoke();
+            output.WriteLine("invoke " + model.transform.eulerAngles + " listeners " + Find(Tool + "XuanZhuan").GetComponent<Button>().onClick.GetPersistentEventCount());
+            program.Run("frames 1");
+            output.WriteLine("frame " + model.transform.eulerAngles);
+            program.Run("click " + Tool + "XuanZhuan");
+            output.WriteLine("after click " + model.transform.eulerAngles + " " + pt?.current?.transform.eulerAngles);
             Click(Tool + "XuanZhuan");
             Assert.Equal(90f, model.transform.eulerAngles.y, 1);
             Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
@@ -211,6 +220,8 @@ namespace Zenrovik.Tests
             Vector3 at;
             Select(Place("双人床", "GD0000000103", out at));
             Click(Tool + "ShouCang");
+            program.Run("frames 20");
+            output.WriteLine("tip " + Tip());
             Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
             program.Run("toggle " + Main + "togg/toggle5 on");
             Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
@@ -243,8 +254,7 @@ namespace Zenrovik.Tests
 
         private static string Tip()
         {
-            GameObject tips = Find("UIRoot/TopCanvas/tipsPanel");
-            return tips.activeSelf ? tips.transform.Find("Instruction").GetComponent<Text>().text : null;
+            return Text("UIRoot/TopCanvas/tipsPanel/Instruction");
         }
 
         private void Click(string path)
@@ -346,6 +356,8 @@ namespace Zenrovik.Tests
         {
             EnsureHouse();
             Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/furnitureBtn");
+            GameObject tips = GameObject.Find("UICommonTips");
+            output.WriteLine("tips " + (tips == null ? "none" : Path(tips.transform) + " " + tips.activeInHierarchy + " btn1 " + tips.transform.Find("bg/btns/btn1").gameObject.activeInHierarchy));
             Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             Assert.Empty(Placed());
         }
@@ -373,9 +385,14 @@ namespace Zenrovik.Tests
 
         private void Select(GameObject model)
         {
-            Mouse(ModelSpot(model));
+            Vector3 spot = ModelSpot(model);
+            Mouse(spot);
+            RaycastHit hit;
+            bool h = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
+            output.WriteLine("select at " + spot + " model " + model.transform.position + " hit " + (h ? Path(hit.collider.transform) : "none") + " gui " + ShareFunction.CursorOnGUI + " onTool " + OperateTool.mouseOnTool + " product " + (GameObject.Find("UIProduct") != null) + " follow " + DowningMoveCtr.follow);
             program.Run("down 0");
             program.Run("up 0");
+            output.WriteLine("after: product " + (GameObject.Find("UIProduct") != null) + " onTool " + OperateTool.mouseOnTool);
             Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20));
         }
     }

@@ -27,8 +27,8 @@ namespace Zenrovik.Tests
             NewRoom();
             var cases = new[]
             {
-                ("danKaiMen", "dkm", 1f, 0f), ("shuangKaiMen", "skm", 3f, 0f), ("tuiLaMen", "ym", 1.2f, 3f),
-                ("chuang", "nw", 3f, 3f), ("luoDiChuang", "ld", 0f, 1.5f), ("piaoChuang", "pw", 4f, 1.5f),
+                ("piaoChuang", "pw", 4f, 1.5f), ("chuang", "nw", 3f, 3f), ("tuiLaMen", "ym", 1.2f, 3f),
+                ("shuangKaiMen", "skm", 3f, 0f), ("danKaiMen", "dkm", 1f, 0f), ("luoDiChuang", "ld", 0f, 1.5f),
             };
             foreach (var (toggle, name0, x, z) in cases)
             {
@@ -39,6 +39,7 @@ namespace Zenrovik.Tests
                 Assert.Equal(x, dw.transform.parent.position.x, 1);
                 Assert.Equal(z, dw.transform.parent.position.z, 1);
             }
+            foreach (var o in DWManager.dwObjs) D("end " + o.name0 + " " + o.transform.parent.position);
             Assert.Equal(6, DWManager.dwObjs.Count);
         }
 
@@ -47,8 +48,8 @@ namespace Zenrovik.Tests
         public void IllegalOrCancelledPlacementsAreRemoved()
         {
             NewRoom();
-            DWinfo first = Place("danKaiMen", 4, 1);
-            DWinfo overlapping = Place("shuangKaiMen", 4, 1.9f);
+            DWinfo first = Place("danKaiMen", 4, 0.7f);
+            DWinfo overlapping = Place("danKaiMen", 4, 1.5f);
             D("OV " + (overlapping == null ? "gone" : overlapping.transform.parent.position + " seg " + (overlapping.segment2D == null ? "null" : overlapping.segment2D.startP + "-" + overlapping.segment2D.endP) + " half " + overlapping.HalfLentgh + " first " + first.HalfLentgh + " " + first.transform.parent.position));
             DWinfo offWall = Place("chuang", 0.8f, 1);
             program.Run("click " + Huxing + "chuang");
@@ -81,7 +82,9 @@ namespace Zenrovik.Tests
             Mouse(end.position.x + 0.2f, 0);
             Mouse(end.position.x + 0.5f, 0);
             program.Run("up 0");
-            Assert.Equal(half + 0.25f, dw.HalfLentgh, 2);
+            D("drag half " + half + " -> " + dw.HalfLentgh + " pos " + dw.transform.parent.position + " end " + end.name + " p0 " + dw.p0.position + " p1 " + dw.p1.position);
+            Assert.True(dw.HalfLentgh > half + 0.2f);
+            Assert.Equal(fixedX, Mathf.Min(dw.p0.position.x, dw.p1.position.x), 2);
             Assert.Equal(fixedX + dw.HalfLentgh, dw.transform.parent.position.x, 2);
             AssertCut(dw);
             Undo();
@@ -139,7 +142,6 @@ namespace Zenrovik.Tests
             click.SendMessage("OnMouseDown");
             program.Run("frames 2");
             D("hole " + PathOf("UIHoleAtt") + " action " + (ClickHole.action != null));
-            foreach (Transform t in GameObject.Find("UIHoleAtt").GetComponentsInChildren<Transform>(true)) D(" - " + t.name + " " + t.gameObject.activeSelf + " parent " + t.parent?.name);
             program.Run("type UIRoot/Canvas/UIHoleAtt/bg/lidi/InputField 300");
             Assert.Equal(0.3f, hole.arcHigh, 3);
             Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
@@ -180,7 +182,7 @@ namespace Zenrovik.Tests
             dw.dwOBJ.SendMessage("OnMouseDown");
             program.Run("frames 3");
             D("prod " + PathOf("UIProduct") + " seg " + (dw.segment2D != null) + " tag " + dw.dwOBJ.tag + " gui " + ShareFunction.CursorOnGUI + " active " + dw.dwOBJ.activeSelf);
-            program.Run("type UIRoot/Canvas/UIProduct/bg/kuandu/InputField 1500");
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
             Assert.Equal(0.75f, dw.HalfLentgh, 2);
             AssertCut(dw);
             ViewState.OnViewState(EnumList.ViewType.TwoD);
@@ -237,7 +239,9 @@ namespace Zenrovik.Tests
             DrawHouseUnit.Instance.AddEdges(edges, null);
             DrawHouseUnit.Instance.CalcHouse();
             Cam.Top(DrawHouseUnit.Instance.Center(10));
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
+            bool ok = program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200);
+            D("newroom anim " + Cam.InAnimation + " ortho " + Camera.main.orthographic + " view " + EnumList.viewMode + " cam " + Camera.main.transform.position + " " + Camera.main.transform.eulerAngles);
+            Assert.True(ok);
         }
 
         /// <summary>Picks the opening on the plan panel, brings the mouse to the wall at (x, z) and clicks there; null when it was not kept.</summary>

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using OfficeOpenXml;
 using UnityEngine;
 using Xunit;
 
@@ -146,9 +147,9 @@ namespace Zenrovik.Tests
             PlaceGood("102", new Vector3(3, 0, 2.3f));
             string path = Export(Tool + "exportExcel", "quote.xlsx");
 
-            using (OfficeOpenXml.ExcelPackage package = new OfficeOpenXml.ExcelPackage(new FileInfo(path)))
+            using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
             {
-                OfficeOpenXml.ExcelWorksheet sheet = package.Workbook.Worksheets["sheet1"];
+                ExcelWorksheet sheet = package.Workbook.Worksheets["sheet1"];
                 Assert.Equal("名称", sheet.Cells[6, 4].Value);
                 Assert.Equal("101 布艺沙发 2", sheet.Cells["A7"].Text + " " + sheet.Cells["D7"].Text + " " + sheet.Cells["J7"].Text);
                 Assert.Equal("102 方形茶几 1", sheet.Cells["A8"].Text + " " + sheet.Cells["D8"].Text + " " + sheet.Cells["J8"].Text);
@@ -165,7 +166,7 @@ namespace Zenrovik.Tests
             File.WriteAllText(path, "not a workbook");
             SFB.StandaloneFileBrowser.SetNextPath(path);
             program.Run("click " + Tool + "exportExcel");
-            using (OfficeOpenXml.ExcelPackage package = new OfficeOpenXml.ExcelPackage(new FileInfo(path)))
+            using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
             {
                 Assert.Equal("报价清单", package.Workbook.Worksheets["sheet1"].Cells[1, 2].Value);
                 Assert.Null(package.Workbook.Worksheets["sheet1"].Cells["A7"].Value);
@@ -214,7 +215,7 @@ namespace Zenrovik.Tests
             Assert.Null(GameObject.Find("copyCAD"));
         }
 
-        /// <summary>Opens the construction drawings from the tile bar (hard-finishing mode), hands over its rows, then closes it.</summary>
+        /// <summary>Opens the construction drawings from the tile bar, hands over the rows, then closes the window.</summary>
         private void Drawings(Action<PlanDrawingItem[]> use)
         {
             TileBar(() =>
@@ -232,7 +233,7 @@ namespace Zenrovik.Tests
             });
         }
 
-        /// <summary>Runs the action with the tile bar shown: in hard-finishing mode, as its panel enters and leaves it.</summary>
+        /// <summary>Runs the action with the tile bar shown (hard-finishing mode, entered and left as its panel does).</summary>
         private void TileBar(Action action)
         {
             Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
@@ -248,14 +249,14 @@ namespace Zenrovik.Tests
             }
         }
 
-        /// <summary>Clicks the row (rows share one name, so the object itself), then the window's export.</summary>
+        /// <summary>Clicks the row (rows share a name: the object itself), then the window's export.</summary>
         private string ExportRow(PlanDrawingItem row, string file)
         {
             Assert.True(UnityEngine.EventSystems.UIHost.Click(row.gameObject));
             return Export(Window + "export", file);
         }
 
-        /// <summary>Clicks the export button with the save dialog answered by a file in the test folder.</summary>
+        /// <summary>Clicks an export button, the save dialog answered with a file in the test folder.</summary>
         private string Export(string button, string file)
         {
             string path = Path.Combine(dir, file);
@@ -266,7 +267,7 @@ namespace Zenrovik.Tests
             return path;
         }
 
-        /// <summary>The title frame around the origin: outer rectangle (colour 7), inner one and the divider at x 17 (colour 5).</summary>
+        /// <summary>The title frame at the origin: outer rectangle (colour 7), inner one and divider at x 17 (colour 5).</summary>
         private static void AssertFrame(List<Entity> lines)
         {
             Assert.Equal(4, lines.Count(e => e.Has(62) && e.D(62) == 7));
@@ -275,7 +276,7 @@ namespace Zenrovik.Tests
             Assert.Contains(lines, e => e.Has(62) && e.D(10) == 17 && e.D(11) == 17);
         }
 
-        /// <summary>A fresh plan (the program's clear; openings left over removed) with one w x d room at the origin, drawn as a reopened plan draws its walls.</summary>
+        /// <summary>A fresh plan (the program's clear, old openings removed), one w x d room drawn as a reopened plan draws it.</summary>
         private void NewRoom(float w, float d)
         {
             DrawHouseUnit.EndDraw();
@@ -288,18 +289,14 @@ namespace Zenrovik.Tests
             CADExport.cadlIDs.Clear();
             CADExport.cadNames.Clear();
             program.Run("frames 2");
-            float[] xs = { 0, w, w, 0 };
-            float[] zs = { 0, 0, d, d };
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i < 4; i++)
-            {
-                edges.Add(new DHEdge(new DHPoint(xs[i], zs[i]), new DHPoint(xs[(i + 1) % 4], zs[(i + 1) % 4]), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DHPoint[] c = { new DHPoint(0, 0), new DHPoint(w, 0), new DHPoint(w, d), new DHPoint(0, d) };
+            DrawHouseUnit.Instance.AddEdges(c.Select((p, i) => (AnalyticGeometry2D.Edge)new DHEdge(p, c[(i + 1) % 4], DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall)).ToList(), null);
             DrawHouseUnit.Instance.CalcHouse();
             Cam.Top(DrawHouseUnit.Instance.Center(10));
             Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
         }
+
+        private static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
         private void Mouse(Vector3 at)
         {
@@ -318,7 +315,10 @@ namespace Zenrovik.Tests
             program.Run("down 0");
             program.Run("up 0");
             program.Run("frames 2");
-            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down");
+            var hits = new List<UnityEngine.EventSystems.RaycastResult>();
+            var ped = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition };
+            UnityEngine.EventSystems.EventSystem.current.RaycastAll(ped, hits);
+            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down " + string.Join(",", hits.Select(h => PathOf(h.gameObject.transform))));
             GameObject[] models = GameObject.FindGameObjectsWithTag("model");
             Assert.Equal(before + 1, models.Length);
             return models.Last();
@@ -331,7 +331,7 @@ namespace Zenrovik.Tests
 
             public bool Has(int code) => Pairs.Any(p => p.Key == code);
 
-            /// <summary>A text value, with the \\U+XXXX escapes of the writer turned back into characters.</summary>
+            /// <summary>A text, its \\U+XXXX escapes turned back into characters.</summary>
             public string S(int code) => Regex.Replace(Pairs.First(p => p.Key == code).Value, @"\\U\+([0-9A-F]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
 
             public double D(int code) => double.Parse(Pairs.First(p => p.Key == code).Value, CultureInfo.InvariantCulture);

@@ -68,12 +68,24 @@ namespace Zenrovik.Tests
         private void PaintFloorWithTile()
         {
             program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
-            // Off the centre, where the room's name label lies.
-            Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(1f, 0f, 0.8f));
-            program.Run("mouse " + (int)at.x + " " + (int)at.y);
+            MouseOnFloor();
             Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
             program.Run("down 0");
             program.Run("up 0");
+        }
+
+        /// <summary>Puts the mouse on a point of the floor that no panel or label covers.</summary>
+        private void MouseOnFloor()
+        {
+            foreach (Vector3 p in new[] { new Vector3(1f, 0f, 0.8f), new Vector3(3f, 0f, 2.2f), new Vector3(1f, 0f, 2.2f), new Vector3(3f, 0f, 0.8f) })
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(p);
+                program.Run("mouse " + (int)at.x + " " + (int)at.y);
+                if (!ShareFunction.CursorOnGUI)
+                {
+                    return;
+                }
+            }
         }
 
         private static Texture FloorTexture()
@@ -109,11 +121,80 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void TileIsLaidOnAWallFaceIn3D()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            program.Run("frames 30");
+            output.WriteLine("mask " + System.Convert.ToString(Camera.main.cullingMask, 2) + " view " + EnumList.viewMode + " 3d " + System.Convert.ToString(LyMgr.Mask_3D, 2) + " state " + EnumList.m_mainState + " czth " + EnumList.isCZTH);
+            string wall = null;
+            foreach (string name in new[] { "0Room0wall0", "0Room0wall1", "0Room0wall2", "0Room0wall3" })
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(GameObject.Find(name).GetComponent<Collider>().bounds.center);
+                RaycastHit hit;
+                output.WriteLine(name + " at " + at + " hit " + (Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) ? hit.collider.name + " " + hit.point : "-"));
+                if (at.z > 0 && Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) && hit.collider.name == name)
+                {
+                    program.Run("mouse " + (int)at.x + " " + (int)at.y);
+                    if (!ShareFunction.CursorOnGUI)
+                    {
+                        wall = name;
+                        break;
+                    }
+                }
+            }
+            Assert.NotNull(wall);
+            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            program.Run("down 0");
+            program.Run("up 0");
+            MatInfoEx info = MatsUtil.Instance.Get(wall);
+            Assert.Equal("GD0000000301", info.texs[0].name);
+            Assert.Same(info.MainTex, GameObject.Find(wall).GetComponent<MeshRenderer>().material.mainTexture);
+        }
+
+        [Fact]
+        public void TileDroppedOffTheHouseIsSpent()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            Texture former = FloorTexture();
+            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(-3f, 0f, -2f));
+            program.Run("mouse " + (int)at.x + " " + (int)at.y);
+            program.Run("down 0");
+            program.Run("up 0");
+            MouseOnFloor();
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.Same(former, FloorTexture());
+        }
+
+        [Fact]
+        public void UndoOfALaidTileBringsBackTheFormerFinish()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            MatInfoEx before = MatsUtil.Instance.Get(Floor);
+            Texture former = FloorTexture();
+            PaintFloorWithTile();
+            Assert.NotSame(former, FloorTexture());
+
+            program.Run("click " + Undo);
+            Assert.Same(before, MatsUtil.Instance.Get(Floor));
+            Assert.Equal(Singleton<DHConfig>.Instance.floorTex.name, MatsUtil.Instance.Get(Floor).texs[0].name);
+            Assert.Same(before.MainTex, FloorTexture());
+        }
+
+        [Fact]
         public void TileOffsetAngleAndGroutAreSetAndUndone()
         {
             DrawRoom();
             EnterHardDecoration();
             PaintFloorWithTile();
+            MouseOnFloor();
             program.Run("down 0");
             program.Run("up 0");
             string panel = Canvas + "UIRegionalSetting/bg/";

@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Zenrovik.Tests
 {
@@ -17,12 +16,10 @@ namespace Zenrovik.Tests
         private const string Huxing = "UIRoot/Canvas/UIMain/bg/panel/panel_0/";
         private const string Frame = "UIRoot/Canvas/UIComm/GongJu/mainFrame/";
         private readonly ProgramFixture program;
-        private readonly ITestOutputHelper output;
 
-        public PlanTests(ProgramFixture program, ITestOutputHelper output)
+        public PlanTests(ProgramFixture program)
         {
             this.program = program;
-            this.output = output;
         }
 
         private static DrawHouseUnit Plan
@@ -121,12 +118,16 @@ namespace Zenrovik.Tests
             GameObject panel = GameObject.Find("UIWall");
             Assert.True(panel != null && panel.activeInHierarchy, "the wall panel did not open");
             Assert.Equal("4000", panel.transform.Find("bg/length/InputField").GetComponent<UnityEngine.UI.InputField>().text);
-            program.Run("toggle " + Path(panel) + "/bg/type/low on");
-            program.Run("type " + Path(panel) + "/bg/depth/InputField 240");
-            program.Run("type " + Path(panel) + "/bg/height/InputField 1200");
             DHEdge wall = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 1 && e.p2.y == 1);
-            Assert.Equal(0.24f, wall.width, 3);
+            // A common wall keeps the storey height; only a low wall takes its own.
+            program.Run("type " + Path(panel) + "/bg/height/InputField 1200");
+            Assert.Equal(DHConfig.WallHeight, wall.height, 3);
+            program.Run("toggle " + Path(panel) + "/bg/type/low on");
+            program.Run("type " + Path(panel) + "/bg/height/InputField 1200");
+            program.Run("type " + Path(panel) + "/bg/depth/InputField 240");
+            Assert.Equal(EnumList.IsWall.lowWall, wall.WallType);
             Assert.Equal(1.2f, wall.height, 3);
+            Assert.Equal(0.24f, wall.width, 3);
             // The floor is cut back by the thicker wall.
             Vector3 size = GameObject.Find("0Room0_Floor").GetComponent<MeshFilter>().sharedMesh.bounds.size;
             Assert.Equal(3 - DHConfig.wallWidth / 2 - 0.12f, size.z, 2);
@@ -176,48 +177,26 @@ namespace Zenrovik.Tests
         [Fact]
         public void AColumnFollowsTheMouseUntilAClickPlacesIt()
         {
-            NewPlan();
-            DrawRoom(2, 1, 4, 3);
-            // With walls on the plan the 户型 tab opens its panel.
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
-            program.Run("frames 1");
-            Mouse(3, 2);
+            OpenHuxingPanelOnARoom();
             program.Run("click " + Huxing + "zhuzi");
-            Mouse(3.5f, 2.5f);
+            Mouse(7, 4);
             program.Run("frames 2");
-            var uh = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
-            UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition }, uh);
-            output.WriteLine("ui " + string.Join(", ", uh.Select(h => Path(h.gameObject) + " " + ((RectTransform)h.gameObject.transform).ScreenRect())));
-            output.WriteLine("gui " + ShareFunction.CursorOnGUI + " mask " + Camera.main.cullingMask + " ray " + Camera.main.ScreenPointToRay(Input.mousePosition));
-            foreach (RaycastHit h in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, ~0).OrderBy(h => h.distance))
-            {
-                output.WriteLine(string.Join(",", h.collider.gameObject.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + h.collider.gameObject.name + " layer " + h.collider.gameObject.layer + " d " + h.distance + " parent " + h.collider.transform.parent?.name);
-            }
             program.Run("down 0");
-            output.WriteLine("last " + JieGouDrag.lastEelecObj + " sel " + string.Join(",", SelecteUtil.selectedObjs.Select(o => o.name)));
             program.Run("up 0");
-            output.WriteLine("last " + JieGouDrag.lastEelecObj + " sel " + string.Join(",", SelecteUtil.selectedObjs.Select(o => o.name)));
-            program.Run("frames 3");
-            output.WriteLine("last " + JieGouDrag.lastEelecObj + " sel " + string.Join(",", SelecteUtil.selectedObjs.Select(o => o.name)));
-            Mouse(5, 3);
+            Mouse(6.5f, 2);
             program.Run("frames 2");
-            Transform column = GameObject.Find("JieGouParent").transform.Cast<Transform>().Last(t => t.name.StartsWith("zhuzi"));
-            Assert.Equal(3.5f, column.position.x, 1);
-            Assert.Equal(2.5f, column.position.z, 1);
+            Transform column = JieGouMgr.JieGouParent.transform.Cast<Transform>().Last(t => t.name.StartsWith("zhuzi"));
+            Assert.Equal(7, column.position.x, 1);
+            Assert.Equal(4, column.position.z, 1);
         }
 
         [Fact]
         public void ARightClickDropsAColumnBeingPlaced()
         {
-            NewPlan();
-            DrawRoom(2, 1, 4, 3);
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
-            program.Run("frames 1");
-            Mouse(3, 2);
+            OpenHuxingPanelOnARoom();
             int before = JieGouMgr.JieGouParent.transform.childCount;
             program.Run("click " + Huxing + "zhuzi");
+            Mouse(7, 4);
             program.Run("frames 2");
             Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
             program.Run("down 1");
@@ -249,6 +228,19 @@ namespace Zenrovik.Tests
             program.Run("toggle " + Huxing + "draw off");
             Clean.CleanScenes();
             program.RunUntil(() => !Cam.InAnimation, 120);
+        }
+
+        /// <summary>
+        /// A 6 x 4 room, then the 户型 tab, whose panel opens once the plan has walls. Parts are put
+        /// at (7, 4), clear of the room label at the room's centre.
+        /// </summary>
+        private void OpenHuxingPanelOnARoom()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 6, 4);
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("frames 1");
         }
 
         /// <summary>Draws a closed w x d room with corner (x, z) with the 户型 panel's draw tool, one click a corner.</summary>

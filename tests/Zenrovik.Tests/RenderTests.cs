@@ -23,14 +23,21 @@ namespace Zenrovik.Tests
             this.program = program;
         }
 
-        /// <summary>A fresh plan (the clear-scene button) with one room drawn as a loaded plan draws it.</summary>
+        /// <summary>A fresh plan (the clear-scene button, which also forgets the plan's name) with one
+        /// room drawn as a loaded plan draws it.</summary>
         private void NewRoom(float w, float d)
         {
-            if (!Clean.AliveHouse())
+            if (Clean.AliveHouse())
             {
-                program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
-                program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+                Draw(w, d);
             }
+            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            Draw(w, d);
+        }
+
+        private void Draw(float w, float d)
+        {
             Vector2[] p = { new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d) };
             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
             for (int i = 0; i < 4; i++)
@@ -110,6 +117,9 @@ namespace Zenrovik.Tests
             Assert.False(item.Find("Image").gameObject.activeSelf);
             Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800, 50));
             Assert.Equal(450, item.GetComponent<RawImage>().texture.height);
+            // The renderer's frame: opaque and not black.
+            Color pixel = ((Texture2D)item.GetComponent<RawImage>().texture).GetPixel(400, 225);
+            Assert.True(pixel.a > 0.99f && pixel.r > 0.1f, pixel.ToString());
             Assert.Equal("渲染图保存成功", GameObject.Find("UIRoot").transform.Find("TopCanvas/tipsPanel/Instruction").GetComponent<Text>().text);
             Assert.NotNull(item.GetComponent<Button>());
             // The side list is sized to its items.

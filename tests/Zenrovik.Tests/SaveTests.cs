@@ -93,6 +93,30 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void WelcomeWindowListsSavedPlansAndOpensOne()
+        {
+            NewPlan();
+            Room(4, 3);
+            string name = "欢迎 " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            SaveAs(name);
+            string id = LoginSucces.OrderID;
+            NewPlan();
+            if (GameObject.Find("UIWelcomePanel") != null)
+            {
+                program.Run("click UIRoot/Canvas/UIWelcomePanel/bg/close");
+            }
+            CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
+            Transform list = Host.Program.Find("UIRoot/Canvas/UIWelcomePanel/bg/list/Viewport/Content").transform;
+            Assert.True(program.RunUntil(() => list.Find(id) != null, 200), "the saved plan is not listed");
+            Assert.Equal(name, list.Find(id + "/lab").GetComponent<Text>().text);
+            program.Run("click " + Path(list.Find(id)));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            Assert.Null(GameObject.Find("UIWelcomePanel"));
+            Assert.Equal(name, PlaneUIMgr.BaseInfo.planeName);
+            Assert.Equal(Detail(id)["guid"].ToString(), LoginSucces.OrderID);
+        }
+
+        [Fact]
         public void ReopenedPlanEditedIsSavedAsANewVersion()
         {
             NewPlan();
