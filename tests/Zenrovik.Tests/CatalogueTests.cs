@@ -145,17 +145,6 @@ namespace Zenrovik.Tests
             Vector3 at;
             GameObject model = Place("布艺沙发", "GD0000000101", out at);
             Select(model);
-            output.WriteLine("tool active " + Find(Tool + "XuanZhuan").activeInHierarchy + " interactable " + Find(Tool + "XuanZhuan").GetComponent<Button>().interactable);
-            var pt = typeof(OverrideModelToolPlaneController).GetField("_pTool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null) as ProductTool;
-            output.WriteLine("ptool " + pt?.current?.name + " model " + model.name + " sel " + (OverrideModelToolPlaneController.SelectType == null ? "null" : OverrideModelToolPlaneController.SelectType.GetInvocationList().Length.ToString()));
-            OverrideModelToolPlaneController.CommonFun("XuanZhuan", null);
-            output.WriteLine("direct " + model.transform.eulerAngles);
-            Find(Tool + "XuanZhuan").GetComponent<Button>().onClick.Invoke();
-            output.WriteLine("invoke " + model.transform.eulerAngles + " listeners " + Find(Tool + "XuanZhuan").GetComponent<Button>().onClick.GetPersistentEventCount());
-            program.Run("frames 1");
-            output.WriteLine("frame " + model.transform.eulerAngles);
-            program.Run("click " + Tool + "XuanZhuan");
-            output.WriteLine("after click " + model.transform.eulerAngles + " " + pt?.current?.transform.eulerAngles);
             Click(Tool + "XuanZhuan");
             Assert.Equal(90f, model.transform.eulerAngles.y, 1);
             Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
@@ -378,6 +367,9 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             program.Run("down 0");
             program.Run("up 0");
+            // The pointer leaves the gizmo's knob, which sits over the model's middle.
+            Vector3 put = at;
+            Mouse(FreeSpot(new Vector3(0.2f, 0, 0.2f), new Vector3(3.8f, 0, 2.8f), p => Vector3.Distance(p, put) > 1.6f));
             program.Run("frames 2");
             Assert.False(DowningMoveCtr.follow);
             return model;

@@ -116,7 +116,10 @@ namespace Zenrovik.Tests
             DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             DHEdge wall = dw.curAttach;
             Click(1, 0);
+            program.Run("frames 2");
+            D("menu count " + Object.FindObjectsOfType<UIMenu>().Length + " sel " + SelecteUtil.selectedObjs.Count + " scale " + dw.transform.parent.localScale + " json " + (dw.json != null));
             program.Run("click UIRoot/Canvas/UIMenu/bg/rotate");
+            D("after rotate scale " + dw.transform.parent.localScale + " rot " + dw.transform.parent.eulerAngles);
             Assert.Equal(-1, dw.transform.parent.localScale.x);
             program.Run("click UIRoot/Canvas/UIMenu/bg/del");
             program.Run("frames 2");
@@ -178,7 +181,7 @@ namespace Zenrovik.Tests
             NewRoom();
             DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             ViewState.OnViewState(EnumList.ViewType.ThreeD);
-            program.Run("frames 2");
+            program.RunUntil(() => !Cam.InAnimation, 200);
             dw.dwOBJ.SendMessage("OnMouseDown");
             program.Run("frames 3");
             D("prod " + PathOf("UIProduct") + " seg " + (dw.segment2D != null) + " tag " + dw.dwOBJ.tag + " gui " + ShareFunction.CursorOnGUI + " active " + dw.dwOBJ.activeSelf);
@@ -186,6 +189,7 @@ namespace Zenrovik.Tests
             Assert.Equal(0.75f, dw.HalfLentgh, 2);
             AssertCut(dw);
             ViewState.OnViewState(EnumList.ViewType.TwoD);
+            program.RunUntil(() => !Cam.InAnimation, 200);
         }
 
         /// <summary>The opening is on its wall and cut out of both faces of it.</summary>
@@ -222,6 +226,7 @@ namespace Zenrovik.Tests
         /// <summary>A fresh plan (the program's clear, openings left over removed) with a 4 x 3 room at the origin.</summary>
         private void NewRoom()
         {
+            program.RunUntil(() => !Cam.InAnimation, 200);
             DrawHouseUnit.EndDraw();
             Clean.CleanScenes();
             foreach (DWinfo old in DWManager.dwObjs.ToList())

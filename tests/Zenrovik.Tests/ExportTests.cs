@@ -281,6 +281,8 @@ namespace Zenrovik.Tests
         {
             DrawHouseUnit.EndDraw();
             Clean.CleanScenes();
+            // A catalogue list left open (it is not part of the plan) would cover the plan.
+            CommInter.OnCloseWindow(EnumList.PanelName.UISliderPanel, true);
             foreach (DWinfo old in DWManager.dwObjs.ToList())
             {
                 old._Destroy();
@@ -295,8 +297,6 @@ namespace Zenrovik.Tests
             Cam.Top(DrawHouseUnit.Instance.Center(10));
             Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
         }
-
-        private static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
         private void Mouse(Vector3 at)
         {
@@ -315,10 +315,7 @@ namespace Zenrovik.Tests
             program.Run("down 0");
             program.Run("up 0");
             program.Run("frames 2");
-            var hits = new List<UnityEngine.EventSystems.RaycastResult>();
-            var ped = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition };
-            UnityEngine.EventSystems.EventSystem.current.RaycastAll(ped, hits);
-            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down " + string.Join(",", hits.Select(h => PathOf(h.gameObject.transform))));
+            Assert.True(GameObject.Find("DowningMoveCtr") == null, "the good was not put down");
             GameObject[] models = GameObject.FindGameObjectsWithTag("model");
             Assert.Equal(before + 1, models.Length);
             return models.Last();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Zenrovik.Tests
 {
@@ -17,12 +16,10 @@ namespace Zenrovik.Tests
         private const string Floor = "0Room0_Floor";
         private const string Undo = Canvas + "UIComm/FloorTile/m_top/chexiao";
         private readonly ProgramFixture program;
-        private readonly ITestOutputHelper output;
 
-        public FinishTests(ProgramFixture program, ITestOutputHelper output)
+        public FinishTests(ProgramFixture program)
         {
             this.program = program;
-            this.output = output;
         }
 
         /// <summary>A fresh plan with one 4 x 3 m room, drawn through DrawHouseUnit as its callers do.</summary>
@@ -48,28 +45,36 @@ namespace Zenrovik.Tests
         /// </summary>
         private void EnterHardDecoration()
         {
-            if (GameObject.Find("UIHardFitting") == null)
+            if (GameObject.Find(Canvas + "UIHardFitting") != null)
             {
-                GameObject menu = new GameObject("finishMenu", typeof(RectTransform));
-                menu.transform.SetParent(GameObject.Find("UIRoot/Canvas").transform, false);
-                GameObject list = new GameObject("list", typeof(RectTransform));
-                list.transform.SetParent(menu.transform, false);
-                GameObject button = new GameObject("YingZhuang", typeof(RectTransform), typeof(Image), typeof(Button));
-                button.transform.SetParent(list.transform, false);
-                ToolController.GetBtn(button);
-                program.Run("click " + Canvas + "finishMenu/list/YingZhuang");
-                Object.DestroyImmediate(menu);
+                program.Run("click " + Canvas + "UIHardFitting/close");
             }
+            GameObject menu = new GameObject("finishMenu", typeof(RectTransform));
+            menu.transform.SetParent(GameObject.Find("UIRoot/Canvas").transform, false);
+            GameObject list = new GameObject("list", typeof(RectTransform));
+            list.transform.SetParent(menu.transform, false);
+            GameObject button = new GameObject("YingZhuang", typeof(RectTransform), typeof(Image), typeof(Button));
+            button.transform.SetParent(list.transform, false);
+            ToolController.GetBtn(button);
+            program.Run("click " + Canvas + "finishMenu/list/YingZhuang");
+            Object.DestroyImmediate(menu);
             program.Run("click " + Canvas + "UIHardFitting/button1");
             Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null, 200), "the tile is not listed");
+        }
+
+        /// <summary>Clicks the tile in the catalogue and waits until its picture is on the cursor.</summary>
+        private void PickTile()
+        {
+            Texture before = HouseDeco.tmpTex;
+            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex != before && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
         }
 
         /// <summary>Picks the tile from the catalogue and puts it down on the room's floor.</summary>
         private void PaintFloorWithTile()
         {
-            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
+            PickTile();
             MouseOnFloor();
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
             program.Run("down 0");
             program.Run("up 0");
         }
@@ -127,26 +132,18 @@ namespace Zenrovik.Tests
             EnterHardDecoration();
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
             program.Run("frames 30");
-            output.WriteLine("mask " + System.Convert.ToString(Camera.main.cullingMask, 2) + " view " + EnumList.viewMode + " 3d " + System.Convert.ToString(LyMgr.Mask_3D, 2) + " state " + EnumList.m_mainState + " czth " + EnumList.isCZTH);
-            string wall = null;
-            foreach (string name in new[] { "0Room0wall0", "0Room0wall1", "0Room0wall2", "0Room0wall3" })
+            // The far wall's face, at a point that no panel covers.
+            const string wall = "0Room0wall3";
+            bool onWall = false;
+            for (float x = 0.5f; x < 4f && !onWall; x += 0.5f)
             {
-                Vector3 at = Camera.main.WorldToScreenPoint(GameObject.Find(name).GetComponent<Collider>().bounds.center);
+                Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(x, 1.5f, 2.85f));
+                program.Run("mouse " + (int)at.x + " " + (int)at.y);
                 RaycastHit hit;
-                output.WriteLine(name + " at " + at + " hit " + (Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) ? hit.collider.name + " " + hit.point : "-"));
-                if (at.z > 0 && Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) && hit.collider.name == name)
-                {
-                    program.Run("mouse " + (int)at.x + " " + (int)at.y);
-                    if (!ShareFunction.CursorOnGUI)
-                    {
-                        wall = name;
-                        break;
-                    }
-                }
+                onWall = !ShareFunction.CursorOnGUI && Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) && hit.collider.name == wall;
             }
-            Assert.NotNull(wall);
-            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            Assert.True(onWall, "no free point on the wall");
+            PickTile();
             program.Run("down 0");
             program.Run("up 0");
             MatInfoEx info = MatsUtil.Instance.Get(wall);
@@ -160,8 +157,7 @@ namespace Zenrovik.Tests
             DrawRoom();
             EnterHardDecoration();
             Texture former = FloorTexture();
-            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            PickTile();
             Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(-3f, 0f, -2f));
             program.Run("mouse " + (int)at.x + " " + (int)at.y);
             program.Run("down 0");

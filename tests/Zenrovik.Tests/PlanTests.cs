@@ -165,6 +165,7 @@ namespace Zenrovik.Tests
             DrawRoom(2, 1, 4, 3);
             Click(4, 1);
             Assert.Single(SelecteUtil.selectedObjs);
+            // No key or button calls Delete (InputEvt.Key_Delete_Down has no listener): the selected wall's own.
             SelecteUtil.selectedObjs.First().Delete();
             program.Run("frames 2");
             Assert.Equal(3, Plan.allEdges.Count);

@@ -49,10 +49,10 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
         }
 
-        /// <summary>The side bar's render button on a new 4 x 3 room: the save dialog, then the render panel.</summary>
-        private void OpenRenderPanel()
+        /// <summary>The side bar's render button on a new room: the save dialog, then the render panel.</summary>
+        private void OpenRenderPanel(float w = 4, float d = 3)
         {
-            NewRoom(4, 3);
+            NewRoom(w, d);
             program.Run("click UIRoot/Canvas/UIComm/xuanran/xuanran_Btn");
             program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
             program.Run("click UIRoot/Canvas/UISave/bg/sure");
@@ -137,8 +137,7 @@ namespace Zenrovik.Tests
             OpenRenderPanel();
             Transform item = StartRender();
             int count = RenderList().childCount;
-            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf, 500));
-            Click(item.Find("Image/StopRendBut"));
+            Stop(item);
             Assert.False(BocsCyclesServer.CyclesIsRunning());
             Assert.Equal(count - 1, RenderList().childCount);
         }
@@ -244,19 +243,34 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void CeilingLightsSitOnTheOddCellsOfTheRoomGrid()
+        public void CeilingLightsOfARenderSitOnTheOddCellsOfTheNewRoomsGrid()
         {
-            NewRoom(6, 6);
-            List<HouseLightsPos> rooms = Singleton<AddLight>.Instance.CreatLights();
-            HouseLightsPos room = Assert.Single(rooms);
-            Assert.Equal(3f, room.center.x, 1);
-            Assert.Equal(3f, room.center.y, 1);
-            Assert.Equal(4, room.pos.Count);
-            foreach (Vector2 p in room.pos)
+            OpenRenderPanel();
+            Stop(StartRender());
+            // A new plan with a 6 x 6 room: cells of half the wall height, a light on every odd one.
+            OpenRenderPanel(6, 6);
+            Stop(StartRender());
+            List<Vector3> spots = new List<Vector3>();
+            foreach (Light light in Singleton<RenderLights>.Instance.InRoomParent.GetComponentsInChildren<Light>())
+            {
+                if (light.name == "roomLight" && light.transform.position.y > 1)
+                {
+                    spots.Add(light.transform.position);
+                }
+            }
+            Assert.Equal(4, spots.Count);
+            foreach (Vector3 p in spots)
             {
                 Assert.True(Mathf.Abs(p.x - 1.5f) < 0.1f || Mathf.Abs(p.x - 4.5f) < 0.1f, "x " + p.x);
-                Assert.True(Mathf.Abs(p.y - 1.5f) < 0.1f || Mathf.Abs(p.y - 4.5f) < 0.1f, "y " + p.y);
+                Assert.True(Mathf.Abs(p.z - 1.5f) < 0.1f || Mathf.Abs(p.z - 4.5f) < 0.1f, "z " + p.z);
             }
+        }
+
+        /// <summary>Stops a render with its list item's stop button once it shows progress.</summary>
+        private void Stop(Transform item)
+        {
+            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf, 500));
+            Click(item.Find("Image/StopRendBut"));
         }
 
         /// <summary>Whether a child has this name (a URL: Transform.Find would take it as a path).</summary>

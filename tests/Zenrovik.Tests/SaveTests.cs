@@ -33,8 +33,10 @@ namespace Zenrovik.Tests
             NewPlan();
             Room(4, 3);
             string name = "保存 " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string before = LoginSucces.OrderID;
             SaveAs(name);
-            Assert.NotEqual("0", LoginSucces.OrderID);
+            Assert.Contains("保存成功", Tip());
+            Assert.NotEqual(before, LoginSucces.OrderID);
             JsonData order = Detail(LoginSucces.OrderID);
             Assert.Equal(name, order["name"].ToString());
             Assert.EndsWith(".jpg", order["img"].ToString());
@@ -208,6 +210,7 @@ namespace Zenrovik.Tests
             finally
             {
                 LoginSucces.tokens = token;
+                CommInter.OnCloseWindow(EnumList.PanelName.UIStateConfirm, true);
             }
         }
 
