@@ -105,6 +105,10 @@ namespace Host
         {
             GameObject cam = new GameObject("Main Camera", typeof(Camera));
             cam.tag = "MainCamera";
+            // The plan view looks down on the floor, as Cam.Top leaves it.
+            cam.transform.position = new Vector3(0f, 10f, 0f);
+            cam.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+            cam.GetComponent<Camera>().orthographic = true;
             new GameObject("Directional Light", typeof(Light)).GetComponent<Light>().type = LightType.Directional;
             if (EventSystem.current == null)
             {
