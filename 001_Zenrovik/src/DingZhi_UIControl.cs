@@ -251,9 +251,8 @@ public class DingZhi_UIControl
 
 				if (WrapCotent)
 				{
-					// One element of data is left out of the item count, so a reply with a single
-					// element shows "no goods"; zero or fewer items also flags the popup as empty.
-					int childCount = data.Count - 1;
+					// Zero items flags the popup as empty and shows "no goods".
+					int childCount = data.Count;
 					WrapCotent.viewCount = childCount;
 					WrapCotent.setDataCount(childCount);
 					MessageInterface<MessageDef.IsPopupNull>.Dispatch(new MessageDef.IsPopupNull { arg_ison = (childCount <= 0) });

@@ -397,9 +397,7 @@ internal class RegainModel: Singleton<RegainModel>
                             else
                             {
                                 banjian.transform.localEulerAngles = new Vector3(-twomodel.absRotationDegree.x, twomodel.absRotationDegree.z, -twomodel.absRotationDegree.y);
-                                // The return value of InverseTransformPoint is discarded, so this
-                                // line does not move the board.
-                                banjian.transform.InverseTransformPoint(GetPos(twomodel.absPosition));
+                                banjian.transform.localPosition = GetPos(twomodel.absPosition);
                                 Vector3 finalPos = FinalPosition(banjian.transform.localPosition, banjian.transform.rotation.eulerAngles, twomodel.thickness);
                                 banjian.transform.localPosition = new Vector3(finalPos.x, finalPos.y, finalPos.z);
                                 banjian.transform.SetParent(_parent.transform);

@@ -32,11 +32,12 @@ public class UIProductTool : MonoBehaviour
         Message_Deal.UISmallTips("删除", m_delBtn.transform);
         Message_Deal.UISmallTips("加组", m_AddGroupBtn.transform);
         Message_Deal.UISmallTips("撤销组合", m_RemoveGroupBtn.transform);
-        ModelSelect.CloseUI(null);
         // Each Start adds another copy of CommonFun to the static SelectType, so two instances
         // make it run twice per click.
         OverrideModelToolPlaneController.SelectType += OverrideModelToolPlaneController.CommonFun;
         InitData();
+        // Hidden after InitData: an inactive bar has no buttons for GetComponentsInChildren.
+        ModelSelect.CloseUI(null);
         // Hidden after InitData, so their listeners are already attached.
         m_AddGroupBtn.gameObject.SetActive(false);
         m_RemoveGroupBtn.gameObject.SetActive(false);

@@ -21,11 +21,9 @@ namespace Zenrovik.Tests
         private const string Tool = "UIRoot/Canvas/UIComm/ProductTool/";
         private readonly ProgramFixture program;
 
-        private readonly Xunit.Abstractions.ITestOutputHelper output;
-        public CatalogueTests(ProgramFixture program, Xunit.Abstractions.ITestOutputHelper output)
+        public CatalogueTests(ProgramFixture program)
         {
             this.program = program;
-            this.output = output;
         }
 
         [Fact]
@@ -118,7 +116,6 @@ namespace Zenrovik.Tests
             Vector3 at;
             GameObject model = Place("布艺沙发", "GD0000000101", out at);
             Select(model);
-            for (int i = 0; i < 5; i++) { output.WriteLine("frame " + i + " product " + (GameObject.Find("UIProduct") != null ? Path(GameObject.Find("UIProduct").transform) : "none") + " sel " + CommData.m_seleObject?.name + " tool " + OperateTool.mouseOnTool); program.Run("frames 1"); }
             Assert.Equal("布艺沙发", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
             Assert.True(Find(Tool.TrimEnd('/')).activeSelf);
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
@@ -177,7 +174,6 @@ namespace Zenrovik.Tests
             Vector3 to = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => Vector3.Distance(p, at) > 1.6f);
             Mouse(to);
             program.Run("frames 2");
-            output.WriteLine("copy at " + copy.transform.position + " to " + to + " comps " + string.Join(",", copy.GetComponents<Component>().Select(c => c.GetType().Name)));
             program.Run("down 0");
             program.Run("up 0");
             Assert.True(Vector3.Distance(new Vector3(to.x, 0, to.z), new Vector3(copy.transform.position.x, 0, copy.transform.position.z)) < 0.05f, copy.transform.position + " " + to);
@@ -209,8 +205,6 @@ namespace Zenrovik.Tests
             Vector3 at;
             Select(Place("双人床", "GD0000000103", out at));
             Click(Tool + "ShouCang");
-            program.Run("frames 20");
-            output.WriteLine("tip " + Tip());
             Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
             program.Run("toggle " + Main + "togg/toggle5 on");
             Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
@@ -316,16 +310,10 @@ namespace Zenrovik.Tests
         /// <summary>A plan with walls: the first template house, when the plan has none.</summary>
         private void EnsureHouse()
         {
-            try { EnsureHouse0(); } catch { foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>()) if (g.rectTransform == null) output.WriteLine("no rect: " + Path(g.transform)); throw; }
-        }
-
-        private void EnsureHouse0()
-        {
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
             {
                 return;
             }
-            foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>()) if (g.rectTransform == null) output.WriteLine("no rect: " + Path(g.transform));
             program.Run("toggle " + Main + "togg/toggle1 on");
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_1/", false).Contains("TPL0000000001"), 300));
             Click(Main + "panel/panel_1/list/Viewport/Content/TPL0000000001");
@@ -345,8 +333,6 @@ namespace Zenrovik.Tests
         {
             EnsureHouse();
             Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/furnitureBtn");
-            GameObject tips = GameObject.Find("UICommonTips");
-            output.WriteLine("tips " + (tips == null ? "none" : Path(tips.transform) + " " + tips.activeInHierarchy + " btn1 " + tips.transform.Find("bg/btns/btn1").gameObject.activeInHierarchy));
             Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             Assert.Empty(Placed());
         }
@@ -377,14 +363,9 @@ namespace Zenrovik.Tests
 
         private void Select(GameObject model)
         {
-            Vector3 spot = ModelSpot(model);
-            Mouse(spot);
-            RaycastHit hit;
-            bool h = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
-            output.WriteLine("select at " + spot + " model " + model.transform.position + " hit " + (h ? Path(hit.collider.transform) : "none") + " gui " + ShareFunction.CursorOnGUI + " onTool " + OperateTool.mouseOnTool + " product " + (GameObject.Find("UIProduct") != null) + " follow " + DowningMoveCtr.follow);
+            Mouse(ModelSpot(model));
             program.Run("down 0");
             program.Run("up 0");
-            output.WriteLine("after: product " + (GameObject.Find("UIProduct") != null) + " onTool " + OperateTool.mouseOnTool);
             Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20));
         }
     }

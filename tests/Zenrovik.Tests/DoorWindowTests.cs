@@ -33,36 +33,38 @@ namespace Zenrovik.Tests
             foreach (var (toggle, name0, x, z) in cases)
             {
                 DWinfo dw = Place(toggle, x, z);
-                D(toggle + " " + (dw == null ? "gone" : dw.transform.parent.position + " half " + dw.HalfLentgh + " attach " + (dw.curAttach != null)));
                 Assert.Equal(name0, dw.name0);
                 AssertCut(dw);
                 Assert.Equal(x, dw.transform.parent.position.x, 1);
                 Assert.Equal(z, dw.transform.parent.position.z, 1);
             }
-            foreach (var o in DWManager.dwObjs) D("end " + o.name0 + " " + o.transform.parent.position);
             Assert.Equal(6, DWManager.dwObjs.Count);
         }
 
-        /// <summary>An opening that overlaps another, one dropped off every wall, and one cancelled with Esc are all removed.</summary>
+        /// <summary>
+        /// An opening that overlaps another, one dropped off every wall, and one cancelled with Esc are removed;
+        /// one longer than the free stretch of wall is fitted into it.
+        /// </summary>
         [Fact]
         public void IllegalOrCancelledPlacementsAreRemoved()
         {
             NewRoom();
             DWinfo first = Place("danKaiMen", 4, 0.7f);
             DWinfo overlapping = Place("danKaiMen", 4, 1.5f);
-            D("OV " + (overlapping == null ? "gone" : overlapping.transform.parent.position + " seg " + (overlapping.segment2D == null ? "null" : overlapping.segment2D.startP + "-" + overlapping.segment2D.endP) + " half " + overlapping.HalfLentgh + " first " + first.HalfLentgh + " " + first.transform.parent.position));
             DWinfo offWall = Place("chuang", 0.8f, 1);
             program.Run("click " + Huxing + "chuang");
             DWinfo cancelled = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
             Mouse(1, 3);
             program.Run("key Escape");
             program.Run("frames 2");
-            Assert.True(first != null, "first");
-            Assert.True(overlapping == null, "overlap");
-            Assert.True(offWall == null, "offwall");
-            Assert.True(cancelled == null, "cancel");
+            Assert.True(overlapping == null && offWall == null && cancelled == null);
             Assert.Equal(new[] { first }, DWManager.dwObjs.ToArray());
             AssertCut(first);
+            DWinfo fitted = Place("shuangKaiMen", 4, 2.2f);
+            AssertCut(fitted);
+            float freeFrom = first.transform.parent.position.z + first.HalfLentgh;
+            Assert.InRange(Mathf.Min(fitted.p0.position.z, fitted.p1.position.z), freeFrom, 3);
+            Assert.InRange(Mathf.Max(fitted.p0.position.z, fitted.p1.position.z), freeFrom, 3 - DHConfig.wallWidth);
         }
 
         /// <summary>Dragging the selected opening's end handle along the wall lengthens it; undo gives the old length back.</summary>
@@ -73,7 +75,6 @@ namespace Zenrovik.Tests
             DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
             float half = dw.HalfLentgh;
             Click(1, 0);
-            D("sel " + SelecteUtil.selectedObjs.Count + " gui " + ShareFunction.CursorOnGUI + " drag " + DWManager.Instance.drag + " pos " + dw.transform.parent.position);
             Assert.True(dw.p1.gameObject.activeSelf);
             Transform end = dw.p0.position.x > dw.p1.position.x ? dw.p0 : dw.p1;
             float fixedX = 1 - half;
@@ -82,7 +83,6 @@ namespace Zenrovik.Tests
             Mouse(end.position.x + 0.2f, 0);
             Mouse(end.position.x + 0.5f, 0);
             program.Run("up 0");
-            D("drag half " + half + " -> " + dw.HalfLentgh + " pos " + dw.transform.parent.position + " end " + end.name + " p0 " + dw.p0.position + " p1 " + dw.p1.position);
             Assert.True(dw.HalfLentgh > half + 0.2f);
             Assert.Equal(fixedX, Mathf.Min(dw.p0.position.x, dw.p1.position.x), 2);
             Assert.Equal(fixedX + dw.HalfLentgh, dw.transform.parent.position.x, 2);
@@ -117,9 +117,7 @@ namespace Zenrovik.Tests
             DHEdge wall = dw.curAttach;
             Click(1, 0);
             program.Run("frames 2");
-            D("menu count " + Object.FindObjectsOfType<UIMenu>().Length + " sel " + SelecteUtil.selectedObjs.Count + " scale " + dw.transform.parent.localScale + " json " + (dw.json != null));
             program.Run("click UIRoot/Canvas/UIMenu/bg/rotate");
-            D("after rotate scale " + dw.transform.parent.localScale + " rot " + dw.transform.parent.eulerAngles);
             Assert.Equal(-1, dw.transform.parent.localScale.x);
             program.Run("click UIRoot/Canvas/UIMenu/bg/del");
             program.Run("frames 2");
@@ -132,7 +130,10 @@ namespace Zenrovik.Tests
             AssertCut(back);
         }
 
-        /// <summary>The wall-hole tool cuts a hole; its panel's arch height turns the flat top into an arch in the wall faces.</summary>
+        /// <summary>
+        /// The wall-hole tool cuts a hole; its panel's arch height turns the flat top into an arch in the wall faces.
+        /// The click reaches ClickHole directly: nothing in the program switches on the hole frames' colliders.
+        /// </summary>
         [Fact]
         public void WallHoleArchFromItsPanel()
         {
@@ -144,13 +145,12 @@ namespace Zenrovik.Tests
             ClickHole click = hole.holeFrame.GetComponent<ClickHole>();
             click.SendMessage("OnMouseDown");
             program.Run("frames 2");
-            D("hole " + PathOf("UIHoleAtt") + " action " + (ClickHole.action != null));
             program.Run("type UIRoot/Canvas/UIHoleAtt/bg/lidi/InputField 300");
             Assert.Equal(0.3f, hole.arcHigh, 3);
             Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
         }
 
-        /// <summary>A door's saved entry (DWManager.SaveData) is put back on the same wall of a redrawn plan, with its size.</summary>
+        /// <summary>A door's saved entry (DWManager.SaveData, read back as RegainHouseMgr reads it) is put back in its place on the redrawn plan.</summary>
         [Fact]
         public void SavedDoorIsRestoredWithThePlan()
         {
@@ -174,7 +174,10 @@ namespace Zenrovik.Tests
             AssertCut(back);
         }
 
-        /// <summary>In 3D, a click on the door model opens its properties; a typed width resizes the opening and its cut.</summary>
+        /// <summary>
+        /// In 3D, a click on the door model opens its properties; a typed width resizes the opening and its cut.
+        /// The click reaches DWModelOnClick directly: InitDWModel keeps the model hidden in the 2D and 3D views.
+        /// </summary>
         [Fact]
         public void PropertiesPanelSetsWidth()
         {
@@ -184,7 +187,6 @@ namespace Zenrovik.Tests
             program.RunUntil(() => !Cam.InAnimation, 200);
             dw.dwOBJ.SendMessage("OnMouseDown");
             program.Run("frames 3");
-            D("prod " + PathOf("UIProduct") + " seg " + (dw.segment2D != null) + " tag " + dw.dwOBJ.tag + " gui " + ShareFunction.CursorOnGUI + " active " + dw.dwOBJ.activeSelf);
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
             Assert.Equal(0.75f, dw.HalfLentgh, 2);
             AssertCut(dw);
@@ -202,20 +204,6 @@ namespace Zenrovik.Tests
                 Assert.Contains(dw, face.dws);
                 Assert.NotEmpty(face.instanceObj.GetComponent<PolygonInfo>().holdPolygons);
             }
-        }
-
-        private static void D(string s)
-        {
-            System.IO.File.AppendAllText("/tmp/tdoor/dbg.txt", s + "\n");
-        }
-
-        private static string PathOf(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            if (go == null) return name + " none";
-            string p = go.name;
-            for (Transform t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
-            return p + " active " + go.activeInHierarchy;
         }
 
         private static List<Vector3> Hole(InOutDHEdge face)
@@ -244,9 +232,7 @@ namespace Zenrovik.Tests
             DrawHouseUnit.Instance.AddEdges(edges, null);
             DrawHouseUnit.Instance.CalcHouse();
             Cam.Top(DrawHouseUnit.Instance.Center(10));
-            bool ok = program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200);
-            D("newroom anim " + Cam.InAnimation + " ortho " + Camera.main.orthographic + " view " + EnumList.viewMode + " cam " + Camera.main.transform.position + " " + Camera.main.transform.eulerAngles);
-            Assert.True(ok);
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
         }
 
         /// <summary>Picks the opening on the plan panel, brings the mouse to the wall at (x, z) and clicks there; null when it was not kept.</summary>

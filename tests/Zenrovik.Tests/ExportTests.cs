@@ -119,6 +119,7 @@ namespace Zenrovik.Tests
             Mouse(new Vector3(2, 0, 3));
             program.Run("down 0");
             program.Run("up 0");
+            Assert.True(program.RunUntil(() => DWManager.dwObjs.Count == 1 && DWManager.dwObjs.Single().dwOBJ != null, 300), "the window did not load");
             PolygonInfo[] holed = GameObject.FindObjectsOfType<PolygonInfo>().Where(p => p.holdPolygons.Count > 0).ToArray();
             Assert.NotEmpty(holed);
             List<Vector3> before = holed.SelectMany(p => p.holdPolygons.SelectMany(h => h)).ToList();

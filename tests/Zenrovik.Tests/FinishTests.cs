@@ -65,9 +65,10 @@ namespace Zenrovik.Tests
         /// <summary>Clicks the tile in the catalogue and waits until its picture is on the cursor.</summary>
         private void PickTile()
         {
-            Texture before = HouseDeco.tmpTex;
+            // Pictures are cached, so the pick is seen by tmpTex being set again.
+            HouseDeco.tmpTex = null;
             program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex != before && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
         }
 
         /// <summary>Picks the tile from the catalogue and puts it down on the room's floor.</summary>

@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Zenrovik.Tests
+{
+    /// <summary>
+    /// Custom cabinets: the cabinet catalogue, loading a wardrobe from the server's JSON into boards,
+    /// placing it, its part tree, attributes and materials, trims, worktop and undo/redo.
+    /// </summary>
+    [Collection("Program")]
+    public class CabinetTests
+    {
+        private const string Canvas = "UIRoot/Canvas/";
+        private const string Panel = Canvas + "UIYiGUI/";
+        private const string Goods = Panel + "DingZhi_UI/YiGui_GoodsPanel/";
+        private readonly ProgramFixture program;
+        private readonly Xunit.Abstractions.ITestOutputHelper output;
+
+        public CabinetTests(ProgramFixture program, Xunit.Abstractions.ITestOutputHelper output)
+        {
+            this.program = program;
+            this.output = output;
+        }
+
+        [Fact]
+        public void WardrobeMenuListsItsCategoryAndGoods()
+        {
+            EnterCabinets("yigui");
+            Assert.Equal("衣柜", Find(Panel + "menu/yichu/content/731/Label").GetComponent<Text>().text);
+            Assert.True(Find(Panel + "menu/yichu/content/731").GetComponent<Toggle>().isOn);
+            Assert.Equal("单门衣柜", Find(Goods + "list/Viewport/Content/GD0000000502/Text").GetComponent<Text>().text);
+            Assert.Equal("1/1页", Find(Goods + "page/pageItem(Clone)/page").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void WithoutAHouseTheCabinetMenuOnlyTips()
+        {
+            DrawRoom();
+            SystemEvt.CleanData();
+            GameObject root = GameObject.Find("ROOT");
+            if (root != null)
+            {
+                Object.DestroyImmediate(root);
+            }
+            ClickMenu("yigui");
+            Assert.Null(GameObject.Find(Canvas + "UIYiGUI"));
+            Assert.Equal(EnumList.PayProjec.NONE, EnumList.payProject);
+        }
+
+        [Fact]
+        public void WardrobeIsBuiltFromTheServersJsonIntoBoards()
+        {
+            GameObject closet = LoadWardrobe();
+            Assert.Equal("ROOT/YiGui", Path(closet.transform.parent));
+            Assert.Equal("单门衣柜", closet.name);
+            MeshFilter[] boards = closet.GetComponentsInChildren<MeshFilter>().Where(m => m.gameObject.layer == LyMgr.L_Board).ToArray();
+            foreach (MeshFilter m in boards) output.WriteLine(Path(m.transform) + " " + m.GetComponent<Renderer>().bounds);
+            Assert.Equal(5, boards.Length);
+            Bounds b = boards[0].GetComponent<Renderer>().bounds;
+            foreach (MeshFilter m in boards)
+            {
+                b.Encapsulate(m.GetComponent<Renderer>().bounds);
+            }
+            // 800 wide, 2000 high, 580 deep plus the door's 18: the sides stand apart, the door in front.
+            Assert.InRange(b.size.x, 0.79f, 0.82f);
+            Assert.InRange(b.size.y, 1.99f, 2.02f);
+            Assert.InRange(b.size.z, 0.59f, 0.62f);
+        }
+
+        // ---- the user's steps ----
+
+        private static GameObject Find(string path)
+        {
+            return Host.Program.Find(path);
+        }
+
+        private static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>A fresh plan with one 4 x 3 m room.</summary>
+        private void DrawRoom()
+        {
+            if (GameObject.Find(Canvas + "UIYiGUI") != null)
+            {
+                program.Run("click " + Panel + "close");
+                program.Run("frames 2");
+            }
+            SystemEvt.CleanData();
+            Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2 a = p[i], c = p[(i + 1) % 4];
+                edges.Add(new DHEdge(new DHPoint(a.x, a.y), new DHPoint(c.x, c.y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            program.Run("frames 2");
+        }
+
+        /// <summary>The main menu's cabinet button as ToolController.GetBtn wires it (no view holds that menu), clicked.</summary>
+        private void ClickMenu(string name)
+        {
+            GameObject menu = new GameObject("cabinetMenu", typeof(RectTransform));
+            menu.transform.SetParent(GameObject.Find("UIRoot/Canvas").transform, false);
+            GameObject list = new GameObject("list", typeof(RectTransform));
+            list.transform.SetParent(menu.transform, false);
+            GameObject button = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(Button));
+            button.transform.SetParent(list.transform, false);
+            ToolController.GetBtn(button);
+            program.Run("click " + Canvas + "cabinetMenu/list/" + name);
+            Object.DestroyImmediate(menu);
+            program.Run("frames 2");
+        }
+
+        /// <summary>A fresh room, then the wardrobe or kitchen-cabinet catalogue with its first category's goods listed.</summary>
+        private void EnterCabinets(string kind)
+        {
+            DrawRoom();
+            ClickMenu(kind);
+            Assert.NotNull(Find(Canvas + "UIYiGUI"));
+            Assert.True(program.RunUntil(() => Find(Goods + "list/Viewport/Content").transform.Cast<Transform>()
+                .Any(t => t.gameObject.activeSelf && t.GetComponent<DownDIYBtn>() != null), 200), "no goods listed");
+        }
+
+        /// <summary>Clicks the wardrobe's cell and puts the loaded wardrobe down in the room.</summary>
+        private GameObject LoadWardrobe()
+        {
+            EnterCabinets("yigui");
+            program.Run("click " + Goods + "list/Viewport/Content/GD0000000502");
+            Assert.True(program.RunUntil(() => GameObject.Find("ROOT/YiGui") != null && GameObject.Find("ROOT/YiGui").transform.childCount > 0, 300), "the wardrobe was not built");
+            return GameObject.Find("ROOT/YiGui").transform.GetChild(0).gameObject;
+        }
+    }
+}
