@@ -57,20 +57,70 @@ namespace Zenrovik.Tests
             Assert.Equal("ROOT/YiGui", Path(closet.transform.parent));
             Assert.Equal("单门衣柜", closet.name);
             MeshFilter[] boards = closet.GetComponentsInChildren<MeshFilter>().Where(m => m.gameObject.layer == LyMgr.L_Board).ToArray();
-            foreach (MeshFilter m in boards) output.WriteLine(Path(m.transform) + " " + m.GetComponent<Renderer>().bounds);
             Assert.Equal(5, boards.Length);
+            // Each board stands at its own place: the sides 782 apart, the top 1982 over the bottom.
+            Vector3 at(string name) => boards.Single(m => m.name == name).GetComponent<Renderer>().bounds.center;
+            Assert.Equal(0.782f, at("右侧板").x - at("左侧板").x, 2);
+            Assert.Equal(1.982f, at("顶板").y - at("底板").y, 2);
+            Assert.Equal(0.8f, boards.Single(m => m.name == "门板").GetComponent<Renderer>().bounds.size.x, 2);
             Bounds b = boards[0].GetComponent<Renderer>().bounds;
             foreach (MeshFilter m in boards)
             {
                 b.Encapsulate(m.GetComponent<Renderer>().bounds);
             }
-            // 800 wide, 2000 high, 580 deep plus the door's 18: the sides stand apart, the door in front.
             Assert.InRange(b.size.x, 0.79f, 0.82f);
             Assert.InRange(b.size.y, 1.99f, 2.02f);
             Assert.InRange(b.size.z, 0.59f, 0.62f);
         }
 
+        [Fact]
+        public void LoadedWardrobeFollowsTheMouseUntilPutDownOnTheFloor()
+        {
+            GameObject closet = LoadWardrobe();
+            TuoDongDIY drag = closet.GetComponent<TuoDongDIY>();
+            Assert.Equal("ClosetFloor", closet.tag);
+            Vector3 at = FreeSpot(new Vector3(1f, 0, 1f), new Vector3(3f, 0, 2f));
+            Mouse(at);
+            program.Run("frames 2");
+            Assert.Equal(at.x, closet.transform.position.x, 1);
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            Assert.Equal(1, drag.ID);
+            Mouse(at + new Vector3(0.8f, 0, 0.5f));
+            program.Run("frames 2");
+            Assert.Equal(at.x, closet.transform.position.x, 1);
+            Assert.Equal(at.z, closet.transform.position.z, 1);
+            Assert.Equal(1f, closet.transform.position.y, 1);
+        }
+
         // ---- the user's steps ----
+
+        private void Mouse(Vector3 world)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(world);
+            program.Run("mouse " + p.x + " " + p.y);
+        }
+
+        /// <summary>A floor point that no panel covers on the screen.</summary>
+        private static Vector3 FreeSpot(Vector3 min, Vector3 max)
+        {
+            UnityEngine.EventSystems.EventSystem es = UnityEngine.EventSystems.EventSystem.current;
+            List<UnityEngine.EventSystems.RaycastResult> hits = new List<UnityEngine.EventSystems.RaycastResult>();
+            for (float z = min.z; z <= max.z; z += 0.1f)
+            {
+                for (float x = min.x; x <= max.x; x += 0.1f)
+                {
+                    Vector3 w = new Vector3(x, 0, z);
+                    es.RaycastAll(new UnityEngine.EventSystems.PointerEventData(es) { position = Camera.main.WorldToScreenPoint(w) }, hits);
+                    if (hits.Count == 0)
+                    {
+                        return w;
+                    }
+                }
+            }
+            throw new System.InvalidOperationException("panels cover the whole area");
+        }
 
         private static GameObject Find(string path)
         {

@@ -119,6 +119,9 @@ namespace Zenrovik.Tests
             Assert.Equal("布艺沙发", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
             Assert.True(Find(Tool.TrimEnd('/')).activeSelf);
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
+            InputField wf = Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>();
+            Console.WriteLine("DBG active " + wf.IsActive() + " type " + UIHost.Type(wf.gameObject, "1500") + " text " + wf.text + " scale " + model.transform.localScale);
+            Console.WriteLine("DBG text " + Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text + " depth " + Find("UIRoot/Canvas/UIProduct/bg/depth/InputField").GetComponent<InputField>().text + " lidi " + Find("UIRoot/Canvas/UIProduct/bg/lidi/InputField").GetComponent<InputField>().text + " jiaodu " + Find("UIRoot/Canvas/UIProduct/bg/jiaodu/InputField").GetComponent<InputField>().text + " scale " + model.transform.localScale + " slider " + Find("UIRoot/Canvas/UIProduct/bg/width/Slider").GetComponent<UnityEngine.UI.Slider>().maxValue);
             Assert.Equal(1.5f, model.transform.localScale.x, 3);
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 9000");
             Assert.Equal("2000", Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text);
@@ -207,6 +210,7 @@ namespace Zenrovik.Tests
             Click(Tool + "ShouCang");
             Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
             program.Run("toggle " + Main + "togg/toggle5 on");
+            program.Run("frames 2");
             Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
             kind.value = 1;
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));

@@ -108,17 +108,23 @@ namespace Zenrovik.Tests
             AssertCut(dw);
         }
 
-        /// <summary>The 2D menu of a selected door flips it and deletes it (the cut closes); undo brings it back on its wall.</summary>
+        /// <summary>
+        /// The 2D menu of a selected door mirrors it, then turns it half round on its wall; delete closes the
+        /// cut, and undo brings the door back.
+        /// </summary>
         [Fact]
         public void MenuFlipsAndDeletesAndUndoBringsItBack()
         {
             NewRoom();
-            DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
+            DWinfo dw = Loaded(Place("danKaiMen", 4, 1));
             DHEdge wall = dw.curAttach;
-            Click(1, 0);
+            float angle = dw.transform.parent.eulerAngles.y;
+            Click(4, 1);
             program.Run("frames 2");
             program.Run("click UIRoot/Canvas/UIMenu/bg/rotate");
             Assert.Equal(-1, dw.transform.parent.localScale.x);
+            program.Run("click UIRoot/Canvas/UIMenu/bg/rotate");
+            Assert.Equal((angle + 180) % 360, dw.transform.parent.eulerAngles.y, 1);
             program.Run("click UIRoot/Canvas/UIMenu/bg/del");
             program.Run("frames 2");
             Assert.Empty(DWManager.dwObjs);
@@ -126,7 +132,7 @@ namespace Zenrovik.Tests
             Undo();
             DWinfo back = DWManager.dwObjs.Single();
             Assert.Equal(dw.guid, back.guid);
-            Assert.Equal(1, back.transform.parent.position.x, 2);
+            Assert.Equal(1, back.transform.parent.position.z, 2);
             AssertCut(back);
         }
 
