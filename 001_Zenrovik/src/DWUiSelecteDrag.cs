@@ -170,7 +170,7 @@ public class DWUiSelecteDrag : SelecteUtil
             else
             {
                 // A half turn, as rotY records (rotation.y, a quaternion component, was added to it).
-                gameObject.transform.parent.Rotate(0, gameObject.transform.parent.rotation.y + 180, 0);
+                gameObject.transform.parent.Rotate(0, 180, 0);
                 // rotY follows the turn in degrees and may go past 360.
                 dWinfo.rotY = dWinfo.rotY + 180;
                 isJX = true;
@@ -179,7 +179,7 @@ public class DWUiSelecteDrag : SelecteUtil
         }
         else
         {
-            gameObject.transform.parent.Rotate(0, gameObject.transform.parent.rotation.y + 180, 0);
+            gameObject.transform.parent.Rotate(0, 180, 0);
             dWinfo.rotY = dWinfo.rotY + 180;
         }
         CollectCommandManager.ForwardCommand(new DWCommand(new DWCommandData(dWinfo, false, EnumList.ViewType.TwoD), Singleton<DWManager>.Instance.upState));

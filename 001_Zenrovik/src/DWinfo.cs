@@ -431,7 +431,7 @@ public class DWinfo : MonoBehaviour
 			Vector3 vector4 = (vector + vector2) / 2f;
 			Vector3 position = new Vector3(vector4.x, vector4.y - (r - arcHight), vector4.z);
 			// A temporary "center" object is parented here only to turn vector2 into local
-			// coordinates, and it is left in the scene.
+			// coordinates.
 			GameObject gameObject = new GameObject("center")
 			{
 				transform = 
@@ -441,6 +441,7 @@ public class DWinfo : MonoBehaviour
 			};
 			gameObject.transform.SetParent(base.transform);
 			Vector3 vector5 = gameObject.transform.InverseTransformPoint(vector2);
+			UnityEngine.Object.Destroy(gameObject);
 			// num2 is the full arc angle and num3 starts at the angle of the arc's end point; each
 			// step advances by num2/segNumber.
 			float num2 = Mathf.Atan(vector5.x / vector5.y) * 2f;

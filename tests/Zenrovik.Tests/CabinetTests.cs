@@ -29,8 +29,8 @@ namespace Zenrovik.Tests
         public void WardrobeMenuListsItsCategoryAndGoods()
         {
             EnterCabinets("yigui");
-            Assert.Equal("衣柜", Find(Panel + "menu/yichu/content/731/Label").GetComponent<Text>().text);
-            Assert.True(Find(Panel + "menu/yichu/content/731").GetComponent<Toggle>().isOn);
+            Assert.Equal("衣柜", Find(Panel + "left/yichu/content/731/Label").GetComponent<Text>().text);
+            Assert.True(Find(Panel + "left/yichu/content/731").GetComponent<Toggle>().isOn);
             Assert.Equal("单门衣柜", Find(Goods + "list/Viewport/Content/GD0000000502/Text").GetComponent<Text>().text);
             Assert.Equal("1/1页", Find(Goods + "page/pageItem(Clone)/page").GetComponent<Text>().text);
         }
@@ -183,8 +183,8 @@ namespace Zenrovik.Tests
         {
             EnterCabinets("yigui");
             program.Run("click " + Goods + "list/Viewport/Content/GD0000000502");
-            Assert.True(program.RunUntil(() => GameObject.Find("ROOT/YiGui") != null && GameObject.Find("ROOT/YiGui").transform.childCount > 0, 300), "the wardrobe was not built");
-            return GameObject.Find("ROOT/YiGui").transform.GetChild(0).gameObject;
+            Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null, 300), "the wardrobe was not built");
+            return DowningMoveCtr.obj;
         }
     }
 }

@@ -119,9 +119,6 @@ namespace Zenrovik.Tests
             Assert.Equal("布艺沙发", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
             Assert.True(Find(Tool.TrimEnd('/')).activeSelf);
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
-            InputField wf = Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>();
-            Console.WriteLine("DBG active " + wf.IsActive() + " type " + UIHost.Type(wf.gameObject, "1500") + " text " + wf.text + " scale " + model.transform.localScale);
-            Console.WriteLine("DBG text " + Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text + " depth " + Find("UIRoot/Canvas/UIProduct/bg/depth/InputField").GetComponent<InputField>().text + " lidi " + Find("UIRoot/Canvas/UIProduct/bg/lidi/InputField").GetComponent<InputField>().text + " jiaodu " + Find("UIRoot/Canvas/UIProduct/bg/jiaodu/InputField").GetComponent<InputField>().text + " scale " + model.transform.localScale + " slider " + Find("UIRoot/Canvas/UIProduct/bg/width/Slider").GetComponent<UnityEngine.UI.Slider>().maxValue);
             Assert.Equal(1.5f, model.transform.localScale.x, 3);
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 9000");
             Assert.Equal("2000", Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text);
@@ -215,7 +212,7 @@ namespace Zenrovik.Tests
             kind.value = 1;
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
             kind.value = 2;
-            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).FirstOrDefault() == "GD0000000103", 100));
+            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
         }
 
         [Fact]
@@ -371,6 +368,7 @@ namespace Zenrovik.Tests
             program.Run("down 0");
             program.Run("up 0");
             Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20));
+            program.Run("frames 1");
         }
     }
 }

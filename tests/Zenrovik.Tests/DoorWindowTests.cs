@@ -154,6 +154,7 @@ namespace Zenrovik.Tests
             program.Run("type UIRoot/Canvas/UIHoleAtt/bg/lidi/InputField 300");
             Assert.Equal(0.3f, hole.arcHigh, 3);
             Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
+            Assert.Null(hole.transform.Find("center"));
         }
 
         /// <summary>A door's saved entry (DWManager.SaveData, read back as RegainHouseMgr reads it) is put back in its place on the redrawn plan.</summary>
