@@ -33,6 +33,13 @@ namespace Zenrovik.Tests
             Assert.True(Find(Panel + "left/yichu/content/731").GetComponent<Toggle>().isOn);
             Assert.Equal("单门衣柜", Find(Goods + "list/Viewport/Content/GD0000000502/Text").GetComponent<Text>().text);
             Assert.Equal("1/1页", Find(Goods + "page/pageItem(Clone)/page").GetComponent<Text>().text);
+            // Close leaves the cabinet mode and empties the tabs.
+            Assert.Equal(EnumList.PayProjec.YiGui, EnumList.payProject);
+            GameObject tabs = Find(Panel + "left/yichu/content");
+            program.Run("click " + Panel + "close");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find(Canvas + "UIYiGUI"));
+            Assert.Equal(EnumList.PayProjec.NONE, EnumList.payProject);
         }
 
         [Fact]

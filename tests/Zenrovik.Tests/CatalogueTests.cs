@@ -210,6 +210,8 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
             kind.value = 1;
+            program.Run("frames 30");
+            Console.WriteLine("DBG cells " + string.Join(",", Find(Main + "panel/panel_5/list/Viewport/Content").transform.Cast<Transform>().Select(t => t.name + (t.gameObject.activeSelf ? "+" : "-"))) + " tip " + Tip() + " p5 " + Find(Main + "panel/panel_5").activeInHierarchy + " null " + (GameObject.Find("UINull") != null));
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
             kind.value = 2;
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));

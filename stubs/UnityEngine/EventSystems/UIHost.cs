@@ -36,6 +36,7 @@ namespace UnityEngine.EventSystems
             {
                 pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             }
+            bool took = pressed != null;
             d.SetPress(pressed);
             ExecuteEvents.Execute(pressed, d, ExecuteEvents.pointerUpHandler);
             if (pressed != null && pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(go))
@@ -44,7 +45,7 @@ namespace UnityEngine.EventSystems
             }
             d.SetPress(null);
             StandaloneInputModule.EnterExit(d, null);
-            return pressed != null;
+            return took;
         }
 
         /// <summary>Focuses the input field, sets its text and ends the edit (onValueChanged, onEndEdit). False when there is no InputField.</summary>
