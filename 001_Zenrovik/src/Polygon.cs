@@ -139,14 +139,12 @@ public class Polygon
     /// </summary>
     private static Vector2 Center(IList<Vector2> poly)
     {
-        // A closed loop repeats its first point at the end; that point counts once.
-        int n = poly.Count > 1 && poly[0] == poly[poly.Count - 1] ? poly.Count - 1 : poly.Count;
         Vector2 mean = Vector2.zero;
-        for (int i = 0; i < n; i++)
+        for (int i = 0; i < poly.Count; i++)
         {
             mean += poly[i];
         }
-        return n == 0 ? Vector2.zero : mean / n;
+        return poly.Count == 0 ? Vector2.zero : mean / poly.Count;
     }
 
     public static Vector2 CalcCenter(List<Vector2> poly)

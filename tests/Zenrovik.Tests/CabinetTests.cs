@@ -35,11 +35,22 @@ namespace Zenrovik.Tests
             Assert.Equal("1/1页", Find(Goods + "page/pageItem(Clone)/page").GetComponent<Text>().text);
             // Close leaves the cabinet mode and empties the tabs.
             Assert.Equal(EnumList.PayProjec.YiGui, EnumList.payProject);
-            GameObject tabs = Find(Panel + "left/yichu/content");
             program.Run("click " + Panel + "close");
             program.Run("frames 2");
             Assert.Null(GameObject.Find(Canvas + "UIYiGUI"));
             Assert.Equal(EnumList.PayProjec.NONE, EnumList.payProject);
+        }
+
+        [Fact]
+        public void AKindWithoutGoodsShowsTheEmptyNotice()
+        {
+            EnterCabinets("yigui");
+            program.Run("click " + Panel + "left/leftTwo");
+            Assert.Equal(Define.DefaultType.ZuHe, Define.defType);
+            Assert.True(program.RunUntil(() => GameObject.Find(Panel + "left/zuhe/content/751") != null, 100), "no tab of the kind");
+            Assert.True(program.RunUntil(() => GameObject.Find("UINull") != null, 100), "no empty notice");
+            Assert.Equal(Panel + "DingZhi_UI/YiGui_GoodsPanel/UINull", Path(GameObject.Find("UINull").transform));
+            Assert.Equal("暂无商品", Find("UIRoot/TopCanvas/tipsPanel/Instruction").GetComponent<Text>().text);
         }
 
         [Fact]
@@ -81,6 +92,17 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void KitchenCabinetIsListedAndBuiltUnderChuGui()
+        {
+            GameObject cabinet = Load("chugui", "GD0000000501");
+            Assert.Equal(EnumList.PayProjec.ChuGui, EnumList.payProject);
+            Assert.Equal("ROOT/ChuGui", Path(cabinet.transform.parent));
+            Assert.Equal("单门地柜", cabinet.name);
+            Assert.Equal(5, cabinet.GetComponentsInChildren<MeshFilter>().Count(m => m.gameObject.layer == LyMgr.L_Board));
+            Assert.Equal(0.36f, cabinet.transform.position.y, 2);
+        }
+
+        [Fact]
         public void LoadedWardrobeFollowsTheMouseUntilPutDownOnTheFloor()
         {
             GameObject closet = LoadWardrobe();
@@ -99,6 +121,22 @@ namespace Zenrovik.Tests
             Assert.Equal(at.x, closet.transform.position.x, 1);
             Assert.Equal(at.z, closet.transform.position.z, 1);
             Assert.Equal(1f, closet.transform.position.y, 1);
+        }
+
+        [Fact]
+        public void PanelsUndoButtonTakesThePlacedWardrobeAway()
+        {
+            GameObject closet = LoadWardrobe();
+            Mouse(FreeSpot(new Vector3(1f, 0, 1f), new Vector3(3f, 0, 2f)));
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            program.Run("click " + Panel + "DingZhi_UI/YiguiTool/chexiao");
+            program.Run("frames 2");
+            // A cabinet is not under "Model", so undoing its placement destroys it.
+            Assert.True(closet == null);
+            Assert.Equal(0, GameObject.Find("ROOT/YiGui").transform.childCount);
         }
 
         // ---- the user's steps ----
@@ -185,11 +223,16 @@ namespace Zenrovik.Tests
                 .Any(t => t.gameObject.activeSelf && t.GetComponent<DownDIYBtn>() != null), 200), "no goods listed");
         }
 
-        /// <summary>Clicks the wardrobe's cell and puts the loaded wardrobe down in the room.</summary>
+        /// <summary>Clicks the wardrobe's cell and waits until the built wardrobe follows the mouse.</summary>
         private GameObject LoadWardrobe()
         {
-            EnterCabinets("yigui");
-            program.Run("click " + Goods + "list/Viewport/Content/GD0000000502");
+            return Load("yigui", "GD0000000502");
+        }
+
+        private GameObject Load(string kind, string guid)
+        {
+            EnterCabinets(kind);
+            program.Run("click " + Goods + "list/Viewport/Content/" + guid);
             Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null, 300), "the wardrobe was not built");
             return DowningMoveCtr.obj;
         }

@@ -99,7 +99,7 @@ namespace Zenrovik.Tests
         [Fact]
         public void AGoodsWithoutModelFilePlacesNothing()
         {
-            ClearFurniture();
+            FreshPlan();
             OpenLibrary();
             program.Run("type " + Slider + "search 床头柜");
             Click(Slider + "searchBtn");
@@ -210,8 +210,6 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
             kind.value = 1;
-            program.Run("frames 30");
-            Console.WriteLine("DBG cells " + string.Join(",", Find(Main + "panel/panel_5/list/Viewport/Content").transform.Cast<Transform>().Select(t => t.name + (t.gameObject.activeSelf ? "+" : "-"))) + " tip " + Tip() + " p5 " + Find(Main + "panel/panel_5").activeInHierarchy + " null " + (GameObject.Find("UINull") != null));
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
             kind.value = 2;
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
@@ -270,11 +268,6 @@ namespace Zenrovik.Tests
                 : DownAssetController.Model.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject).ToList();
         }
 
-        private static string Path(Transform t)
-        {
-            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
-        }
-
         private static Vector2 ScreenCenter(GameObject ui)
         {
             Vector3[] c = new Vector3[4];
@@ -331,19 +324,28 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
         }
 
-        /// <summary>The display menu's "clear furniture", confirmed.</summary>
-        private void ClearFurniture()
+        /// <summary>
+        /// A fresh plan in the 2D view: the display menu's "clear scene", confirmed, then the first
+        /// template house (a 4 x 3 room from the origin).
+        /// </summary>
+        private void FreshPlan()
         {
+            program.Run("toggle " + Main + "panel/panel_0/draw off");
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            if (DrawHouseUnit.Instance.allEdges.Count > 0)
+            {
+                Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+                Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            }
             EnsureHouse();
-            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/furnitureBtn");
-            Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            program.RunUntil(() => !Cam.InAnimation, 120);
             Assert.Empty(Placed());
         }
 
         /// <summary>Searches the goods, clicks its cell and puts the model down on a free floor spot.</summary>
         private GameObject Place(string name, string guid, out Vector3 at)
         {
-            ClearFurniture();
+            FreshPlan();
             OpenLibrary();
             program.Run("type " + Slider + "search " + name);
             Click(Slider + "searchBtn");
