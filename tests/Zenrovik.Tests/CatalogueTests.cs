@@ -335,7 +335,10 @@ namespace Zenrovik.Tests
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
             {
                 Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
-                Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+                if (GameObject.Find("UICommonTips") != null)
+                {
+                    Click("UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+                }
             }
             EnsureHouse();
             program.RunUntil(() => !Cam.InAnimation, 120);
@@ -371,7 +374,7 @@ namespace Zenrovik.Tests
             Mouse(ModelSpot(model));
             program.Run("down 0");
             program.Run("up 0");
-            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20));
+            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20), "tool " + OperateTool.mouseOnTool + " gui " + ShareFunction.CursorOnGUI + " czth " + EnumList.isCZTH + " pay " + EnumList.payProject + " mask " + Camera.main.cullingMask + " layer " + model.layer + " view " + EnumList.viewMode + " state " + EnumList.m_mainState);
             program.Run("frames 1");
         }
     }
