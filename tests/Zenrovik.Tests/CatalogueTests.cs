@@ -268,13 +268,6 @@ namespace Zenrovik.Tests
                 : DownAssetController.Model.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject).ToList();
         }
 
-        private static Vector2 ScreenCenter(GameObject ui)
-        {
-            Vector3[] c = new Vector3[4];
-            ((RectTransform)ui.transform).GetWorldCorners(c);
-            return RectTransformUtility.WorldToScreenPoint(ui.GetComponentInParent<Canvas>().worldCamera, (c[0] + c[2]) / 2);
-        }
-
         /// <summary>A point of the area that no panel covers on the screen.</summary>
         private static Vector3 FreeSpot(Vector3 min, Vector3 max, Func<Vector3, bool> also = null)
         {
@@ -374,7 +367,7 @@ namespace Zenrovik.Tests
             Mouse(ModelSpot(model));
             program.Run("down 0");
             program.Run("up 0");
-            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20), "tool " + OperateTool.mouseOnTool + " gui " + ShareFunction.CursorOnGUI + " czth " + EnumList.isCZTH + " pay " + EnumList.payProject + " mask " + Camera.main.cullingMask + " layer " + model.layer + " view " + EnumList.viewMode + " state " + EnumList.m_mainState);
+            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20), "mode " + EnumList.payProject);
             program.Run("frames 1");
         }
     }
