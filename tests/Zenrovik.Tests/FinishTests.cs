@@ -1,3 +1,4 @@
+using IDisposable = System.IDisposable;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +11,7 @@ namespace Zenrovik.Tests
     /// their undo.
     /// </summary>
     [Collection("Program")]
-    public class FinishTests
+    public class FinishTests : IDisposable
     {
         private const string Canvas = "UIRoot/Canvas/";
         private const string Floor = "0Room0_Floor";
@@ -20,6 +21,15 @@ namespace Zenrovik.Tests
         public FinishTests(ProgramFixture program)
         {
             this.program = program;
+        }
+
+        /// <summary>Leaves hard-decoration mode through the panel's close button, as a user does.</summary>
+        public void Dispose()
+        {
+            if (GameObject.Find(Canvas + "UIHardFitting") != null)
+            {
+                program.Run("click " + Canvas + "UIHardFitting/close");
+            }
         }
 
         /// <summary>A fresh plan with one 4 x 3 m room, drawn through DrawHouseUnit as its callers do.</summary>
