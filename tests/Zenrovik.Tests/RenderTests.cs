@@ -169,10 +169,11 @@ namespace Zenrovik.Tests
         {
             string exe = Path.Combine(Application.dataPath, "sj.exe");
             File.Move(exe, exe + ".off");
+            Transform item = null;
             try
             {
                 OpenRenderPanel();
-                Transform item = StartRender();
+                item = StartRender();
                 program.Run("frames 10");
                 Assert.False(BocsCyclesServer.CyclesIsRunning());
                 Assert.Equal("0%", item.Find("Image/Ratio").GetComponent<Text>().text);
@@ -182,6 +183,12 @@ namespace Zenrovik.Tests
             finally
             {
                 File.Move(exe + ".off", exe);
+                // A renderer of another process makes this one run on: stopped here, not by a later test.
+                if (item != null)
+                {
+                    UnityEngine.EventSystems.UIHost.Click(item.Find("Image/StopRendBut").gameObject);
+                    program.RunUntil(() => !Cam.InAnimation, 120);
+                }
             }
         }
 
@@ -286,11 +293,13 @@ namespace Zenrovik.Tests
             return false;
         }
 
-        /// <summary>A click on a list item (its name, a URL, can't be written as a path).</summary>
+        /// <summary>A click on a list item (its name, a URL, can't be written as a path); a stop
+        /// turns the view to 3D, whose camera switch is let finish so no later test inherits it.</summary>
         private void Click(Transform t)
         {
             Assert.True(UnityEngine.EventSystems.UIHost.Click(t.gameObject));
             program.Run("frames 2");
+            program.RunUntil(() => !Cam.InAnimation, 120);
         }
     }
 }
