@@ -57,12 +57,6 @@ namespace Loxodon.Framework.Binding
     {
         private readonly List<BindingDescription> descriptions = new List<BindingDescription>();
 
-        /// <summary>The bindings written so far.</summary>
-        public IList<BindingDescription> Descriptions
-        {
-            get { return descriptions; }
-        }
-
         public BindingBuilder<TTarget, TSource> Bind<TTarget>(TTarget target) where TTarget : class
         {
             BindingDescription d = new BindingDescription { Target = target };

@@ -62,11 +62,6 @@ namespace UnityEngine
             get { return "1.0.0"; }
         }
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         /// <summary>True once Quit was called; the host ends its loop.</summary>
         internal static bool isQuitting;
 

@@ -311,11 +311,6 @@ namespace UnityEngine
             return TransformDirection(new Vector3(x, y, z));
         }
 
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public Vector3 TransformVector(Vector3 v)
         {
             return localToWorldMatrix.MultiplyVector(v);
@@ -394,13 +389,6 @@ namespace UnityEngine
             {
                 rotation = Quaternion.AngleAxis(angle, axis) * rotation;
             }
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target)

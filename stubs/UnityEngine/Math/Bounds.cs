@@ -76,8 +76,6 @@ namespace UnityEngine
         /// <summary>Nearest point of the box to the given point.</summary>
         public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
 
-        public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
         public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         /// <summary>Slab test; distance is where the ray enters the box (negative when it starts inside).</summary>

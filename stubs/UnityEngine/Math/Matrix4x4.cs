@@ -87,8 +87,6 @@ namespace UnityEngine
 
         public Matrix4x4 transpose => Transpose(this);
 
-        public float determinant => Determinant(this);
-
         public bool isIdentity => this == identity;
 
         /// <summary>Scale taken as the length of each of the first three columns.</summary>
@@ -110,25 +108,12 @@ namespace UnityEngine
 
         public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
 
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
         public void SetRow(int index, Vector4 row)
         {
             this[index, 0] = row.x;
             this[index, 1] = row.y;
             this[index, 2] = row.z;
             this[index, 3] = row.w;
-        }
-
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            this = TRS(pos, q, s);
         }
 
         /// <summary>Transforms a point, with the projective divide.</summary>

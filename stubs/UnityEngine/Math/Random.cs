@@ -25,16 +25,6 @@ namespace UnityEngine
             return maxExclusive > minInclusive ? s_Rng.Next(minInclusive, maxExclusive) : minInclusive;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = s_Rng.NextDouble() * Math.PI * 2;
-                float r = (float)Math.Sqrt(s_Rng.NextDouble());
-                return new Vector2((float)Math.Cos(angle) * r, (float)Math.Sin(angle) * r);
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get
@@ -46,6 +36,5 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(s_Rng.NextDouble(), 1.0 / 3.0);
     }
 }

@@ -137,11 +137,6 @@ namespace UnityEngine
 
         public bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
 
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
-
         public static bool operator ==(Rect a, Rect b) => a.Equals(b);
         public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 

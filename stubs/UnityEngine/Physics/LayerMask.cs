@@ -45,18 +45,5 @@ namespace UnityEngine
             return System.Array.IndexOf(names, layerName);
         }
 
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                {
-                    m |= 1 << l;
-                }
-            }
-            return m;
-        }
     }
 }

@@ -174,10 +174,6 @@ namespace UnityEngine
             box = new Bounds();
         }
 
-        public void MarkDynamic()
-        {
-        }
-
         public void Optimize()
         {
         }
