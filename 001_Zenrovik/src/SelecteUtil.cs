@@ -34,11 +34,12 @@ public abstract class SelecteUtil : MonoBehaviour
     }
 
     /// <summary>
-    /// On a left click outside the UI, unselects everything except the object under the pointer.
+    /// On a left click outside the UI and off the gizmo, unselects everything except the object
+    /// under the pointer.
     /// </summary>
     public static void UnSelectCheck()
     {
-        if (ShareFunction.CursorOnGUI || selectedObjs.Count == 0)
+        if (ShareFunction.CursorOnGUI || OperateTool.mouseOnTool || selectedObjs.Count == 0)
         {
             return;
         }

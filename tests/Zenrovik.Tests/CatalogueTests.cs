@@ -151,6 +151,30 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void TheGizmoTurnsAndLiftsAGoodAndAnotherIsSelectedAfter()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            GameObject other = Place("双人床", "GD0000000103", out at, model);
+            Select(model);
+            // The turning knob is dragged round the model: the model then faces the pointer.
+            Vector3 c = model.transform.position;
+            Vector3 to = FreeSpot(c - new Vector3(1.5f, 0, 1.5f), c + new Vector3(1.5f, 0, 1.5f), p => Vector3.Distance(p, c) > 1f);
+            Drag(GameObject.Find("GameTool/R").transform.position, to);
+            Assert.True(Vector3.Angle(model.transform.forward, to - c) < 5.5f, model.transform.eulerAngles + " " + (to - c));
+            // In 3D, the good still selected, the lifting knob is dragged up the screen.
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            program.RunUntil(() => !Cam.InAnimation, 200);
+            Vector3 y = GameObject.Find("GameTool/target/Y").transform.position;
+            Drag(y, y + Camera.main.transform.up);
+            Assert.Equal(Camera.main.transform.up.y, model.transform.position.y, 1);
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation, 200);
+            Select(other);
+            Assert.Equal("双人床", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
+        }
+
+        [Fact]
         public void UndoOfAPlacementTakesTheModelAwayAndRedoBringsItBack()
         {
             Vector3 at;
@@ -190,11 +214,7 @@ namespace Zenrovik.Tests
             GameObject model = Place("布艺沙发", "GD0000000101", out at);
             Vector3 grip = ModelSpot(model);
             Vector3 to = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => Vector3.Distance(p, grip) > 1f);
-            Mouse(grip);
-            program.Run("down 0");
-            Mouse((grip + to) / 2);
-            Mouse(to);
-            program.Run("up 0");
+            Drag(grip, to);
             Vector3 moved = model.transform.position - at;
             Assert.True(Vector3.Distance(new Vector3(moved.x, 0, moved.z), new Vector3(to.x - grip.x, 0, to.z - grip.z)) < 0.1f, model.transform.position + " " + at);
         }
@@ -338,10 +358,16 @@ namespace Zenrovik.Tests
             Assert.Empty(Placed());
         }
 
-        /// <summary>Searches the goods, clicks its cell and puts the model down on a free floor spot.</summary>
-        private GameObject Place(string name, string guid, out Vector3 at)
+        /// <summary>
+        /// Searches the goods, clicks its cell and puts the model down on a free floor spot: in a
+        /// fresh plan, or away from the model besides.
+        /// </summary>
+        private GameObject Place(string name, string guid, out Vector3 at, GameObject besides = null)
         {
-            FreshPlan();
+            if (besides == null)
+            {
+                FreshPlan();
+            }
             OpenLibrary();
             program.Run("type " + Slider + "search " + name);
             Click(Slider + "searchBtn");
@@ -349,7 +375,7 @@ namespace Zenrovik.Tests
             Click(Slider + "list/Viewport/Content/" + guid);
             Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
             GameObject model = DowningMoveCtr.obj;
-            at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f));
+            at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => besides == null || Vector3.Distance(p, besides.transform.position) > 2f);
             Mouse(at);
             program.Run("frames 2");
             program.Run("down 0");
@@ -360,6 +386,17 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Assert.False(DowningMoveCtr.follow);
             return model;
+        }
+
+        /// <summary>Presses the mouse at one point, drags it to another and lets go.</summary>
+        private void Drag(Vector3 from, Vector3 to)
+        {
+            Mouse(from);
+            program.Run("frames 2");
+            program.Run("down 0");
+            Mouse((from + to) / 2);
+            Mouse(to);
+            program.Run("up 0");
         }
 
         private void Select(GameObject model)
