@@ -130,7 +130,10 @@ public class DownAssetController : Singleton<DownAssetController>
         }
         BaseInitGood init = restore is DWRegainInfo ? new InitDWModel() : new BaseInitGood();
         init.layerType = ReadJSON.Check_Json(json["data"], "layer") ?? init.layerType;
-        GameObject pBar = place && restore == null ? init.PBarControl(json) : null;
+        // After 替换 the picked goods replaces the selected model instead of following the mouse.
+        GameObject replaced = place && restore == null && FunctionInterFace.modelTiHuan == FunctionInterFace.ModelTiHuan.open
+            ? OverrideModelToolPlaneController.instance.pTool?.current : null;
+        GameObject pBar = place && restore == null && replaced == null ? init.PBarControl(json) : null;
 
         ModelFile file = new ModelFile();
         if (pBar != null)
@@ -152,7 +155,11 @@ public class DownAssetController : Singleton<DownAssetController>
             }
             yield break;
         }
-        if (restore != null || !place)
+        if (replaced != null)
+        {
+            yield return Replace(init, file.root, json, replaced);
+        }
+        else if (restore != null || !place)
         {
             yield return init.RestoreModel(file.root, json, restore);
         }
@@ -160,6 +167,31 @@ public class DownAssetController : Singleton<DownAssetController>
         {
             yield return init.InitCreateSuccess(file.root, json);
         }
+    }
+
+    /// <summary>
+    /// Sets up the loaded model where the replaced one stands, at its angle, counts it for the
+    /// goods list, deletes the replaced one and closes the replace state.
+    /// </summary>
+    private static IEnumerator Replace(BaseInitGood init, GameObject root, JsonData json, GameObject replaced)
+    {
+        FunctionInterFace.modelTiHuan = FunctionInterFace.ModelTiHuan.close;
+        yield return init.RestoreModel(root, json, null);
+        Transform placed = root.transform.parent;
+        placed.position = replaced.transform.position;
+        placed.eulerAngles = replaced.transform.eulerAngles;
+        string id = json["data"]["id"].ToString();
+        if (BuildAsset.excelIDs.Contains(id))
+        {
+            BuildAsset.countDic[id]++;
+        }
+        else
+        {
+            BuildAsset.excelIDs.Add(id);
+            BuildAsset.excelNames.Add(json["data"]["name"].ToString());
+            BuildAsset.countDic[id] = 1;
+        }
+        replaced.GetComponent<ModelSelect>().ReDelete();
     }
 
     private IEnumerator DownGoods(List<GoodData> goods)

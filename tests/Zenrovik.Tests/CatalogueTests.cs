@@ -175,6 +175,27 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void ReplaceLoadsThePickedGoodWhereTheSelectedOneStands()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            Click(Tool + "XuanZhuan");
+            Vector3 stood = model.transform.position;
+            Click(Tool + "TiHuanModel");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000106"), 100), string.Join(",", Cells(Slider)));
+            Click(Slider + "list/Viewport/Content/GD0000000106");
+            Assert.True(program.RunUntil(() => Placed().Any(m => m.name.EndsWith("&106")), 300));
+            program.Run("frames 5");
+            GameObject put = Placed().Single();
+            Assert.EndsWith("&106", put.name);
+            Assert.True(Vector3.Distance(stood, put.transform.position) < 0.01f, put.transform.position + " " + stood);
+            Assert.Equal(90f, put.transform.eulerAngles.y, 1);
+            Assert.False(DowningMoveCtr.follow);
+            Assert.Equal(FunctionInterFace.ModelTiHuan.close, FunctionInterFace.modelTiHuan);
+        }
+
+        [Fact]
         public void UndoOfAPlacementTakesTheModelAwayAndRedoBringsItBack()
         {
             Vector3 at;
