@@ -118,9 +118,31 @@ public class TuoDongQiangMian : ModelSelect
         }
     }
 
+    /// <summary>
+    /// The wall under the cursor. In the plan view the ray meets a wall's top (its 2D object,
+    /// EdgeUnit): the hit is moved to the face on the cursor's side of the wall, half the wall
+    /// high, with that face's normal.
+    /// </summary>
     private bool WallHit(out RaycastHit hit)
     {
-        return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, 1 << LyMgr.L_WallLayer);
+        if (!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, 1 << LyMgr.L_WallLayer))
+        {
+            return false;
+        }
+        EdgeUnit unit = hit.collider.GetComponent<EdgeUnit>();
+        if (unit != null && unit.e != null)
+        {
+            Vector2 p1 = new Vector2(unit.e.p1.x, unit.e.p1.y);
+            Vector2 n = unit.e.normal.normalized;
+            Vector2 p = new Vector2(hit.point.x, hit.point.z);
+            // Distance of the cursor from the wall's middle line, signed by the side it is on.
+            float d = Vector2.Dot(p - p1, n);
+            Vector2 face = p + n * ((d < 0 ? -1 : 1) * unit.e.width / 2f - d);
+            n *= d < 0 ? -1 : 1;
+            hit.point = new Vector3(face.x, unit.e.height / 2f, face.y);
+            hit.normal = new Vector3(n.x, 0, n.y);
+        }
+        return true;
     }
 
     /// <summary>

@@ -196,6 +196,32 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void APictureHangsOnTheWallUnderThePointerInThePlan()
+        {
+            FreshPlan();
+            OpenLibrary();
+            program.Run("type " + Slider + "search 装饰画");
+            Click(Slider + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000105"), 100));
+            Click(Slider + "list/Viewport/Content/GD0000000105");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            GameObject picture = DowningMoveCtr.obj;
+            // The pointer is on the top wall's room half (the wall, 0.24 thick, runs along z 3).
+            Vector3 wall = FreeSpot(new Vector3(1f, 0, 2.95f), new Vector3(3f, 0, 2.95f));
+            Mouse(wall);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            BoxCollider box = picture.GetComponent<BoxCollider>();
+            Assert.Equal(0f, picture.transform.eulerAngles.y, 1);
+            Assert.Equal(2.88f, picture.transform.position.z + (box.center.z + box.size.z / 2f) * picture.transform.localScale.z, 2);
+            Assert.Equal(wall.x, picture.transform.position.x, 2);
+            Assert.True(picture.transform.position.y > 0, picture.transform.position.ToString());
+            Select(picture);
+            Assert.Equal("装饰画", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
+        }
+
+        [Fact]
         public void UndoOfAPlacementTakesTheModelAwayAndRedoBringsItBack()
         {
             Vector3 at;
