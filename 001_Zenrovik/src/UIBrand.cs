@@ -79,6 +79,8 @@ public class UIBrand : MonoBehaviour
         {
             return;
         }
+        // The brands whose name holds the text, in the brand category now shown, as the pager asks.
+        SystemEvt.StartCoroutineAction(FunctionInterFace.RefreshBrandList(1, text, CommData.curSpecies));
     }
 
     void OnInitItem(GameObject go, int dataIndex)

@@ -85,6 +85,19 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void BrandSearchListsTheBrandsWhoseNameHoldsTheText()
+        {
+            EnsureHouse();
+            program.Run("toggle " + Main + "togg/toggle4 off");
+            program.Run("toggle " + Main + "togg/toggle4 on");
+            string list = Main + "panel/panel_4/";
+            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "1", "2" }), 100), string.Join(",", Cells(list, false)));
+            program.Run("type " + list + "search 木语");
+            Click(list + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "2" }), 100), string.Join(",", Cells(list, false)));
+        }
+
+        [Fact]
         public void PlacingAGoodsPutsItsModelOnTheFloorWhereClicked()
         {
             Vector3 at;
