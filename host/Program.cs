@@ -128,22 +128,51 @@ namespace Host
         public static void Run(string line)
         {
             string[] w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            // A path is the rest of the line (it may hold spaces); toggle, slider and wait end with a value.
+            string rest = line.Trim().Length > w[0].Length ? line.Trim().Substring(w[0].Length).Trim() : "";
+            int cut = rest.LastIndexOf(' ');
+            string head = cut < 0 ? rest : rest.Substring(0, cut);
+            string last = cut < 0 ? "" : rest.Substring(cut + 1);
             switch (w[0])
             {
                 case "frames":
                     EngineHost.RunFrames(int.Parse(w[1]));
                     break;
                 case "click":
-                    Console.WriteLine(UIHost.Click(Find(w[1])) ? "clicked " + w[1] : "no click handler on " + w[1]);
+                    GameObject target = Find(rest);
+                    Selectable selectable = target.GetComponent<Selectable>();
+                    if (!target.activeInHierarchy || (selectable != null && !selectable.IsInteractable()))
+                    {
+                        Console.WriteLine("can't click " + rest + ": " + (target.activeInHierarchy ? "not interactable" : "inactive"));
+                        break;
+                    }
+                    Console.WriteLine(UIHost.Click(target) ? "clicked " + rest : "no click handler on " + rest);
                     EngineHost.RunFrames(1);
                     break;
                 case "type":
-                    UIHost.Type(Find(w[1]), w.Length > 2 ? w[2] : "");
+                    InputField field = Find(w[1]).GetComponent<InputField>();
+                    if (field == null || !field.IsActive() || !field.IsInteractable())
+                    {
+                        Console.WriteLine("can't type into " + w[1] + ": " + (field == null ? "no InputField" : field.IsActive() ? "locked" : "inactive"));
+                        break;
+                    }
+                    UIHost.Type(field.gameObject, w.Length > 2 ? w[2] : "");
                     EngineHost.RunFrames(1);
                     break;
                 case "toggle":
-                    Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on";
+                    Find(head).GetComponent<Toggle>().isOn = last == "on";
                     EngineHost.RunFrames(1);
+                    break;
+                case "slider":
+                    Find(head).GetComponent<Slider>().value = float.Parse(last, System.Globalization.CultureInfo.InvariantCulture);
+                    EngineHost.RunFrames(1);
+                    break;
+                case "file":
+                    // The answer of the next file dialog; with no path the dialog is cancelled.
+                    SFB.StandaloneFileBrowser.SetNextPath(rest);
+                    break;
+                case "wait":
+                    Console.WriteLine(Wait(float.TryParse(last, out float seconds) ? head : rest, seconds > 0 ? seconds : 10f) ? "ready " + rest : "timed out: " + rest);
                     break;
                 case "mouse":
                     EngineHost.SetMousePosition(float.Parse(w[1]), float.Parse(w[2]));
@@ -170,9 +199,9 @@ namespace Host
                     EngineHost.RunFrames(1);
                     break;
                 case "dump":
-                    if (w.Length > 1)
+                    if (rest.Length > 0)
                     {
-                        Dump(Find(w[1]).transform, 0);
+                        Dump(Find(rest).transform, 0);
                     }
                     else
                     {
@@ -191,22 +220,65 @@ namespace Host
             }
         }
 
+        /// <summary>Runs frames until the object at PATH exists and is active, or the seconds (wall-clock) run out.</summary>
+        private static bool Wait(string path, float seconds)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (true)
+            {
+                GameObject go = TryFind(path);
+                if (go != null && go.activeInHierarchy)
+                {
+                    return true;
+                }
+                if (watch.Elapsed.TotalSeconds > seconds)
+                {
+                    return false;
+                }
+                EngineHost.RunFrames(1);
+            }
+        }
+
         private static KeyCode Key(string name)
         {
             return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
         }
 
-        /// <summary>The object at a scene path (root name, then the path below it), active or not.</summary>
+        /// <summary>
+        /// The object at a scene path (root name, then the names below it), active or not; a segment
+        /// "#N" is the N-th child (from 0), for names holding "/" or siblings of one name.
+        /// </summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == parts[0]);
-            Transform t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-            if (t == null)
+            GameObject go = TryFind(path);
+            if (go == null)
             {
                 throw new ArgumentException("no object at " + path);
             }
-            return t.gameObject;
+            return go;
+        }
+
+        private static GameObject TryFind(string path)
+        {
+            string[] parts = path.Split('/');
+            GameObject root = SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == parts[0]);
+            Transform t = root == null ? null : root.transform;
+            for (int i = 1; i < parts.Length && t != null; i++)
+            {
+                string part = parts[i];
+                if (part.StartsWith("#") && int.TryParse(part.Substring(1), out int n))
+                {
+                    t = n < t.childCount ? t.GetChild(n) : null;
+                    continue;
+                }
+                Transform next = null;
+                for (int c = 0; c < t.childCount && next == null; c++)
+                {
+                    next = t.GetChild(c).name == part ? t.GetChild(c) : null;
+                }
+                t = next;
+            }
+            return t == null ? null : t.gameObject;
         }
 
         private static void Dump(Transform t, int depth)
@@ -215,10 +287,38 @@ namespace Host
             string line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)")
                 + " [" + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"
                 + " pos " + t.position;
+            if (t.localRotation != Quaternion.identity)
+            {
+                line += " rot " + t.eulerAngles;
+            }
+            if (t.localScale != Vector3.one)
+            {
+                line += " scale " + t.localScale;
+            }
+            Camera cam = go.GetComponent<Camera>();
+            if (cam != null)
+            {
+                line += cam.orthographic ? " ortho " + cam.orthographicSize : " fov " + cam.fieldOfView;
+            }
             MeshFilter mf = go.GetComponent<MeshFilter>();
             if (mf != null && mf.sharedMesh != null)
             {
-                line += " mesh " + mf.sharedMesh.vertexCount + "v " + mf.sharedMesh.triangles.Length / 3 + "t";
+                line += " mesh " + mf.sharedMesh.vertexCount + "v " + mf.sharedMesh.triangles.Length / 3 + "t size " + mf.sharedMesh.bounds.size;
+            }
+            InputField field = go.GetComponent<InputField>();
+            if (field != null)
+            {
+                line += " input \"" + field.text + "\"";
+            }
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+            {
+                line += toggle.isOn ? " on" : " off";
+            }
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null)
+            {
+                line += " value " + slider.value;
             }
             Text text = go.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text))

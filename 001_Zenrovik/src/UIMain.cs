@@ -66,6 +66,8 @@ public class UIMain : UIBase
     public Toggle[] Togg1;
     public Toggle openToggle;
     public Transform panelTrans;
+    /// <summary>主菜单按钮（衣柜、橱柜、硬装），由 ToolController.GetBtn 绑定</summary>
+    public GameObject[] menuBtns;
     public static Transform share_panelTrans;
     public GameObject modelObj;
     public GameObject combinationObj;
@@ -167,6 +169,10 @@ public class UIMain : UIBase
         combinationGrid = combinationObj.GetComponent<GridLayoutGroup>();
 
         DrawToggle.onValueChanged.AddListener(DrawHouse);
+        foreach (GameObject btn in menuBtns)
+        {
+            ToolController.GetBtn(btn);
+        }
     }
 
     void DrawHouse(bool isOn)

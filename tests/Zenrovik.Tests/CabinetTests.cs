@@ -198,18 +198,10 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
         }
 
-        /// <summary>The main menu's cabinet button as ToolController.GetBtn wires it (no view holds that menu), clicked.</summary>
+        /// <summary>The main menu's cabinet button, clicked.</summary>
         private void ClickMenu(string name)
         {
-            GameObject menu = new GameObject("cabinetMenu", typeof(RectTransform));
-            menu.transform.SetParent(GameObject.Find("UIRoot/Canvas").transform, false);
-            GameObject list = new GameObject("list", typeof(RectTransform));
-            list.transform.SetParent(menu.transform, false);
-            GameObject button = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(Button));
-            button.transform.SetParent(list.transform, false);
-            ToolController.GetBtn(button);
-            program.Run("click " + Canvas + "cabinetMenu/list/" + name);
-            Object.DestroyImmediate(menu);
+            program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/" + name);
             program.Run("frames 2");
         }
 

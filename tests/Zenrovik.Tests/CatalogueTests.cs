@@ -243,7 +243,7 @@ namespace Zenrovik.Tests
 
         private void Click(string path)
         {
-            program.Run("click " + path);
+            program.Click(path);
             program.Run("frames 2");
         }
 

@@ -51,7 +51,7 @@ namespace Zenrovik.Tests
         {
             NewRoom(4, 3);
             SFB.StandaloneFileBrowser.SetNextPath(null);
-            program.Run("click " + Tool + "exportCad");
+            program.Click(Tool + "exportCad");
             program.Run("frames 1");
             Assert.Empty(Directory.GetFiles(dir));
 
@@ -166,7 +166,7 @@ namespace Zenrovik.Tests
             string path = Path.Combine(dir, "old.xlsx");
             File.WriteAllText(path, "not a workbook");
             SFB.StandaloneFileBrowser.SetNextPath(path);
-            program.Run("click " + Tool + "exportExcel");
+            program.Click(Tool + "exportExcel");
             using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
             {
                 Assert.Equal("报价清单", package.Workbook.Worksheets["sheet1"].Cells[1, 2].Value);
@@ -174,7 +174,7 @@ namespace Zenrovik.Tests
             }
             byte[] written = File.ReadAllBytes(path);
             SFB.StandaloneFileBrowser.SetNextPath(null);
-            program.Run("click " + Tool + "exportExcel");
+            program.Click(Tool + "exportExcel");
             Assert.Equal(written, File.ReadAllBytes(path));
         }
 
@@ -262,7 +262,7 @@ namespace Zenrovik.Tests
         {
             string path = Path.Combine(dir, file);
             SFB.StandaloneFileBrowser.SetNextPath(path);
-            program.Run("click " + button);
+            program.Click(button);
             program.Run("frames 1");
             Assert.True(File.Exists(path), "nothing written to " + path);
             return path;

@@ -50,8 +50,7 @@ namespace Zenrovik.Tests
         }
 
         /// <summary>
-        /// The hard-decoration menu button as ToolController.GetBtn wires it (no view holds the
-        /// menu yet), clicked; then the panel's finishes catalogue.
+        /// The main menu's hard-decoration button, clicked; then the panel's finishes catalogue.
         /// </summary>
         private void EnterHardDecoration()
         {
@@ -59,15 +58,7 @@ namespace Zenrovik.Tests
             {
                 program.Run("click " + Canvas + "UIHardFitting/close");
             }
-            GameObject menu = new GameObject("finishMenu", typeof(RectTransform));
-            menu.transform.SetParent(GameObject.Find("UIRoot/Canvas").transform, false);
-            GameObject list = new GameObject("list", typeof(RectTransform));
-            list.transform.SetParent(menu.transform, false);
-            GameObject button = new GameObject("YingZhuang", typeof(RectTransform), typeof(Image), typeof(Button));
-            button.transform.SetParent(list.transform, false);
-            ToolController.GetBtn(button);
-            program.Run("click " + Canvas + "finishMenu/list/YingZhuang");
-            Object.DestroyImmediate(menu);
+            program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/YingZhuang");
             program.Run("click " + Canvas + "UIHardFitting/button1");
             Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null, 200), "the tile is not listed");
         }

@@ -82,6 +82,29 @@ namespace Zenrovik.Tests
             Host.Program.Run(command);
         }
 
+        /// <summary>Moves the mouse to the middle of the UI object at PATH, coming from the screen's corner, as a user points at what is shown there.</summary>
+        public void Hover(string path)
+        {
+            RectTransform rt = (RectTransform)Host.Program.Find(path).transform;
+            Canvas canvas = rt.GetComponentInParent<Canvas>();
+            Vector3[] corners = new Vector3[4];
+            rt.GetWorldCorners(corners);
+            Run("mouse 0 0");
+            Vector2 middle = RectTransformUtility.WorldToScreenPoint(canvas == null ? null : canvas.worldCamera, (corners[0] + corners[2]) / 2f);
+            Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", middle.x, middle.y));
+        }
+
+        /// <summary>A click on PATH; an item of a menu that shows on hover ("…/Pnl/…") is reached by pointing at its button first.</summary>
+        public void Click(string path)
+        {
+            int pnl = path.IndexOf("/Pnl/");
+            if (pnl > 0)
+            {
+                Hover(path.Substring(0, pnl));
+            }
+            Run("click " + path);
+        }
+
         /// <summary>Runs frames until the condition holds (true) or the count is spent (false).</summary>
         public bool RunUntil(Func<bool> condition, int frames)
         {

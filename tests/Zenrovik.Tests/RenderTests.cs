@@ -31,7 +31,7 @@ namespace Zenrovik.Tests
             {
                 Draw(w, d);
             }
-            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+            program.Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
             program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             Draw(w, d);
         }

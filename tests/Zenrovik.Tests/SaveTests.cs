@@ -166,16 +166,16 @@ namespace Zenrovik.Tests
         public void ClearingTheSceneAsksFirstAndEmptiesThePlan()
         {
             NewPlan();
-            program.Run("click " + Frame + "cleans/Pnl/canvasBtn");
+            program.Click(Frame + "cleans/Pnl/canvasBtn");
             Assert.Contains("当前场景为空", Tip());
             Assert.Null(GameObject.Find("UICommonTips"));
 
             Room(4, 3);
             PlaneUIMgr.BaseInfo.planeName = "清空";
-            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Click(Frame + "file/Pnl/newBuild");
             program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn0");
             Assert.Equal(4, DrawHouseUnit.Instance.allEdges.Count);
-            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Click(Frame + "file/Pnl/newBuild");
             program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             program.Run("frames 2");
             Assert.True(Clean.AliveHouse());
@@ -222,7 +222,7 @@ namespace Zenrovik.Tests
             {
                 Room(4, 3);
             }
-            program.Run("click " + Frame + "file/Pnl/newBuild");
+            program.Click(Frame + "file/Pnl/newBuild");
             program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             program.RunUntil(() => !Cam.InAnimation, 120);
             Assert.True(Clean.AliveHouse());
