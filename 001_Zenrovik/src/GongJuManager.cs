@@ -69,7 +69,7 @@ public class GongJuManager : MonoBehaviour
     private void OnClickExportDrawings()
     {
         Singleton<DWManager>.Instance.UI_Visible(true);
-        UICeramicTilePlansData m_data = new UICeramicTilePlansData(OrderMgr.CreatTopCADPic(0));
+        UICeramicTilePlansData m_data = new UICeramicTilePlansData(TuZhi.CreatTopCADPic());
         CommInter.OnOpenWindow(EnumList.PanelName.UITuZhi, m_data);
     }
 

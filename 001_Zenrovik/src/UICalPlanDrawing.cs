@@ -169,6 +169,9 @@ public class UICalPlanDrawing : UIBase
             cad.entityObj.Clear();
             cad.YZExport();
         }
+        // The title rows belong to this drawing only: a plan exported later gets none of them.
+        CADExport.cadlIDs.Clear();
+        CADExport.cadNames.Clear();
     }
 
     private static void AddEdges(CADExport cad, List<Vector2> points)

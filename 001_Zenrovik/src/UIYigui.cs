@@ -190,7 +190,7 @@ public class UIYiGUI : UIBase
 
     private void OnClickExportDrawings()
     {
-        UICeramicTilePlansData data = new UICeramicTilePlansData(OrderMgr.CreatTopCADPic(0));
+        UICeramicTilePlansData data = new UICeramicTilePlansData(TuZhi.CreatTopCADPic());
         CommInter.OnOpenWindow(EnumList.PanelName.UITuZhi, data, true);
     }
 

@@ -16,6 +16,7 @@ namespace Zenrovik.Tests
     {
         private const string Tool = "UIRoot/Canvas/UIComm/GongJu/tool/Pnl/";
         private const string Window = "UIRoot/TopCanvas/UICalPlanDrawing/bg/";
+        private const string TuZhiWindow = "UIRoot/Canvas/UITuZhi/bg/";
         private const string Bar = "UIRoot/Canvas/UIComm/FloorTile/m_top/";
         private const string Huxing = "UIRoot/Canvas/UIMain/bg/panel/panel_0/";
         private readonly ProgramFixture program;
@@ -50,7 +51,7 @@ namespace Zenrovik.Tests
         public void CancelledCadExportLeavesNothingBehind()
         {
             NewRoom(4, 3);
-            SFB.StandaloneFileBrowser.SetNextPath(null);
+            program.Run("file");
             program.Click(Tool + "exportCad");
             program.Run("frames 1");
             Assert.Empty(Directory.GetFiles(dir));
@@ -58,6 +59,35 @@ namespace Zenrovik.Tests
             List<Entity> lines = Entities(Export(Tool + "exportCad", "again.dxf")).Where(e => e.Type == "LINE").ToList();
             Assert.Equal(9, lines.Count);
             AssertFrame(lines);
+        }
+
+        /// <summary>
+        /// Job: the plan picture window (导出图纸) shows each plan's area and its save button writes the plan's
+        /// picture where the dialog says; a plan DXF exported after a construction drawing holds no title of it.
+        /// </summary>
+        [Fact]
+        public void PlanPictureWindowSavesThePictureOfEachPlan()
+        {
+            foreach (int w in new[] { 4, 6 })
+            {
+                NewRoom(w, 3);
+                program.Click(Tool + "exportDrawings");
+                Assert.True(program.RunUntil(() => GameObject.Find("UITuZhi") != null, 100), "the plan picture window did not open");
+                Assert.Null(GameObject.Find("UITitle"));
+                float inner = (w - DHConfig.wallWidth) * (3 - DHConfig.wallWidth);
+                Assert.Equal(inner, float.Parse(GameObject.Find(TuZhiWindow + "area").GetComponent<UnityEngine.UI.InputField>().text, CultureInfo.InvariantCulture), 1);
+                string path = Path.Combine(dir, "plan" + w + ".png");
+                program.Run("file " + path);
+                program.Run("click " + TuZhiWindow + "wholeHouse");
+                program.Run("frames 2");
+                Assert.True(File.Exists(path), "no picture written");
+                program.Run("click " + TuZhiWindow + "close");
+                program.Run("frames 2");
+                Assert.NotNull(GameObject.Find("UITitle"));
+            }
+            Drawings(rows => ExportRow(rows[2], "wall.dxf"));
+            List<string> texts = Entities(Export(Tool + "exportCad", "after.dxf")).Where(e => e.Type == "TEXT").Select(e => e.S(1)).ToList();
+            Assert.DoesNotContain("尺寸", texts);
         }
 
         /// <summary>Job: the tile bar's CAD sheet button (YZExport) writes the empty framed sheet.</summary>
@@ -165,7 +195,7 @@ namespace Zenrovik.Tests
             NewRoom(4, 3);
             string path = Path.Combine(dir, "old.xlsx");
             File.WriteAllText(path, "not a workbook");
-            SFB.StandaloneFileBrowser.SetNextPath(path);
+            program.Run("file " + path);
             program.Click(Tool + "exportExcel");
             using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
             {
@@ -173,7 +203,7 @@ namespace Zenrovik.Tests
                 Assert.Null(package.Workbook.Worksheets["sheet1"].Cells["A7"].Value);
             }
             byte[] written = File.ReadAllBytes(path);
-            SFB.StandaloneFileBrowser.SetNextPath(null);
+            program.Run("file");
             program.Click(Tool + "exportExcel");
             Assert.Equal(written, File.ReadAllBytes(path));
         }
@@ -191,7 +221,7 @@ namespace Zenrovik.Tests
             File.WriteAllBytes(png, new Texture2D(2000, 1000).EncodeToPNG());
             CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
             program.Run("frames 2");
-            SFB.StandaloneFileBrowser.SetNextPath(png);
+            program.Run("file " + png);
             program.Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
             Assert.True(program.RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
             program.Run("frames 1");
@@ -250,10 +280,11 @@ namespace Zenrovik.Tests
             }
         }
 
-        /// <summary>Clicks the row (rows share a name: the object itself), then the window's export.</summary>
+        /// <summary>Clicks the row (rows share a name: by its place in the list), then the window's export.</summary>
         private string ExportRow(PlanDrawingItem row, string file)
         {
-            Assert.True(UnityEngine.EventSystems.UIHost.Click(row.gameObject));
+            Transform list = row.transform.parent;
+            program.Run("click " + Window + "list/Viewport/Content/#" + Enumerable.Range(0, list.childCount).First(i => list.GetChild(i) == row.transform));
             return Export(Window + "export", file);
         }
 
@@ -261,7 +292,7 @@ namespace Zenrovik.Tests
         private string Export(string button, string file)
         {
             string path = Path.Combine(dir, file);
-            SFB.StandaloneFileBrowser.SetNextPath(path);
+            program.Run("file " + path);
             program.Click(button);
             program.Run("frames 1");
             Assert.True(File.Exists(path), "nothing written to " + path);
@@ -288,9 +319,6 @@ namespace Zenrovik.Tests
             {
                 old._Destroy();
             }
-            // The title rows of the last construction drawing stay in these lists.
-            CADExport.cadlIDs.Clear();
-            CADExport.cadNames.Clear();
             program.Run("frames 2");
             DHPoint[] c = { new DHPoint(0, 0), new DHPoint(w, 0), new DHPoint(w, d), new DHPoint(0, d) };
             DrawHouseUnit.Instance.AddEdges(c.Select((p, i) => (AnalyticGeometry2D.Edge)new DHEdge(p, c[(i + 1) % 4], DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall)).ToList(), null);
