@@ -27,4 +27,12 @@ public static class MyExtension
 		return false;
 
 	}
+
+	/// <summary>
+	/// 按钮文字加颜色标签：高亮的按钮（mFlag 为 true）白字，其余深色字
+	/// </summary>
+	public static string GetString(this string _strname, bool mFlag = false)
+	{
+		return CommonUtils.GetString(_strname, mFlag);
+	}
 }

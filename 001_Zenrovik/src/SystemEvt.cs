@@ -109,7 +109,8 @@ public class SystemEvt : MonoBehaviour
 
     private static void EventRegister()
     {
-        // The grid drawer stays the Grid.DrawGrid set in InitManager.
+        // Replaces the grid drawer set in InitManager, so DrawHouseUnit's version is the one used.
+        UFrame.DrawGridEvt = DrawHouseUnit.Instance.DrawGrid;
         UFrame.DrawSizeLineEvt = DrawHouseUnit.Instance.DrawSizeLine;
 
         CommandEvent.RevokeEvnet += CollectCommandManager.RevokeCommand;

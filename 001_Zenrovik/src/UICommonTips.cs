@@ -62,26 +62,26 @@ public class UICommonTips : UIBase
             grid.cellSize = new Vector2(82, 36);
             btn[2].gameObject.SetActive(false);
             
-            BtnLab[0].text = CommonUtils.GetString("取消");
-            BtnLab[1].text = CommonUtils.GetString("确定", true);
+            BtnLab[0].text = "取消".GetString();
+            BtnLab[1].text = "确定".GetString(true);
             btn[1].GetComponent<Image>().color = CommonUtils.GetColor();
         }
         else if (type == TipsType.saveAndQuit)
         {
             grid.cellSize = new Vector2(100, 30);
             btn[2].gameObject.SetActive(true);
-            BtnLab[0].text = CommonUtils.GetString("取消");
-            BtnLab[1].text = CommonUtils.GetString("不保存", true);
-            BtnLab[2].text = CommonUtils.GetString("保存并退出");
+            BtnLab[0].text = "取消".GetString();
+            BtnLab[1].text = "不保存".GetString(true);
+            BtnLab[2].text = "保存并退出".GetString();
             btn[1].GetComponent<Image>().color = CommonUtils.GetColor();
         }
         else if (type == TipsType.softUpdate)
         {
             grid.cellSize = new Vector2(100, 30);
             btn[2].gameObject.SetActive(true);
-            BtnLab[0].text = CommonUtils.GetString("确定");
-            BtnLab[1].text = CommonUtils.GetString("稍后提醒我", true);
-            BtnLab[2].text = CommonUtils.GetString("跳过此版本");
+            BtnLab[0].text = "确定".GetString();
+            BtnLab[1].text = "稍后提醒我".GetString(true);
+            BtnLab[2].text = "跳过此版本".GetString();
             btn[1].GetComponent<Image>().color = CommonUtils.GetColor();
         }
         // The layout is refreshed after the cell size and visible buttons change, so the grid

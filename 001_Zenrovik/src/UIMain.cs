@@ -68,6 +68,8 @@ public class UIMain : UIBase
     public Transform panelTrans;
     /// <summary>主菜单按钮（衣柜、橱柜、硬装），由 ToolController.GetBtn 绑定</summary>
     public GameObject[] menuBtns;
+    /// <summary>意见反馈</summary>
+    public Button feedbackBtn;
     public static Transform share_panelTrans;
     public GameObject modelObj;
     public GameObject combinationObj;
@@ -173,6 +175,7 @@ public class UIMain : UIBase
         {
             ToolController.GetBtn(btn);
         }
+        feedbackBtn.onClick.AddListener(() => CommInter.OnOpenWindow(EnumList.PanelName.UIFeedback));
     }
 
     void DrawHouse(bool isOn)

@@ -21,6 +21,8 @@ namespace Zenrovik.Tests
     {
         private readonly Process server;
         public readonly string BaseUrl;
+        /// <summary>The server stand-in's working data folder (what clients sent is stored there).</summary>
+        public string ServerData { get; private set; }
 
         public ProgramFixture()
         {
@@ -34,7 +36,13 @@ namespace Zenrovik.Tests
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             });
-            server.OutputDataReceived += (s, e) => { };
+            server.OutputDataReceived += (s, e) =>
+            {
+                if (e.Data != null && e.Data.StartsWith("Working data: "))
+                {
+                    ServerData = e.Data.Substring("Working data: ".Length);
+                }
+            };
             server.BeginOutputReadLine();
             WaitForServer();
             Environment.SetEnvironmentVariable("ZENROVIK_OSS", BaseUrl);
