@@ -264,10 +264,10 @@ namespace Zenrovik.Tests
             });
         }
 
-        /// <summary>Runs the action with the tile bar shown (hard-finishing mode, entered and left as its panel does).</summary>
+        /// <summary>Runs the action with the tile bar shown: hard decoration entered from the main menu and left through its panel's close.</summary>
         private void TileBar(Action action)
         {
-            Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
+            program.Click("UIRoot/Canvas/UIMain/bg/dingzhi/Pnl/list/YingZhuang");
             program.Run("frames 1");
             try
             {
@@ -275,7 +275,7 @@ namespace Zenrovik.Tests
             }
             finally
             {
-                Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
+                program.Run("click UIRoot/Canvas/UIHardFitting/close");
                 program.Run("frames 1");
             }
         }
