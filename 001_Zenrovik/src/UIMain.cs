@@ -66,6 +66,10 @@ public class UIMain : UIBase
     public Toggle[] Togg1;
     public Toggle openToggle;
     public Transform panelTrans;
+    /// <summary>主菜单按钮（衣柜、橱柜、硬装），由 ToolController.GetBtn 绑定</summary>
+    public GameObject[] menuBtns;
+    /// <summary>意见反馈</summary>
+    public Button feedbackBtn;
     public static Transform share_panelTrans;
     public GameObject modelObj;
     public GameObject combinationObj;
@@ -167,6 +171,11 @@ public class UIMain : UIBase
         combinationGrid = combinationObj.GetComponent<GridLayoutGroup>();
 
         DrawToggle.onValueChanged.AddListener(DrawHouse);
+        foreach (GameObject btn in menuBtns)
+        {
+            ToolController.GetBtn(btn);
+        }
+        feedbackBtn.onClick.AddListener(() => CommInter.OnOpenWindow(EnumList.PanelName.UIFeedback));
     }
 
     void DrawHouse(bool isOn)
