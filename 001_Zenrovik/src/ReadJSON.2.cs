@@ -15,6 +15,9 @@ public class ReadJSON
         CommInter.OnOpenTopPanel(EnumList.PanelName.UIProgress, UIManager.UITrasType.TopUI);
         // dx:读取左侧菜单工具
         SystemEvt.StartCoroutineAction(ReadFenLei(IUrl._instance.shangPinFenLei, EnumList.CommIngType.modelLibrary));
+        // The combination library's menu: the categories of the "group" goods, whose labels list
+        // their packages (modelPackageList).
+        SystemEvt.StartCoroutineAction(ReadFenLei(IUrl._instance.shangPinFenLei + "&type=group", EnumList.CommIngType.CombinatorialLibrary));
         FunctionInterFace.LoadBrands();
 
         SystemEvt.StartCoroutineAction(FunctionInterFace.IniTempletPanl());

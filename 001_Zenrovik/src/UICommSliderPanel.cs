@@ -3,6 +3,9 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
 using LitJson;
+using System.Collections;
+using script.loginRegister;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Side panel for the model and group libraries with a category list, style and colour filters,
@@ -145,6 +148,9 @@ public class UICommSliderPanel : UIBase
         {
             Button btn = btns[i];
             btnsText[i] = btn.transform.Find("Label").GetComponent<Text>();
+            // Each filter button shows its option list while the pointer is over it.
+            UIEventTriggerListener.Get(btn.gameObject).onEnter = OnBtnEnter;
+            UIEventTriggerListener.Get(btn.gameObject).onExit = OnBtnExit;
         }
         // The listener is added on each enable without removing the old one, so after repeated
         // enables a single click runs the search several times.
@@ -160,6 +166,7 @@ public class UICommSliderPanel : UIBase
         string ids = m_pingpaiData[index]["id"].ToString();
         go.GetComponent<Text>().text = strData;
         go.name = ids;
+        UIEventTriggerListener.Get(go).onClick = (g) => OnGoodPiPai(ids, strData);
     }
 
     void OnColorInitItem(GameObject go, int dataIndex)
@@ -172,6 +179,7 @@ public class UICommSliderPanel : UIBase
         string ids = index.ToString();
         go.GetComponent<Text>().text = strData;
         go.name = ids;
+        UIEventTriggerListener.Get(go).onClick = OnColor;
     }
 
     void OnColor(GameObject go)
@@ -192,8 +200,38 @@ public class UICommSliderPanel : UIBase
         m_NewPingPai = m_id;
         NewUrl();
     }
+    /// <summary>
+    /// Lists the goods of the category now shown in the chosen style and colour, from page
+    /// m_currpage.
+    /// </summary>
     void NewUrl(int m_currpage = 1)
     {
+        pageIndex = m_currpage;
+        string url = IUrl._instance.goods_by_cate + CommData.curSpecies + "&token=" + LoginSucces.tokens
+            + "&style=" + m_NewPingPai + "&color=" + m_NewColor;
+        EnumList.OnGoodsClass filter = !string.IsNullOrEmpty(m_NewColor) ? EnumList.OnGoodsClass.getColor : EnumList.OnGoodsClass.getPipai;
+        StartCoroutine(FunctionInterFace.RefreshSpeciesList(CommData.curSpecies, gameObject, filter, url));
+    }
+
+    /// <summary>
+    /// Fills the style options (风格) with the room styles.
+    /// </summary>
+    IEnumerator LoadStyles()
+    {
+        UnityWebRequest www = UnityWebRequest.Get(IUrl._instance.roomStyle);
+        yield return www.SendWebRequest();
+        if (www.error == null)
+        {
+            JsonData json = JsonMapper.ToObject(www.downloadHandler.text);
+            if (json["code"].ToString() == "200")
+            {
+                m_pingpaiData = json["data"];
+                pingpaiCotent.viewCount = m_pingpaiData.Count;
+                pingpaiCotent.setDataCount(m_pingpaiData.Count);
+                pingpaiCotent.Init(m_pingpaiData.Count);
+            }
+        }
+        www.Dispose();
     }
     void OnBtnExit(GameObject go)
     {
@@ -207,6 +245,7 @@ public class UICommSliderPanel : UIBase
     {
         base.Start();
         SystemEvt.StartCoroutineAction.Invoke(FunctionInterFace.RefreshList(EnumList.OnGoodsClass.getColor, "", m_ContentGo));
+        StartCoroutine(LoadStyles());
     }
     void OnSearch()
     {

@@ -274,9 +274,9 @@ namespace Server
 
         /// <summary>
         /// goods_by_cate: goods filtered by cate_id (the category or any below it), type, subtype,
-        /// position, model_type, brandId, is_recommend and name, one page at a time. Signed requests
-        /// get the list form; unsigned ones come from the older WWW pages and get the keyed form
-        /// with page_count last.
+        /// position, model_type, brandId, is_recommend, style (a room style id), color and name, one
+        /// page at a time. Signed requests get the list form; unsigned ones come from the older WWW
+        /// pages and get the keyed form with page_count last.
         /// </summary>
         public JsonObject GoodsByCate(Args a)
         {
@@ -334,7 +334,7 @@ namespace Server
             {
                 goods = goods.Where(g => ((JsonArray)g["cate"]).Any(x => store.IsUnder((int)x, c)));
             }
-            foreach (string key in new[] { "type", "subtype", "position", "model_type", "is_recommend" })
+            foreach (string key in new[] { "type", "subtype", "position", "model_type", "is_recommend", "style", "color" })
             {
                 string want = a[key];
                 if (want != "")

@@ -53,6 +53,20 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void AStyleChosenUnderTheStyleButtonNarrowsTheCategorysGoods()
+        {
+            OpenLibrary();
+            Click(Main + "modelObj/1");
+            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
+            program.Hover(Slider + "style");
+            { EventSystem es = EventSystem.current; var hits = new List<RaycastResult>(); es.RaycastAll(new PointerEventData(es) { position = Input.mousePosition }, hits); Console.WriteLine("at " + Input.mousePosition + " hits " + string.Join(",", hits.Select(h => h.gameObject.name))); 
+              Console.WriteLine("tmpl " + Find(Slider + "style").transform.Find("Template")?.gameObject.activeSelf + " listener " + Find(Slider + "style").GetComponent<UIEventTriggerListener>()); }
+            Click(Slider + "style/Template/Viewport/Content/2");
+            Assert.Equal("北欧", Text(Slider + "style/Label"));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000102", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
+        }
+
+        [Fact]
         public void SearchListsGoodsByNameAndTipsOnEmptyOrNoMatch()
         {
             OpenLibrary();
@@ -95,6 +109,30 @@ namespace Zenrovik.Tests
             program.Run("type " + list + "search 木语");
             Click(list + "searchBtn");
             Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "2" }), 100), string.Join(",", Cells(list, false)));
+        }
+
+        [Fact]
+        public void CombinationLibraryListsALabelsPackagesAndPlacesOne()
+        {
+            FreshPlan();
+            program.Run("toggle " + Main + "togg/toggle3 off");
+            program.Run("toggle " + Main + "togg/toggle3 on");
+            Transform menu = Find(Main + "combinationObj").transform;
+            Assert.Equal("客厅", menu.Find("810/Text").GetComponent<Text>().text);
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801", "GP0000000802" }), 100), string.Join(",", Cells(Slider)));
+            program.Hover(Main + "combinationObj/810");
+            Click(Main + "combinationObj/810/810/Viewport/Content/8101");
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801" }), 100), string.Join(",", Cells(Slider)));
+            Click(Slider + "list/Viewport/Content/GP0000000801");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            GameObject package = DowningMoveCtr.obj;
+            Vector3 at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f));
+            Mouse(at);
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.False(DowningMoveCtr.follow);
+            Assert.EndsWith("&801", package.name);
+            Assert.True(Vector3.Distance(new Vector3(at.x, 0, at.z), package.transform.position) < 0.01f, package.transform.position.ToString());
         }
 
         [Fact]
