@@ -20,6 +20,7 @@ namespace Zenrovik.Tests
         private const string Slider = Main + "panel/UICommSliderPanel/";
         private const string Tool = "UIRoot/Canvas/UIComm/ProductTool/";
         private readonly ProgramFixture program;
+        private static bool welcomeSeen;
 
         public CatalogueTests(ProgramFixture program)
         {
@@ -59,8 +60,6 @@ namespace Zenrovik.Tests
             Click(Main + "modelObj/1");
             Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
             program.Hover(Slider + "style");
-            { EventSystem es = EventSystem.current; var hits = new List<RaycastResult>(); es.RaycastAll(new PointerEventData(es) { position = Input.mousePosition }, hits); Console.WriteLine("at " + Input.mousePosition + " hits " + string.Join(",", hits.Select(h => h.gameObject.name))); 
-              Console.WriteLine("tmpl " + Find(Slider + "style").transform.Find("Template")?.gameObject.activeSelf + " listener " + Find(Slider + "style").GetComponent<UIEventTriggerListener>()); }
             Click(Slider + "style/Template/Viewport/Content/2");
             Assert.Equal("北欧", Text(Slider + "style/Label"));
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000102", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
@@ -121,6 +120,7 @@ namespace Zenrovik.Tests
             Assert.Equal("客厅", menu.Find("810/Text").GetComponent<Text>().text);
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801", "GP0000000802" }), 100), string.Join(",", Cells(Slider)));
             program.Hover(Main + "combinationObj/810");
+            program.Run("frames 1");
             Click(Main + "combinationObj/810/810/Viewport/Content/8101");
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801" }), 100), string.Join(",", Cells(Slider)));
             Click(Slider + "list/Viewport/Content/GP0000000801");
@@ -414,9 +414,17 @@ namespace Zenrovik.Tests
                 p => Mathf.Abs(p.x - c.x) > 0.2f || Mathf.Abs(p.z - c.z) > 0.2f);
         }
 
-        /// <summary>A plan with walls: the first template house, when the plan has none.</summary>
+        /// <summary>
+        /// A plan with walls: the first template house, when the plan has none. The start window,
+        /// which opens once the catalogue has loaded, is closed first.
+        /// </summary>
         private void EnsureHouse()
         {
+            if (program.RunUntil(() => GameObject.Find("UIWelcomePanel") != null, welcomeSeen ? 1 : 100))
+            {
+                Click("UIRoot/Canvas/UIWelcomePanel/bg/close");
+            }
+            welcomeSeen = true;
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
             {
                 return;
