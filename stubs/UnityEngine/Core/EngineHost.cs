@@ -26,9 +26,10 @@ namespace UnityEngine
             Application.streamingAssetsPath = streamingAssetsPath;
         }
 
+        /// <summary>Sets the display's size (Screen.currentResolution); the window starts at it.</summary>
         public static void SetScreen(int width, int height)
         {
-            Screen.SetSize(width, height);
+            Screen.SetDisplay(width, height);
         }
 
         /// <summary>Registers the builder that makes a scene's objects; LoadScene(name) calls it.</summary>

@@ -130,6 +130,10 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);
+            if (c is BoxCollider)
+            {
+                ((BoxCollider)c).Fit();
+            }
             Engine.ComponentAdded(c);
             return c;
         }

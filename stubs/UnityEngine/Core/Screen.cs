@@ -10,12 +10,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The window: a fixed size that the host sets.
+    /// The window on a display; the host sets the display's size, the window starts filling it
+    /// and SetResolution resizes it.
     /// </summary>
     public static class Screen
     {
         private static int w = 1920;
         private static int h = 1080;
+        private static int displayW = 1920;
+        private static int displayH = 1080;
 
         public static int width
         {
@@ -27,10 +30,10 @@ namespace UnityEngine
             get { return h; }
         }
 
-        /// <summary>The display size, as the host set it.</summary>
+        /// <summary>The display size, as the host set it (not the window's).</summary>
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = w, height = h }; }
+            get { return new Resolution { width = displayW, height = displayH }; }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)
@@ -39,8 +42,11 @@ namespace UnityEngine
             h = height;
         }
 
-        internal static void SetSize(int width, int height)
+        /// <summary>Sets the display's size; the window fills it until the program resizes it.</summary>
+        internal static void SetDisplay(int width, int height)
         {
+            displayW = width;
+            displayH = height;
             w = width;
             h = height;
         }

@@ -128,7 +128,7 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(typeof(Collider), false))
             {
                 Collider c = (Collider)o;
-                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -156,41 +156,20 @@ namespace UnityEngine
     /// <summary>A box (center and size in local space), turned and scaled with its object.</summary>
     public class BoxCollider : Collider
     {
-        private Vector3? boxSize;
-        private Vector3? boxCenter;
-
-        /// <summary>Fits the renderer's mesh when not set, as Unity does on adding.</summary>
-        private Bounds Fit()
+        /// <summary>Fits the mesh present when the collider is added, as Unity does on adding (a unit box without one).</summary>
+        internal void Fit()
         {
             MeshFilter f = GetComponent<MeshFilter>();
-            return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
+            if (f != null && f.sharedMesh != null)
+            {
+                center = f.sharedMesh.bounds.center;
+                size = f.sharedMesh.bounds.size;
+            }
         }
 
-        public Vector3 center
-        {
-            get
-            {
-                if (!boxCenter.HasValue)
-                {
-                    boxCenter = Fit().center;
-                }
-                return boxCenter.Value;
-            }
-            set { boxCenter = value; }
-        }
+        public Vector3 center { get; set; }
 
-        public Vector3 size
-        {
-            get
-            {
-                if (!boxSize.HasValue)
-                {
-                    boxSize = Fit().size;
-                }
-                return boxSize.Value;
-            }
-            set { boxSize = value; }
-        }
+        public Vector3 size { get; set; } = Vector3.one;
 
         public override Bounds bounds
         {

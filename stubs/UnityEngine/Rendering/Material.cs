@@ -33,6 +33,9 @@ namespace UnityEngine
         private readonly HashSet<string> keywords = new HashSet<string>();
         private int queue = -1;
 
+        /// <summary>The renderer whose own copy this is (Renderer.material made it), or null.</summary>
+        internal Renderer instanceOwner;
+
         public Material(Shader shader)
         {
             this.shader = shader;

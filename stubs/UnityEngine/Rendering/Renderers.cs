@@ -49,7 +49,6 @@ namespace UnityEngine
     public class Renderer : Behaviour
     {
         private Material[] shared = new Material[0];
-        private bool owned;
 
         public Material sharedMaterial
         {
@@ -61,61 +60,46 @@ namespace UnityEngine
                     shared = new Material[1];
                 }
                 shared[0] = value;
-                owned = false;
             }
         }
 
         public Material[] sharedMaterials
         {
             get { return (Material[])shared.Clone(); }
-            set
-            {
-                shared = value == null ? new Material[0] : (Material[])value.Clone();
-                owned = false;
-            }
+            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
-        /// <summary>This renderer's own copies of its materials, made on first use.</summary>
+        /// <summary>
+        /// This renderer's own copies of its materials: as in Unity, a material that is not yet
+        /// this renderer's instance (one assigned by either setter, or another renderer's) is
+        /// replaced by a copy the first time it is read.
+        /// </summary>
         public Material[] materials
         {
             get
             {
-                if (!owned)
+                for (int i = 0; i < shared.Length; i++)
                 {
-                    for (int i = 0; i < shared.Length; i++)
-                    {
-                        if (shared[i] != null)
-                        {
-                            shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
-                        }
-                    }
-                    owned = true;
+                    Instance(i);
                 }
                 return (Material[])shared.Clone();
             }
-            set
-            {
-                shared = value == null ? new Material[0] : (Material[])value.Clone();
-                owned = true;
-            }
+            set { sharedMaterials = value; }
         }
 
         public Material material
         {
-            get
+            get { return shared.Length == 0 ? null : Instance(0); }
+            set { sharedMaterial = value; }
+        }
+
+        private Material Instance(int i)
+        {
+            if (shared[i] != null && shared[i].instanceOwner != this)
             {
-                Material[] m = materials;
-                return m.Length == 0 ? null : m[0];
+                shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)", instanceOwner = this };
             }
-            set
-            {
-                if (shared.Length == 0)
-                {
-                    shared = new Material[1];
-                }
-                shared[0] = value;
-                owned = true;
-            }
+            return shared[i];
         }
 
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;

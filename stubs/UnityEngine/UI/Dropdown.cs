@@ -150,7 +150,12 @@ namespace UnityEngine.UI
                 t.SetIsOnWithoutNotify(i == valueV);
                 t.onValueChanged.AddListener(on => Choose(index));
                 GameObject label = new GameObject("Item Label", typeof(RectTransform));
-                label.transform.SetParent(it, false);
+                RectTransform lr = (RectTransform)label.transform;
+                lr.SetParent(it, false);
+                // The label fills its item.
+                lr.anchorMin = Vector2.zero;
+                lr.anchorMax = Vector2.one;
+                lr.sizeDelta = Vector2.zero;
                 label.AddComponent<Text>().text = optionList[i].text ?? "";
             }
         }
