@@ -137,7 +137,8 @@ public class UIHardFitting : UITagBase
 
     /// <summary>
     /// Leaves hard-fitting mode. It resets the pay project, tool ID and house decoration, closes
-    /// the three related panels, then restores the main UI and clears collected commands.
+    /// the related panels and the surface tool box, then restores the main UI and clears
+    /// collected commands.
     /// </summary>
     public override void Close()
     {
@@ -153,6 +154,7 @@ public class UIHardFitting : UITagBase
         CommInter.OnCloseWindow(EnumList.PanelName.UIProgramme);
         CommInter.OnCloseWindow(EnumList.PanelName.UIHardFitting);
         CommInter.OnCloseWindow(EnumList.PanelName.UISliderPanel);
+        CommInter.OnCloseWindow(EnumList.PanelName.UITools);
 
         // The model library slider is reopened under UIMain's panel transform only when the panel
         // was opened from the model view.
