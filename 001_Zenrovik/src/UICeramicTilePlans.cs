@@ -196,6 +196,16 @@ public class UICeramicTilePlans : UIBase
         }
         // The vertical layout is the one shown first.
         Shu();
+        // The show toggles, the zoom slider and the zoom buttons call their handlers below.
+        wenben.onValueChanged.AddListener(isOn => OnClickWenben());
+        chicun.onValueChanged.AddListener(isOn => OnClickChiCun());
+        jiaju.onValueChanged.AddListener(isOn => OnClickJiaJu());
+        roomname?.onValueChanged.AddListener(isOn => OnClickRoomName());
+        roomSize?.onValueChanged.AddListener(isOn => OnClickRoomSize());
+        slider.onValueChanged.AddListener(value => OnClickEnlargeBtn());
+        smallBtn.onClick.AddListener(OnClickSmallBtn);
+        largeBtn.onClick.AddListener(OnClickLargeBtn);
+        resetBtn.onClick.AddListener(OnClickResetBtn);
     }
 
     public void SetQuanCai(bool quancai)
