@@ -385,8 +385,8 @@ public class UIRegionalSetting : UIBase
     private EnumList.AlignmentType GetAlignDirByName(string name, Text m_text)
     {
         int dir = 1;
-        // The last character of the toggle's name is read as the alignment value, one digit from 0
-        // to 8.
+        // The last character of the toggle's name is read as the alignment value, one digit from 1
+        // to 9 (EnumList.AlignmentType).
         int txtid = int.Parse(name.Substring(name.Length - 1));
         EnumList.AlignmentType dd = (EnumList.AlignmentType)txtid;
         m_text.text = OnDir(dd);
