@@ -90,7 +90,8 @@ namespace Host
             Child(canvas, "m_import", typeof(RectTransform));
             GameObject top = Child(root, "TopCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
             GameObject tips = Child(top, "tipsPanel", typeof(RectTransform));
-            Child(tips, "Instruction", typeof(RectTransform), typeof(Text));
+            // The tip shows at the screen's middle and takes no clicks.
+            Child(tips, "Instruction", typeof(RectTransform), typeof(Text)).GetComponent<Text>().raycastTarget = false;
             tips.SetActive(false);
             Child(top, "EditorBtn", typeof(RectTransform), typeof(Image), typeof(Button)).SetActive(false);
             new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
