@@ -46,8 +46,7 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
             Assert.Equal("1/1页", Find(Slider + "page/pageItem(Clone)/page").GetComponent<Text>().text);
             // The second and third levels show while the pointer is over the first.
-            GameObject first = Find(Main + "modelObj/1");
-            ExecuteEvents.Execute(first, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            program.Hover(Main + "modelObj/1");
             program.Run("frames 1");
             Click(Main + "modelObj/1/1/Viewport/Content/erjiPlane11/Viewport/Content/111");
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
@@ -326,10 +325,12 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
             program.Run("toggle " + Main + "togg/toggle5 on");
             program.Run("frames 2");
-            Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
-            kind.value = 1;
+            string kind = Main + "panel/panel_5/kind";
+            Click(kind);
+            Click(kind + "/Dropdown List/Item 1: 我的收藏");
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
-            kind.value = 2;
+            Click(kind);
+            Click(kind + "/Dropdown List/Item 2: 使用记录");
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
         }
 
