@@ -387,7 +387,10 @@ namespace Zenrovik.Tests
                 : DownAssetController.Model.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject).ToList();
         }
 
-        /// <summary>A point of the area that no panel covers on the screen.</summary>
+        /// <summary>
+        /// A point of the area that no panel covers on the screen and no structure (a column another
+        /// class left; clearing the scene keeps them) stands on.
+        /// </summary>
         private static Vector3 FreeSpot(Vector3 min, Vector3 max, Func<Vector3, bool> also = null)
         {
             EventSystem es = EventSystem.current;
@@ -397,8 +400,11 @@ namespace Zenrovik.Tests
                 for (float x = min.x; x <= max.x; x += 0.1f)
                 {
                     Vector3 w = new Vector3(x, min.y, z);
-                    es.RaycastAll(new PointerEventData(es) { position = Camera.main.WorldToScreenPoint(w) }, hits);
-                    if (hits.Count == 0 && (also == null || also(w)))
+                    Vector3 screen = Camera.main.WorldToScreenPoint(w);
+                    es.RaycastAll(new PointerEventData(es) { position = screen }, hits);
+                    RaycastHit structure;
+                    if (hits.Count == 0 && !Physics.Raycast(Camera.main.ScreenPointToRay(screen), out structure, 1000f, 1 << LyMgr.L_JieGou)
+                        && (also == null || also(w)))
                     {
                         return w;
                     }
