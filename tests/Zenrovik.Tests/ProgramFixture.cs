@@ -56,6 +56,11 @@ namespace Zenrovik.Tests
             Run("type UIRoot/Canvas/MAIN/UILogin/Login/Pass demo123");
             Run("click UIRoot/Canvas/MAIN/UILogin/Login/Login");
             Assert.True(RunUntil(() => GameObject.Find("Main") != null, 600), "the main scene did not load");
+            // The welcome window opens once the catalogue is read; the user closes it to reach the plan.
+            if (RunUntil(() => GameObject.Find("UIRoot/Canvas/UIWelcomePanel") != null, 600))
+            {
+                Run("click UIRoot/Canvas/UIWelcomePanel/bg/close");
+            }
         }
 
         /// <summary>The repository's root, from this source file's place in it.</summary>
