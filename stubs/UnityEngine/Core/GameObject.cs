@@ -130,9 +130,14 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);
+            // Colliders fit the mesh present when they are added, as in Unity.
             if (c is BoxCollider)
             {
                 ((BoxCollider)c).Fit();
+            }
+            else if (c is MeshCollider)
+            {
+                ((MeshCollider)c).Fit();
             }
             Engine.ComponentAdded(c);
             return c;

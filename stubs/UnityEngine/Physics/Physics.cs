@@ -240,25 +240,13 @@ namespace UnityEngine
     /// <summary>A triangle mesh; rays hit the front faces.</summary>
     public class MeshCollider : Collider
     {
-        private Mesh mesh;
-        private bool meshSet;
+        /// <summary>The mesh hit; as in Unity, the object's mesh when the collider is added.</summary>
+        public Mesh sharedMesh { get; set; }
 
-        public Mesh sharedMesh
+        internal void Fit()
         {
-            get
-            {
-                if (!meshSet)
-                {
-                    MeshFilter f = GetComponent<MeshFilter>();
-                    return f != null ? f.sharedMesh : null;
-                }
-                return mesh;
-            }
-            set
-            {
-                mesh = value;
-                meshSet = true;
-            }
+            MeshFilter f = GetComponent<MeshFilter>();
+            sharedMesh = f != null ? f.sharedMesh : null;
         }
 
         public bool convex { get; set; }
