@@ -53,6 +53,20 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void AStyleChosenUnderTheStyleButtonNarrowsTheCategorysGoods()
+        {
+            OpenLibrary();
+            Click(Main + "modelObj/1");
+            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
+            program.Hover(Slider + "style");
+            { EventSystem es = EventSystem.current; var hits = new List<RaycastResult>(); es.RaycastAll(new PointerEventData(es) { position = Input.mousePosition }, hits); Console.WriteLine("at " + Input.mousePosition + " hits " + string.Join(",", hits.Select(h => h.gameObject.name))); 
+              Console.WriteLine("tmpl " + Find(Slider + "style").transform.Find("Template")?.gameObject.activeSelf + " listener " + Find(Slider + "style").GetComponent<UIEventTriggerListener>()); }
+            Click(Slider + "style/Template/Viewport/Content/2");
+            Assert.Equal("北欧", Text(Slider + "style/Label"));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000102", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
+        }
+
+        [Fact]
         public void SearchListsGoodsByNameAndTipsOnEmptyOrNoMatch()
         {
             OpenLibrary();
@@ -82,6 +96,43 @@ namespace Zenrovik.Tests
             Click(page + "next");
             program.Run("frames 10");
             Assert.Equal("2/2页", Text(page + "page"));
+        }
+
+        [Fact]
+        public void BrandSearchListsTheBrandsWhoseNameHoldsTheText()
+        {
+            EnsureHouse();
+            program.Run("toggle " + Main + "togg/toggle4 off");
+            program.Run("toggle " + Main + "togg/toggle4 on");
+            string list = Main + "panel/panel_4/";
+            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "1", "2" }), 100), string.Join(",", Cells(list, false)));
+            program.Run("type " + list + "search 木语");
+            Click(list + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "2" }), 100), string.Join(",", Cells(list, false)));
+        }
+
+        [Fact]
+        public void CombinationLibraryListsALabelsPackagesAndPlacesOne()
+        {
+            FreshPlan();
+            program.Run("toggle " + Main + "togg/toggle3 off");
+            program.Run("toggle " + Main + "togg/toggle3 on");
+            Transform menu = Find(Main + "combinationObj").transform;
+            Assert.Equal("客厅", menu.Find("810/Text").GetComponent<Text>().text);
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801", "GP0000000802" }), 100), string.Join(",", Cells(Slider)));
+            program.Hover(Main + "combinationObj/810");
+            Click(Main + "combinationObj/810/810/Viewport/Content/8101");
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801" }), 100), string.Join(",", Cells(Slider)));
+            Click(Slider + "list/Viewport/Content/GP0000000801");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            GameObject package = DowningMoveCtr.obj;
+            Vector3 at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f));
+            Mouse(at);
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.False(DowningMoveCtr.follow);
+            Assert.EndsWith("&801", package.name);
+            Assert.True(Vector3.Distance(new Vector3(at.x, 0, at.z), package.transform.position) < 0.01f, package.transform.position.ToString());
         }
 
         [Fact]
@@ -151,6 +202,77 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void TheGizmoTurnsAndLiftsAGoodAndAnotherIsSelectedAfter()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            GameObject other = Place("双人床", "GD0000000103", out at, model);
+            Select(model);
+            // The turning knob is dragged round the model: the model then faces the pointer.
+            Vector3 c = model.transform.position;
+            Vector3 to = FreeSpot(c - new Vector3(1.5f, 0, 1.5f), c + new Vector3(1.5f, 0, 1.5f), p => Vector3.Distance(p, c) > 1f);
+            Drag(GameObject.Find("GameTool/R").transform.position, to);
+            Assert.True(Vector3.Angle(model.transform.forward, to - c) < 5.5f, model.transform.eulerAngles + " " + (to - c));
+            // In 3D, the good still selected, the lifting knob is dragged up the screen.
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            program.RunUntil(() => !Cam.InAnimation, 200);
+            Vector3 y = GameObject.Find("GameTool/target/Y").transform.position;
+            Drag(y, y + Camera.main.transform.up);
+            Assert.Equal(Camera.main.transform.up.y, model.transform.position.y, 1);
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation, 200);
+            Select(other);
+            Assert.Equal("双人床", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
+        }
+
+        [Fact]
+        public void ReplaceLoadsThePickedGoodWhereTheSelectedOneStands()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            Click(Tool + "XuanZhuan");
+            Vector3 stood = model.transform.position;
+            Click(Tool + "TiHuanModel");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000106"), 100), string.Join(",", Cells(Slider)));
+            Click(Slider + "list/Viewport/Content/GD0000000106");
+            Assert.True(program.RunUntil(() => Placed().Any(m => m.name.EndsWith("&106")), 300));
+            program.Run("frames 5");
+            GameObject put = Placed().Single();
+            Assert.EndsWith("&106", put.name);
+            Assert.True(Vector3.Distance(stood, put.transform.position) < 0.01f, put.transform.position + " " + stood);
+            Assert.Equal(90f, put.transform.eulerAngles.y, 1);
+            Assert.False(DowningMoveCtr.follow);
+            Assert.Equal(FunctionInterFace.ModelTiHuan.close, FunctionInterFace.modelTiHuan);
+        }
+
+        [Fact]
+        public void APictureHangsOnTheWallUnderThePointerInThePlan()
+        {
+            FreshPlan();
+            OpenLibrary();
+            program.Run("type " + Slider + "search 装饰画");
+            Click(Slider + "searchBtn");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000105"), 100));
+            Click(Slider + "list/Viewport/Content/GD0000000105");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            GameObject picture = DowningMoveCtr.obj;
+            // The pointer is on the top wall's room half (the wall, 0.24 thick, runs along z 3).
+            Vector3 wall = FreeSpot(new Vector3(1f, 0, 2.95f), new Vector3(3f, 0, 2.95f));
+            Mouse(wall);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            BoxCollider box = picture.GetComponent<BoxCollider>();
+            Assert.Equal(0f, picture.transform.eulerAngles.y, 1);
+            Assert.Equal(2.88f, picture.transform.position.z + (box.center.z + box.size.z / 2f) * picture.transform.localScale.z, 2);
+            Assert.Equal(wall.x, picture.transform.position.x, 2);
+            Assert.True(picture.transform.position.y > 0, picture.transform.position.ToString());
+            Select(picture);
+            Assert.Equal("装饰画", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
+        }
+
+        [Fact]
         public void UndoOfAPlacementTakesTheModelAwayAndRedoBringsItBack()
         {
             Vector3 at;
@@ -190,11 +312,7 @@ namespace Zenrovik.Tests
             GameObject model = Place("布艺沙发", "GD0000000101", out at);
             Vector3 grip = ModelSpot(model);
             Vector3 to = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => Vector3.Distance(p, grip) > 1f);
-            Mouse(grip);
-            program.Run("down 0");
-            Mouse((grip + to) / 2);
-            Mouse(to);
-            program.Run("up 0");
+            Drag(grip, to);
             Vector3 moved = model.transform.position - at;
             Assert.True(Vector3.Distance(new Vector3(moved.x, 0, moved.z), new Vector3(to.x - grip.x, 0, to.z - grip.z)) < 0.1f, model.transform.position + " " + at);
         }
@@ -338,10 +456,16 @@ namespace Zenrovik.Tests
             Assert.Empty(Placed());
         }
 
-        /// <summary>Searches the goods, clicks its cell and puts the model down on a free floor spot.</summary>
-        private GameObject Place(string name, string guid, out Vector3 at)
+        /// <summary>
+        /// Searches the goods, clicks its cell and puts the model down on a free floor spot: in a
+        /// fresh plan, or away from the model besides.
+        /// </summary>
+        private GameObject Place(string name, string guid, out Vector3 at, GameObject besides = null)
         {
-            FreshPlan();
+            if (besides == null)
+            {
+                FreshPlan();
+            }
             OpenLibrary();
             program.Run("type " + Slider + "search " + name);
             Click(Slider + "searchBtn");
@@ -349,7 +473,7 @@ namespace Zenrovik.Tests
             Click(Slider + "list/Viewport/Content/" + guid);
             Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
             GameObject model = DowningMoveCtr.obj;
-            at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f));
+            at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => besides == null || Vector3.Distance(p, besides.transform.position) > 2f);
             Mouse(at);
             program.Run("frames 2");
             program.Run("down 0");
@@ -360,6 +484,17 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Assert.False(DowningMoveCtr.follow);
             return model;
+        }
+
+        /// <summary>Presses the mouse at one point, drags it to another and lets go.</summary>
+        private void Drag(Vector3 from, Vector3 to)
+        {
+            Mouse(from);
+            program.Run("frames 2");
+            program.Run("down 0");
+            Mouse((from + to) / 2);
+            Mouse(to);
+            program.Run("up 0");
         }
 
         private void Select(GameObject model)
