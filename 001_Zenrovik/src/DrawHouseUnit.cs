@@ -439,6 +439,7 @@ public class DrawHouseUnit : Region
             DHEdge e = (DHEdge)pair.Value;
             e.Refresh();
             e.wallEdges = new[] { Face(e.p1, e.p2), Face(e.p2, e.p1) };
+            e.wallEdges[0].height = e.wallEdges[1].height = e.height;
         }
     }
 

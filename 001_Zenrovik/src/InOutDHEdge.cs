@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// One face of a wall (the inner or the outer side), a segment parallel to the wall centre line.
-/// Its 3D object is a vertical quad as high as the walls, with the doors and windows in dws cut
-/// out. The object sits at (xCenter, WallHeight / 2, zCenter) and its vertices are relative to
+/// Its 3D object is a vertical quad as high as its wall (height), with the doors and windows in dws
+/// cut out. The object sits at (xCenter, WallHeight / 2, zCenter) and its vertices are relative to
 /// that point, the frame DWinfo.GetPoly gives the openings in.
 /// </summary>
 public class InOutDHEdge : RegEdge
@@ -15,6 +15,11 @@ public class InOutDHEdge : RegEdge
     /// hole.
     /// </summary>
     private const float Inset = 0.001f;
+
+    /// <summary>
+    /// Height of the wall this face belongs to (DHEdge.height), set when the faces are made.
+    /// </summary>
+    public float height = DHConfig.WallHeight;
 
     public InOutDHEdge(Point _p1, Point _p2)
         : base(_p1, _p2)
@@ -69,14 +74,15 @@ public class InOutDHEdge : RegEdge
         Vector3 facing = new Vector3(normal.x, 0, normal.y).normalized;
         float halfL = Length / 2f;
         float halfH = DHConfig.WallHeight / 2f;
+        float top = height - halfH;
 
         // Bottom then top at p1 first: EditRegion and HouseDeco take polygon[1] - polygon[0] as
         // the wall's up direction.
         List<Vector3> outline = new List<Vector3>
         {
             along * -halfL + Vector3.up * -halfH,
-            along * -halfL + Vector3.up * halfH,
-            along * halfL + Vector3.up * halfH,
+            along * -halfL + Vector3.up * top,
+            along * halfL + Vector3.up * top,
             along * halfL + Vector3.up * -halfH
         };
 
@@ -95,7 +101,7 @@ public class InOutDHEdge : RegEdge
             for (int i = 0; i < poly.Length; i++)
             {
                 float u = Mathf.Clamp(Vector3.Dot(poly[i], along), -halfL + Inset, halfL - Inset);
-                float v = Mathf.Clamp(poly[i].y, -halfH + Inset, halfH - Inset);
+                float v = Mathf.Clamp(poly[i].y, -halfH + Inset, top - Inset);
                 uMin = Mathf.Min(uMin, u);
                 uMax = Mathf.Max(uMax, u);
                 vMin = Mathf.Min(vMin, v);

@@ -1490,7 +1490,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
 
 
         //求出多边形集径向点的坐标
-        Vector2 center = Polygon.CalcCenter(_poly1.GetRange(0, _poly1.Count - 1)); // the closing point counts once
+        Vector2 center = Polygon.CalcCenter(_poly1);
         //然后将多边形坐标点都减去center，让多边形移到中心点
         for (int i = 0; i < _poly1.Count; ++i)
         {

@@ -136,15 +136,17 @@ public class Polygon
     /// <summary>
     /// Geometric centre: the mean of the points. Callers also pass unordered point sets
     /// (CreateHouse.CalcPlan sorts a wall's corners around it), where an area centroid has no meaning.
+    /// A closed loop repeats its first point at the end (MeshGenerator.Ms_Extrude); that point counts once.
     /// </summary>
     private static Vector2 Center(IList<Vector2> poly)
     {
+        int n = poly.Count > 1 && poly[0] == poly[poly.Count - 1] ? poly.Count - 1 : poly.Count;
         Vector2 mean = Vector2.zero;
-        for (int i = 0; i < poly.Count; i++)
+        for (int i = 0; i < n; i++)
         {
             mean += poly[i];
         }
-        return poly.Count == 0 ? Vector2.zero : mean / poly.Count;
+        return n == 0 ? Vector2.zero : mean / n;
     }
 
     public static Vector2 CalcCenter(List<Vector2> poly)

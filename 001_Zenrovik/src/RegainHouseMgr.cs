@@ -199,7 +199,7 @@ public class RegainHouseMgr
                                 GetJsonValue(modelinfo, "MultipleModels", k1, "Scale", "x"),
                                 GetJsonValue(modelinfo, "MultipleModels", k1, "Scale", "y"),
                                 GetJsonValue(modelinfo, "MultipleModels", k1, "Scale", "z")),
-                            groupid = modelinfo.ContainsKey("groupId") ? modelinfo["groupId"].ToString() : "",
+                            groupid = ReadJSON.Check_Json(modelinfo, "groupId") ?? "",
                             goodID = modelinfo["guid"].ToString(),
                             goodType = modelinfo["typeId"].ToString(),
                             floorLayer = modelinfo["floorId"].ToString(),

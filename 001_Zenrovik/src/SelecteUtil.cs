@@ -67,6 +67,21 @@ public abstract class SelecteUtil : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The Delete key (InputEvt.Key_Delete_Down): each selected object deletes itself.
+    /// </summary>
+    public static void DeleteSelected()
+    {
+        List<SelecteUtil> list = new List<SelecteUtil>(selectedObjs);
+        foreach (SelecteUtil item in list)
+        {
+            if (item != null)
+            {
+                item.Delete();
+            }
+        }
+    }
+
     public virtual void Selecte()
     {
         selectedObjs.Add(this);

@@ -115,6 +115,7 @@ public class SystemEvt : MonoBehaviour
         CommandEvent.RevokeEvnet += CollectCommandManager.RevokeCommand;
         CommandEvent.RecoveryEvnet += CollectCommandManager.RecoveryCommand;
         InputEvt.LeftMouseBtnDown += SelecteUtil.UnSelectCheck;
+        InputEvt.Key_Delete_Down += SelecteUtil.DeleteSelected;
         InputEvt.updateEvt += OperateTool.FirstSort;
 
         MessageInterface<MessageDef.OnReMaterial>.msgHandler += HouseDeco.OnTexChangge;

@@ -69,6 +69,15 @@ public class UIFloorSetting : UIBase
         // The input is in millimetres, clamped to 1 through 9999 and stored in metres; for
         // example, 2800 becomes 2.8.
         DHConfig.WallHeight = Mathf.Clamp(height,1,9999)/1000f;
+        // Every wall but a low wall (which keeps its own height) is as high as the storey.
+        foreach (AnalyticGeometry2D.Edge edge in DrawHouseUnit.Instance.allEdges.Values)
+        {
+            DHEdge wall = (DHEdge)edge;
+            if (wall.WallType != EnumList.IsWall.lowWall)
+            {
+                wall.height = DHConfig.WallHeight;
+            }
+        }
         DrawHouseUnit.Instance.CalcHouse();
     }
     /// <summary>

@@ -12,11 +12,16 @@ public class UIHuxing : MonoBehaviour
     public Toggle[] structureDrawTogg;
     public Toggle[] doorsAndwindowsTogg;
     public Button closeBtn;
+    /// <summary>
+    /// 层高设置: opens UIFloorSetting with the storey height and wall thickness in millimetres.
+    /// </summary>
+    public Button floorSettingBtn;
     void Start()
     {
         Togg(drawTogg, HuXingType.draw);
         Togg(shapeDrawTogg, HuXingType.shapeDraw);
         closeBtn.onClick.AddListener(OnClose);
+        floorSettingBtn.onClick.AddListener(OnFloorSetting);
 
         for (int i = 0; i < doorsAndwindowsTogg.Length; i++)
         {
@@ -30,6 +35,10 @@ public class UIHuxing : MonoBehaviour
     private void OnClose()
     {
         gameObject.SetActive(false);
+    }
+    private void OnFloorSetting()
+    {
+        CommInter.OnOpenWindow(EnumList.PanelName.UIFloorSetting, new UIFloorSettingData(Mathf.RoundToInt(DHConfig.WallHeight * 1000), Mathf.RoundToInt(DHConfig.wallWidth * 1000)));
     }
     private void Togg(Toggle[] toggs,HuXingType type)
     {

@@ -44,6 +44,17 @@ public class UIYangBanJian : MonoBehaviour
     {
         leftObj.gameObject.SetActive(true);
         disObj.gameObject.SetActive(true);
+        // The groups are added once the filter column is active, so each SortItem.Awake has run
+        // when AddSortItem sizes it; the lists come from FunctionInterFace.IniTempletPanl.
+        if (m_roomTypeObj == null && roomType != null)
+        {
+            m_roomTypeObj = AddSortItem("户型", roomType, EnumList.TemplateRoomType.roomType);
+        }
+        if (m_roomStyleObj == null && roomStyle != null)
+        {
+            m_roomStyleObj = AddSortItem("风格", roomStyle, EnumList.TemplateRoomType.roomStyle);
+        }
+        CommonUtils.SortUI(leftObj.transform, 0);
     }
 
     private void OnSreenExit()
