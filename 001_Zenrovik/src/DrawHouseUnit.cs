@@ -774,6 +774,11 @@ public class DrawHouseUnit : Region
     /// </summary>
     public override void Clear()
     {
+        // The doors, windows and holes go with the walls they sit in.
+        foreach (DWinfo dw in new List<DWinfo>(DWManager.dwObjs))
+        {
+            dw._Destroy();
+        }
         fstHitPoint = null;
         curPoint = null;
         attachPoint = null;

@@ -43,6 +43,25 @@ namespace Zenrovik.Tests
             Assert.Equal(4, GameObject.Find("ROOT/House3D/House0/OutWalls").transform.childCount);
         }
 
+        /// <summary>
+        /// The 2D wall block and the ceiling sit over their wall and floor, and the block takes a
+        /// click at its end.
+        /// </summary>
+        [Fact]
+        public void WallBlocksAndCeilingsSitOverTheirWalls()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            DHEdge wall = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 1 && e.p2.y == 1);
+            Bounds block = WorldBounds(Plan.walls[wall]);
+            Assert.Equal(2 - DHConfig.wallWidth / 2, block.min.x, 2);
+            Assert.Equal(6 + DHConfig.wallWidth / 2, block.max.x, 2);
+            Bounds floor = WorldBounds(GameObject.Find("0Room0_Floor"));
+            Bounds roof = WorldBounds(GameObject.Find("ROOT/House3D/House0/Room0/0roof0"));
+            Assert.Equal(floor.center.x, roof.center.x, 2);
+            Assert.Equal(floor.center.z, roof.center.z, 2);
+        }
+
         [Fact]
         public void AWallAcrossARoomSplitsItInTwo()
         {
@@ -128,6 +147,10 @@ namespace Zenrovik.Tests
             Assert.Equal(EnumList.IsWall.lowWall, wall.WallType);
             Assert.Equal(1.2f, wall.height, 3);
             Assert.Equal(0.24f, wall.width, 3);
+            // Both faces of the low wall are as high as it; the other walls keep the storey height.
+            Assert.All(wall.wallEdges, f => Assert.Equal(1.2f, WorldBounds(f.instanceObj).max.y, 3));
+            DHEdge other = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 4 && e.p2.y == 4);
+            Assert.Equal(DHConfig.WallHeight, WorldBounds(other.wallEdges[0].instanceObj).max.y, 3);
             // The floor is cut back by the thicker wall.
             Vector3 size = GameObject.Find("0Room0_Floor").GetComponent<MeshFilter>().sharedMesh.bounds.size;
             Assert.Equal(3 - DHConfig.wallWidth / 2 - 0.12f, size.z, 2);
@@ -165,8 +188,7 @@ namespace Zenrovik.Tests
             DrawRoom(2, 1, 4, 3);
             Click(4, 1);
             Assert.Single(SelecteUtil.selectedObjs);
-            // No key or button calls Delete (InputEvt.Key_Delete_Down has no listener): the selected wall's own.
-            SelecteUtil.selectedObjs.First().Delete();
+            program.Run("key Delete");
             program.Run("frames 2");
             Assert.Equal(3, Plan.allEdges.Count);
             Assert.Empty(Plan.regions);
@@ -205,29 +227,57 @@ namespace Zenrovik.Tests
             Assert.Equal(before, JieGouMgr.JieGouParent.transform.childCount);
         }
 
+        /// <summary>
+        /// The 户型 panel's 层高 button opens the storey setting: a typed height raises the ceiling
+        /// and every wall but a low one, which keeps its own height.
+        /// </summary>
         [Fact]
-        public void SettingTheWallHeightRebuildsTheHouse()
+        public void TheStoreyHeightPanelRaisesCeilingAndWalls()
         {
             NewPlan();
             DrawRoom(2, 1, 4, 3);
-            float old = DHConfig.WallHeight;
+            string old = Mathf.RoundToInt(DHConfig.WallHeight * 1000).ToString();
+            Click(4, 1);
+            program.Run("frames 1");
+            // The panel may still show the type of the wall it last held (UIWall.Init leaves the toggles).
+            program.Run("toggle UIRoot/Canvas/UIWall/bg/type/common on");
+            program.Run("toggle UIRoot/Canvas/UIWall/bg/type/low on");
+            program.Run("type UIRoot/Canvas/UIWall/bg/height/InputField 1200");
+            program.Run("click UIRoot/Canvas/UIWall/bg/close");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("click " + Huxing + "cenggao");
+            const string panel = "UIRoot/Canvas/UIFloorSetting/";
+            Assert.Equal(old, Host.Program.Find(panel + "bg/height").GetComponent<UnityEngine.UI.InputField>().text);
             try
             {
-                DHConfig.WallHeight = 3.2f;
+                program.Run("type " + panel + "bg/height 3200");
                 program.Run("frames 1");
                 Assert.Equal(3.2f, GameObject.Find("ROOT/House3D/House0/Room0/0roof0").transform.position.y, 2);
+                DHEdge low = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 1 && e.p2.y == 1);
+                DHEdge common = (DHEdge)Plan.allEdges.Values.First(e => e.p1.y == 4 && e.p2.y == 4);
+                Assert.All(low.wallEdges, f => Assert.Equal(1.2f, WorldBounds(f.instanceObj).max.y, 3));
+                Assert.Equal(3.2f, WorldBounds(common.wallEdges[0].instanceObj).max.y, 3);
+                Assert.Equal(3.2f, WorldBounds(Plan.walls[common]).max.y, 3);
             }
             finally
             {
-                DHConfig.WallHeight = old;
+                program.Run("type " + panel + "bg/height " + old);
+                program.Run("click " + panel + "m_bg");
             }
+            Assert.Null(GameObject.Find("UIFloorSetting"));
         }
 
-        /// <summary>A fresh plan, as the toolbar's clear-scene confirm does it (Clean.CleanScenes), in the 2D view.</summary>
+        /// <summary>A fresh plan in the 2D view: the toolbar's clear scene, confirmed.</summary>
         private void NewPlan()
         {
             program.Run("toggle " + Huxing + "draw off");
-            Clean.CleanScenes();
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            if (!Clean.AliveHouse())
+            {
+                program.Run("click " + Frame + "cleans/Pnl/canvasBtn");
+                program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            }
             program.RunUntil(() => !Cam.InAnimation, 120);
         }
 
@@ -280,6 +330,13 @@ namespace Zenrovik.Tests
         {
             Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
             program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
+        }
+
+        /// <summary>The object's mesh bounds in world space (the plan's objects are neither rotated nor scaled).</summary>
+        private static Bounds WorldBounds(GameObject go)
+        {
+            Bounds b = go.GetComponent<MeshFilter>().sharedMesh.bounds;
+            return new Bounds(b.center + go.transform.position, b.size);
         }
 
         private static string Path(GameObject go)
