@@ -41,6 +41,22 @@ namespace Zenrovik.Tests
             Assert.Equal(6, DWManager.dwObjs.Count);
         }
 
+        /// <summary>The opening takes the size of its goods' model: a 900*100*2100 door, a 1500*100*1400 window.</summary>
+        [Fact]
+        public void OpeningsTakeTheSizeOfTheirModel()
+        {
+            NewRoom();
+            DWinfo door = Loaded(Place("danKaiMen", 1, 0));
+            DWinfo window = Loaded(Place("chuang", 4, 1.5f));
+            Assert.Equal(0.45f, door.HalfLentgh, 2);
+            Assert.Equal(2.1f, door.Height, 2);
+            Assert.Equal(0.75f, window.HalfLentgh, 2);
+            Assert.Equal(1.4f, window.Height, 2);
+            List<Vector3> hole = Hole(door.curAttach.wallEdges[0]);
+            Assert.Equal(0.9f, hole.Max(v => v.x) - hole.Min(v => v.x), 2);
+            Assert.Equal(2.1f, hole.Max(v => v.y) - hole.Min(v => v.y), 2);
+        }
+
         /// <summary>
         /// An opening that overlaps another, one dropped off every wall, and one cancelled with Esc are removed;
         /// one longer than the free stretch of wall is fitted into it.
@@ -51,6 +67,8 @@ namespace Zenrovik.Tests
             NewRoom();
             DWinfo first = Place("danKaiMen", 4, 0.7f);
             DWinfo overlapping = Place("danKaiMen", 4, 1.5f);
+            // The new opening shows where the pointer is: away from the walls.
+            Mouse(0.8f, 1);
             DWinfo offWall = Place("chuang", 0.8f, 1);
             program.Run("click " + Huxing + "chuang");
             DWinfo cancelled = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
@@ -134,27 +152,41 @@ namespace Zenrovik.Tests
             Assert.Equal(dw.guid, back.guid);
             Assert.Equal(1, back.transform.parent.position.z, 2);
             AssertCut(back);
+            // The Delete key deletes the selected opening as the menu's button does.
+            Click(4, 1);
+            program.Run("frames 2");
+            program.Run("key Delete");
+            program.Run("frames 2");
+            Assert.Empty(DWManager.dwObjs);
+            Assert.Empty(wall.wallEdges[0].dws);
         }
 
         /// <summary>
-        /// The wall-hole tool cuts a hole; its panel's arch height turns the flat top into an arch in the wall faces.
-        /// The click reaches ClickHole directly: nothing in the program switches on the hole frames' colliders.
+        /// The wall-hole tool cuts a hole; in the free view a click on its frame opens its panel, whose arch height
+        /// turns the flat top into an arch in the wall faces. Back in the plan the frame takes no clicks.
         /// </summary>
         [Fact]
         public void WallHoleArchFromItsPanel()
         {
             NewRoom();
-            DWinfo hole = Place("hole", 1, 0);
+            DWinfo hole = Place("hole", 2.8f, 3);
             Assert.Equal("0", hole.goodID);
             AssertCut(hole);
             Assert.Equal(4, Hole(hole.curAttach.wallEdges[0]).Count);
-            ClickHole click = hole.holeFrame.GetComponent<ClickHole>();
-            click.SendMessage("OnMouseDown");
+            BoxCollider frame = hole.holeFrame.GetComponent<BoxCollider>();
+            Assert.False(frame.enabled);
+            View("free");
+            Assert.True(frame.enabled);
+            Mouse(frame.bounds.center);
+            program.Run("down 0");
+            program.Run("up 0");
             program.Run("frames 2");
             program.Run("type UIRoot/Canvas/UIHoleAtt/bg/lidi/InputField 300");
             Assert.Equal(0.3f, hole.arcHigh, 3);
             Assert.True(Hole(hole.curAttach.wallEdges[0]).Count > 4);
             Assert.Null(hole.transform.Find("center"));
+            View("2D");
+            Assert.False(frame.enabled);
         }
 
         /// <summary>A door's saved entry (DWManager.SaveData, read back as RegainHouseMgr reads it) is put back in its place on the redrawn plan.</summary>
@@ -182,23 +214,30 @@ namespace Zenrovik.Tests
         }
 
         /// <summary>
-        /// In 3D, a click on the door model opens its properties; a typed width resizes the opening and its cut.
-        /// The click reaches DWModelOnClick directly: InitDWModel keeps the model hidden in the 2D and 3D views.
+        /// The 3D view shows the door's model in place of its plan symbol and no 2D wall blocks; a click on the
+        /// model opens its properties, where a typed width resizes the opening and its cut. The plan view swaps back.
         /// </summary>
         [Fact]
-        public void PropertiesPanelSetsWidth()
+        public void ThreeDShowsTheModelWhosePanelSetsWidth()
         {
             NewRoom();
             DWinfo dw = Loaded(Place("danKaiMen", 1, 0));
-            ViewState.OnViewState(EnumList.ViewType.ThreeD);
-            program.RunUntil(() => !Cam.InAnimation, 200);
-            dw.dwOBJ.SendMessage("OnMouseDown");
+            Assert.False(dw.dwOBJ.activeInHierarchy);
+            View("3D");
+            Assert.True(dw.dwOBJ.activeInHierarchy);
+            Assert.False(dw.gameObject.activeInHierarchy);
+            Assert.False(CreateHouse.Instance.Draft2D.gameObject.activeInHierarchy);
+            Mouse(dw.dwOBJ.GetComponent<BoxCollider>().bounds.center);
+            program.Run("down 0");
+            program.Run("up 0");
             program.Run("frames 3");
             program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
             Assert.Equal(0.75f, dw.HalfLentgh, 2);
             AssertCut(dw);
-            ViewState.OnViewState(EnumList.ViewType.TwoD);
-            program.RunUntil(() => !Cam.InAnimation, 200);
+            View("2D");
+            Assert.False(dw.dwOBJ.activeInHierarchy);
+            Assert.True(dw.gameObject.activeInHierarchy);
+            Assert.True(CreateHouse.Instance.Draft2D.gameObject.activeInHierarchy);
         }
 
         /// <summary>The opening is on its wall and cut out of both faces of it.</summary>
@@ -218,17 +257,21 @@ namespace Zenrovik.Tests
             return face.instanceObj.GetComponent<PolygonInfo>().holdPolygons.Single();
         }
 
-        /// <summary>A fresh plan (the program's clear, openings left over removed) with a 4 x 3 room at the origin.</summary>
+        /// <summary>
+        /// A fresh plan (the toolbar's clear scene, confirmed, which also drops the openings) with a 4 x 3 room at
+        /// the origin, its walls added as a reopened plan adds them.
+        /// </summary>
         private void NewRoom()
         {
             program.RunUntil(() => !Cam.InAnimation, 200);
-            DrawHouseUnit.EndDraw();
-            Clean.CleanScenes();
-            foreach (DWinfo old in DWManager.dwObjs.ToList())
+            program.Run("toggle " + Huxing + "draw off");
+            View("2D");
+            if (!Clean.AliveHouse())
             {
-                old._Destroy();
+                program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+                program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
-            program.Run("frames 2");
+            Assert.Empty(DWManager.dwObjs);
             List<Edge> edges = new List<Edge>();
             float[] xs = { 0, 4, 4, 0 };
             float[] zs = { 0, 0, 3, 3 };
@@ -240,6 +283,14 @@ namespace Zenrovik.Tests
             DrawHouseUnit.Instance.CalcHouse();
             Cam.Top(DrawHouseUnit.Instance.Center(10));
             Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
+        }
+
+        /// <summary>The title bar's view toggle (2D, 3D or free), until the camera has moved.</summary>
+        private void View(string toggle)
+        {
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/" + toggle + " on");
+            program.RunUntil(() => !Cam.InAnimation, 200);
+            program.Run("frames 2");
         }
 
         /// <summary>Picks the opening on the plan panel, brings the mouse to the wall at (x, z) and clicks there; null when it was not kept.</summary>
@@ -281,7 +332,12 @@ namespace Zenrovik.Tests
 
         private void Mouse(float x, float z)
         {
-            Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
+            Mouse(new Vector3(x, 0, z));
+        }
+
+        private void Mouse(Vector3 world)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(world);
             program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
         }
     }

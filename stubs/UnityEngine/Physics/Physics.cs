@@ -128,7 +128,7 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(typeof(Collider), false))
             {
                 Collider c = (Collider)o;
-                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
