@@ -263,12 +263,14 @@ namespace Zenrovik.Tests
         /// </summary>
         private void NewRoom()
         {
+            // The catalogue's loading window covers the toolbar until the catalogue is in.
+            program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
             program.RunUntil(() => !Cam.InAnimation, 200);
             program.Run("toggle " + Huxing + "draw off");
             View("2D");
             if (!Clean.AliveHouse())
             {
-                program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+                program.Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
                 program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
             Assert.Empty(DWManager.dwObjs);

@@ -271,11 +271,13 @@ namespace Zenrovik.Tests
         /// <summary>A fresh plan in the 2D view: the toolbar's clear scene, confirmed.</summary>
         private void NewPlan()
         {
+            // The catalogue's loading window covers the toolbar until the catalogue is in.
+            program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
             program.Run("toggle " + Huxing + "draw off");
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
             if (!Clean.AliveHouse())
             {
-                program.Run("click " + Frame + "cleans/Pnl/canvasBtn");
+                program.Click(Frame + "cleans/Pnl/canvasBtn");
                 program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
             program.RunUntil(() => !Cam.InAnimation, 120);

@@ -217,6 +217,8 @@ namespace Zenrovik.Tests
         /// <summary>An empty plan: walls (if any) cleared through the toolbar's new-plan dialog.</summary>
         private void NewPlan()
         {
+            // The catalogue's loading window covers the toolbar until the catalogue is in.
+            program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
             DrawHouseUnit.EndDraw();
             if (Clean.AliveHouse())
             {
