@@ -101,11 +101,10 @@ public class FunctionInterFace
 	/// </summary>
 	public static IEnumerator LoadTempletList(UIWrapContent wrapContent, string m_roomStyleID, string m_roomTypeID, string m_searchStr = "")
 	{
-		// With no search text the fixed template URL is used, and style, type and token are left
-		// out. Any search text switches to the formatted search URL, which takes the token, style
-		// id, type id and text in that order.
+		// With no search text, style or type the fixed template URL is used. Any of them switches to
+		// the formatted search URL, which takes the token, style id, type id and text in that order.
 		string purl = "";
-		if (m_searchStr == "")
+		if (m_searchStr == "" && string.IsNullOrEmpty(m_roomStyleID) && string.IsNullOrEmpty(m_roomTypeID))
 		{
 			purl = IUrl._instance.templetHouse;
 		}

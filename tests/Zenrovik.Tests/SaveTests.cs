@@ -162,6 +162,77 @@ namespace Zenrovik.Tests
             Assert.Equal("0", LoginSucces.OrderID);
         }
 
+        /// <summary>
+        /// The template list's filter column (筛选) holds the room types and styles: a style keeps its
+        /// templates, and a room type narrows the list further.
+        /// </summary>
+        [Fact]
+        public void TemplatesAreFilteredByStyleAndRoomType()
+        {
+            NewPlan();
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
+            Assert.True(program.RunUntil(() => Cells(list).Count(c => c.name.StartsWith("TPL")) == 2, 200), "the templates are not listed");
+            program.Run("click " + Panel + "panel_1/screen");
+            Transform left = Host.Program.Find(Panel + "panel_1/left").transform;
+            Assert.Equal(new[] { "客厅", "卧室", "厨房" }, left.GetChild(0).Find("obj").Cast<Transform>().Select(t => t.GetComponent<Text>().text));
+            program.Run("click " + Panel + "panel_1/left/#1/obj/2");
+            Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002", 200), "the style kept other templates");
+            program.Run("click " + Panel + "panel_1/left/#0/obj/1");
+            Assert.True(program.RunUntil(() => Cells(list).Count == 0, 200), "the room type did not narrow the list");
+            program.Run("click " + Panel + "panel_1/dis");
+        }
+
+        /// <summary>
+        /// A plan holding a good (saved with no group) and a door reopens with both.
+        /// </summary>
+        [Fact]
+        public void PlanWithAGoodAndADoorReopensWithThem()
+        {
+            NewPlan();
+            Room(4, 3);
+
+            const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
+            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
+            program.Run("type " + slider + "search 茶几");
+            program.Run("click " + slider + "searchBtn");
+            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/GD0000000102") != null, 100), "the good is not listed");
+            program.Run("click " + slider + "list/Viewport/Content/GD0000000102");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300), "the good does not follow the mouse");
+            Mouse(2.5f, 1.8f);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            Mouse(3.5f, 2.6f);
+            program.Run("frames 2");
+            Assert.Single(Goods());
+            Vector3 placed = Goods()[0].GetComponentInChildren<ModelInfo>().transform.position;
+            Assert.Equal(2.5f, placed.x, 1);
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            program.Run("click " + Panel + "panel_0/danKaiMen");
+            Mouse(1, 0);
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(program.RunUntil(() => DWManager.dwObjs.Count == 1 && DWManager.dwObjs.Single().dwOBJ != null, 300), "the door did not load");
+            Mouse(2, 1.5f);
+            program.Run("frames 2");
+            Assert.Equal(1, DWManager.dwObjs.Single().transform.parent.position.x, 1);
+
+            SaveAs("带家具 " + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
+            NewPlan();
+            Assert.Empty(Goods());
+            Assert.Empty(DWManager.dwObjs);
+            program.Run("click " + Path(OpenMyList(guid).transform));
+            Assert.True(program.RunUntil(() => Goods().Count == 1 && DWManager.dwObjs.Count == 1, 300), "the good or the door did not come back");
+            Assert.True(program.RunUntil(() => Goods()[0].GetComponentsInChildren<Transform>().Any(t => Vector3.Distance(t.position, placed) < 0.05f), 300), "the good is not where it was saved: " + string.Join(",", Goods()[0].GetComponentsInChildren<Transform>().Select(t => t.name + t.position)));
+            Assert.Equal(1, DWManager.dwObjs.Single().transform.parent.position.x, 1);
+        }
+
         [Fact]
         public void ClearingTheSceneAsksFirstAndEmptiesThePlan()
         {
@@ -257,6 +328,19 @@ namespace Zenrovik.Tests
             program.Run("click UIRoot/Canvas/UISave/bg/sure");
             program.Run("frames 2");
             Assert.Null(GameObject.Find("UISave"));
+        }
+
+        /// <summary>The placed goods still in the plan.</summary>
+        private static List<GameObject> Goods()
+        {
+            return DownAssetController.Model == null ? new List<GameObject>()
+                : DownAssetController.Model.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject).ToList();
+        }
+
+        private void Mouse(float x, float z)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
+            program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", p.x, p.y));
         }
 
         /// <summary>The walls as sorted "x1,z1-x2,z2" texts.</summary>
