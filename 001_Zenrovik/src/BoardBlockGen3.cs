@@ -388,6 +388,13 @@ public class ClosetTopLine : MonoBehaviour
     public string _tag;
     public string _name;
 
+    /// <summary>
+    /// AddComponent makes the component through this one; CreateTopLine then copies the build inputs in.
+    /// </summary>
+    public ClosetTopLine()
+    {
+    }
+
     public ClosetTopLine(GameObject _closet, GameObject _dingBan,float _dingBanThickness, List<Vector3> _path, Vector2[] _profile, Material mat, int _layer, string tag, string name)
     {
         closet = _closet;

@@ -334,7 +334,9 @@ public class ModelSelect : SelecteUtil
     /// </summary>
     public void ReDelete(bool isCX=false)
     {
-        if (gameObject.transform.parent.name == "Model"|| gameObject.transform.parent.name == "JieGouParent")
+        // Cabinets under YiGui or ChuGui are kept hidden as models are, so a redo can bring them back.
+        string parentName = gameObject.transform.parent.name;
+        if (parentName == "Model" || parentName == "JieGouParent" || parentName == "YiGui" || parentName == "ChuGui")
         {
             TuoDongRecord tuoDongRecord = gameObject.GetComponent<TuoDongRecord>();
             if (tuoDongRecord&&!isCX)

@@ -109,12 +109,11 @@ public class UITaiMian : UIBase
         Material mat = GameObject.Instantiate(Resources.Load<Material>("Materials/Plane"));
         mat.mainTexture = tex;
         GameObject geo = MeshGenerator.O_Extrude(poly, BoardBlockGen.thicknes, mat, closet.name + taimianModelName);
-        // O_Extrude puts the object at the outline centre; that offset is taken in the cabinet's
-        // frame from the board's position, and the slab starts on the board's upper face.
-        Vector3 centre = geo.transform.position;
-        float up = sub.subModels[0].thickness / 2000f;
-        geo.transform.position = board.transform.position + closet.transform.rotation * centre + Vector3.up * up;
+        // The slab turns with the cabinet and is moved so that it lies centred on the board's upper face.
         geo.transform.rotation = closet.transform.rotation;
+        Bounds face = board.GetComponentInChildren<Renderer>().bounds;
+        Bounds slab = geo.GetComponent<Renderer>().bounds;
+        geo.transform.position += new Vector3(face.center.x, face.max.y + slab.extents.y, face.center.z) - slab.center;
         geo.transform.SetParent(closet.transform);
         geo.layer = LayerMask.NameToLayer("Closet");
         geo.AddComponent<BoxCollider>();

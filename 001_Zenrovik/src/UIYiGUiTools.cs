@@ -43,6 +43,24 @@ public class UIYIGUiTools : MonoBehaviour
         mClearBtn.onClick.AddListener(OnClear);
         m_btnRevoke.onClick.AddListener(BtnRevokeOnClick);
         m_btnRecover.onClick.AddListener(BtnRecoverOnClick);
+        BindSelectTools();
+    }
+
+    /// <summary>
+    /// The selection tool bar (UIYiGUI/menu) acts on the object ModelSelect.UIToolplaneNew last
+    /// showed it for: each button of the whole-cabinet group Six is the product tool of its name,
+    /// and the delete buttons of the board group Four and the door group Three delete.
+    /// </summary>
+    private void BindSelectTools()
+    {
+        Transform menu = CommonUtils.SetProductToolNew();
+        foreach (Button btn in menu.Find("Six").GetComponentsInChildren<Button>(true))
+        {
+            string tool = btn.name;
+            btn.onClick.AddListener(() => OverrideModelToolPlaneController.CommonFun(tool, null));
+        }
+        menu.Find("Four/btn4").GetComponent<Button>().onClick.AddListener(() => OverrideModelToolPlaneController.CommonFun("Del", null));
+        menu.Find("Three/btn3").GetComponent<Button>().onClick.AddListener(() => OverrideModelToolPlaneController.CommonFun("Del", null));
     }
 
     private void OnCabinetsShow(bool m_ison, int m_index)

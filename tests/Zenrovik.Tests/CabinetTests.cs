@@ -124,19 +124,98 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void PanelsUndoButtonTakesThePlacedWardrobeAway()
+        public void UndoAndRedoOfAPlacementHideAndBringBackTheWardrobe()
         {
-            GameObject closet = LoadWardrobe();
-            Mouse(FreeSpot(new Vector3(1f, 0, 1f), new Vector3(3f, 0, 2f)));
-            program.Run("frames 2");
-            program.Run("down 0");
-            program.Run("up 0");
-            program.Run("frames 2");
+            GameObject closet = Place("yigui", "GD0000000502");
+            Vector3 at = closet.transform.position;
             program.Run("click " + Panel + "DingZhi_UI/YiguiTool/chexiao");
             program.Run("frames 2");
-            // A cabinet is not under "Model", so undoing its placement destroys it.
-            Assert.True(closet == null);
-            Assert.Equal(0, GameObject.Find("ROOT/YiGui").transform.childCount);
+            Assert.False(closet.activeSelf);
+            program.Run("click " + Panel + "DingZhi_UI/YiguiTool/huifu");
+            program.Run("frames 2");
+            Assert.True(closet.activeSelf);
+            Assert.Equal(at, closet.transform.position);
+        }
+
+        [Fact]
+        public void PlacedWardrobeOpensItsAttributesAndPartTree()
+        {
+            Place("yigui", "GD0000000502");
+            const string Attr = Canvas + "UICommonAttribute/Attribute/attribg/";
+            Assert.Equal("单门衣柜", Find(Attr + "name").GetComponent<Text>().text);
+            Transform tree = Find(Attr + "attriScroll/Viewport/Content/单门衣柜/children").transform;
+            Assert.Equal(new[] { "左侧板", "右侧板", "底板", "顶板", "门板", "拉手" }, tree.Cast<Transform>().Select(t => t.name).ToArray());
+            Assert.Equal(4, Find(Attr + "parameter/canshu").GetComponentsInChildren<EditorInputItem>().Length);
+            // A part's node selects that board.
+            program.Run("click " + Attr + "attriScroll/Viewport/Content/单门衣柜/children/顶板/name");
+            program.Run("frames 2");
+            Assert.Equal("顶板", Alchemy.ClosetTools.currentSelected.name);
+            Assert.Equal("顶板", Find(Attr + "name").GetComponent<Text>().text);
+            program.Run("click " + Attr + "close");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find(Canvas + "UICommonAttribute"));
+        }
+
+        [Fact]
+        public void KitchenCabinetGetsAWorktopOfTheTypedThicknessOnly()
+        {
+            GameObject cabinet = Place("chugui", "GD0000000501");
+            Generate("taimianBtn");
+            const string Tai = Canvas + "UITaiMian/bg/";
+            // A thickness that is not a whole number of millimetres above 0 is refused.
+            program.Run("type " + Tai + "thickInput 0");
+            Assert.Equal("45", Find(Tai + "thickInput").GetComponent<InputField>().text);
+            program.Run("type " + Tai + "thickInput 30");
+            program.Run("click " + Tai + "sure");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find(Canvas + "UITaiMian"));
+            Bounds top = cabinet.transform.Find("单门地柜_台面").GetComponent<Renderer>().bounds;
+            Assert.Equal(0.030f, top.size.y, 3);
+            Assert.Equal(0.564f, top.size.x, 3);
+            Assert.Equal(0.560f, top.size.z, 3);
+            // It lies on the top board, 720 mm over the floor.
+            Bounds board = cabinet.transform.Find("顶板").GetComponentInChildren<Renderer>().bounds;
+            Assert.Equal(0.72f, top.min.y, 3);
+            Assert.Equal(board.center.x, top.center.x, 3);
+            Assert.Equal(board.center.z, top.center.z, 3);
+        }
+
+        [Fact]
+        public void WardrobeGetsATopMouldingAndTheSkirtingPickedInTheStyleList()
+        {
+            GameObject closet = Place("yigui", "GD0000000502");
+            Generate("dingxianBtn");
+            Assert.Equal("顶线", Find(Canvas + "UIDingXian/bg/title").GetComponent<Text>().text);
+            program.Run("click " + Canvas + "UIDingXian/bg/sure");
+            Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_顶线") != null, 200), "no top moulding");
+            Bounds crown = closet.transform.Find("单门衣柜_顶线").GetComponent<Renderer>().bounds;
+            Assert.InRange(crown.size.x, 0.76f, 1f);
+
+            Generate("jiaoxianBtn");
+            program.Run("click " + Canvas + "UIDingXian/bg/styleBtn");
+            const string Item = Canvas + "UILoftStyle/bg/list/Viewport/Content/SC1HZZEW5SNB";
+            Assert.True(program.RunUntil(() => GameObject.Find(Item) != null && GameObject.Find(Item + "/Image").GetComponent<RawImage>().texture != null, 200), "no skirting listed");
+            program.Run("click " + Item);
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find(Canvas + "UILoftStyle"));
+            Assert.Equal("SC1HZZEW5SNB", UILoftStyle.profileId);
+            program.Run("click " + Canvas + "UIDingXian/bg/sure");
+            Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_脚线") != null, 200), "no skirting");
+            Bounds skirting = closet.transform.Find("单门衣柜_脚线").GetComponent<Renderer>().bounds;
+            Assert.True(skirting.center.y < crown.center.y - 1.5f);
+        }
+
+        [Fact]
+        public void SelectedCabinetsToolBarTurnsAndDeletesIt()
+        {
+            GameObject closet = Place("yigui", "GD0000000502");
+            Assert.True(Find(Panel + "menu/Six").activeInHierarchy);
+            float y = closet.transform.eulerAngles.y;
+            program.Run("click " + Panel + "menu/Six/XuanZhuan");
+            Assert.Equal((y + 90) % 360, closet.transform.eulerAngles.y, 1);
+            program.Run("click " + Panel + "menu/Six/Del");
+            program.Run("frames 2");
+            Assert.False(closet.activeSelf);
         }
 
         // ---- the user's steps ----
@@ -186,6 +265,15 @@ namespace Zenrovik.Tests
                 program.Run("frames 2");
             }
             SystemEvt.CleanData();
+            // Clearing the plan keeps the cabinets; the last test's ones go with their groups.
+            foreach (string group in new[] { "ROOT/YiGui", "ROOT/ChuGui" })
+            {
+                GameObject cabinets = GameObject.Find(group);
+                if (cabinets != null)
+                {
+                    Object.DestroyImmediate(cabinets);
+                }
+            }
             Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
             for (int i = 0; i < 4; i++)
@@ -213,6 +301,28 @@ namespace Zenrovik.Tests
             Assert.NotNull(Find(Canvas + "UIYiGUI"));
             Assert.True(program.RunUntil(() => Find(Goods + "list/Viewport/Content").transform.Cast<Transform>()
                 .Any(t => t.gameObject.activeSelf && t.GetComponent<DownDIYBtn>() != null), 200), "no goods listed");
+        }
+
+        /// <summary>Loads the cabinet from the menu and puts it down on a free floor spot with a click.</summary>
+        private GameObject Place(string kind, string guid)
+        {
+            GameObject cabinet = Load(kind, guid);
+            Mouse(FreeSpot(new Vector3(1f, 0, 1f), new Vector3(3f, 0, 2f)));
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            Assert.Equal(1, cabinet.GetComponent<TuoDongDIY>().ID);
+            return cabinet;
+        }
+
+        /// <summary>One of the tool bar's generate buttons, then the confirm bar's "sure".</summary>
+        private void Generate(string button)
+        {
+            program.Click(Panel + "DingZhi_UI/YiguiTool/shengcheng/Pnl/" + button);
+            program.Run("frames 2");
+            program.Run("click " + Canvas + "UISureAndCancle/sure");
+            program.Run("frames 2");
         }
 
         /// <summary>Clicks the wardrobe's cell and waits until the built wardrobe follows the mouse.</summary>
