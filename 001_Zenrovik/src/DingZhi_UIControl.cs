@@ -586,5 +586,78 @@ public class YiMenMgr
 	/// </summary>
 	public static int currentSelect = 6296;
 
+	/// <summary>
+	/// 移门名字
+	/// </summary>
+	const string yimenModelName = "_移门";
+
+	/// <summary>
+	/// Builds the sliding doors (移门) over the front of the selected cabinet: as many doors as
+	/// number gives (two for Shannumber.two up to six), each as wide as the cabinet over their
+	/// count and as high as the cabinet, one board (18 mm) thick; every other door runs on the
+	/// rail one board further out so the doors slide past each other. They show the picture of
+	/// the door material goods. A rebuild replaces the cabinet's doors.
+	/// </summary>
+	public static void BuildYiMen(int goodsId, EnumList.Shannumber number)
+	{
+		GameObject closet = OverrideModelToolPlaneController.instance.pTool != null ? OverrideModelToolPlaneController.instance.pTool.current : null;
+		if (closet == null || !Alchemy.ClosetTools.ClosetDic.ContainsKey(closet))
+		{
+			return;
+		}
+		for (int i = 0; i < closet.transform.childCount; i++)
+		{
+			if (closet.transform.GetChild(i).name.Contains(yimenModelName))
+			{
+				UnityEngine.Object.Destroy(closet.transform.GetChild(i).gameObject);
+			}
+		}
+		// boxSize is in millimetres with y the depth and z the height.
+		Vector3 box = Alchemy.ClosetTools.ClosetDic[closet].boxSize / 1000f;
+		int count = (int)number + 2;
+		float width = box.x / count;
+		float thick = 0.018f;
+		Material mat = UnityEngine.Object.Instantiate(Resources.Load<Material>("Materials/Plane"));
+		for (int i = 0; i < count; i++)
+		{
+			GameObject door = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			door.name = closet.name + yimenModelName + i;
+			door.transform.SetParent(closet.transform, false);
+			door.transform.localScale = new Vector3(width, box.z, thick);
+			door.transform.localPosition = new Vector3(-box.x / 2f + width * (i + 0.5f), 0, -box.y / 2f - thick * (1.5f + i % 2));
+			door.transform.localRotation = Quaternion.identity;
+			door.GetComponent<MeshRenderer>().material = mat;
+			// Clicks go through the doors to the cabinet, which is what gets selected.
+			UnityEngine.Object.Destroy(door.GetComponent<BoxCollider>());
+			door.layer = LayerMask.NameToLayer("Closet");
+		}
+		SystemEvt.StartCoroutineAction(LoadDoorTexture(goodsId, mat));
+	}
+
+	/// <summary>
+	/// The goods' picture becomes the doors' texture; on any failure they keep the plain one.
+	/// </summary>
+	static IEnumerator LoadDoorTexture(int goodsId, Material mat)
+	{
+		UnityWebRequest www = UnityWebRequest.Get(IUrl._instance.goods_info + "&id=" + goodsId + "&token=" + script.loginRegister.LoginSucces.tokens);
+		CommonUtils.SendHead(www);
+		yield return www.SendWebRequest();
+		if (www.error != null || !www.downloadHandler.text.Contains("code"))
+		{
+			yield break;
+		}
+		JsonData json = JsonMapper.ToObject(www.downloadHandler.text);
+		if (json["code"].ToString() != "200" || !ReadJSON.ContainsKey(json["data"], "img"))
+		{
+			yield break;
+		}
+		UnityWebRequest tex = UnityWebRequestTexture.GetTexture(json["data"]["img"].ToString());
+		CommonUtils.SendHead(tex);
+		yield return tex.SendWebRequest();
+		if (tex.error == null)
+		{
+			mat.mainTexture = ((DownloadHandlerTexture)tex.downloadHandler).texture;
+		}
+	}
 }
 #endregion

@@ -58,8 +58,62 @@ public class UIWaterTank : UIBase
     }
     void OnSure()
     {
+        GameObject closet = OverrideModelToolPlaneController.instance.pTool != null ? OverrideModelToolPlaneController.instance.pTool.current : null;
+        if (closet != null)
+        {
+            string m_name = closet.name + (m_xianType == EnumList.IsXian.waterTank ? "_水槽" : "_灶台");
+            for (int i = 0; i < closet.transform.childCount; i++)
+            {
+                if (closet.transform.GetChild(i).name == m_name)
+                {
+                    Destroy(closet.transform.GetChild(i).gameObject);
+                }
+            }
+            GameObject holder = new GameObject(m_name);
+            holder.transform.SetParent(closet.transform, false);
+            AssetDownloadMgr.LoadModel(IUrl._instance.goods_info + "&id=" + m_modeID + "&token=" + script.loginRegister.LoginSucces.tokens, OnModel, holder);
+        }
         // Confirm and cancel both run the OnCancel callback and close the panel.
         OnCancel();
+    }
+
+    /// <summary>
+    /// The loaded sink or cooktop model stands in the middle of the cabinet's top: on the worktop
+    /// when it has one, else on the top board.
+    /// </summary>
+    static void OnModel(GameObject model, object data)
+    {
+        GameObject holder = data as GameObject;
+        if (holder == null)
+        {
+            Destroy(model);
+            return;
+        }
+        Transform closet = holder.transform.parent;
+        Transform top = closet.Find(closet.name + "_台面");
+        if (top == null)
+        {
+            for (int i = 0; i < closet.childCount && top == null; i++)
+            {
+                if (closet.GetChild(i).name.Contains("顶板"))
+                {
+                    top = closet.GetChild(i);
+                }
+            }
+        }
+        model.transform.SetParent(holder.transform, false);
+        model.transform.localRotation = Quaternion.identity;
+        if (top == null || model.GetComponentInChildren<Renderer>() == null)
+        {
+            return;
+        }
+        Bounds face = top.GetComponentInChildren<Renderer>().bounds;
+        Bounds own = model.GetComponentInChildren<Renderer>().bounds;
+        foreach (Renderer r in model.GetComponentsInChildren<Renderer>())
+        {
+            own.Encapsulate(r.bounds);
+        }
+        model.transform.position += new Vector3(face.center.x - own.center.x, face.max.y - own.min.y, face.center.z - own.center.z);
     }
     void OnCancel()
     {

@@ -39,6 +39,11 @@ public class UIYIGUiTools : MonoBehaviour
         {
             YiMenMgr.UImgr += UIctr;
         }
+        // UIYiMen's confirm builds the doors on the selected cabinet.
+        if (YiMenMgr.DownYiMen == null)
+        {
+            YiMenMgr.DownYiMen += YiMenMgr.BuildYiMen;
+        }
         EnterClosetModeEvtHdl();
         mClearBtn.onClick.AddListener(OnClear);
         m_btnRevoke.onClick.AddListener(BtnRevokeOnClick);
@@ -189,6 +194,7 @@ public class UIYIGUiTools : MonoBehaviour
         {
             YiMenMgr.UImgr -= UIctr;
         }
+        YiMenMgr.DownYiMen -= YiMenMgr.BuildYiMen;
     }
 
     /// <summary>

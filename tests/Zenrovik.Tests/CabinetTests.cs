@@ -206,6 +206,39 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void WardrobeGetsThePickedNumberOfSlidingDoors()
+        {
+            GameObject closet = Place("yigui", "GD0000000502");
+            Generate("yimenBtn");
+            program.Run("click " + Canvas + "UIYiMen/bg/shangShu");
+            program.Run("click " + Canvas + "UIYiMen/bg/shangShu/Dropdown List/Item 1: 三扇");
+            program.Run("click " + Canvas + "UIYiMen/bg/sure");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find(Canvas + "UIYiMen"));
+            Renderer[] doors = closet.GetComponentsInChildren<Renderer>().Where(r => r.name.StartsWith("单门衣柜_移门")).ToArray();
+            Assert.Equal(3, doors.Length);
+            Assert.All(doors, d => Assert.Equal(0.8f / 3, d.bounds.size.x, 3));
+            Assert.All(doors, d => Assert.Equal(2f, d.bounds.size.y, 3));
+            // Side by side over the front, the middle one on the outer rail.
+            Assert.Equal(0.8f, doors.Max(d => d.bounds.max.x) - doors.Min(d => d.bounds.min.x), 3);
+            Assert.Equal(0.018f, doors[0].bounds.center.z - doors[1].bounds.center.z, 3);
+        }
+
+        [Fact]
+        public void KitchenCabinetGetsASinkOnItsTop()
+        {
+            GameObject cabinet = Place("chugui", "GD0000000501");
+            Generate("IsWaterTank");
+            Assert.Equal("水槽", Find(Canvas + "UIWaterTank/bg/title").GetComponent<Text>().text);
+            program.Run("click " + Canvas + "UIWaterTank/bg/sure");
+            Assert.True(program.RunUntil(() => cabinet.transform.Find("单门地柜_水槽") != null && cabinet.transform.Find("单门地柜_水槽").GetComponentInChildren<Renderer>() != null, 200), "no sink");
+            program.Run("frames 2");
+            Bounds sink = cabinet.transform.Find("单门地柜_水槽").GetComponentInChildren<Renderer>().bounds;
+            Assert.Equal(0.72f, sink.min.y, 3);
+            Assert.Equal(cabinet.transform.position.x, sink.center.x, 2);
+        }
+
+        [Fact]
         public void SelectedCabinetsToolBarTurnsAndDeletesIt()
         {
             GameObject closet = Place("yigui", "GD0000000502");
