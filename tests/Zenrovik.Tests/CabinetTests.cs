@@ -162,6 +162,14 @@ namespace Zenrovik.Tests
             GameObject cabinet = Place("chugui", "GD0000000501");
             Generate("taimianBtn");
             const string Tai = Canvas + "UITaiMian/bg/";
+            // Its material picker lists the material kinds.
+            program.Run("click " + Tai + "materialBtn");
+            const string Kinds = Canvas + "UILoftMaterial/bg/list/Viewport/Content";
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds) != null && GameObject.Find(Kinds).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 3, 200), "no material kinds");
+            Assert.Equal("板材", Find(Kinds + "/3").GetComponent<UIMaterialItem>().nameLab.text);
+            program.Run("click " + Canvas + "UILoftMaterial/bg/close");
+            program.Run("frames 2");
+            Assert.Null(GameObject.Find(Canvas + "UILoftMaterial"));
             // A thickness that is not a whole number of millimetres above 0 is refused.
             program.Run("type " + Tai + "thickInput 0");
             Assert.Equal("45", Find(Tai + "thickInput").GetComponent<InputField>().text);
