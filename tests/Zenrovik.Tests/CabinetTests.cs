@@ -11,7 +11,7 @@ namespace Zenrovik.Tests
     /// placing it, its part tree, attributes and materials, trims, worktop and undo/redo.
     /// </summary>
     [Collection("Program")]
-    public class CabinetTests
+    public class CabinetTests : System.IDisposable
     {
         private const string Canvas = "UIRoot/Canvas/";
         private const string Panel = Canvas + "UIYiGUI/";
@@ -23,6 +23,16 @@ namespace Zenrovik.Tests
         {
             this.program = program;
             this.output = output;
+        }
+
+        /// <summary>Leaves the cabinet mode through the panel's close button, which also unselects and closes the attributes.</summary>
+        public void Dispose()
+        {
+            if (GameObject.Find(Canvas + "UIYiGUI") != null)
+            {
+                program.Run("click " + Panel + "close");
+                program.Run("frames 2");
+            }
         }
 
         [Fact]
@@ -330,6 +340,8 @@ namespace Zenrovik.Tests
         /// <summary>The main menu's cabinet button, clicked.</summary>
         private void ClickMenu(string name)
         {
+            // The menu is reached once the loading bar, drawn over it, is gone.
+            Assert.True(program.RunUntil(() => GameObject.Find("UIRoot/TopCanvas/UIProgress") == null, 300), "still loading");
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/" + name);
             program.Run("frames 2");
         }
