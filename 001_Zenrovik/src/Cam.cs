@@ -27,7 +27,7 @@ public class Cam
     {
         get
         {
-            bool result = Input.GetMouseButton(0) && SelecteUtil.SeleceteCount == 0 && EnumList.model_M == EnumList.Model_m.NO;
+            bool result = Input.GetMouseButton(0) && SelecteUtil.SeleceteCount == 0 && EnumList.model_M == EnumList.Model_m.NO && Zenrovik.EditPloy.EditPolyEx.CurrentTool == null;
 
             return result;
         }
@@ -183,7 +183,7 @@ public class Cam
     private static void Drag()
     {
         if (OperateTool.enterTool || freezeCam) return;
-        if (Input.GetMouseButton(2) || ((Input.GetMouseButton(0) && DrawHouseUnit.Instance.drawType == EnumList.DrawType.None)))
+        if (Input.GetMouseButton(2) || ((Input.GetMouseButton(0) && DrawHouseUnit.Instance.drawType == EnumList.DrawType.None && Zenrovik.EditPloy.EditPolyEx.CurrentTool == null)))
         {
             // Raw axes, so panning has no input smoothing.
             Camera.main.transform.Translate(Vector3.right * -Input.GetAxisRaw("Mouse X") * panSpeed);

@@ -39,6 +39,7 @@ public class FloorTop : MonoBehaviour
     public Button m_ProcessingSheetBtn;//加工单
     public Button m_ConstructionPlansBtn;//施工图
     public Button m_CadPlansBtn;//生成Cad图
+    public InputField m_vertexColorInput;//顶点色，如 #FF0000
 
     public static bool isStart;
 
@@ -77,6 +78,7 @@ public class FloorTop : MonoBehaviour
         m_ProcessingSheetBtn.onClick.AddListener(OnProcessingSheet);//加工单
         m_ConstructionPlansBtn.onClick.AddListener(OnConstruction);//施工图
         m_CadPlansBtn.onClick.AddListener(OnCadPlans);//CAD图纸
+        m_vertexColorInput.onEndEdit.AddListener(OnVertexColor);//顶点色
         //按钮提示
         SetTips(m_straightLineBtn.transform, "直线 ");
         SetTips(m_rectangleBtn.transform, "矩形"); //绘制
@@ -180,6 +182,19 @@ public class FloorTop : MonoBehaviour
     {
         // Exports through the shared CADExport instance.
         Singleton<CADExport>.Instance.YZExport();
+    }
+
+    /// <summary>
+    /// The vertex colour typed as RRGGBB (a leading # allowed) goes to the vertex colour tool;
+    /// other text is refused.
+    /// </summary>
+    void OnVertexColor(string text)
+    {
+        string hex = text.Trim().TrimStart('#');
+        int rgb;
+        if (hex.Length != 6 || !int.TryParse(hex, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out rgb))
+            return;
+        Zenrovik.EditPloy.UModelerEditor.Instance.OnVertexColor(new Color(((rgb >> 16) & 255) / 255f, ((rgb >> 8) & 255) / 255f, (rgb & 255) / 255f));
     }
 
     void SetTips(Transform m_trans, string m_str)

@@ -471,8 +471,8 @@ public class HouseDeco : MonoBehaviour {
     public static void _LeftMouseButtonUp()
     {
         // The edit box is not shown while the GUI has the cursor, while any poly elements are
-        // selected, or while the camera is animating.
-        if (ShareFunction.CursorOnGUI || EditPolyEx.SelectedElements.Count != 0 || Cam.InAnimation)
+        // selected or a modelling tool takes the clicks, or while the camera is animating.
+        if (ShareFunction.CursorOnGUI || EditPolyEx.SelectedElements.Count != 0 || EditPolyEx.CurrentTool != null || Cam.InAnimation)
             return;
         // The edit box only applies in YingZhuang mode, which Initialize switches on.
         if (EnumList.payProject != EnumList.PayProjec.YingZhuang)

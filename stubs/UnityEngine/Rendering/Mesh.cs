@@ -23,6 +23,7 @@ namespace UnityEngine
         private Vector4[] tans = new Vector4[0];
         private Vector2[] uv0 = new Vector2[0];
         private Vector2[] uv1 = new Vector2[0];
+        private Color[] cols = new Color[0];
         private List<int[]> subs = new List<int[]> { new int[0] };
         private Bounds box;
 
@@ -61,6 +62,13 @@ namespace UnityEngine
         {
             get { return (Vector2[])uv1.Clone(); }
             set { uv1 = Fit(value); }
+        }
+
+        /// <summary>One colour a vertex; empty until set, and a set array must match the vertex count.</summary>
+        public Color[] colors
+        {
+            get { return (Color[])cols.Clone(); }
+            set { cols = Fit(value); }
         }
 
         /// <summary>All sub-meshes' triangles; setting makes one sub-mesh.</summary>
@@ -170,6 +178,7 @@ namespace UnityEngine
             tans = new Vector4[0];
             uv0 = new Vector2[0];
             uv1 = new Vector2[0];
+            cols = new Color[0];
             subs = new List<int[]> { new int[0] };
             box = new Bounds();
         }

@@ -5,6 +5,10 @@ namespace Zenrovik.EditPloy
     /// </summary>
     public enum EMeshCustomLayer
     {
-        LINES = 2
+        LINES = 2,
+        /// <summary>
+        /// The reference lines (two-point open polygons) the drawing tools snap to.
+        /// </summary>
+        AUXILIARY = 3
     }
 }

@@ -5,7 +5,7 @@ namespace Zenrovik.EditPloy
 {
     /// <summary>
     /// Turns the polygons of the current canvas of an EditablePoly into a Unity mesh: each closed
-    /// polygon is triangulated, corners get position, normal and UV, and triangles go into the
+    /// polygon is triangulated, corners get position, normal, UV and colour, and triangles go into the
     /// sub-mesh of the polygon's material.
     /// </summary>
     public static class EdMeshCompiler
@@ -31,6 +31,7 @@ namespace Zenrovik.EditPloy
             List<Vector3> positions = new List<Vector3>();
             List<Vector3> normals = new List<Vector3>();
             List<Vector2> uvs = new List<Vector2>();
+            List<Color> colors = new List<Color>();
             List<int>[] triangles = new List<int>[subCount];
             for (int i = 0; i < subCount; ++i) triangles[i] = new List<int>();
 
@@ -49,6 +50,7 @@ namespace Zenrovik.EditPloy
                         positions.Add(tris.vertices[i].pos);
                         normals.Add(side == 0 ? n : -n);
                         uvs.Add(tris.vertices[i].uv);
+                        colors.Add(tris.vertices[i].color);
                     }
                     for (int i = 0; i + 2 < tris.indices.Count; i += 3)
                     {
@@ -71,6 +73,7 @@ namespace Zenrovik.EditPloy
             mesh.vertices = positions.ToArray();
             mesh.normals = normals.ToArray();
             mesh.uv = uvs.ToArray();
+            mesh.colors = colors.ToArray();
             mesh.subMeshCount = subCount;
             for (int i = 0; i < subCount; ++i)
             {

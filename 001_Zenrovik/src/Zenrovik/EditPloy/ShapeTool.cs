@@ -160,6 +160,31 @@ namespace Zenrovik.EditPloy
         }
 
         /// <summary>
+        /// A length as the input bar shows it, in whole thousandths.
+        /// </summary>
+        protected static string Thousandths(float length)
+        {
+            return ((int)System.Math.Round(1000 * length)).ToString();
+        }
+
+        /// <summary>
+        /// Puts a finished shape into the mesh as one undo step, which goes back to the mesh as it
+        /// was before the shape cut it.
+        /// </summary>
+        protected void AddShape(SimplePolygon shape, ShapeType type)
+        {
+            ShapeUndo<BaseTool> before = new ShapeUndo<BaseTool>(type, this);
+            EditableMesh mesh = EditPolyEx.Context.EditableMesh;
+            using (new CanvasReconstructor(mesh))
+            {
+                mesh.Canvas = (int)EMeshCustomLayer.LINES;
+                mesh.AddPolygon(shape);
+                Register2DShape();
+            }
+            CollectCommandManager.ForwardCommand(new ShapeUndo<BaseTool>(type, this, before));
+        }
+
+        /// <summary>
         /// A plane both spots lie on, tried in the order: a's plane, b's plane, their polygons'
         /// planes; null when none holds both.
         /// </summary>
@@ -249,6 +274,57 @@ namespace Zenrovik.EditPloy
                 spot.snapStatus = edgeCenter ? ESnapStatus.EdgeCenter : ESnapStatus.Edge;
                 if (edgePolygon.Plane != null)
                     spot.plane = edgePolygon.Plane;
+            }
+            else
+                SnapToAuxiliary(ref spot, cam, toWorld, mouse, ray);
+        }
+
+        /// <summary>
+        /// Snaps the spot to an end of a reference line near the mouse (AuxiliaryPoint), or failing
+        /// that to the nearest point of one (AuxiliaryLine).
+        /// </summary>
+        void SnapToAuxiliary(ref SSpot spot, Camera cam, Matrix4x4 toWorld, Vector2 mouse, Ray ray)
+        {
+            EditableMesh mesh = EditPolyEx.Context.EditableMesh;
+            float pointBest = kSnapPixels;
+            float lineBest = kSnapPixels;
+            Vector3 point = Vector3.zero;
+            Vector3 onLine = Vector3.zero;
+            using (new CanvasReconstructor(mesh))
+            {
+                mesh.Canvas = (int)EMeshCustomLayer.AUXILIARY;
+                for (int i = 0; i < mesh.GetPolygonCount(); ++i)
+                {
+                    Edge edge = mesh.GetPolygon(i).GetPureEdge(0);
+                    if (edge == null)
+                        continue;
+                    foreach (Vector3 end in new[] { edge.p0, edge.p1 })
+                    {
+                        float d = ScreenDistance(cam, toWorld, end, mouse);
+                        if (d < pointBest)
+                        {
+                            pointBest = d;
+                            point = end;
+                        }
+                    }
+                    Vector3 closest = ClosestPointToRay(edge, ray);
+                    float dl = ScreenDistance(cam, toWorld, closest, mouse);
+                    if (dl < lineBest)
+                    {
+                        lineBest = dl;
+                        onLine = closest;
+                    }
+                }
+            }
+            if (pointBest < kSnapPixels)
+            {
+                spot.pos = point;
+                spot.snapStatus = ESnapStatus.AuxiliaryPoint;
+            }
+            else if (lineBest < kSnapPixels)
+            {
+                spot.pos = onLine;
+                spot.snapStatus = ESnapStatus.AuxiliaryLine;
             }
         }
 

@@ -34,23 +34,23 @@ namespace Zenrovik.EditPloy
         { 
         }
         /// <summary>
-        /// Restores the previous command or else the chained earlier state, then lets the owning
-        /// tool redo its own post-undo work.
+        /// Restores the chained earlier state (the mesh a tool recorded before its change) or else
+        /// the previous command, then lets the owning tool redo its own post-undo work.
         /// </summary>
         public void Revoke()
         { 
-            if (prevCommand != null)
+            if (_prevState != null)
             {
-                prevCommand.Recovery();
-
+                _prevState.Recovery();
                 if (_parentCtrl != null)
                 {
                     _parentCtrl.JobsAfterUndo();
                 }
             }
-            else if (_prevState != null)
+            else if (prevCommand != null)
             {
-                _prevState.Recovery();
+                prevCommand.Recovery();
+
                 if (_parentCtrl != null)
                 {
                     _parentCtrl.JobsAfterUndo();

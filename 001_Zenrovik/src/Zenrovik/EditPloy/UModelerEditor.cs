@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Zenrovik.EditPloy
 {
@@ -24,6 +26,8 @@ namespace Zenrovik.EditPloy
         /// The surface (a scene object with PolygonInfo) last found under the mouse while drawing.
         /// </summary>
         public static PolygonInfo GetLastPolygonInfo { get; private set; }
+
+        static Dictionary<KeyCode, Type> shortcuts_;
 
         EditablePoly editablePoly_;
         bool initialized_;
@@ -135,29 +139,32 @@ namespace Zenrovik.EditPloy
         }
 
         /// <summary>
-        /// Rectangles are drawn in a region being edited; the modeller has no rectangle tool.
+        /// The rectangle tool; while a region of a surface is being edited, its rectangle instead.
         /// </summary>
         public void OnBtnRect()
         {
             if (EditRegion.curEditRg != null)
                 EditRegion.ToggRect();
             else
-                NotAvailable();
+                SetActive(typeof(RectTool));
         }
 
         public void OnDisk()
         {
-            NotAvailable();
+            SetActive(typeof(DiskTool));
         }
 
         public void OnArc()
         {
-            NotAvailable();
+            SetActive(typeof(ArcTool));
         }
 
+        /// <summary>
+        /// Push/pull of a face.
+        /// </summary>
         public void OnBtnExtrude()
         {
-            NotAvailable();
+            SetActive(typeof(PushPullTool));
         }
 
         /// <summary>
@@ -168,14 +175,32 @@ namespace Zenrovik.EditPloy
             SetActive(typeof(InsetTool));
         }
 
+        /// <summary>
+        /// Measuring.
+        /// </summary>
         public void OnRuler()
         {
-            NotAvailable();
+            SetActive(typeof(RulerTool));
         }
 
+        /// <summary>
+        /// Reference lines.
+        /// </summary>
         public void OnAuxiliary()
         {
-            NotAvailable();
+            SetActive(typeof(AuxiliaryTool));
+        }
+
+        /// <summary>
+        /// The vertex colour tool with the colour picked in the bar: selected vertices take it at
+        /// once, and SHIFT + LMB paints it.
+        /// </summary>
+        public void OnVertexColor(Color color)
+        {
+            SetActive(typeof(VertexColorTool));
+            BaseTool tool = EditPolyEx.CurrentTool;
+            tool.Properties<VertexColorToolProperties>().color = color;
+            tool.OnPropertiesChanged();
         }
 
         /// <summary>
@@ -335,10 +360,48 @@ namespace Zenrovik.EditPloy
                 UInput.OnEnter();
         }
 
+        /// <summary>
+        /// SPACE goes to the tool; a tool's shortcut key makes that tool current, unless CTRL is
+        /// held or a shown text field (such as the input bar while a tool measures) is selected,
+        /// where the key is typed.
+        /// </summary>
         void OnAnyKey()
         {
             if (Input.GetKeyDown(KeyCode.Space) && EditPolyEx.CurrentTool != null)
                 EditPolyEx.CurrentTool.OnKeyDown(KeyCode.Space);
+
+            GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+            if (EditorUtil.IsControlDown() || (selected != null && selected.activeInHierarchy && selected.GetComponent<InputField>() != null))
+                return;
+            foreach (KeyValuePair<KeyCode, Type> pair in Shortcuts)
+            {
+                if (Input.GetKeyDown(pair.Key))
+                {
+                    SetActive(pair.Value);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The tools by the shortcut key of their ToolAttribute, gathered once.
+        /// </summary>
+        static Dictionary<KeyCode, Type> Shortcuts
+        {
+            get
+            {
+                if (shortcuts_ == null)
+                {
+                    shortcuts_ = new Dictionary<KeyCode, Type>();
+                    foreach (Type type in typeof(BaseTool).Assembly.GetTypes())
+                    {
+                        ToolAttribute attribute = (ToolAttribute)Attribute.GetCustomAttribute(type, typeof(ToolAttribute));
+                        if (attribute != null && attribute.shortcutKeycode != KeyCode.None && typeof(BaseTool).IsAssignableFrom(type) && !type.IsAbstract)
+                            shortcuts_[attribute.shortcutKeycode] = type;
+                    }
+                }
+                return shortcuts_;
+            }
         }
 
         /// <summary>
@@ -349,6 +412,7 @@ namespace Zenrovik.EditPloy
             BaseTool tool = EditPolyEx.CurrentTool;
             if (tool == null || EditPolyEx.Context == null)
                 return;
+            DrawAuxiliaryLines();
             tool.Display();
 
             List<RulerEdge> rulers = tool.GetRulerEdges();
@@ -364,9 +428,26 @@ namespace Zenrovik.EditPloy
             GLUtil.End();
         }
 
-        static void NotAvailable()
+        /// <summary>
+        /// The reference lines, while a tool is current.
+        /// </summary>
+        static void DrawAuxiliaryLines()
         {
-            CommonUtils.SetTips(true, "暂未实现此功能", false);
+            EditableMesh mesh = EditPolyEx.Context.EditableMesh;
+            GLUtil.Begin(EnumList.GLType.LINES, false);
+            GL.MultMatrix(EditPolyEx.Context.LocalToWorldMatrix);
+            GLUtil.Color = ColorSet.lightBlue;
+            using (new CanvasReconstructor(mesh))
+            {
+                mesh.Canvas = (int)EMeshCustomLayer.AUXILIARY;
+                for (int i = 0; i < mesh.GetPolygonCount(); ++i)
+                {
+                    Edge edge = mesh.GetPolygon(i).GetPureEdge(0);
+                    if (edge != null)
+                        GLUtil.DrawLine(edge.p0, edge.p1);
+                }
+            }
+            GLUtil.End();
         }
     }
 }
