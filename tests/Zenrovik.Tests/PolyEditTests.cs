@@ -18,8 +18,8 @@ namespace Zenrovik.Tests
         private const string Canvas = "UIRoot/Canvas/";
         private const string Bar = Canvas + "UIComm/FloorTile/m_top/";
         private const string Field = Canvas + "UIComm/FloorTile/m_bottom/#";
-        private const float X0 = 3f;
-        private const float Z0 = 0.5f;
+        private const float X0 = 0.5f;
+        private const float Z0 = -1.5f;
         private readonly ProgramFixture program;
 
         public PolyEditTests(ProgramFixture program)
@@ -41,12 +41,17 @@ namespace Zenrovik.Tests
         }
 
         /// <summary>
-        /// A fresh plan with one 4 x 3 m room up and right of the view's middle, hard decoration entered
-        /// from the main menu, the drawing canvas wiped and the view zoomed in.
+        /// A fresh plan with one 4 x 3 m room right of the view's middle (the welcome panel closed),
+        /// hard decoration entered from the main menu, the drawing canvas wiped and the view zoomed in.
         /// </summary>
         private void Enter()
         {
             SystemEvt.CleanData();
+            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null, 200), "no default floor texture");
+            if (GameObject.Find(Canvas + "UIWelcomePanel") != null)
+            {
+                program.Run("click " + Canvas + "UIWelcomePanel/bg/close");
+            }
             Vector2[] p = { new Vector2(X0, Z0), new Vector2(X0 + 4, Z0), new Vector2(X0 + 4, Z0 + 3), new Vector2(X0, Z0 + 3) };
             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
             for (int i = 0; i < 4; i++)
@@ -57,8 +62,9 @@ namespace Zenrovik.Tests
             DrawHouseUnit.Instance.CalcHouse();
             program.Run("frames 2");
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/YingZhuang");
+            Assert.Equal(EnumList.PayProjec.YingZhuang, EnumList.payProject);
             program.Run("click " + Bar + "clean");
-            program.Run("mouse 100 100");
+            MouseAt(3f, 1f);
             program.Run("wheel 0.5");
             program.Run("frames 60");
         }
@@ -117,6 +123,15 @@ namespace Zenrovik.Tests
                 program.Run("click " + Bar + button);
                 Assert.IsType(tool, EditPolyEx.CurrentTool);
             }
+            // While the input bar shows a value, a key is typed there and keeps the tool.
+            program.Run("click " + Bar + "rectangle");
+            ClickAt(1f, 1f);
+            MouseAt(3f, 2.5f);
+            program.Run("key Alpha1");
+            Assert.IsType<RectTool>(EditPolyEx.CurrentTool);
+            program.Run("key Escape");
+            program.Run("key Escape");
+            Assert.Null(EditPolyEx.CurrentTool);
             program.Run("key Alpha1");
             Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
             program.Run("key I");

@@ -9,8 +9,8 @@ namespace Zenrovik.EditPloy
     /// <summary>
     /// Hosts the modelling tools in the hard-decoration view. Start makes the drawing object
     /// (an EditablePoly at the world origin) active, hooks the mouse and keys to the current tool
-    /// and its drawing to the camera's post-render; the toolbar buttons switch tools. UnInitial
-    /// ends the tool and unhooks everything, leaving what was drawn.
+    /// and its drawing to the camera's post-render; the toolbar buttons and the tools' shortcut keys
+    /// switch tools. UnInitial ends the tool and unhooks everything, leaving what was drawn.
     /// </summary>
     public class UModelerEditor : MonoBehaviour
     {
@@ -159,9 +159,6 @@ namespace Zenrovik.EditPloy
             SetActive(typeof(ArcTool));
         }
 
-        /// <summary>
-        /// Push/pull of a face.
-        /// </summary>
         public void OnBtnExtrude()
         {
             SetActive(typeof(PushPullTool));
@@ -175,17 +172,11 @@ namespace Zenrovik.EditPloy
             SetActive(typeof(InsetTool));
         }
 
-        /// <summary>
-        /// Measuring.
-        /// </summary>
         public void OnRuler()
         {
             SetActive(typeof(RulerTool));
         }
 
-        /// <summary>
-        /// Reference lines.
-        /// </summary>
         public void OnAuxiliary()
         {
             SetActive(typeof(AuxiliaryTool));
