@@ -1,5 +1,7 @@
-// Stands in for the external Cycles renderer sj.exe: window and shared memory "CYCLESUNITY", flat shaded frames, see README.
+// Stands in for the external Cycles renderer sj.exe: window and shared memory "CYCLESUNITY", flat shaded frames lit by the scene's lights, see README.
 #include <fcntl.h>
+#include <libgen.h>
+#include <math.h>
 #include <poll.h>
 #include <signal.h>
 #include <stdio.h>
@@ -32,6 +34,20 @@ static int objects, lights;
 static float exposure = 1;
 static uint32_t meshHash = 2166136261u;
 
+/* Each light: its name, the strength and colour of its emission shader, whether it is a sun
+   (distant) and where it stands. */
+#define MAX_LIGHTS 1024
+static struct
+{
+    char name[64];
+    float strength, color[3], co[3];
+    int distant;
+} lamp[MAX_LIGHTS];
+static float camera[3];
+
+/* The scene XML received since the last reset, written beside the program as sj.scene.xml. */
+static char scenePath[4096];
+
 static int count(const char *s, const char *what)
 {
     int n = 0;
@@ -56,6 +72,95 @@ static int attribute(const char *xml, const char *tag, const char *attr, double 
     return 1;
 }
 
+/* Copies the text of attribute attr of the element that starts at s (empty when it has none). */
+static void attribute_text(const char *s, const char *attr, char *out, size_t n)
+{
+    const char *end = strchr(s, '>');
+    const char *a = strstr(s, attr);
+    out[0] = '\0';
+    if (a == NULL || end == NULL || a > end)
+    {
+        return;
+    }
+    a += strlen(attr);
+    size_t k = 0;
+    for (; a[k] != '\0' && a[k] != '"' && k + 1 < n; k++)
+    {
+        out[k] = a[k];
+    }
+    out[k] = '\0';
+}
+
+static int find_light(const char *name)
+{
+    for (int i = 0; i < lights; i++)
+    {
+        if (strcmp(lamp[i].name, name) == 0)
+        {
+            return i;
+        }
+    }
+    return -1;
+}
+
+/* Adds or replaces the light of a <light> element: strength and colour from the emission node of
+   its shader (the state's shader, written before it in the same message), place from co. */
+static void take_light(const char *xml, const char *element)
+{
+    char name[64], text[256], shader[80];
+    attribute_text(element, " name=\"", name, sizeof name);
+    int i = find_light(name);
+    if (i < 0)
+    {
+        if (lights == MAX_LIGHTS)
+        {
+            return;
+        }
+        i = lights++;
+    }
+    strcpy(lamp[i].name, name);
+    attribute_text(element, " type=\"", text, sizeof text);
+    lamp[i].distant = strcmp(text, "distant") == 0;
+    attribute_text(element, " co=\"", text, sizeof text);
+    sscanf(text, "%f %f %f", &lamp[i].co[0], &lamp[i].co[1], &lamp[i].co[2]);
+    lamp[i].strength = 0;
+    lamp[i].color[0] = lamp[i].color[1] = lamp[i].color[2] = 1;
+    snprintf(shader, sizeof shader, "<shader name=\"%s0\"", name);
+    const char *s = strstr(xml, shader);
+    const char *e = s ? strstr(s, "<emission ") : NULL;
+    const char *close = s ? strstr(s, "</shader>") : NULL;
+    if (e != NULL && (close == NULL || e < close))
+    {
+        attribute_text(e, " strength=\"", text, sizeof text);
+        lamp[i].strength = (float)atof(text);
+        attribute_text(e, " color=\"", text, sizeof text);
+        sscanf(text, "%f %f %f", &lamp[i].color[0], &lamp[i].color[1], &lamp[i].color[2]);
+    }
+}
+
+static void delete_light(const char *element)
+{
+    char name[64];
+    attribute_text(element, " name=\"", name, sizeof name);
+    int i = find_light(name);
+    if (i >= 0)
+    {
+        lamp[i] = lamp[--lights];
+    }
+}
+
+/* Keeps the message in the scene file; a reset starts the file again. */
+static void log_scene(const char *xml, const char *mode)
+{
+    FILE *f = fopen(scenePath, mode);
+    if (f != NULL)
+    {
+        fputs(xml, f);
+        fputc('\n', f);
+        fclose(f);
+    }
+}
+
 /* Takes the scene, camera or option XML the program sent. */
 static void take_xml(const char *xml)
 {
@@ -77,7 +182,27 @@ static void take_xml(const char *xml)
         exposure = (float)v;
     }
     objects += count(xml, "<submesh ") - count(xml, "<delete name=\"mesh_");
-    lights += count(xml, "<light ") - count(xml, "<delete name=\"light_");
+    for (const char *p = strstr(xml, "<light "); p != NULL; p = strstr(p + 1, "<light "))
+    {
+        take_light(xml, p);
+    }
+    for (const char *p = strstr(xml, "<delete name=\"light_"); p != NULL; p = strstr(p + 1, "<delete name=\"light_"))
+    {
+        delete_light(p);
+    }
+    /* The camera's place: the transform that holds the <camera> element. */
+    const char *c = strstr(xml, "<camera ");
+    const char *t = NULL;
+    for (const char *p = strstr(xml, "<transform "); p != NULL && c != NULL && p < c; p = strstr(p + 1, "<transform "))
+    {
+        t = p;
+    }
+    if (t != NULL)
+    {
+        char text[256];
+        attribute_text(t, " translate=\"", text, sizeof text);
+        sscanf(text, "%f %f %f", &camera[0], &camera[1], &camera[2]);
+    }
     for (const char *p = strstr(xml, " P=\""); p != NULL; p = strstr(p, " P=\""))
     {
         for (p += 4; *p != '\0' && *p != '"'; p++)
@@ -96,14 +221,37 @@ static void write_header(void)
     frame[3] = device;
 }
 
-/* One more sample: the flat shade of the scene (hue from the meshes, brightness from lights and
-   exposure, lighter to the top) with noise that fades as the samples add up. */
+/* One more sample: the flat shade of the scene with noise that fades as the samples add up. The
+   hue comes from the meshes, tinted by the lights' colours; the brightness from the light that
+   reaches the camera (a sun its strength, a lamp its strength over 4 pi d squared, d at least 1 m),
+   mapped as E / (E + 20) above a floor of 0.3, times the exposure, lighter to the top. */
 static void render_sample(void)
 {
     sample++;
-    float light = (objects > 0 || lights > 0) ? 0.6f + 0.1f * lights : 0.5f;
-    light = (light > 1 ? 1 : light) * exposure;
-    float base[3] = { 64 + (meshHash & 0x7F), 64 + ((meshHash >> 8) & 0x7F), 64 + ((meshHash >> 16) & 0x7F) };
+    float e = 0, tint[3] = { 0, 0, 0 };
+    for (int i = 0; i < lights; i++)
+    {
+        float d2 = 0;
+        for (int k = 0; k < 3; k++)
+        {
+            d2 += (lamp[i].co[k] - camera[k]) * (lamp[i].co[k] - camera[k]);
+        }
+        float li = lamp[i].distant ? lamp[i].strength : lamp[i].strength / (4 * (float)M_PI * (d2 < 1 ? 1 : d2));
+        li = li > 0 ? li : 0;
+        e += li;
+        for (int k = 0; k < 3; k++)
+        {
+            tint[k] += li * lamp[i].color[k];
+        }
+    }
+    float top = tint[0] > tint[1] ? tint[0] : tint[1];
+    top = top > tint[2] ? top : tint[2];
+    for (int k = 0; k < 3; k++)
+    {
+        tint[k] = top > 0 ? tint[k] / top : 1;
+    }
+    float light = (0.3f + 0.7f * e / (e + 20)) * exposure;
+    float base[3] = { (64 + (meshHash & 0x7F)) * tint[0], (64 + ((meshHash >> 8) & 0x7F)) * tint[1], (64 + ((meshHash >> 16) & 0x7F)) * tint[2] };
     uint8_t *p = (uint8_t *)frame;
     uint32_t seed = (uint32_t)sample * 2654435761u;
     for (int y = 0; y < height; y++)
@@ -147,8 +295,10 @@ static int take_message(int client)
         break;
     case WM_COPYDATA:
         take_xml(text);
+        log_scene(text, "a");
         break;
     case WM_RESET:
+        log_scene("", "w");
         objects = lights = 0;
         exposure = 1;
         meshHash = 2166136261u;
@@ -187,6 +337,10 @@ int main(void)
     signal(SIGINT, stop);
     signal(SIGPIPE, SIG_IGN);
     pid_t parent = getppid();
+    char exe[4096];
+    ssize_t k = readlink("/proc/self/exe", exe, sizeof exe - 1);
+    exe[k > 0 ? k : 0] = '\0';
+    snprintf(scenePath, sizeof scenePath, "%s/sj.scene.xml", k > 0 ? dirname(exe) : ".");
 
     int fd = shm_open("/" NAME, O_CREAT | O_RDWR, 0600);
     if (fd < 0 || ftruncate(fd, MAP_SIZE) != 0

@@ -5,9 +5,10 @@ namespace BRAMENIA
 {
     /// <summary>
     /// The render side of a Unity Light: the renderer's light type, size, spot angle and ray
-    /// switches, and graph 0, an emission shader with the light's colour and strength. It is filled
-    /// from the Light on the same object (which must have one) by one of the two set-up calls;
-    /// callers run them again after they change the Light.
+    /// switches, and graph 0, an emission shader with the light's colour and strength. The Light on
+    /// the same object (which must have one) gives them: the two set-up calls differ only in how
+    /// they set shadows, and graph 0, type and spot angle are taken again from the Light whenever
+    /// the scene is sent, so later edits of the Light reach the render.
     /// </summary>
     public class BocsCyclesLight : BocsCyclesGraphBase
     {
@@ -35,42 +36,55 @@ namespace BRAMENIA
         public bool _shadow = true;
 
         /// <summary>
-        /// Watts of renderer power per unit of Unity intensity for ShiJiaAddFunc.
+        /// Watts of renderer power per unit of Unity intensity; a directional light keeps its
+        /// intensity as the sun's strength.
         /// </summary>
         public const float shiJiaPower = 100f;
 
         /// <summary>
-        /// Preset for lights whose intensity is already in renderer units (the sun spots and fill
-        /// lights of AddLight, lights found in the scene at render time, recoloured room lights):
-        /// strength = intensity, shadows always cast.
+        /// Preset for the sun spots and fill lights of AddLight, lights found in the scene at render
+        /// time and recoloured room lights: shadows always cast.
         /// </summary>
         public void IxvoVikAddFunc()
         {
-            Light light = GetComponent<Light>();
-            FromLight(light, light.intensity);
+            FromLight(GetComponent<Light>());
             _size = 0.1f;
             _shadow = true;
         }
 
         /// <summary>
-        /// Preset for room lights and fixtures set in Unity terms (实际): strength = intensity times
-        /// shiJiaPower (a directional light keeps its intensity, the sun's strength); the Light's
-        /// shadow mode decides whether it casts shadows and how soft.
+        /// Preset for room lights and fixtures (实际): the Light's shadow mode decides whether it
+        /// casts shadows and how soft.
         /// </summary>
         public void ShiJiaAddFunc()
         {
             Light light = GetComponent<Light>();
-            FromLight(light, light.type == LightType.Directional ? light.intensity : light.intensity * shiJiaPower);
+            FromLight(light);
             _shadow = light.shadows != LightShadows.None;
             _size = light.shadows == LightShadows.Hard ? 0.01f : 0.1f;
         }
 
         /// <summary>
-        /// Type and cone from the Light; graph 0 = emission (colour, strength × global light
-        /// strength) into the output.
+        /// Graph 0 follows the Light as it is now: the scene writer reads it before the type and
+        /// spot angle.
         /// </summary>
-        private void FromLight(Light light, float strength)
+        public override string GetGraph(int i)
         {
+            Light light = GetComponent<Light>();
+            if (i == 0 && light != null)
+            {
+                FromLight(light);
+            }
+            return base.GetGraph(i);
+        }
+
+        /// <summary>
+        /// Type and cone from the Light; graph 0 = emission (colour, strength × global light
+        /// strength) into the output, strength = intensity × shiJiaPower (directional: intensity).
+        /// </summary>
+        private void FromLight(Light light)
+        {
+            float strength = light.type == LightType.Directional ? light.intensity : light.intensity * shiJiaPower;
             switch (light.type)
             {
                 case LightType.Directional:
