@@ -60,7 +60,8 @@ public class UILightSetting : UIBase
 
 
         // Lights under "DMLights" carry the Light component themselves, and their type comes from
-        // the name. Any other light uses its first child's Light and is treated as a spot light.
+        // the name: UICustomLightSource makes "DianLight" a spot light and "MianLight" a point
+        // light. Any other light uses its first child's Light and is treated as a spot light.
         // If a DMLights name matches neither, addLightType keeps its default, PointLight.
         string obj = curObj_.transform.parent.name;
         if (obj == "DMLights")
@@ -69,11 +70,11 @@ public class UILightSetting : UIBase
             string objName = curObj_.name;
             if (objName.Contains("DianLight"))
             {
-                addLightType = AddLightType.PointLight;
+                addLightType = AddLightType.SportLight;
             }
             else if (objName.Contains("MianLight"))
             {
-                addLightType = AddLightType.SportLight;
+                addLightType = AddLightType.PointLight;
             }
         }
         else

@@ -46,6 +46,7 @@ public class UISunSetting : UIBase
 		// Typed values are applied as intensity unchanged, but a slider change applies value / 20,
 		// so typing 40 gives 40 while sliding to 40 gives 2.
 		Singleton<RenderSunLightData>.Instance.LightIntensity = brightness;
+		DropSunLights();
 		// Setting the slider fires OnBrigHtNessSlider, which then overwrites the intensity with
 		// brightness / 20.
 		m_brightnessSlider.value = brightness;
@@ -56,6 +57,22 @@ public class UISunSetting : UIBase
     {
         Singleton<RenderSunLightData>.Instance.LightIntensity = arg0 / 20;
 		m_brightnessInput.text = arg0.ToString();
+		DropSunLights();
+	}
+
+	/// <summary>
+	/// AddLight.AddRenderSunLight builds the sun lights from these settings once, until the
+	/// addEdSunLights flag is cleared (RenderLights.EndRendLights does so for a new plan); after a
+	/// render has built them, they are dropped here so the next render builds them anew.
+	/// </summary>
+	private void DropSunLights()
+	{
+		RenderLights lights = Singleton<RenderLights>.Instance;
+		if (lights.addEdSunLights)
+		{
+			Object.DestroyImmediate(lights.OutRoomParent.gameObject);
+			lights.addEdSunLights = false;
+		}
 	}
 
 

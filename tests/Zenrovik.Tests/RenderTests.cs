@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using BRAMENIA;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,9 +55,18 @@ namespace Zenrovik.Tests
         private void OpenRenderPanel(float w = 4, float d = 3)
         {
             NewRoom(w, d);
+            ReopenRenderPanel();
+        }
+
+        /// <summary>The side bar's render button; a plan not yet saved asks for a name first.</summary>
+        private void ReopenRenderPanel()
+        {
             program.Run("click UIRoot/Canvas/UIComm/xuanran/xuanran_Btn");
-            program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
-            program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            if (GameObject.Find("UISave") != null)
+            {
+                program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
+                program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            }
             Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null, 50), "the render panel did not open");
         }
 
@@ -271,6 +282,107 @@ namespace Zenrovik.Tests
                 Assert.True(Mathf.Abs(p.x - 1.5f) < 0.1f || Mathf.Abs(p.x - 4.5f) < 0.1f, "x " + p.x);
                 Assert.True(Mathf.Abs(p.z - 1.5f) < 0.1f || Mathf.Abs(p.z - 4.5f) < 0.1f, "z " + p.z);
             }
+        }
+
+        [Fact]
+        public void LightSettingsAndTemplatesReachTheRenderer()
+        {
+            OpenRenderPanel();
+            Color plain = Picture(StartRender());
+            // The ceiling spot over the room, placed by that render, set brighter for the next.
+            Transform spot = Singleton<RenderLights>.Instance.InRoomParent.GetComponentInChildren<TuoDongLight>().transform;
+            string name = "light_" + spot.GetChild(0).gameObject.GetInstanceID();
+            AssertEmission(name, 160, RenderLights.roomsLightColors[0]);
+            SetBrightness(spot, "30");
+            Color brighter = Picture(StartRender());
+            AssertEmission(name, 300, RenderLights.roomsLightColors[0]);
+
+            SetBrightness(spot, "80");
+            program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
+            program.Run("toggle " + Lights + "template/t3 on");
+            program.Run("click " + Lights + "close");
+            Color warm = Picture(StartRender());
+            AssertEmission(name, 800, RenderLights.roomsLightColors[3]);
+
+            Assert.True(brighter.r + brighter.g > plain.r + plain.g + 0.05f, plain + " " + brighter);
+            Assert.True(warm.r > brighter.r + 0.02f, brighter + " " + warm);
+            Assert.True(warm.b / warm.r < brighter.b / brighter.r - 0.1f, brighter + " " + warm);
+        }
+
+        [Fact]
+        public void ACatalogueLampLightsTheRender()
+        {
+            NewRoom(4, 3);
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
+            const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
+            program.Run("type " + slider + "search 吸顶灯");
+            program.Run("click " + slider + "searchBtn");
+            Assert.True(program.RunUntil(() => GameObject.Find("GD0000000104") != null, 100));
+            program.Run("click " + slider + "list/Viewport/Content/GD0000000104");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null, 300));
+            GameObject lamp = DowningMoveCtr.obj;
+            Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(1, 0, 1));
+            program.Run("mouse " + p.x + " " + p.y);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            PhysicsLightData data = lamp.GetComponent<PhysicsLightData>();
+            Assert.Equal(EnumList.RendLightType.CraneLight_61, data.rendLightType);
+            Assert.Equal("Glow", data.glowGo.name);
+
+            ReopenRenderPanel();
+            Transform item = StartRender();
+            Transform light = Singleton<RenderLights>.Instance.RoomsLightParent.Find("TheLight");
+            Assert.Equal(data.glowGo.transform.position, light.position);
+            Assert.Equal(6f, light.GetComponent<Light>().intensity);
+            Stop(item);
+            AssertEmission("light_" + light.gameObject.GetInstanceID(), 600, new Color(1, 0.95f, 0.85f));
+        }
+
+        /// <summary>Selects a light on the plan (a click on it) and types its brightness.</summary>
+        private void SetBrightness(Transform light, string value)
+        {
+            ReopenRenderPanel();
+            Vector3 p = Camera.main.WorldToScreenPoint(light.position);
+            program.Run("mouse " + p.x + " " + p.y);
+            program.Run("frames 1");
+            program.Run("down 0");
+            program.Run("frames 1");
+            program.Run("up 0");
+            Assert.True(program.RunUntil(() => GameObject.Find("UILightSetting") != null, 20));
+            program.Run("type UIRoot/Canvas/UILightSetting/bg/brightnessInput " + value);
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
+        }
+
+        /// <summary>Waits for the render's upload; the mean colour of its picture.</summary>
+        private Color Picture(Transform item)
+        {
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            Color sum = Color.clear;
+            Color[] pixels = ((Texture2D)item.GetComponent<RawImage>().texture).GetPixels();
+            foreach (Color c in pixels)
+            {
+                sum += c;
+            }
+            return sum / pixels.Length;
+        }
+
+        /// <summary>Checks strength and colour of the named light's emission in the scene the renderer received.</summary>
+        private static void AssertEmission(string light, float strength, Color color)
+        {
+            string scene = File.ReadAllText(Path.Combine(Application.dataPath, "sj.scene.xml"));
+            Match m = Regex.Match(scene, "<shader name=\"" + light + "0\">\\s*<emission [^>]*color=\"([^ ]*) ([^ ]*) ([^\"]*)\" strength=\"([^\"]*)\"");
+            Assert.True(m.Success, light);
+            float[] v = new float[4];
+            for (int i = 0; i < 4; i++)
+            {
+                v[i] = float.Parse(m.Groups[i + 1].Value, CultureInfo.InvariantCulture);
+            }
+            Assert.Equal(strength, v[3], 2);
+            Assert.True(Mathf.Abs(v[0] - color.r) + Mathf.Abs(v[1] - color.g) + Mathf.Abs(v[2] - color.b) < 0.001f, m.Value);
         }
 
         /// <summary>Stops a render with its list item's stop button once it shows progress.</summary>
