@@ -247,6 +247,9 @@ namespace Zenrovik.Tests
         public void SunSettingsSetTheSunBrightness()
         {
             OpenRenderPanel();
+            // A first render builds the sun lights; the settings below still reach the next one.
+            Stop(StartRender());
+            ReopenRenderPanel();
             program.Run("click " + Render + "lightBtn");
             program.Run("frames 2");
             program.Run("click " + Lights + "sunSetting");
@@ -258,6 +261,12 @@ namespace Zenrovik.Tests
             program.Run("click " + sun + "color");
             Assert.True(GameObject.Find("UIRender").GetComponent<UIRender>().m_colorPanel.activeSelf);
             program.Run("click " + Render + "close");
+
+            ReopenRenderPanel();
+            Stop(StartRender());
+            Light fill = Singleton<RenderLights>.Instance.OutRoomParent.GetComponentInChildren<Light>();
+            Assert.Equal(0.02f, fill.intensity, 4);
+            AssertEmission("light_" + fill.gameObject.GetInstanceID(), 0.02f, RenderSunLightData._color);
         }
 
         [Fact]
@@ -293,15 +302,18 @@ namespace Zenrovik.Tests
             Transform spot = Singleton<RenderLights>.Instance.InRoomParent.GetComponentInChildren<TuoDongLight>().transform;
             string name = "light_" + spot.GetChild(0).gameObject.GetInstanceID();
             AssertEmission(name, 160, RenderLights.roomsLightColors[0]);
+            ReopenRenderPanel();
             SetBrightness(spot, "30");
             Color brighter = Picture(StartRender());
             AssertEmission(name, 300, RenderLights.roomsLightColors[0]);
 
-            SetBrightness(spot, "80");
+            // A template sets the lights up for the render; a brightness set after it still counts.
+            ReopenRenderPanel();
             program.Run("click " + Render + "lightBtn");
             program.Run("frames 2");
             program.Run("toggle " + Lights + "template/t3 on");
             program.Run("click " + Lights + "close");
+            SetBrightness(spot, "80");
             Color warm = Picture(StartRender());
             AssertEmission(name, 800, RenderLights.roomsLightColors[3]);
 
@@ -345,7 +357,6 @@ namespace Zenrovik.Tests
         /// <summary>Selects a light on the plan (a click on it) and types its brightness.</summary>
         private void SetBrightness(Transform light, string value)
         {
-            ReopenRenderPanel();
             Vector3 p = Camera.main.WorldToScreenPoint(light.position);
             program.Run("mouse " + p.x + " " + p.y);
             program.Run("frames 1");
