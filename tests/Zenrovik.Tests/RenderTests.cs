@@ -233,8 +233,9 @@ namespace Zenrovik.Tests
             program.Run("click " + Render + "lightBtn");
             program.Run("frames 2");
             program.Run("toggle " + Lights + "base/b0 on");
-            Transform dm = Singleton<RenderLights>.Instance.InRoomParent.Find("DMLights");
-            Light light = dm.GetChild(dm.childCount - 1).GetComponent<Light>();
+            // The new light is the one following the pointer.
+            UpdatePos placing = System.Array.Find(Singleton<RenderLights>.Instance.InRoomParent.GetComponentsInChildren<UpdatePos>(), u => u.enabled);
+            Light light = placing.GetComponent<Light>();
             Assert.Equal((Color)RenderLights.roomsLightColors[0], light.color);
             program.Run("toggle " + Lights + "template/t2 on");
             Assert.Equal((Color)RenderLights.roomsLightColors[2], light.color);
@@ -298,28 +299,33 @@ namespace Zenrovik.Tests
         {
             OpenRenderPanel();
             Color plain = Picture(StartRender());
-            // The ceiling spot over the room, placed by that render, set brighter for the next.
-            Transform spot = Singleton<RenderLights>.Instance.InRoomParent.GetComponentInChildren<TuoDongLight>().transform;
-            string name = "light_" + spot.GetChild(0).gameObject.GetInstanceID();
-            AssertEmission(name, 160, RenderLights.roomsLightColors[0]);
+            // A base light put down on the top view and set brighter.
             ReopenRenderPanel();
-            SetBrightness(spot, "30");
-            Color brighter = Picture(StartRender());
-            AssertEmission(name, 300, RenderLights.roomsLightColors[0]);
+            Light first = PlaceBaseLight("30");
+            // Lowered to 30 cm, under where the next light is put down.
+            program.Run("slider UIRoot/Canvas/UILightSetting/bg/gaodu 30");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
+            Assert.Equal((3f, 0.3f), (first.intensity, first.transform.position.y));
+            Color one = Picture(StartRender());
+            AssertEmission("light_" + first.gameObject.GetInstanceID(), 300, RenderLights.roomsLightColors[0]);
 
-            // A template sets the lights up for the render; a brightness set after it still counts.
+            // A second one, brighter still, and a template that recolours the room lights.
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation, 120);
             ReopenRenderPanel();
+            Light second = PlaceBaseLight("80");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
             program.Run("click " + Render + "lightBtn");
             program.Run("frames 2");
             program.Run("toggle " + Lights + "template/t3 on");
             program.Run("click " + Lights + "close");
-            SetBrightness(spot, "80");
-            Color warm = Picture(StartRender());
-            AssertEmission(name, 800, RenderLights.roomsLightColors[3]);
+            Color two = Picture(StartRender());
+            AssertEmission("light_" + first.gameObject.GetInstanceID(), 300, RenderLights.roomsLightColors[3]);
+            AssertEmission("light_" + second.gameObject.GetInstanceID(), 800, RenderLights.roomsLightColors[3]);
 
-            Assert.True(brighter.r + brighter.g > plain.r + plain.g + 0.05f, plain + " " + brighter);
-            Assert.True(warm.r > brighter.r + 0.02f, brighter + " " + warm);
-            Assert.True(warm.b / warm.r < brighter.b / brighter.r - 0.1f, brighter + " " + warm);
+            Assert.True(one.r + one.g > plain.r + plain.g + 0.05f, plain + " " + one);
+            Assert.True(two.r > one.r + 0.02f, one + " " + two);
+            Assert.True(two.b / two.r < one.b / one.r - 0.1f, one + " " + two);
         }
 
         [Fact]
@@ -354,18 +360,32 @@ namespace Zenrovik.Tests
             AssertEmission("light_" + light.gameObject.GetInstanceID(), 600, new Color(1, 0.95f, 0.85f));
         }
 
-        /// <summary>Selects a light on the plan (a click on it) and types its brightness.</summary>
-        private void SetBrightness(Transform light, string value)
+        /// <summary>
+        /// Adds a base light from the light panel and puts it down with a click where the top view
+        /// (which it follows) and the plan camera see the same floor spot, which selects it; then
+        /// sets its brightness in the light settings that open (left open).
+        /// </summary>
+        private Light PlaceBaseLight(string brightness)
         {
-            Vector3 p = Camera.main.WorldToScreenPoint(light.position);
-            program.Run("mouse " + p.x + " " + p.y);
+            program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
+            program.Run("click " + Lights + "base/b0");
+            program.Run("click " + Lights + "close");
+            // The new light is the one following the pointer.
+            UpdatePos placing = System.Array.Find(Singleton<RenderLights>.Instance.InRoomParent.GetComponentsInChildren<UpdatePos>(), u => u.enabled);
+            Light light = placing.GetComponent<Light>();
+            Camera top = RenderSet.renderTopCam;
+            Vector3 a = new Vector3(0, 0, 10);
+            Vector3 b = new Vector3(100, 100, 10);
+            Vector3 da = top.ScreenToWorldPoint(a) - Camera.main.ScreenToWorldPoint(a);
+            Vector3 db = top.ScreenToWorldPoint(b) - Camera.main.ScreenToWorldPoint(b);
+            program.Run("mouse " + (-da.x * 100 / (db.x - da.x)) + " " + (-da.z * 100 / (db.z - da.z)));
             program.Run("frames 1");
             program.Run("down 0");
-            program.Run("frames 1");
             program.Run("up 0");
             Assert.True(program.RunUntil(() => GameObject.Find("UILightSetting") != null, 20));
-            program.Run("type UIRoot/Canvas/UILightSetting/bg/brightnessInput " + value);
-            program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
+            program.Run("slider UIRoot/Canvas/UILightSetting/bg/brightness " + brightness);
+            return light;
         }
 
         /// <summary>Waits for the render's upload; the mean colour of its picture.</summary>
