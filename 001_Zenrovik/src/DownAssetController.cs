@@ -288,6 +288,9 @@ public class DownAssetController : Singleton<DownAssetController>
         Texture2D tex = it.Current as Texture2D;
         if (tex != null)
         {
+            // The picture is cached by its URL, which several goods may share: each goods gets its
+            // own copy named after it, and the cached one keeps its name.
+            tex = Instantiate(tex);
             tex.name = id;
             done(tex);
         }

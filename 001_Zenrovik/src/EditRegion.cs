@@ -26,6 +26,10 @@ public class EditRegion : Region
 
     readonly LayerMask oLayer;
     readonly string oTag;
+    /// <summary>
+    /// The main camera's culling mask before the edit, given back when it is done.
+    /// </summary>
+    int oCullingMask;
     readonly PolygonInfo polygonInfo;
     readonly PolyTreeNode polyTreeRoot = new PolyTreeNode();
     public readonly Dictionary<string, GameObject> createdObjs = new Dictionary<string, GameObject>();
@@ -173,6 +177,25 @@ public class EditRegion : Region
         return editRegion;
     }
     /// <summary>
+    /// Starts the 2D edit of a floor or ceiling: its region, made on the first edit (or again for
+    /// a surface built anew under the same name), becomes the one edited, and the editor button
+    /// ends the edit.
+    /// </summary>
+    public static void Edit(GameObject obj)
+    {
+        EditRegion editRegion;
+        if (!allEdRegions.TryGetValue(obj.name, out editRegion) || editRegion.keyObj != obj)
+        {
+            allEdRegions.Remove(obj.name);
+            editRegion = Create(obj);
+        }
+        if (editRegion != null)
+        {
+            editRegion.SetActive(true);
+            CommonUtils.SetEditorButton(true, editRegion.OnDoneEditeBtn);
+        }
+    }
+    /// <summary>
     /// Only the inactive-to-active and active-to-inactive transitions do anything. Repeated calls
     /// with the same value are ignored, so handlers are never subscribed twice.
     /// </summary>
@@ -232,7 +255,10 @@ public class EditRegion : Region
     /// </summary>
     void Done()
     {
-        
+        if (Active)
+        {
+            Camera.main.cullingMask = oCullingMask;
+        }
         Active = false;
         UModelerEditor.Instance.Start();
         drawType = EnumList.DrawType.None;
@@ -319,7 +345,8 @@ public class EditRegion : Region
 
     void InitCamera()
     {
-        // Only the edit layer is rendered while editing.
+        // Only the edit layer is rendered while editing; Done gives the former mask back.
+        oCullingMask = Camera.main.cullingMask;
         Camera.main.cullingMask = 1 << LyMgr.L_EditRegion;
 
         Point center = Polygon.CalcCenter(outPoly);

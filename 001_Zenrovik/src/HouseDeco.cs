@@ -113,7 +113,7 @@ public class HouseDeco : MonoBehaviour {
             // Each pattern id from GetIDs is sent to the goods lookup one at a time and in order,
             // so IdsStr keeps the order of the ids that succeed. int.Parse throws if an id is not
             // a plain integer, and that ends the coroutine partway through.
-            UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Get("http://api.tilestore.example/api.php?mod=designold&mothed=getguid&id=" + number);
+            UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Get(IUrl._instance.getguid + number);
             CommonUtils.SendHead(www);
             yield return www.SendWebRequest();
             // If a request fails, its id is skipped without being retried. IdsStr can therefore be
@@ -562,6 +562,11 @@ public class HouseDeco : MonoBehaviour {
                 actionDic.Add(ToolTypes.m_2d, () =>
                 {
                     UModelerEditor.SwichView(polygonInfo);
+                    // A floor or ceiling is split into regions in its own top-down edit.
+                    if (polygonInfo.CompareTag("FLOOR") || polygonInfo.CompareTag("roof"))
+                    {
+                        EditRegion.Edit(polygonInfo.gameObject);
+                    }
                     CommInter.OnCloseWindow(EnumList.PanelName.UITools, true);
                 });
                 actionDic.Add(ToolTypes.MaterialReplace, delegate

@@ -29,6 +29,7 @@ public class IUrl : MonoBehaviour
     public string search_TempletHouse;
     public string goods_by_cate;
     public string goods_info;
+    public string getguid;
     public string brandGoods;
     public string pingpaiguan;
     public string modelPackageList;

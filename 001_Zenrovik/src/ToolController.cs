@@ -86,6 +86,7 @@ public class ToolController
                         }
                         MessageInterface<MessageDef.WriteInCountly>.Dispatch(new MessageDef.WriteInCountly() { arg_type = CommData.CountlyType.HardClothing });
                         Message_Deal.IsTagType(true, EnumList.MainState.YingZhuang);
+                        Define.defType = Define.DefaultType.YinZhuang;
                         HouseDeco.Initialize();
                         // Free view is switched to 3D before the hard-finishing panel opens; other
                         // view modes are left unchanged.

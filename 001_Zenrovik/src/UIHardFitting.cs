@@ -146,6 +146,8 @@ public class UIHardFitting : UITagBase
         if(InputEvt.mNull!=null)
         InputEvt.mNull();
         ToolController.ID = 1;
+        // A region edit still open ends first, so the plan is seen again.
+        EditRegion.curEditRg?.OnDoneEditeBtn();
         HouseDeco.UnInitialize();
         bool IdType = false;
         EnumList.MainState MS = EnumList.MainState.YingZhuang;

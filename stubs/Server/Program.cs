@@ -46,6 +46,7 @@ Api("/api/templet_house", Sign.Required, routes.Templets);                      
 Api("/api/templet_house/search", Sign.Required, routes.SearchTemplets);         // search_TempletHouse
 Api("/api/goods_by_cate", Sign.IfSent, routes.GoodsByCate);                     // goods_by_cate
 Api("/api/goods_info", Sign.Required, routes.GoodsInfo);                        // goods_info
+Api("/api/getguid", Sign.Required, routes.GetGuid);                             // getguid
 Api("/api/brand_goods", Sign.Required, routes.BrandGoods);                      // brandGoods
 Api("/api/brand_hall", Sign.Required, routes.BrandHall);                        // pingpaiguan
 Api("/api/model_package", Sign.Required, routes.ModelPackage);                  // modelPackageList

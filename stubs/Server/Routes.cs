@@ -321,6 +321,17 @@ namespace Server
             return Ok(GoodsRow(g, a));
         }
 
+        /// <summary>getguid: the guid of the goods numbered id (a tile of a laying pattern), as data.id.</summary>
+        public JsonObject GetGuid(Args a)
+        {
+            JsonObject g = Goods(a["id"]);
+            if (g == null)
+            {
+                return Fail(404, "商品不存在");
+            }
+            return Ok(new JsonObject { ["id"] = Text(g["guid"]) });
+        }
+
         private JsonObject Goods(string id)
         {
             return store.List("goods").OfType<JsonObject>()
