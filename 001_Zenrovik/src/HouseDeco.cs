@@ -616,7 +616,9 @@ public class HouseDeco : MonoBehaviour {
                 }
             });
             // The box opens 100 px to the right of and 30 px above the cursor in screen space,
-            // converted to UGUI coordinates.
+            // converted to UGUI coordinates. A box still open for another surface goes first: an
+            // open box is only shown again, with its buttons bound to that surface.
+            CommInter.OnCloseWindow(EnumList.PanelName.UITools, true);
             CommInter.OnOpenWindow(EnumList.PanelName.UITools, new UIToolsData(actionDic, ShareFunction.TurnToUGUI(Input.mousePosition + new Vector3(100, 30, 0))), true, null, UIManager.UITrasType.DefUI);
             return;
         }

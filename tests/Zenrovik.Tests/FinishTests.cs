@@ -8,7 +8,7 @@ namespace Zenrovik.Tests
 {
     /// <summary>
     /// Finishes: hard-decoration mode, materials from the catalogue on a floor, tile settings and
-    /// their undo.
+    /// their undo, laying-pattern schemes, the tile cell's materials list, the region editor.
     /// </summary>
     [Collection("Program")]
     public class FinishTests : IDisposable
@@ -50,7 +50,8 @@ namespace Zenrovik.Tests
         }
 
         /// <summary>
-        /// The main menu's hard-decoration button, clicked; then the panel's finishes catalogue.
+        /// The main menu's hard-decoration button, clicked; it lists the finishes catalogue (硬装)
+        /// with no further click.
         /// </summary>
         private void EnterHardDecoration()
         {
@@ -59,17 +60,32 @@ namespace Zenrovik.Tests
                 program.Run("click " + Canvas + "UIHardFitting/close");
             }
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/YingZhuang");
-            program.Run("click " + Canvas + "UIHardFitting/button1");
             Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null, 200), "the tile is not listed");
         }
 
-        /// <summary>Clicks the tile in the catalogue and waits until its picture is on the cursor.</summary>
-        private void PickTile()
+        /// <summary>Clicks a tile in the catalogue and waits until its picture is on the cursor.</summary>
+        private void PickTile(string id = "GD0000000301")
         {
             // Pictures are cached, so the pick is seen by tmpTex being set again.
             HouseDeco.tmpTex = null;
-            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301");
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/" + id);
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == id, 200), "the tile was not picked up");
+        }
+
+        /// <summary>Puts the mouse on world point p, which no panel may cover.</summary>
+        private void MouseAt(Vector3 p)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(p);
+            program.Run("mouse " + (int)at.x + " " + (int)at.y);
+            Assert.False(ShareFunction.CursorOnGUI, "a panel covers " + p);
+        }
+
+        private void ClickAt(Vector3 p)
+        {
+            MouseAt(p);
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 1");
         }
 
         /// <summary>Picks the tile from the catalogue and puts it down on the room's floor.</summary>
@@ -125,6 +141,8 @@ namespace Zenrovik.Tests
             Assert.Equal(new[] { "GD0000000301" }, info.matUVInfo.mainTexIds);
             Assert.Equal("GD0000000301", info.texs[0].name);
             Assert.Same(info.MainTex, FloorTexture());
+            // The default floor shares the tile's picture and keeps its own name.
+            Assert.Equal(Singleton<DHConfig>.Instance.defaultFloorID, Singleton<DHConfig>.Instance.floorTex.name);
         }
 
         [Fact]
@@ -217,6 +235,101 @@ namespace Zenrovik.Tests
             Assert.Equal(0f, info.matUVInfo.angle);
             Assert.Equal(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);
             Assert.Equal("0", GameObject.Find(panel + "x/InputField").GetComponent<InputField>().text);
+        }
+
+        [Fact]
+        public void SchemeLaysAMultiTilePatternFromTheServedTiles()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            Assert.True(program.RunUntil(() => DownYZGoods.canClick, 200), "the catalogue tabs are not in");
+            program.Run("click " + Canvas + "UIHardFitting/button2");
+            program.Run("wait " + Canvas + "UIProgramme/bg/list/Viewport/Content/double/#4");
+            // 间隔铺 (JianGePu): rows of two tiles in turn.
+            string pattern = Canvas + "UIProgramme/bg/list/Viewport/Content/double/#4";
+            Assert.Equal("间隔铺", Host.Program.Find(pattern + "/Background/Label").GetComponent<Text>().text);
+            program.Run("click " + pattern);
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "TL0000004257", 200), "the pattern's tiles did not come");
+            MouseOnFloor();
+            program.Run("down 0");
+            program.Run("up 0");
+            MatInfoEx info = MatsUtil.Instance.Get(Floor);
+            Assert.Equal(EnumList.ProgramMapType.JianGePu, info.matUVInfo.programMapType);
+            Assert.Equal(new[] { "TL0000004253", "TL0000004257" }, info.matUVInfo.mainTexIds);
+            // One repeat: a row of each tile (32 px), composed from the served pictures.
+            Texture2D cell = (Texture2D)info.MainTex;
+            Assert.Equal(new[] { 32, 64 }, new[] { cell.width, cell.height });
+            Assert.Same(cell, FloorTexture());
+            Assert.Equal(((Texture2D)info.texs[0]).GetPixel(16, 16), cell.GetPixel(16, 16));
+            Assert.Equal(((Texture2D)info.texs[1]).GetPixel(16, 16), cell.GetPixel(16, 48));
+            Assert.NotEqual(cell.GetPixel(16, 16), cell.GetPixel(16, 48));
+        }
+
+        [Fact]
+        public void TileCellListsTheServedFinishesAndTakesOne()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            PaintFloorWithTile();
+            MouseOnFloor();
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("click " + Canvas + "UIRegionalSetting/bg/grid/#0/Btn");
+            string list = Canvas + "UIStyleMaterial/bg/list/Viewport/Content/";
+            Assert.True(program.RunUntil(() => GameObject.Find(list + "GD0000000302/img")?.GetComponent<RawImage>().texture != null, 200), "the wallpaper is not listed");
+            Assert.NotNull(GameObject.Find(list + "GD0000000301"));
+            Assert.Equal("1/1页", Host.Program.Find(Canvas + "UIStyleMaterial/bg/page/#0/page").GetComponent<Text>().text);
+
+            program.Run("click " + list + "GD0000000302");
+            Assert.Equal(new[] { "GD0000000302" }, MatsUtil.Instance.Get(Floor).matUVInfo.mainTexIds);
+            program.Run("click " + Canvas + "UIStyleMaterial/bg/close");
+            Assert.Null(GameObject.Find(Canvas + "UIStyleMaterial"));
+        }
+
+        [Fact]
+        public void FloorSplitInTheRegionEditorTakesATileARegion()
+        {
+            DrawRoom();
+            EnterHardDecoration();
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && !Camera.main.orthographic, 200), "no 3D view");
+            int mask = Camera.main.cullingMask;
+            Texture floor = FloorTexture();
+            // The floor's tool box, then its 2D edit.
+            MouseOnFloor();
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("wait " + Canvas + "UITools/Bg/#0");
+            Assert.Equal("2D", Host.Program.Find(Canvas + "UITools/Bg/#0").GetComponent<Text>().text);
+            program.Run("click " + Canvas + "UITools/Bg/#0");
+            program.Run("frames 30");
+            EditRegion region = EditRegion.curEditRg;
+            Assert.NotNull(region);
+            Assert.Equal(1 << LyMgr.L_EditRegion, Camera.main.cullingMask);
+
+            // A rectangle in the left of the floor (the edit copy lies round the origin).
+            program.Run("click " + Canvas + "UIComm/FloorTile/m_top/rectangle");
+            ClickAt(new Vector3(-1.5f, 0f, -1.2f));
+            ClickAt(new Vector3(-0.6f, 0f, 1.2f));
+            Assert.Equal(2, region.planeObjs.Count);
+            string outer = Floor + "_ER_Plane_0", inner = Floor + "_ER_Plane_1";
+            PickTile();
+            ClickAt(new Vector3(1.5f, 0f, -1f));
+            PickTile("TL0000004754");
+            ClickAt(new Vector3(-1f, 0f, 0f));
+
+            program.Run("click UIRoot/TopCanvas/EditorBtn");
+            Assert.Null(EditRegion.curEditRg);
+            Assert.Equal(mask, Camera.main.cullingMask);
+            Assert.Equal("GD0000000301", MatsUtil.Instance.Get(outer).texs[0].name);
+            Assert.Equal("TL0000004754", MatsUtil.Instance.Get(inner).texs[0].name);
+            // The regions lie back on the floor, the inner one over x 0.5 .. 1.4; the floor keeps its finish.
+            Bounds b = GameObject.Find(inner).GetComponent<MeshRenderer>().bounds;
+            Assert.Equal(0.95f, b.center.x, 1);
+            Assert.Equal(1.5f, b.center.z, 1);
+            Assert.Equal(LyMgr.L_FloorLayer, GameObject.Find(inner).layer);
+            Assert.Same(floor, FloorTexture());
         }
     }
 }
