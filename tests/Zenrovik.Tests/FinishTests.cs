@@ -32,16 +32,23 @@ namespace Zenrovik.Tests
             }
         }
 
-        /// <summary>A fresh plan with one 4 x 3 m room, drawn through DrawHouseUnit as its callers do.</summary>
-        private void DrawRoom()
+        /// <summary>
+        /// A fresh plan (the clear-scene button and its confirm) with one 4 x 3 m room, or two rooms
+        /// split at x = 2, whose walls are added as a reopened plan adds them (DrawHouseUnit).
+        /// </summary>
+        private void DrawRoom(bool twoRooms = false)
         {
-            SystemEvt.CleanData();
-            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null, 200), "no default floor texture");
-            Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i < 4; i++)
+            if (!Clean.AliveHouse())
             {
-                Vector2 a = p[i], b = p[(i + 1) % 4];
+                program.Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+                program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            }
+            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null, 200), "no default floor texture");
+            Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3), new Vector2(2, 0), new Vector2(2, 3) };
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i < (twoRooms ? 5 : 4); i++)
+            {
+                Vector2 a = p[i], b = i < 4 ? p[(i + 1) % 4] : p[5];
                 edges.Add(new DHEdge(new DHPoint(a.x, a.y), new DHPoint(b.x, b.y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
             }
             DrawHouseUnit.Instance.AddEdges(edges, null);
@@ -66,10 +73,10 @@ namespace Zenrovik.Tests
         /// <summary>Clicks a tile in the catalogue and waits until its picture is on the cursor.</summary>
         private void PickTile(string id = "GD0000000301")
         {
-            // Pictures are cached, so the pick is seen by tmpTex being set again.
-            HouseDeco.tmpTex = null;
+            // Each pick gets its own copy of the picture.
+            Texture former = HouseDeco.tmpTex;
             program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/" + id);
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == id, 200), "the tile was not picked up");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != former && HouseDeco.tmpTex.name == id, 200), "the tile was not picked up");
         }
 
         /// <summary>Puts the mouse on world point p, which no panel may cover.</summary>
@@ -330,6 +337,25 @@ namespace Zenrovik.Tests
             Assert.Equal(1.5f, b.center.z, 1);
             Assert.Equal(LyMgr.L_FloorLayer, GameObject.Find(inner).layer);
             Assert.Same(floor, FloorTexture());
+        }
+
+        [Fact]
+        public void TileOnOneFloorLeavesTheOtherRoomsFloor()
+        {
+            DrawRoom(true);
+            Assert.Equal(2, DrawHouseUnit.Instance.regions.Count);
+            EnterHardDecoration();
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && EnumList.viewMode == EnumList.ViewType.TwoD, 200), "no 2D view");
+            List<GameObject> floors = new List<GameObject>(CreateHouse.floorObjs.Values);
+            Assert.Equal(2, floors.Count);
+            Texture[] before = floors.ConvertAll(f => f.GetComponent<MeshRenderer>().material.mainTexture).ToArray();
+            PaintFloorWithTile();
+            int laid = floors.FindIndex(f => MatsUtil.Instance.Get(f.name)?.texs[0].name == "GD0000000301");
+            Assert.True(laid >= 0, "no floor took the tile");
+            Assert.NotSame(before[laid], floors[laid].GetComponent<MeshRenderer>().material.mainTexture);
+            Assert.Same(before[1 - laid], floors[1 - laid].GetComponent<MeshRenderer>().material.mainTexture);
         }
     }
 }
