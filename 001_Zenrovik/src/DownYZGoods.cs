@@ -27,10 +27,12 @@ public class DownYZGoods
     public static IEnumerator DownYiGui_JsonData(Define.DefaultType m_type)
     {
         string url = "";
-        // The scheme type opens its own panel and makes no catalogue request.
+        // The scheme type opens its own panel and makes no catalogue request, so the other
+        // catalogue buttons work again at once.
         if (m_type == Define.DefaultType.YinZhuangFangAn)
         {
             CommInter.OnOpenWindow(EnumList.PanelName.UIProgramme, null);
+            canClick = true;
             yield return null;
         }
         else if (m_type == Define.DefaultType.YinZhuang)
