@@ -185,8 +185,17 @@ namespace Zenrovik.Tests
             EnterHardDecoration();
             Texture former = FloorTexture();
             PickTile();
-            Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(-3f, 0f, -2f));
-            program.Run("mouse " + (int)at.x + " " + (int)at.y);
+            // A point of the ground beside the house that no panel covers.
+            foreach (Vector3 p in new[] { new Vector3(-3f, 0f, -2f), new Vector3(7f, 0f, -2f), new Vector3(7f, 0f, 5f) })
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(p);
+                program.Run("mouse " + (int)at.x + " " + (int)at.y);
+                if (!ShareFunction.CursorOnGUI)
+                {
+                    break;
+                }
+            }
+            Assert.False(ShareFunction.CursorOnGUI, "no free point beside the house");
             program.Run("down 0");
             program.Run("up 0");
             MouseOnFloor();
