@@ -265,7 +265,9 @@ namespace Zenrovik.Tests
             string pattern = Canvas + "UIProgramme/bg/list/Viewport/Content/double/#4";
             Assert.Equal("间隔铺", Host.Program.Find(pattern + "/Background/Label").GetComponent<Text>().text);
             program.Run("click " + pattern);
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "TL0000004257", 200), "the pattern's tiles did not come");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name.StartsWith("TL"), 200), "the pattern's tiles did not come");
+            // The two tiles are fetched side by side.
+            program.Run("frames 10");
             MouseOnFloor();
             program.Run("down 0");
             program.Run("up 0");
