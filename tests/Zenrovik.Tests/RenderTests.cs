@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using BRAMENIA;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,9 +55,18 @@ namespace Zenrovik.Tests
         private void OpenRenderPanel(float w = 4, float d = 3)
         {
             NewRoom(w, d);
+            ReopenRenderPanel();
+        }
+
+        /// <summary>The side bar's render button; a plan not yet saved asks for a name first.</summary>
+        private void ReopenRenderPanel()
+        {
             program.Run("click UIRoot/Canvas/UIComm/xuanran/xuanran_Btn");
-            program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
-            program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            if (GameObject.Find("UISave") != null)
+            {
+                program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
+                program.Run("click UIRoot/Canvas/UISave/bg/sure");
+            }
             Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null, 50), "the render panel did not open");
         }
 
@@ -222,8 +233,9 @@ namespace Zenrovik.Tests
             program.Run("click " + Render + "lightBtn");
             program.Run("frames 2");
             program.Run("toggle " + Lights + "base/b0 on");
-            Transform dm = Singleton<RenderLights>.Instance.InRoomParent.Find("DMLights");
-            Light light = dm.GetChild(dm.childCount - 1).GetComponent<Light>();
+            // The new light is the one following the pointer.
+            UpdatePos placing = System.Array.Find(Singleton<RenderLights>.Instance.InRoomParent.GetComponentsInChildren<UpdatePos>(), u => u.enabled);
+            Light light = placing.GetComponent<Light>();
             Assert.Equal((Color)RenderLights.roomsLightColors[0], light.color);
             program.Run("toggle " + Lights + "template/t2 on");
             Assert.Equal((Color)RenderLights.roomsLightColors[2], light.color);
@@ -236,6 +248,9 @@ namespace Zenrovik.Tests
         public void SunSettingsSetTheSunBrightness()
         {
             OpenRenderPanel();
+            // A first render builds the sun lights; the settings below still reach the next one.
+            Stop(StartRender());
+            ReopenRenderPanel();
             program.Run("click " + Render + "lightBtn");
             program.Run("frames 2");
             program.Run("click " + Lights + "sunSetting");
@@ -247,6 +262,12 @@ namespace Zenrovik.Tests
             program.Run("click " + sun + "color");
             Assert.True(GameObject.Find("UIRender").GetComponent<UIRender>().m_colorPanel.activeSelf);
             program.Run("click " + Render + "close");
+
+            ReopenRenderPanel();
+            Stop(StartRender());
+            Light fill = Singleton<RenderLights>.Instance.OutRoomParent.GetComponentInChildren<Light>();
+            Assert.Equal(0.02f, fill.intensity, 4);
+            AssertEmission("light_" + fill.gameObject.GetInstanceID(), 0.02f, RenderSunLightData._color);
         }
 
         [Fact]
@@ -271,6 +292,128 @@ namespace Zenrovik.Tests
                 Assert.True(Mathf.Abs(p.x - 1.5f) < 0.1f || Mathf.Abs(p.x - 4.5f) < 0.1f, "x " + p.x);
                 Assert.True(Mathf.Abs(p.z - 1.5f) < 0.1f || Mathf.Abs(p.z - 4.5f) < 0.1f, "z " + p.z);
             }
+        }
+
+        [Fact]
+        public void LightSettingsAndTemplatesReachTheRenderer()
+        {
+            OpenRenderPanel();
+            Color plain = Picture(StartRender());
+            // A base light put down on the top view and set brighter.
+            ReopenRenderPanel();
+            Light first = PlaceBaseLight("30");
+            // Lowered to 30 cm, under where the next light is put down.
+            program.Run("slider UIRoot/Canvas/UILightSetting/bg/gaodu 30");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
+            Assert.Equal((3f, 0.3f), (first.intensity, first.transform.position.y));
+            Color one = Picture(StartRender());
+            AssertEmission("light_" + first.gameObject.GetInstanceID(), 300, RenderLights.roomsLightColors[0]);
+
+            // A second one, brighter still, and a template that recolours the room lights.
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation, 120);
+            ReopenRenderPanel();
+            Light second = PlaceBaseLight("80");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
+            program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
+            program.Run("toggle " + Lights + "template/t3 on");
+            program.Run("click " + Lights + "close");
+            Color two = Picture(StartRender());
+            AssertEmission("light_" + first.gameObject.GetInstanceID(), 300, RenderLights.roomsLightColors[3]);
+            AssertEmission("light_" + second.gameObject.GetInstanceID(), 800, RenderLights.roomsLightColors[3]);
+
+            Assert.True(one.r + one.g > plain.r + plain.g + 0.05f, plain + " " + one);
+            Assert.True(two.r > one.r + 0.02f, one + " " + two);
+            Assert.True(two.b / two.r < one.b / one.r - 0.1f, one + " " + two);
+        }
+
+        [Fact]
+        public void ACatalogueLampLightsTheRender()
+        {
+            NewRoom(4, 3);
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
+            const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
+            program.Run("type " + slider + "search 吸顶灯");
+            program.Run("click " + slider + "searchBtn");
+            Assert.True(program.RunUntil(() => GameObject.Find("GD0000000104") != null, 100));
+            program.Run("click " + slider + "list/Viewport/Content/GD0000000104");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null, 300));
+            GameObject lamp = DowningMoveCtr.obj;
+            Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(1, 0, 1));
+            program.Run("mouse " + p.x + " " + p.y);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("frames 2");
+            PhysicsLightData data = lamp.GetComponent<PhysicsLightData>();
+            Assert.Equal(EnumList.RendLightType.CraneLight_61, data.rendLightType);
+            Assert.Equal("Glow", data.glowGo.name);
+
+            ReopenRenderPanel();
+            Transform item = StartRender();
+            Transform light = Singleton<RenderLights>.Instance.RoomsLightParent.Find("TheLight");
+            Assert.Equal(data.glowGo.transform.position, light.position);
+            Assert.Equal(6f, light.GetComponent<Light>().intensity);
+            Stop(item);
+            AssertEmission("light_" + light.gameObject.GetInstanceID(), 600, new Color(1, 0.95f, 0.85f));
+        }
+
+        /// <summary>
+        /// Adds a base light from the light panel and puts it down with a click where the top view
+        /// (which it follows) and the plan camera see the same floor spot, which selects it; then
+        /// sets its brightness in the light settings that open (left open).
+        /// </summary>
+        private Light PlaceBaseLight(string brightness)
+        {
+            program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
+            program.Run("click " + Lights + "base/b0");
+            program.Run("click " + Lights + "close");
+            // The new light is the one following the pointer.
+            UpdatePos placing = System.Array.Find(Singleton<RenderLights>.Instance.InRoomParent.GetComponentsInChildren<UpdatePos>(), u => u.enabled);
+            Light light = placing.GetComponent<Light>();
+            Camera top = RenderSet.renderTopCam;
+            Vector3 a = new Vector3(0, 0, 10);
+            Vector3 b = new Vector3(100, 100, 10);
+            Vector3 da = top.ScreenToWorldPoint(a) - Camera.main.ScreenToWorldPoint(a);
+            Vector3 db = top.ScreenToWorldPoint(b) - Camera.main.ScreenToWorldPoint(b);
+            program.Run("mouse " + (-da.x * 100 / (db.x - da.x)) + " " + (-da.z * 100 / (db.z - da.z)));
+            program.Run("frames 1");
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(program.RunUntil(() => GameObject.Find("UILightSetting") != null, 20));
+            program.Run("slider UIRoot/Canvas/UILightSetting/bg/brightness " + brightness);
+            return light;
+        }
+
+        /// <summary>Waits for the render's upload; the mean colour of its picture.</summary>
+        private Color Picture(Transform item)
+        {
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            Color sum = Color.clear;
+            Color[] pixels = ((Texture2D)item.GetComponent<RawImage>().texture).GetPixels();
+            foreach (Color c in pixels)
+            {
+                sum += c;
+            }
+            return sum / pixels.Length;
+        }
+
+        /// <summary>Checks strength and colour of the named light's emission in the scene the renderer received.</summary>
+        private static void AssertEmission(string light, float strength, Color color)
+        {
+            string scene = File.ReadAllText(Path.Combine(Application.dataPath, "sj.scene.xml"));
+            Match m = Regex.Match(scene, "<shader name=\"" + light + "0\">\\s*<emission [^>]*color=\"([^ ]*) ([^ ]*) ([^\"]*)\" strength=\"([^\"]*)\"");
+            Assert.True(m.Success, light);
+            float[] v = new float[4];
+            for (int i = 0; i < 4; i++)
+            {
+                v[i] = float.Parse(m.Groups[i + 1].Value, CultureInfo.InvariantCulture);
+            }
+            Assert.Equal(strength, v[3], 2);
+            Assert.True(Mathf.Abs(v[0] - color.r) + Mathf.Abs(v[1] - color.g) + Mathf.Abs(v[2] - color.b) < 0.001f, m.Value);
         }
 
         /// <summary>Stops a render with its list item's stop button once it shows progress.</summary>
