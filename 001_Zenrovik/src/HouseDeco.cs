@@ -61,8 +61,13 @@ public class HouseDeco : MonoBehaviour {
             UModelerEditor.Instance.Start();
         }
     }
+    /// <summary>
+    /// Leaving hard decoration ends the current modelling tool, so the plan's clicks and drags no
+    /// longer go to it.
+    /// </summary>
     public static void UnInitialize()
     {
+        UModelerEditor.Instance.UnInitial();
     }
     //根据类型获取接口id
     static string[] GetIDs(EnumList.ProgramMapType type)

@@ -138,6 +138,9 @@ namespace Zenrovik.Tests
             Assert.IsType<InsetTool>(EditPolyEx.CurrentTool);
             program.Run("type " + Bar + "vertexColor #00FF00");
             Assert.IsType<VertexColorTool>(EditPolyEx.CurrentTool);
+            // Leaving hard decoration ends the tool.
+            program.Run("click " + Canvas + "UIHardFitting/close");
+            Assert.Null(EditPolyEx.CurrentTool);
         }
 
         [Fact]
