@@ -227,6 +227,8 @@ namespace Zenrovik.Tests
             Assert.True(dw.dwOBJ.activeInHierarchy);
             Assert.False(dw.gameObject.activeInHierarchy);
             Assert.False(CreateHouse.Instance.Draft2D.gameObject.activeInHierarchy);
+            // A click on the floor first drops the door's small menu, which stays by the door.
+            Click(2.5f, 2f);
             Mouse(dw.dwOBJ.GetComponent<BoxCollider>().bounds.center);
             program.Run("down 0");
             program.Run("up 0");
