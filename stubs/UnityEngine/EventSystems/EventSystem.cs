@@ -153,7 +153,7 @@ namespace UnityEngine.EventSystems
                     {
                         continue;
                     }
-                    if (!g.rectTransform.ScreenRect().Contains(eventData.position))
+                    if (!g.rectTransform.ScreenRect().Contains(eventData.position) || !Unmasked(g, eventData.position))
                     {
                         continue;
                     }
@@ -172,6 +172,20 @@ namespace UnityEngine.EventSystems
             {
                 raycastResults.Add(new RaycastResult { gameObject = f.Value.gameObject, screenPosition = eventData.position });
             }
+        }
+
+        /// <summary>False when a RectMask2D above the graphic clips the point away.</summary>
+        private static bool Unmasked(Graphic g, Vector2 point)
+        {
+            for (Transform t = g.transform; t != null; t = t.parent)
+            {
+                RectMask2D mask = t.GetComponent<RectMask2D>();
+                if (mask != null && !mask.Passes(point))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         private static void Tick()
