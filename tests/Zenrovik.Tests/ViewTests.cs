@@ -26,7 +26,7 @@ namespace Zenrovik.Tests
         /// <summary>Leaves the drawing window and hard-decoration mode through their close buttons.</summary>
         public void Dispose()
         {
-            foreach (string close in new[] { "UITuZhi/bg/close", "UIRegionalSetting/bg/close", "UIHardFitting/close" })
+            foreach (string close in new[] { "UITuZhi/bg/close", "UIRegionalSetting/bg/close", "UIHardFitting/close", "UIAttrParts/bg/close" })
             {
                 if (GameObject.Find(Canvas + close) != null)
                 {
@@ -77,6 +77,10 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Assert.False(DowningMoveCtr.follow);
             Assert.True(Vector3.Distance(at, new Vector3(model.transform.position.x, 0, model.transform.position.z)) < 0.05f, model.transform.position.ToString());
+            // Clearing the plan from the tool bar keeps structure parts and no button deletes one:
+            // the pillar goes through the structures' own reset, so later tests find a bare floor.
+            JieGouMgr.CleanData();
+            program.Run("frames 1");
         }
 
         [Fact]
