@@ -20,6 +20,7 @@ namespace Zenrovik.Tests
         private const string Slider = Main + "panel/UICommSliderPanel/";
         private const string Tool = "UIRoot/Canvas/UIComm/ProductTool/";
         private readonly ProgramFixture program;
+        private static bool welcomeSeen;
 
         public CatalogueTests(ProgramFixture program)
         {
@@ -45,8 +46,7 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
             Assert.Equal("1/1页", Find(Slider + "page/pageItem(Clone)/page").GetComponent<Text>().text);
             // The second and third levels show while the pointer is over the first.
-            GameObject first = Find(Main + "modelObj/1");
-            ExecuteEvents.Execute(first, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            program.Hover(Main + "modelObj/1");
             program.Run("frames 1");
             Click(Main + "modelObj/1/1/Viewport/Content/erjiPlane11/Viewport/Content/111");
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
@@ -59,8 +59,6 @@ namespace Zenrovik.Tests
             Click(Main + "modelObj/1");
             Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
             program.Hover(Slider + "style");
-            { EventSystem es = EventSystem.current; var hits = new List<RaycastResult>(); es.RaycastAll(new PointerEventData(es) { position = Input.mousePosition }, hits); Console.WriteLine("at " + Input.mousePosition + " hits " + string.Join(",", hits.Select(h => h.gameObject.name))); 
-              Console.WriteLine("tmpl " + Find(Slider + "style").transform.Find("Template")?.gameObject.activeSelf + " listener " + Find(Slider + "style").GetComponent<UIEventTriggerListener>()); }
             Click(Slider + "style/Template/Viewport/Content/2");
             Assert.Equal("北欧", Text(Slider + "style/Label"));
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000102", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
@@ -121,6 +119,7 @@ namespace Zenrovik.Tests
             Assert.Equal("客厅", menu.Find("810/Text").GetComponent<Text>().text);
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801", "GP0000000802" }), 100), string.Join(",", Cells(Slider)));
             program.Hover(Main + "combinationObj/810");
+            program.Run("frames 1");
             Click(Main + "combinationObj/810/810/Viewport/Content/8101");
             Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801" }), 100), string.Join(",", Cells(Slider)));
             Click(Slider + "list/Viewport/Content/GP0000000801");
@@ -326,10 +325,12 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
             program.Run("toggle " + Main + "togg/toggle5 on");
             program.Run("frames 2");
-            Dropdown kind = Find(Main + "panel/panel_5/kind").GetComponent<Dropdown>();
-            kind.value = 1;
+            string kind = Main + "panel/panel_5/kind";
+            Click(kind);
+            Click(kind + "/Dropdown List/Item 1: 我的收藏");
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
-            kind.value = 2;
+            Click(kind);
+            Click(kind + "/Dropdown List/Item 2: 使用记录");
             Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
         }
 
@@ -386,7 +387,10 @@ namespace Zenrovik.Tests
                 : DownAssetController.Model.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject).ToList();
         }
 
-        /// <summary>A point of the area that no panel covers on the screen.</summary>
+        /// <summary>
+        /// A point of the area that no panel covers on the screen and no structure (a column another
+        /// class left; clearing the scene keeps them) stands on.
+        /// </summary>
         private static Vector3 FreeSpot(Vector3 min, Vector3 max, Func<Vector3, bool> also = null)
         {
             EventSystem es = EventSystem.current;
@@ -396,8 +400,11 @@ namespace Zenrovik.Tests
                 for (float x = min.x; x <= max.x; x += 0.1f)
                 {
                     Vector3 w = new Vector3(x, min.y, z);
-                    es.RaycastAll(new PointerEventData(es) { position = Camera.main.WorldToScreenPoint(w) }, hits);
-                    if (hits.Count == 0 && (also == null || also(w)))
+                    Vector3 screen = Camera.main.WorldToScreenPoint(w);
+                    es.RaycastAll(new PointerEventData(es) { position = screen }, hits);
+                    RaycastHit structure;
+                    if (hits.Count == 0 && !Physics.Raycast(Camera.main.ScreenPointToRay(screen), out structure, 1000f, 1 << LyMgr.L_JieGou)
+                        && (also == null || also(w)))
                     {
                         return w;
                     }
@@ -414,9 +421,17 @@ namespace Zenrovik.Tests
                 p => Mathf.Abs(p.x - c.x) > 0.2f || Mathf.Abs(p.z - c.z) > 0.2f);
         }
 
-        /// <summary>A plan with walls: the first template house, when the plan has none.</summary>
+        /// <summary>
+        /// A plan with walls: the first template house, when the plan has none. The start window,
+        /// which opens once the catalogue has loaded, is closed first.
+        /// </summary>
         private void EnsureHouse()
         {
+            if (program.RunUntil(() => GameObject.Find("UIWelcomePanel") != null, welcomeSeen ? 1 : 100))
+            {
+                Click("UIRoot/Canvas/UIWelcomePanel/bg/close");
+            }
+            welcomeSeen = true;
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
             {
                 return;
