@@ -3,19 +3,33 @@
 #include <stdio.h>
 #include <fcntl.h>
 #include <unistd.h>
+#include <sys/file.h>
 #include <sys/mman.h>
 #include <sys/stat.h>
 
 #define FILE_MAP_WRITE 0x0002
 
 /* A mapping handle is the shared memory descriptor plus one, so 0 stays "no handle".
-   The handle carries all it needs: the library is loaded under several names. */
+   The handle carries all it needs: the library is loaded under several names.
+   As on Windows, a mapping lives only while a handle to it is open: every handle (the
+   renderer's too) holds a shared lock on it, and one that nobody holds is what a process that
+   died left behind, so it is removed and not opened. */
 intptr_t OpenFileMappingA(uint32_t access, int inherit, const char *name)
 {
     char path[256];
     (void)inherit;
     snprintf(path, sizeof path, "/%s", name ? name : "");
     int fd = shm_open(path, (access & FILE_MAP_WRITE) ? O_RDWR : O_RDONLY, 0);
+    if (fd >= 0 && flock(fd, LOCK_EX | LOCK_NB) == 0)
+    {
+        close(fd);
+        shm_unlink(path);
+        return 0;
+    }
+    if (fd >= 0)
+    {
+        flock(fd, LOCK_SH);
+    }
     return fd < 0 ? 0 : fd + 1;
 }
 

@@ -6,6 +6,7 @@
 #include <signal.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <sys/file.h>
 #include <sys/mman.h>
 #include <sys/prctl.h>
 #include "window.h"
@@ -342,8 +343,9 @@ int main(void)
     exe[k > 0 ? k : 0] = '\0';
     snprintf(scenePath, sizeof scenePath, "%s/sj.scene.xml", k > 0 ? dirname(exe) : ".");
 
+    /* The shared lock says the mapping is in use (kernel32's OpenFileMappingA). */
     int fd = shm_open("/" NAME, O_CREAT | O_RDWR, 0600);
-    if (fd < 0 || ftruncate(fd, MAP_SIZE) != 0
+    if (fd < 0 || flock(fd, LOCK_SH) != 0 || ftruncate(fd, MAP_SIZE) != 0
         || (frame = mmap(NULL, MAP_SIZE, PROT_READ | PROT_WRITE, MAP_SHARED, fd, 0)) == MAP_FAILED)
     {
         perror("sj: shared memory " NAME);
