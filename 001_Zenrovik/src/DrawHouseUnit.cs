@@ -439,6 +439,7 @@ public class DrawHouseUnit : Region
             DHEdge e = (DHEdge)pair.Value;
             e.Refresh();
             e.wallEdges = new[] { Face(e.p1, e.p2), Face(e.p2, e.p1) };
+            e.wallEdges[0].height = e.wallEdges[1].height = e.height;
         }
     }
 
@@ -773,6 +774,11 @@ public class DrawHouseUnit : Region
     /// </summary>
     public override void Clear()
     {
+        // The doors, windows and holes go with the walls they sit in.
+        foreach (DWinfo dw in new List<DWinfo>(DWManager.dwObjs))
+        {
+            dw._Destroy();
+        }
         fstHitPoint = null;
         curPoint = null;
         attachPoint = null;

@@ -137,7 +137,8 @@ public class UIHardFitting : UITagBase
 
     /// <summary>
     /// Leaves hard-fitting mode. It resets the pay project, tool ID and house decoration, closes
-    /// the three related panels, then restores the main UI and clears collected commands.
+    /// the related panels and the surface tool box, then restores the main UI and clears
+    /// collected commands.
     /// </summary>
     public override void Close()
     {
@@ -146,6 +147,8 @@ public class UIHardFitting : UITagBase
         if(InputEvt.mNull!=null)
         InputEvt.mNull();
         ToolController.ID = 1;
+        // A region edit still open ends first, so the plan is seen again.
+        EditRegion.curEditRg?.OnDoneEditeBtn();
         HouseDeco.UnInitialize();
         bool IdType = false;
         EnumList.MainState MS = EnumList.MainState.YingZhuang;
@@ -153,6 +156,7 @@ public class UIHardFitting : UITagBase
         CommInter.OnCloseWindow(EnumList.PanelName.UIProgramme);
         CommInter.OnCloseWindow(EnumList.PanelName.UIHardFitting);
         CommInter.OnCloseWindow(EnumList.PanelName.UISliderPanel);
+        CommInter.OnCloseWindow(EnumList.PanelName.UITools);
 
         // The model library slider is reopened under UIMain's panel transform only when the panel
         // was opened from the model view.
