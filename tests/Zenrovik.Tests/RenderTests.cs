@@ -323,9 +323,9 @@ namespace Zenrovik.Tests
             AssertEmission("light_" + first.gameObject.GetInstanceID(), 300, RenderLights.roomsLightColors[3]);
             AssertEmission("light_" + second.gameObject.GetInstanceID(), 800, RenderLights.roomsLightColors[3]);
 
-            Assert.True(one.r + one.g > plain.r + plain.g + 0.05f, plain + " " + one);
-            Assert.True(two.r > one.r + 0.02f, one + " " + two);
-            Assert.True(two.b / two.r < one.b / one.r - 0.1f, one + " " + two);
+            Assert.True(one.r + one.g + one.b > (plain.r + plain.g + plain.b) * 1.08f, plain + " " + one);
+            Assert.True(two.r > one.r * 1.15f, one + " " + two);
+            Assert.True(two.b / two.r < one.b / one.r * 0.8f, one + " " + two);
         }
 
         [Fact]
