@@ -31,6 +31,7 @@ public class Clean
         ReCleanFurniture(false);
         // Plan points are cleared after the furniture, and once this runs AliveHouse returns true.
         DrawHouseUnit.Instance.Clear();
+        JieGouMgr.CleanData(); // the pillars and beams stood in the old plan
         Singleton<RenderLights>.Instance.EndRendLights(); // the render lights were placed for the old rooms
         Singleton<MatsUtil>.Instance.Clear(); //清除材质
         CommonUtils.CloseAttr(EnumList.AttrNameType.struct_zhuzi);

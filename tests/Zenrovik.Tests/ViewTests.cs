@@ -77,10 +77,11 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Assert.False(DowningMoveCtr.follow);
             Assert.True(Vector3.Distance(at, new Vector3(model.transform.position.x, 0, model.transform.position.z)) < 0.05f, model.transform.position.ToString());
-            // Clearing the plan from the tool bar keeps structure parts and no button deletes one:
-            // the pillar goes through the structures' own reset, so later tests find a bare floor.
-            JieGouMgr.CleanData();
+            // Clearing the plan from the tool bar takes the pillar too, so later tests find a bare floor.
+            program.Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             program.Run("frames 1");
+            Assert.Null(GameObject.Find("JieGouParent"));
         }
 
         [Fact]
