@@ -34,6 +34,8 @@ public class RenderSet
         // subscribe twice.
         MessageInterface<MessageDef.IsRenderPoto>.msgHandler += OnResolutionChange;
         PreRenderSet();
+        // The custom lights that CloseRenderPanel hid can be seen and picked again.
+        Singleton<RenderLights>.Instance.SetCustomLightSprite(Singleton<RenderLights>.Instance.RoomsLightParent, true);
         CommInter.OnOpenWindow(EnumList.PanelName.UIRender);
     }
     /// <summary>

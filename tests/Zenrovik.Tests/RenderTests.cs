@@ -313,6 +313,8 @@ namespace Zenrovik.Tests
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
             program.RunUntil(() => !Cam.InAnimation, 120);
             ReopenRenderPanel();
+            // The first light, hidden when the panel closed, can be picked again.
+            Assert.True(first.GetComponentInParent<TuoDongLight>().GetComponent<BoxCollider>().enabled);
             Light second = PlaceBaseLight("80");
             program.Run("click UIRoot/Canvas/UILightSetting/bg/close");
             program.Run("click " + Render + "lightBtn");
