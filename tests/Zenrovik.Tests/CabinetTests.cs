@@ -326,15 +326,7 @@ namespace Zenrovik.Tests
                 }
             }
             Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i < 4; i++)
-            {
-                Vector2 a = p[i], c = p[(i + 1) % 4];
-                edges.Add(new DHEdge(new DHPoint(a.x, a.y), new DHPoint(c.x, c.y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
-            DrawHouseUnit.Instance.CalcHouse();
-            program.Run("frames 2");
+            program.AddWalls(p[0], p[1], p[2], p[3], p[0]);
         }
 
         /// <summary>The main menu's cabinet button, clicked.</summary>

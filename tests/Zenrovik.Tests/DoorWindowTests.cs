@@ -276,15 +276,7 @@ namespace Zenrovik.Tests
                 program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
             Assert.Empty(DWManager.dwObjs);
-            List<Edge> edges = new List<Edge>();
-            float[] xs = { 0, 4, 4, 0 };
-            float[] zs = { 0, 0, 3, 3 };
-            for (int i = 0; i < 4; i++)
-            {
-                edges.Add(new DHEdge(new DHPoint(xs[i], zs[i]), new DHPoint(xs[(i + 1) % 4], zs[(i + 1) % 4]), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
-            DrawHouseUnit.Instance.CalcHouse();
+            program.AddWalls(new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3), new Vector2(0, 0));
             Cam.Top(DrawHouseUnit.Instance.Center(10));
             Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
         }

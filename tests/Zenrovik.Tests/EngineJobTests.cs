@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,14 +47,7 @@ namespace Zenrovik.Tests
                 program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
             Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3) };
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i < 4; i++)
-            {
-                edges.Add(new DHEdge(new DHPoint(p[i].x, p[i].y), new DHPoint(p[(i + 1) % 4].x, p[(i + 1) % 4].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
-            DrawHouseUnit.Instance.CalcHouse();
-            program.Run("frames 2");
+            program.AddWalls(p[0], p[1], p[2], p[3], p[0]);
             program.Run("click UIRoot/Canvas/UIComm/xuanran/xuanran_Btn");
             program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField engine test");
             program.Run("click UIRoot/Canvas/UISave/bg/sure");

@@ -320,9 +320,7 @@ namespace Zenrovik.Tests
                 old._Destroy();
             }
             program.Run("frames 2");
-            DHPoint[] c = { new DHPoint(0, 0), new DHPoint(w, 0), new DHPoint(w, d), new DHPoint(0, d) };
-            DrawHouseUnit.Instance.AddEdges(c.Select((p, i) => (AnalyticGeometry2D.Edge)new DHEdge(p, c[(i + 1) % 4], DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall)).ToList(), null);
-            DrawHouseUnit.Instance.CalcHouse();
+            program.AddWalls(new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d), new Vector2(0, 0));
             Cam.Top(DrawHouseUnit.Instance.Center(10));
             Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
         }

@@ -1,5 +1,4 @@
 using IDisposable = System.IDisposable;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -53,14 +52,7 @@ namespace Zenrovik.Tests
                 program.Run("click " + Canvas + "UIWelcomePanel/bg/close");
             }
             Vector2[] p = { new Vector2(X0, Z0), new Vector2(X0 + 4, Z0), new Vector2(X0 + 4, Z0 + 3), new Vector2(X0, Z0 + 3) };
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i < 4; i++)
-            {
-                edges.Add(new DHEdge(new DHPoint(p[i].x, p[i].y), new DHPoint(p[(i + 1) % 4].x, p[(i + 1) % 4].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
-            DrawHouseUnit.Instance.CalcHouse();
-            program.Run("frames 2");
+            program.AddWalls(p[0], p[1], p[2], p[3], p[0]);
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/YingZhuang");
             Assert.Equal(EnumList.PayProjec.YingZhuang, EnumList.payProject);
             program.Run("click " + Bar + "clean");

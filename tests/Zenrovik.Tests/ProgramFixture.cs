@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -116,6 +117,19 @@ namespace Zenrovik.Tests
                 Hover(path.Substring(0, pnl));
             }
             Run("click " + path);
+        }
+
+        /// <summary>Walls through the corners in turn, added as a reopened plan adds them (DrawHouseUnit.AddEdges, CalcHouse).</summary>
+        public void AddWalls(params Vector2[] corners)
+        {
+            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
+            for (int i = 0; i + 1 < corners.Length; i++)
+            {
+                edges.Add(new DHEdge(new DHPoint(corners[i].x, corners[i].y), new DHPoint(corners[i + 1].x, corners[i + 1].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+            }
+            DrawHouseUnit.Instance.AddEdges(edges, null);
+            DrawHouseUnit.Instance.CalcHouse();
+            Run("frames 2");
         }
 
         /// <summary>Runs frames until the condition holds (true) or the count is spent (false).</summary>

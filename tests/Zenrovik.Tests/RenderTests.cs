@@ -41,14 +41,7 @@ namespace Zenrovik.Tests
         private void Draw(float w, float d)
         {
             Vector2[] p = { new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d) };
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i < 4; i++)
-            {
-                edges.Add(new DHEdge(new DHPoint(p[i].x, p[i].y), new DHPoint(p[(i + 1) % 4].x, p[(i + 1) % 4].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
-            DrawHouseUnit.Instance.CalcHouse();
-            program.Run("frames 2");
+            program.AddWalls(p[0], p[1], p[2], p[3], p[0]);
         }
 
         /// <summary>The side bar's render button on a new room: the save dialog, then the render panel.</summary>

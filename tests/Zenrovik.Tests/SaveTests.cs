@@ -130,7 +130,7 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
             int plans = MyPlans().Count;
 
-            AddWalls(new Vector2(3, 0), new Vector2(3, 4));
+            program.AddWalls(new Vector2(3, 0), new Vector2(3, 4));
             program.Run("click " + Frame + "save_as_btn");
             program.Run("frames 2");
             Assert.Null(GameObject.Find("UISave"));
@@ -304,20 +304,7 @@ namespace Zenrovik.Tests
         /// <summary>A w x d room at the origin.</summary>
         private void Room(float w, float d)
         {
-            AddWalls(new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d), new Vector2(0, 0));
-        }
-
-        /// <summary>Walls through the corners, added as a reopened plan adds them (DrawHouseUnit.AddEdges, CalcHouse).</summary>
-        private void AddWalls(params Vector2[] c)
-        {
-            List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
-            for (int i = 0; i + 1 < c.Length; i++)
-            {
-                edges.Add(new DHEdge(new DHPoint(c[i].x, c[i].y), new DHPoint(c[i + 1].x, c[i + 1].y), DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
-            }
-            DrawHouseUnit.Instance.AddEdges(edges, null);
-            DrawHouseUnit.Instance.CalcHouse();
-            program.Run("frames 1");
+            program.AddWalls(new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d), new Vector2(0, 0));
         }
 
         /// <summary>The toolbar's save; a new plan gets its name in the save window.</summary>
