@@ -288,12 +288,13 @@ namespace Host
             string line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)")
                 + " [" + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"
                 + " pos " + t.position;
-            if (t is RectTransform rt && rt.GetComponentInParent<Canvas>() != null)
+            Canvas canvas = t is RectTransform ? go.GetComponentInParent<Canvas>() : null;
+            if (canvas != null)
             {
                 // Where the mouse goes to point at it.
                 Vector3[] corners = new Vector3[4];
-                rt.GetWorldCorners(corners);
-                line += " screen " + RectTransformUtility.WorldToScreenPoint(rt.GetComponentInParent<Canvas>().rootCanvas.worldCamera, (corners[0] + corners[2]) / 2f);
+                ((RectTransform)t).GetWorldCorners(corners);
+                line += " screen " + RectTransformUtility.WorldToScreenPoint(canvas.rootCanvas.worldCamera, (corners[0] + corners[2]) / 2f);
             }
             if (t.localRotation != Quaternion.identity)
             {
