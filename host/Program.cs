@@ -93,7 +93,12 @@ namespace Host
             // The tip shows at the screen's middle and takes no clicks.
             Child(tips, "Instruction", typeof(RectTransform), typeof(Text)).GetComponent<Text>().raycastTarget = false;
             tips.SetActive(false);
-            Child(top, "EditorBtn", typeof(RectTransform), typeof(Image), typeof(Button)).SetActive(false);
+            // The button that ends an edit sits at the window's top right corner, clear of the plan's middle.
+            RectTransform editorBtn = (RectTransform)Child(top, "EditorBtn", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
+            editorBtn.anchorMin = editorBtn.anchorMax = editorBtn.pivot = new Vector2(1f, 1f);
+            editorBtn.sizeDelta = new Vector2(120f, 40f);
+            editorBtn.anchoredPosition = new Vector2(-10f, -60f);
+            editorBtn.gameObject.SetActive(false);
             new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
             new GameObject("AppInitScript", typeof(AppInitScript));
             new GameObject("SystemEvt", typeof(SystemEvt));
@@ -142,30 +147,48 @@ namespace Host
                 case "click":
                     GameObject target = Find(rest);
                     Selectable selectable = target.GetComponent<Selectable>();
-                    if (!target.activeInHierarchy || (selectable != null && !selectable.IsInteractable()))
+                    string why = Reach(target);
+                    if (why == null && selectable != null && !selectable.IsInteractable())
                     {
-                        Console.WriteLine("can't click " + rest + ": " + (target.activeInHierarchy ? "not interactable" : "inactive"));
+                        why = "not interactable";
+                    }
+                    if (why != null)
+                    {
+                        Console.WriteLine("can't click " + rest + ": " + why);
                         break;
                     }
                     Console.WriteLine(UIHost.Click(target) ? "clicked " + rest : "no click handler on " + rest);
                     EngineHost.RunFrames(1);
                     break;
                 case "type":
-                    InputField field = Find(w[1]).GetComponent<InputField>();
-                    if (field == null || !field.IsActive() || !field.IsInteractable())
+                    GameObject typed = Find(w[1]);
+                    InputField field = typed.GetComponent<InputField>();
+                    why = field == null ? "no InputField" : Reach(typed) ?? (field.IsInteractable() ? null : "locked");
+                    if (why != null)
                     {
-                        Console.WriteLine("can't type into " + w[1] + ": " + (field == null ? "no InputField" : field.IsActive() ? "locked" : "inactive"));
+                        Console.WriteLine("can't type into " + w[1] + ": " + why);
                         break;
                     }
                     UIHost.Type(field.gameObject, w.Length > 2 ? w[2] : "");
                     EngineHost.RunFrames(1);
                     break;
                 case "toggle":
-                    Find(head).GetComponent<Toggle>().isOn = last == "on";
-                    EngineHost.RunFrames(1);
-                    break;
                 case "slider":
-                    Find(head).GetComponent<Slider>().value = float.Parse(last, System.Globalization.CultureInfo.InvariantCulture);
+                    GameObject control = Find(head);
+                    why = Reach(control);
+                    if (why != null)
+                    {
+                        Console.WriteLine("can't set " + head + ": " + why);
+                        break;
+                    }
+                    if (w[0] == "toggle")
+                    {
+                        control.GetComponent<Toggle>().isOn = last == "on";
+                    }
+                    else
+                    {
+                        control.GetComponent<Slider>().value = float.Parse(last, System.Globalization.CultureInfo.InvariantCulture);
+                    }
                     EngineHost.RunFrames(1);
                     break;
                 case "file":
@@ -176,7 +199,13 @@ namespace Host
                     Console.WriteLine(Wait(float.TryParse(last, out float seconds) ? head : rest, seconds > 0 ? seconds : 10f) ? "ready " + rest : "timed out: " + rest);
                     break;
                 case "mouse":
-                    EngineHost.SetMousePosition(float.Parse(w[1]), float.Parse(w[2]));
+                    Vector2 point = new Vector2(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
+                    if (!OnWindow(point))
+                    {
+                        Console.WriteLine("can't move the mouse to " + point + ": off the " + Screen.width + "x" + Screen.height + " window");
+                        break;
+                    }
+                    EngineHost.SetMousePosition(point.x, point.y);
                     EngineHost.RunFrames(1);
                     break;
                 case "down":
@@ -219,6 +248,60 @@ namespace Host
                     Console.WriteLine("? unknown command: " + w[0]);
                     break;
             }
+        }
+
+        /// <summary>
+        /// Moves the pointer to the UI object's screen point, as a user points at it, and says why a press
+        /// there would not reach the object (inactive, off the window, nothing or something else on top), or null.
+        /// </summary>
+        private static string Reach(GameObject target)
+        {
+            if (!target.activeInHierarchy)
+            {
+                return "inactive";
+            }
+            Vector2 point = ScreenPoint(target.transform);
+            if (!OnWindow(point))
+            {
+                return "off the " + Screen.width + "x" + Screen.height + " window at " + point;
+            }
+            EngineHost.SetMousePosition(point.x, point.y);
+            EngineHost.RunFrames(1);
+            if (!target.activeInHierarchy)
+            {
+                return "gone when the pointer came over it";
+            }
+            System.Collections.Generic.List<RaycastResult> hits = new System.Collections.Generic.List<RaycastResult>();
+            EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = point }, hits);
+            if (hits.Count == 0)
+            {
+                return "nothing takes the pointer at " + point;
+            }
+            Transform top = hits[0].gameObject.transform;
+            return top.IsChildOf(target.transform) ? null : "covered by " + PathOf(top) + " at " + point;
+        }
+
+        private static bool OnWindow(Vector2 point)
+        {
+            return point.x >= 0f && point.y >= 0f && point.x < Screen.width && point.y < Screen.height;
+        }
+
+        /// <summary>The middle of a UI object on the screen, where the mouse goes to point at it (the transform's position for other objects).</summary>
+        private static Vector2 ScreenPoint(Transform t)
+        {
+            Canvas canvas = t is RectTransform ? t.GetComponentInParent<Canvas>() : null;
+            if (canvas == null)
+            {
+                return t.position;
+            }
+            Vector3[] corners = new Vector3[4];
+            ((RectTransform)t).GetWorldCorners(corners);
+            return RectTransformUtility.WorldToScreenPoint(canvas.rootCanvas.worldCamera, (corners[0] + corners[2]) / 2f);
+        }
+
+        private static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
         /// <summary>Runs frames until the object at PATH exists and is active, or the seconds (wall-clock) run out.</summary>
@@ -288,13 +371,9 @@ namespace Host
             string line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)")
                 + " [" + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"
                 + " pos " + t.position;
-            Canvas canvas = t is RectTransform ? go.GetComponentInParent<Canvas>() : null;
-            if (canvas != null)
+            if (t is RectTransform && go.GetComponentInParent<Canvas>() != null)
             {
-                // Where the mouse goes to point at it.
-                Vector3[] corners = new Vector3[4];
-                ((RectTransform)t).GetWorldCorners(corners);
-                line += " screen " + RectTransformUtility.WorldToScreenPoint(canvas.rootCanvas.worldCamera, (corners[0] + corners[2]) / 2f);
+                line += " screen " + ScreenPoint(t);
             }
             if (t.localRotation != Quaternion.identity)
             {
