@@ -226,7 +226,7 @@ public class UIMain : UIBase
             else
             {
                 //先判断户型是否存在  存在继续执行 否则先弹出户型界面
-                if (CommonUtils.SetHouseTips(true))
+                if (CommonUtils.SetHouseTips(true) || commType == EnumList.CommIngType.huxing)
                 {
                     //这里继续加载数据
                     OnPanel(str, toggle.isOn);

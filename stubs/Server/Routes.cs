@@ -511,10 +511,12 @@ namespace Server
         /// <summary>
         /// service / editService: stores a plan. content is the URL of the plan JSON (put on the
         /// object store by the client); raw JSON is kept as a file instead. img (base64 JPG of the
-        /// top view) becomes a file. service answers the new order's id.
+        /// top view) becomes a file. service answers the new order's id. editService with id 0 (a plan
+        /// with no order yet: opened from a template or never saved) stores a new order as service does.
         /// </summary>
         public JsonObject SavePlan(Args a, bool edit)
         {
+            edit &= a["id"] != "0";
             int uid = Uid(a);
             if (uid == 0)
             {

@@ -179,9 +179,101 @@ namespace Zenrovik.Tests
             Assert.Equal(new[] { "客厅", "卧室", "厨房" }, left.GetChild(0).Find("obj").Cast<Transform>().Select(t => t.GetComponent<Text>().text));
             program.Run("click " + Panel + "panel_1/left/#1/obj/2");
             Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002", 200), "the style kept other templates");
-            program.Run("click " + Panel + "panel_1/left/#0/obj/1");
+            program.Run("click " + Panel + "panel_1/left/#0/obj/3");
             Assert.True(program.RunUntil(() => Cells(list).Count == 0, 200), "the room type did not narrow the list");
             program.Run("click " + Panel + "panel_1/dis");
+        }
+
+        /// <summary>
+        /// A template opened, changed and saved with the tool bar's save (the edit service, no order yet) is kept
+        /// as a new plan of the user's and reopens from 我的.
+        /// </summary>
+        [Fact]
+        public void TemplateOpenedChangedAndSavedReopensFromMyPlans()
+        {
+            NewPlan();
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
+            Assert.True(program.RunUntil(() => list.Find("TPL0000000001") != null, 200), "the template is not listed");
+            program.Run("click " + Path(list.Find("TPL0000000001")));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the template did not open");
+            program.AddWalls(new Vector2(2, 0), new Vector2(2, 3));
+            program.Run("click " + Frame + "save_as_btn");
+            program.Run("frames 2");
+            Assert.Contains("保存成功", Tip());
+            JsonData saved = MyPlans()[0];
+            Assert.Equal("一室户 4×3", saved["name"].ToString());
+
+            NewPlan();
+            program.Run("click " + Path(OpenMyList(saved["guid"].ToString()).transform));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 7, 200), "the changed plan did not reopen");
+            Assert.Equal(2, DrawHouseUnit.Instance.regions.Count);
+        }
+
+        /// <summary>
+        /// 编辑方案 on a plan never saved stores it; 卧室 picked in its window is stored as the 卧室 id and shown
+        /// again in the window of the reopened plan.
+        /// </summary>
+        [Fact]
+        public void RoomTypePickedInTheSaveWindowIsStoredAndShownAgain()
+        {
+            NewPlan();
+            Room(4, 3);
+            const string save = "UIRoot/Canvas/UISave/bg/";
+            string name = "卧室 " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            program.Click(Frame + "file/Pnl/editScheme");
+            program.Run("type " + save + "jibenPanel/InputField " + name);
+            program.Run("toggle " + save + "fangan on");
+            Dropdown type = Host.Program.Find(save + "fanganPanel/roomType").GetComponent<Dropdown>();
+            Assert.True(program.RunUntil(() => type.options.Count == 3, 100), "the room types are not listed");
+            program.Run("click " + save + "fanganPanel/roomType");
+            program.Run("click " + save + "fanganPanel/roomType/Dropdown List/Item 1: 卧室");
+            Assert.Equal("卧室", type.captionText.text);
+            program.Run("click " + save + "sure");
+            program.Run("frames 2");
+            Assert.Contains("保存成功", Tip());
+            JsonData saved = MyPlans()[0];
+            Assert.Equal(name, saved["name"].ToString());
+            Assert.Equal("4", Detail(saved["guid"].ToString())["zone"].ToString());
+
+            NewPlan();
+            program.Run("click " + Path(OpenMyList(saved["guid"].ToString()).transform));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            program.Click(Frame + "file/Pnl/editScheme");
+            program.Run("toggle " + save + "fangan on");
+            type = Host.Program.Find(save + "fanganPanel/roomType").GetComponent<Dropdown>();
+            Assert.True(program.RunUntil(() => type.captionText.text == "卧室", 100), "the room type is not shown again");
+            program.Run("click " + save + "close");
+        }
+
+        /// <summary>
+        /// After a trace picture imported from the welcome window, and after 清空场景, the 户型 tab opens its panel
+        /// and a room is drawn with its draw tool.
+        /// </summary>
+        [Fact]
+        public void HuxingTabOpensItsPanelToDrawAfterATracePictureOrAClear()
+        {
+            NewPlan();
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            string png = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "trace-" + Guid.NewGuid().ToString("N") + ".png");
+            System.IO.File.WriteAllBytes(png, new Texture2D(2000, 1000).EncodeToPNG());
+            // The program opens the welcome window only at start.
+            CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
+            program.Run("frames 2");
+            program.Run("file " + png);
+            program.Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
+            Assert.True(program.RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
+            program.Run("frames 1");
+            program.Run("click UIRoot/Canvas/UILMTBtnPanel/bg/manual");
+            Assert.NotNull(GameObject.Find("copyCAD"));
+            DrawRoomFromTheHuxingTab();
+            program.Run("click UIRoot/Canvas/UIComm/linmotu/del");
+
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            program.Click(Frame + "cleans/Pnl/canvasBtn");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            Assert.Empty(DrawHouseUnit.Instance.allEdges);
+            DrawRoomFromTheHuxingTab();
         }
 
         /// <summary>
@@ -315,6 +407,22 @@ namespace Zenrovik.Tests
             program.Run("click UIRoot/Canvas/UISave/bg/sure");
             program.Run("frames 2");
             Assert.Null(GameObject.Find("UISave"));
+        }
+
+        /// <summary>The 户型 tab, then a 4 x 3 room drawn with its panel's draw tool, one click a corner.</summary>
+        private void DrawRoomFromTheHuxingTab()
+        {
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
+            Assert.True(Host.Program.Find(Panel + "panel_0").activeInHierarchy, "the 户型 panel did not open");
+            program.Run("toggle " + Panel + "panel_0/draw on");
+            foreach (Vector2 p in new[] { new Vector2(1, 1), new Vector2(5, 1), new Vector2(5, 4), new Vector2(1, 4), new Vector2(1, 1) })
+            {
+                Mouse(p.x, p.y);
+                program.Run("down 0");
+                program.Run("up 0");
+            }
+            program.Run("toggle " + Panel + "panel_0/draw off");
+            Assert.Equal(4, DrawHouseUnit.Instance.allEdges.Count);
         }
 
         /// <summary>The placed goods still in the plan.</summary>
