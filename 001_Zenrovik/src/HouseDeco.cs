@@ -567,10 +567,13 @@ public class HouseDeco : MonoBehaviour {
                 actionDic.Add(ToolTypes.m_2d, () =>
                 {
                     UModelerEditor.SwichView(polygonInfo);
-                    // A floor or ceiling is split into regions in its own top-down edit.
-                    if (polygonInfo.CompareTag("FLOOR") || polygonInfo.CompareTag("roof"))
+                    // A floor or ceiling is split into regions in its own top-down edit; a region's
+                    // plane reopens the regions of the surface it lies on.
+                    PlaneEditor planeEditor = polygonInfo.GetComponent<PlaneEditor>();
+                    GameObject surface = planeEditor != null ? planeEditor.editRegion.parent.parent.gameObject : polygonInfo.gameObject;
+                    if (surface.CompareTag("FLOOR") || surface.CompareTag("roof"))
                     {
-                        EditRegion.Edit(polygonInfo.gameObject);
+                        EditRegion.Edit(surface);
                     }
                     CommInter.OnCloseWindow(EnumList.PanelName.UITools, true);
                 });
