@@ -329,6 +329,9 @@ public class UIRegionalSetting : UIBase
     }
     void SetAttributeData(MessageDef.OnEditorFloorTile m_horData)
     {
+        // The alignment shown (and kept in EnumList.m_IsAlignment) is the one sent, so the
+        // sliders below echo an undone step with its own alignment.
+        m_dropDownText.text = OnDir(m_horData.arg_alignMent);
         m_x = m_horData.arg_x;
         m_y = m_horData.arg_y;
         m_angle = m_horData.arg_angle;
