@@ -58,12 +58,13 @@ namespace Zenrovik.EditPloy
             }
         }
         /// <summary>
-        /// The tool is switched to the default before the mesh is replaced, so that no active tool
-        /// holds on to the old mesh.
+        /// The tool is switched to the default and the selection dropped before the mesh is
+        /// replaced, so that no active tool or selected element holds on to the old mesh.
         /// </summary>
         public void Recovery()
         {
             EditPolyEx.SwitchToolToDefault();
+            EditPolyEx.SelectedElements.Clear();
             EditPolyEx.Context.EditableMesh.ReplaceWith(EdMesh_);
             EditPolyEx.Context.CompileAll();
         }
