@@ -167,17 +167,21 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void KitchenCabinetGetsAWorktopOfTheTypedThicknessOnly()
+        public void KitchenCabinetGetsAWorktopOfThePickedMaterialAndTheTypedThicknessOnly()
         {
             GameObject cabinet = Place("chugui", "GD0000000501");
             Generate("taimianBtn");
             const string Tai = Canvas + "UITaiMian/bg/";
-            // Its material picker lists the material kinds.
+            // Its material picker lists the material kinds; a kind opens its materials, one is taken.
             program.Run("click " + Tai + "materialBtn");
             const string Kinds = Canvas + "UILoftMaterial/bg/list/Viewport/Content";
             Assert.True(program.RunUntil(() => GameObject.Find(Kinds) != null && GameObject.Find(Kinds).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 3, 200), "no material kinds");
             Assert.Equal("板材", Find(Kinds + "/3").GetComponent<UIMaterialItem>().nameLab.text);
-            program.Run("click " + Canvas + "UILoftMaterial/bg/close");
+            Assert.True(program.RunUntil(() => Find(Kinds + "/1").GetComponent<UIMaterialItem>().img.texture != null, 200), "no icon of the kind");
+            program.Run("click " + Kinds + "/1");
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "/301")?.GetComponent<UIMaterialItem>().img.texture != null, 200), "the kind's materials are not listed");
+            Texture tile = Find(Kinds + "/301").GetComponent<UIMaterialItem>().img.texture;
+            program.Run("click " + Kinds + "/301");
             program.Run("frames 2");
             Assert.Null(GameObject.Find(Canvas + "UILoftMaterial"));
             // A thickness that is not a whole number of millimetres above 0 is refused.
@@ -187,6 +191,7 @@ namespace Zenrovik.Tests
             program.Run("click " + Tai + "sure");
             program.Run("frames 2");
             Assert.Null(GameObject.Find(Canvas + "UITaiMian"));
+            Assert.Same(tile, cabinet.transform.Find("单门地柜_台面").GetComponent<Renderer>().sharedMaterial.mainTexture);
             Bounds top = cabinet.transform.Find("单门地柜_台面").GetComponent<Renderer>().bounds;
             Assert.Equal(0.030f, top.size.y, 3);
             Assert.Equal(0.564f, top.size.x, 3);

@@ -246,6 +246,29 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void MaterialChooserOpensAKindAndLaysItsMaterialOnAPart()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            Click(Tool + "TiHuanMaterial");
+            const string Panel = "UIRoot/Canvas/UITihuanMaterial/bg/";
+            Transform part = Find(Panel + "parts/content").transform.Cast<Transform>().First(t => t.gameObject.activeSelf);
+            Click(Panel + "parts/content/" + part.name);
+            Click(Panel + "materialBtn");
+            const string Kinds = "UIRoot/Canvas/UILoftMaterial/bg/list/Viewport/Content/";
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "1")?.GetComponent<UIMaterialItem>().img.texture != null, 200), "no kind with its icon");
+            Click(Kinds + "1");
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "301")?.GetComponent<UIMaterialItem>().img.texture != null, 200), "the kind's materials are not listed");
+            Texture tile = Find(Kinds + "301").GetComponent<UIMaterialItem>().img.texture;
+            Click(Kinds + "301");
+            Click(Panel + "sure");
+            Click(Panel + "close");
+            // The model's own part wears it (the joined preview is hidden once closed).
+            Assert.Contains(model.GetComponentsInChildren<MeshRenderer>(), r => r.sharedMaterial.mainTexture == tile);
+        }
+
+        [Fact]
         public void APictureHangsOnTheWallUnderThePointerInThePlan()
         {
             FreshPlan();

@@ -16,6 +16,7 @@ namespace Zenrovik.Tests
         private const string Canvas = "UIRoot/Canvas/";
         private const string Floor = "0Room0_Floor";
         private const string Undo = Canvas + "UIComm/FloorTile/m_top/chexiao";
+        private const string Redo = Canvas + "UIComm/FloorTile/m_top/huifu";
         private readonly ProgramFixture program;
 
         public FinishTests(ProgramFixture program)
@@ -221,7 +222,7 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void TileOffsetAngleAndGroutAreSetAndUndone()
+        public void TileOffsetAngleGroutAndAlignmentAreSetUndoneAndRedone()
         {
             DrawRoom();
             EnterHardDecoration();
@@ -231,26 +232,32 @@ namespace Zenrovik.Tests
             program.Run("up 0");
             string panel = Canvas + "UIRegionalSetting/bg/";
             Assert.True(GameObject.Find(panel + "top") != null, "the grout row is hidden for a tile");
-            MatInfoEx info = MatsUtil.Instance.Get(Floor);
+            MatUVInfo set = MatsUtil.Instance.Get(Floor).matUVInfo;
             Vector2[] uv = GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv;
-            float grout = info.matUVInfo.lineWidth;
+            var first = (set.ofstX, set.ofstY, set.angle, set.lineWidth, set.aliType);
 
             program.Run("type " + panel + "x/InputField 300");
+            program.Run("type " + panel + "y/InputField 200");
             program.Run("type " + panel + "angle/InputField 45");
             program.Run("type " + panel + "top/widthInput 5");
-            Assert.Equal(300f, info.matUVInfo.ofstX);
-            Assert.Equal(45f, info.matUVInfo.angle);
-            Assert.Equal(5f, info.matUVInfo.lineWidth);
+            program.Hover(panel + "dropDown");
+            program.Run("click " + panel + "dropDown/panel/gridLayoutContent/#4");
+            var last = (300f, 200f, 45f, 5f, EnumList.AlignmentType.CenterCenter);
+            Assert.Equal(last, (set.ofstX, set.ofstY, set.angle, set.lineWidth, set.aliType));
             Assert.NotEqual(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);
 
-            program.Run("click " + Undo);
-            Assert.Equal(grout, info.matUVInfo.lineWidth);
-            program.Run("click " + Undo);
-            program.Run("click " + Undo);
-            Assert.Equal(0f, info.matUVInfo.ofstX);
-            Assert.Equal(0f, info.matUVInfo.angle);
+            for (int i = 0; i < 5; i++)
+            {
+                program.Run("click " + Undo);
+            }
+            Assert.Equal(first, (set.ofstX, set.ofstY, set.angle, set.lineWidth, set.aliType));
             Assert.Equal(uv, GameObject.Find(Floor).GetComponent<MeshFilter>().mesh.uv);
             Assert.Equal("0", GameObject.Find(panel + "x/InputField").GetComponent<InputField>().text);
+            for (int i = 0; i < 5; i++)
+            {
+                program.Run("click " + Redo);
+            }
+            Assert.Equal(last, (set.ofstX, set.ofstY, set.angle, set.lineWidth, set.aliType));
         }
 
         [Fact]
@@ -305,23 +312,14 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void FloorSplitInTheRegionEditorTakesATileARegion()
+        public void FloorSplitInTheRegionEditorTakesATileARegionAndIsReopened()
         {
             DrawRoom();
             EnterHardDecoration();
-            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
-            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && !Camera.main.orthographic, 200), "no 3D view");
             int mask = Camera.main.cullingMask;
             Texture floor = FloorTexture();
             // The floor's tool box, then its 2D edit.
-            MouseOnFloor();
-            program.Run("down 0");
-            program.Run("up 0");
-            program.Run("wait " + Canvas + "UITools/Bg/#0");
-            Assert.Equal("2D", Host.Program.Find(Canvas + "UITools/Bg/#0").GetComponent<Text>().text);
-            program.Run("click " + Canvas + "UITools/Bg/#0");
-            program.Run("frames 30");
+            EditInTwoD(MouseOnFloor);
             EditRegion region = EditRegion.curEditRg;
             Assert.NotNull(region);
             Assert.Equal(1 << LyMgr.L_EditRegion, Camera.main.cullingMask);
@@ -331,6 +329,8 @@ namespace Zenrovik.Tests
             ClickAt(new Vector3(-1.5f, 0f, -1.2f));
             ClickAt(new Vector3(-0.6f, 0f, 1.2f));
             Assert.Equal(2, region.planeObjs.Count);
+            // SPACE ends the rectangles, so the clicks below only lay tiles.
+            program.Run("key Space");
             string outer = Floor + "_ER_Plane_0", inner = Floor + "_ER_Plane_1";
             PickTile();
             ClickAt(new Vector3(1.5f, 0f, -1f));
@@ -348,6 +348,31 @@ namespace Zenrovik.Tests
             Assert.Equal(1.5f, b.center.z, 1);
             Assert.Equal(LyMgr.L_FloorLayer, GameObject.Find(inner).layer);
             Assert.Same(floor, FloorTexture());
+
+            // The inner region's own 2D button reopens the floor's regions; a third is added.
+            EditInTwoD(() => MouseAt(new Vector3(0.95f, 0f, 1.5f)));
+            Assert.Same(region, EditRegion.curEditRg);
+            program.Run("click " + Canvas + "UIComm/FloorTile/m_top/rectangle");
+            ClickAt(new Vector3(0.6f, 0f, -1.2f));
+            ClickAt(new Vector3(1.5f, 0f, 1.2f));
+            Assert.Equal(3, region.planeObjs.Count);
+            program.Run("click UIRoot/TopCanvas/EditorBtn");
+            Assert.Null(EditRegion.curEditRg);
+        }
+
+        /// <summary>In the 3D view, the tool box of the surface under the mouse, then its 2D edit.</summary>
+        private void EditInTwoD(System.Action mouseOnSurface)
+        {
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && !Camera.main.orthographic, 200), "no 3D view");
+            mouseOnSurface();
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("wait " + Canvas + "UITools/Bg/#0");
+            Assert.Equal("2D", Host.Program.Find(Canvas + "UITools/Bg/#0").GetComponent<Text>().text);
+            program.Run("click " + Canvas + "UITools/Bg/#0");
+            program.Run("frames 30");
         }
 
         [Fact]

@@ -26,13 +26,9 @@ namespace Zenrovik.Tests
             this.program = program;
         }
 
-        /// <summary>Leaves the tool with ESC, then hard decoration through the panel's close button.</summary>
+        /// <summary>Leaves hard decoration, and with it the tool, through the panel's close button.</summary>
         public void Dispose()
         {
-            for (int i = 0; i < 3 && EditPolyEx.CurrentTool != null; i++)
-            {
-                program.Run("key Escape");
-            }
             if (GameObject.Find(Canvas + "UIHardFitting") != null)
             {
                 program.Run("click " + Canvas + "UIHardFitting/close");
@@ -121,9 +117,8 @@ namespace Zenrovik.Tests
             MouseAt(3f, 2.5f);
             program.Run("key Alpha1");
             Assert.IsType<RectTool>(EditPolyEx.CurrentTool);
-            program.Run("key Escape");
-            program.Run("key Escape");
-            Assert.Null(EditPolyEx.CurrentTool);
+            // Another tool of the bar ends the rectangle; the key then starts its own tool.
+            program.Run("click " + Bar + "measureBg");
             program.Run("key Alpha1");
             Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
             program.Run("key I");
@@ -249,26 +244,41 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void VertexIsDraggedAloneAndUndone()
+        public void VertexIsDraggedAloneUndoneAndThenPainted()
         {
             Enter();
             DrawRect();
             Vector3 camera = Camera.main.transform.position;
-            program.Run("key Escape");
+            // Another tool of the bar ends the rectangle (and its input bar); the key then starts the vertex tool.
+            program.Run("click " + Bar + "measureBg");
             program.Run("key Alpha1");
+            Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
             MouseAt(3f, 2f);
             Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(X0 + 3f, 0f, Z0 + 2f));
             program.Run("down 0");
             program.Run("mouse " + ((int)at.x + 25) + " " + (int)at.y);
             program.Run("mouse " + ((int)at.x + 50) + " " + (int)at.y);
             program.Run("up 0");
-            program.Run("key Escape");
+            // SPACE commits the move.
+            program.Run("key Space");
             float moved = Camera.main.ScreenToWorldPoint(new Vector3((int)at.x + 50, (int)at.y, 0)).x - Camera.main.ScreenToWorldPoint(new Vector3((int)at.x, (int)at.y, 0)).x;
             Assert.Equal(camera, Camera.main.transform.position);
             Near(2f + moved, Model().bounds.size.x);
 
             program.Run("click " + Bar + "chexiao");
             Near(2f, Model().bounds.size.x);
+
+            // A colour typed after the undo paints the corner Shift-clicked.
+            program.Run("type " + Bar + "vertexColor #FF0000");
+            program.Run("keydown LeftShift");
+            MouseAt(2.9f, 1.9f);
+            MouseAt(3f, 2f);
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("keyup LeftShift");
+            Vector3[] corners = Model().vertices;
+            int corner = System.Array.FindIndex(corners, v => Vector3.Distance(v, new Vector3(X0 + 3f, 0f, Z0 + 2f)) < 0.05f);
+            Assert.Equal(Color.red, Model().colors[corner]);
         }
 
         [Fact]
