@@ -52,6 +52,12 @@ namespace UnityEngine.UI
             SetLayoutVertical();
         }
 
+        /// <summary>A group shown during a frame is laid out before that frame is drawn, as Unity rebuilds a newly enabled layout.</summary>
+        protected override void OnEnable()
+        {
+            SetLayoutVertical();
+        }
+
         /// <summary>Sets each active child's anchors to the top left, its size to the cell and its place in the grid.</summary>
         public void SetLayoutVertical()
         {
