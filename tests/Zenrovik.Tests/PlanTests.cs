@@ -273,6 +273,7 @@ namespace Zenrovik.Tests
         {
             // The catalogue's loading window covers the toolbar until the catalogue is in.
             program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
+            program.ShowHuxing();
             program.Run("toggle " + Huxing + "draw off");
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
             if (!Clean.AliveHouse())

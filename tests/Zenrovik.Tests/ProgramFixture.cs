@@ -105,6 +105,7 @@ namespace Zenrovik.Tests
             rt.GetWorldCorners(corners);
             Run("mouse 0 0");
             Vector2 middle = RectTransformUtility.WorldToScreenPoint(canvas == null ? null : canvas.worldCamera, (corners[0] + corners[2]) / 2f);
+            Assert.True(middle.x >= 0 && middle.y >= 0 && middle.x < Screen.width && middle.y < Screen.height, path + " is off the window at " + middle);
             Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", middle.x, middle.y));
         }
 
@@ -117,6 +118,28 @@ namespace Zenrovik.Tests
                 Hover(path.Substring(0, pnl));
             }
             Run("click " + path);
+        }
+
+        /// <summary>
+        /// Brings back the 户型 panel (the drawing tools) as a user does: its tab opens it only while the plan
+        /// has walls (UIMain.OnTogg), so an empty plan first gets the first template house, for the caller to clear.
+        /// </summary>
+        public void ShowHuxing()
+        {
+            if (Host.Program.Find("UIRoot/Canvas/UIMain/bg/panel/panel_0").activeInHierarchy)
+            {
+                return;
+            }
+            if (DrawHouseUnit.Instance.allEdges.Count == 0)
+            {
+                string cell = "UIRoot/Canvas/UIMain/bg/panel/panel_1/list/Viewport/Content/TPL0000000001";
+                Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+                Assert.True(RunUntil(() => GameObject.Find(cell) != null, 300), "no template house is listed");
+                Run("click " + cell);
+                Assert.True(RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 300), "the template house did not open");
+            }
+            Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
+            Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
         }
 
         /// <summary>Walls through the corners in turn, added as a reopened plan adds them (DrawHouseUnit.AddEdges, CalcHouse).</summary>

@@ -153,6 +153,7 @@ namespace Zenrovik.Tests
                 program.Run("frames 1");
                 program.Run("click " + Canvas + "UIWelcomePanel/bg/close");
             }
+            program.ShowHuxing();
             program.Run("toggle " + Huxing + "draw off");
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
