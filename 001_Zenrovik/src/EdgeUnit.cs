@@ -130,9 +130,10 @@ public class EdgeUnit : SelecteUtil
         SelecteUtil.UnSelecteAll();
         base.Selecte();
         GetComponent<MeshRenderer>().material = DHConfig.selecteWallMat2D;
+        // The panel's Init sets its sliders, which sends their values: no handler may rebuild the wall then.
+        MessageInterface<MessageDef.OnwallAttr>.msgHandler -= OnwallAttr;
         CommInter.OnOpenWindow(EnumList.PanelName.UIWall, new UIWallData((int)Mathf.Round(e.Length * 1000),
             (int)Mathf.Round(e.height * 1000), (int)Mathf.Round(e.width * 1000), e.WallType, new List<Edge> { e }), true);
-        MessageInterface<MessageDef.OnwallAttr>.msgHandler -= OnwallAttr;
         MessageInterface<MessageDef.OnwallAttr>.msgHandler += OnwallAttr;
     }
 
@@ -159,7 +160,8 @@ public class EdgeUnit : SelecteUtil
 
     /// <summary>
     /// Panel values are millimetres; thickness and height go to every listed wall, then the house
-    /// is rebuilt. Static, so it outlives the wall object that the rebuild replaces.
+    /// is rebuilt. Static, so it outlives the wall object that the rebuild replaces; the selection
+    /// goes on to the rebuilt wall.
     /// </summary>
     static void OnwallAttr(MessageDef.OnwallAttr arg)
     {
@@ -174,5 +176,9 @@ public class EdgeUnit : SelecteUtil
             }
         }
         DrawHouseUnit.Instance.CalcHouse();
+        if (arg.es.Count == 1 && DrawHouseUnit.Instance.allEdges.ContainsKey(arg.es[0]))
+        {
+            ((DHEdge)DrawHouseUnit.Instance.allEdges[arg.es[0]]).instanceObj.GetComponent<EdgeUnit>().Selecte();
+        }
     }
 }

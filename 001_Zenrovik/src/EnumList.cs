@@ -1435,13 +1435,13 @@ public class EnumList
         Plane = TwoD,
         Mode2D = TwoD,
         front = TwoD,
+        TuZhiView = TwoD,
         View3D = ThreeD,
         Tourists = Free,
         /// <summary>
         /// Views no code switches to yet.
         /// </summary>
         Main = 4,
-        TuZhiView = 5,
     }
     /// <summary>
     /// 硬装类型类型

@@ -61,7 +61,8 @@ public class JieGouCommand : BaseCommand
             if (goodsTrans == null && !com.del)//不为删除状态则需新建
             {
                 string goodId = guidTransDict[guid].goodId;
-                goodsTrans = JieGouMgr.CreateBuJian(com.goodData.goodType).transform;
+                // Built as a reopened plan builds its parts: in place, not following the mouse.
+                goodsTrans = JieGouMgr.CreateBuJian(com.goodData.goodType, true).transform;
                 // canC is set right after CreateBuJian. Its meaning is defined in JieGouMgr.
                 JieGouMgr.canC = true;
                 goodsTrans.GetComponent<JieGouInfo>().guid = guid;

@@ -61,4 +61,17 @@ public class JieGouDrag : SelecteUtil
             CommonUtils.CloseAttr(AttrType);
         }
     }
+
+    /// <summary>
+    /// The Delete key: the part is removed as one undo step, which JieGouCommand builds again.
+    /// </summary>
+    public override void Delete()
+    {
+        Transform part = Part.transform;
+        JieGouInfo info = part.GetComponent<JieGouInfo>();
+        GoodData goodData = new GoodData { goodType = info.goodID, position = part.position, angle = part.eulerAngles, scale = part.localScale };
+        UnSelecte();
+        CollectCommandManager.ForwardCommand(new JieGouCommand(new JieGouCommandData(info.guid, goodData, part), new JieGouCommandData(info.guid, goodData, part, true)));
+        Destroy(part.gameObject);
+    }
 }

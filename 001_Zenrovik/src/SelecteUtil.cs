@@ -35,7 +35,7 @@ public abstract class SelecteUtil : MonoBehaviour
 
     /// <summary>
     /// On a left click outside the UI and off the gizmo, unselects everything except the object
-    /// under the pointer.
+    /// under the pointer (the Ignore Raycast layer skipped, as the engine's mouse events skip it).
     /// </summary>
     public static void UnSelectCheck()
     {
@@ -48,7 +48,7 @@ public abstract class SelecteUtil : MonoBehaviour
         if (cam != null)
         {
             RaycastHit hit;
-            if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, cam.cullingMask))
+            if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, cam.cullingMask & ~(1 << LyMgr.L_IgnoreRaycast)))
             {
                 hitObj = hit.collider.GetComponentInParent<SelecteUtil>();
             }

@@ -26,7 +26,7 @@ public static class ViewState
                 Cam.CullingMask = type == EnumList.ViewType.Top ? LyMgr.Mask_2DHasRoof : LyMgr.Mask_2D;
                 Cam.Top(DrawHouseUnit.Instance.Center(10f));
                 // Leaving 3D clears these callbacks (ReceiveMessage), so the plan brings them back.
-                UFrame.DrawGridEvt = Grid.DrawGrid;
+                UFrame.DrawGridEvt = DrawHouseUnit.Instance.DrawGrid;
                 UFrame.DrawSizeLineEvt = DrawHouseUnit.Instance.DrawSizeLine;
                 break;
             case EnumList.ViewType.ThreeD:

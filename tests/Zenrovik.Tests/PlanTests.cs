@@ -268,6 +268,106 @@ namespace Zenrovik.Tests
             Assert.Null(GameObject.Find("UIFloorSetting"));
         }
 
+        /// <summary>
+        /// A floor click in the plan opens its panel; the name typed there shows on the room's
+        /// label, and the panel opens with it again.
+        /// </summary>
+        [Fact]
+        public void TwoRoomsTakeTheNamesTypedForThem()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            program.Run("toggle " + Huxing + "draw on");
+            Click(4, 0);
+            Click(4, 5);
+            program.Run("toggle " + Huxing + "draw off");
+            const string name = "UIRoot/Canvas/UIRegionalSetting/bg/name";
+            Click(3, 2);
+            program.Run("type " + name + " 客厅");
+            Click(5, 2);
+            program.Run("type " + name + " 卧室");
+            Assert.Equal(new[] { "客厅", "卧室" }, CreateHouse.roomsInfos.Values.OrderBy(r => r.uiPos.x)
+                .Select(r => r.uiObj.transform.Find("name").GetComponent<UnityEngine.UI.Text>().text));
+            Click(3, 2);
+            Assert.Equal("客厅", Host.Program.Find(name).GetComponent<UnityEngine.UI.InputField>().text);
+            program.Run("click UIRoot/Canvas/UIRegionalSetting/bg/close");
+        }
+
+        /// <summary>A wall just made thicker stays selected: it and the next wall go with Delete and come back with Ctrl+Z.</summary>
+        [Fact]
+        public void AnEditedWallAndTheNextAreDeletedAndUndone()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Click(4, 1);
+            program.Run("frames 1");
+            program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 240");
+            program.Run("key Delete");
+            Click(6, 2.5f);
+            program.Run("key Delete");
+            Assert.Equal(2, Plan.allEdges.Count);
+            Undo();
+            Undo();
+            Assert.Equal(4, Plan.allEdges.Count);
+            Assert.Single(Plan.regions);
+            Assert.Contains(Plan.allEdges.Values, e => Mathf.Abs(((DHEdge)e).width - 0.24f) < 0.001f);
+        }
+
+        [Fact]
+        public void EveryWallTakesAClickAfterAThicknessEdit()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            Click(4, 1);
+            program.Run("frames 1");
+            program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 240");
+            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().ToList())
+            {
+                Click((wall.p1.x + wall.p2.x) / 2, (wall.p1.y + wall.p2.y) / 2);
+                Assert.Same(wall, ((EdgeUnit)Assert.Single(SelecteUtil.selectedObjs)).e);
+            }
+            program.Run("click UIRoot/Canvas/UIWall/bg/close");
+        }
+
+        [Fact]
+        public void APillarIsSelectedAgainDeletedAndBroughtBack()
+        {
+            OpenHuxingPanelOnARoom();
+            int before = JieGouMgr.JieGouParent.transform.childCount;
+            program.Run("click " + Huxing + "zhuzi");
+            Mouse(7, 4);
+            program.Run("frames 2");
+            Click(7, 4);
+            program.Run("frames 2");
+            GameObject pillar = JieGouDrag.lastEelecObj;
+            Assert.NotNull(pillar);
+            Click(9, 6);
+            Assert.Null(JieGouDrag.lastEelecObj);
+            Click(7, 4);
+            Assert.Same(pillar, JieGouDrag.lastEelecObj);
+            program.Run("key Delete");
+            program.Run("frames 2");
+            Assert.Equal(before, JieGouMgr.JieGouParent.transform.childCount);
+            Undo();
+            Mouse(5, 2);
+            program.Run("frames 2");
+            Transform back = JieGouMgr.JieGouParent.transform.Cast<Transform>().Last();
+            Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
+            Assert.Equal(7, back.position.x, 1);
+            Assert.Equal(4, back.position.z, 1);
+        }
+
+        [Fact]
+        public void TheGridDrawerStaysThePlansAfterAViewChange()
+        {
+            NewPlan();
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation, 120);
+            Assert.Same(DrawHouseUnit.Instance, UFrame.DrawGridEvt.Target);
+        }
+
         /// <summary>A fresh plan in the 2D view: the toolbar's clear scene, confirmed.</summary>
         private void NewPlan()
         {
@@ -306,6 +406,14 @@ namespace Zenrovik.Tests
             Click(x, z + d);
             Click(x, z);
             program.Run("toggle " + Huxing + "draw off");
+        }
+
+        /// <summary>Ctrl+Z.</summary>
+        private void Undo()
+        {
+            program.Run("keydown LeftControl");
+            program.Run("key Z");
+            program.Run("keyup LeftControl");
         }
 
         /// <summary>A left click on the floor at world point (x, z).</summary>

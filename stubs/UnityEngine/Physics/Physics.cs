@@ -1,5 +1,6 @@
 // Stands in for the Unity engine (UnityEngine.Physics, RaycastHit, colliders): plain stand-in, see README.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -121,7 +122,7 @@ namespace UnityEngine
             return Cast(new Ray(origin, direction), maxDistance, layerMask, QueryTriggerInteraction.UseGlobal).ToArray();
         }
 
-        /// <summary>Every hit along the ray, nearest first.</summary>
+        /// <summary>Every hit along the ray, nearest first; equal distances keep the scene's order (a stable sort).</summary>
         private static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction q)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -138,8 +139,7 @@ namespace UnityEngine
                     hits.Add(hit);
                 }
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-            return hits;
+            return hits.OrderBy(h => h.distance).ToList();
         }
     }
 
