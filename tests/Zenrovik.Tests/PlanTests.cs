@@ -321,7 +321,8 @@ namespace Zenrovik.Tests
             Click(4, 1);
             program.Run("frames 1");
             program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 240");
-            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().ToList())
+            // The edited wall (first listed) last: the first click goes to another wall.
+            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().Reverse().ToList())
             {
                 Click((wall.p1.x + wall.p2.x) / 2, (wall.p1.y + wall.p2.y) / 2);
                 Assert.Same(wall, ((EdgeUnit)Assert.Single(SelecteUtil.selectedObjs)).e);
