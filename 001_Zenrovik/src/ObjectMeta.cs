@@ -90,7 +90,7 @@ public class ObjectMeta : MonoBehaviour
 
     /// <summary>
     /// Does nothing unless this is the current selection; a floor closes its room panel only in
-    /// drawing view.
+    /// the plan view (TuZhiView).
     /// </summary>
     public void UnSelecte()
     {
