@@ -150,6 +150,12 @@ public class BaseInitGood
         int fit;
         int.TryParse(ReadJSON.Check_Json(json["data"], "fitrule"), out fit);
         ReceiveMessage.SetCompont(obj, layerType, fit, isRegain);
+        // ModelSelect counts the goods list down through the goods' json when the model is deleted.
+        ModelSelect select = obj.GetComponent<ModelSelect>();
+        if (select != null)
+        {
+            select.json = json;
+        }
         // A lamp's type code (EnumList.RendLightType, 61 to 64) makes its glowing part a render light.
         string lightType = ReadJSON.Check_Json(json["data"], "model_type");
         if (lightType == "61" || lightType == "62" || lightType == "63" || lightType == "64")

@@ -188,6 +188,31 @@ namespace Zenrovik.Tests
             }
         }
 
+        /// <summary>Job: a good deleted with the Delete key leaves the quotation, and its undo brings it back.</summary>
+        [Fact]
+        public void ExcelQuotationCountsADeleteAndItsUndo()
+        {
+            NewRoom(4, 3);
+            PlaceGood("101", new Vector3(1, 0, 1));
+            PlaceGood("101", new Vector3(3, 0, 1));
+            Mouse(new Vector3(3.3f, 0, 1.2f));
+            program.Run("down 0");
+            program.Run("up 0");
+            program.Run("key Delete");
+            Assert.Equal("布艺沙发 1", SofaRow(Export(Tool + "exportExcel", "deleted.xlsx")));
+            program.Run("click UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            Assert.Equal("布艺沙发 2", SofaRow(Export(Tool + "exportExcel", "undone.xlsx")));
+        }
+
+        private static string SofaRow(string path)
+        {
+            using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
+            {
+                ExcelWorksheet sheet = package.Workbook.Worksheets["sheet1"];
+                return sheet.Cells["D7"].Text + " " + sheet.Cells["J7"].Text;
+            }
+        }
+
         /// <summary>Rules: an old file at the chosen path is replaced, not opened; a cancelled dialog leaves it as it was.</summary>
         [Fact]
         public void ExcelExportReplacesAnOldFileAndCancelKeepsIt()
