@@ -171,7 +171,8 @@ public class DownAssetController : Singleton<DownAssetController>
 
     /// <summary>
     /// Sets up the loaded model where the replaced one stands, at its angle, counts it for the
-    /// goods list, deletes the replaced one and closes the replace state.
+    /// goods list, deletes the replaced one and closes the replace state; undo and redo take both
+    /// sides as one step.
     /// </summary>
     private static IEnumerator Replace(BaseInitGood init, GameObject root, JsonData json, GameObject replaced)
     {
@@ -191,7 +192,10 @@ public class DownAssetController : Singleton<DownAssetController>
             BuildAsset.excelNames.Add(json["data"]["name"].ToString());
             BuildAsset.countDic[id] = 1;
         }
-        replaced.GetComponent<ModelSelect>().ReDelete();
+        ModelUndoRedo swap = placed.GetComponent<TuoDongRecord>().AddModelUndoRedo();
+        swap.pretran = replaced.transform;
+        CollectCommandManager.ForwardCommand(new FunitureUndoRedo(swap, EnumList.FunitureRedoUndo.FunitureRedoUndo_TihuanModel));
+        replaced.GetComponent<ModelSelect>().ReDelete(true);
     }
 
     private IEnumerator DownGoods(List<GoodData> goods)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -108,6 +109,7 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
                 modelinfo.pretran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
                 modelinfo.pretran.eulerAngles = new Vector3(modelinfo.anagle.x, modelinfo.anagle.y, modelinfo.anagle.z);
                 modelinfo.pretran.gameObject.SetActive(true);
+                CountAgain(modelinfo.pretran);
 
                 modelinfo.tran.GetComponent<ModelSelect>().ReDelete(true);
             }
@@ -126,6 +128,7 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
             modelinfo.tran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
             debug(modelinfo);
             modelinfo.tran.gameObject.SetActive(true);
+            CountAgain(modelinfo.tran);
         }
         else
         {
@@ -292,6 +295,7 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
                 modelinfo.tran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
                 modelinfo.tran.eulerAngles = new Vector3(modelinfo.anagle.x, modelinfo.anagle.y, modelinfo.anagle.z);
                 modelinfo.tran.gameObject.SetActive(true);
+                CountAgain(modelinfo.tran);
 
                 modelinfo.pretran.GetComponent<ModelSelect>().ReDelete(true);
             }
@@ -367,6 +371,29 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
         if (modelinfo != null && modelinfo.tran != null && modelinfo.tran.gameObject)
         {
             GameObject.DestroyImmediate(modelinfo.tran.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Counts a model brought back into the goods list again, as a redone add does.
+    /// </summary>
+    private static void CountAgain(Transform tran)
+    {
+        JsonData json = tran.GetComponent<ModelSelect>().json;
+        if (json == null)
+        {
+            return;
+        }
+        string id = json["data"]["id"].ToString();
+        if (BuildAsset.excelIDs.Contains(id))
+        {
+            BuildAsset.countDic[id] += 1;
+        }
+        else
+        {
+            BuildAsset.excelIDs.Add(id);
+            BuildAsset.excelNames.Add(json["data"]["name"].ToString());
+            BuildAsset.countDic[id] = 1;
         }
     }
 

@@ -232,17 +232,26 @@ namespace Zenrovik.Tests
             Select(model);
             Click(Tool + "XuanZhuan");
             Vector3 stood = model.transform.position;
-            Click(Tool + "TiHuanModel");
-            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000106"), 100), string.Join(",", Cells(Slider)));
-            Click(Slider + "list/Viewport/Content/GD0000000106");
-            Assert.True(program.RunUntil(() => Placed().Any(m => m.name.EndsWith("&106")), 300));
-            program.Run("frames 5");
-            GameObject put = Placed().Single();
-            Assert.EndsWith("&106", put.name);
+            GameObject put = Replace();
             Assert.True(Vector3.Distance(stood, put.transform.position) < 0.01f, put.transform.position + " " + stood);
             Assert.Equal(90f, put.transform.eulerAngles.y, 1);
             Assert.False(DowningMoveCtr.follow);
             Assert.Equal(FunctionInterFace.ModelTiHuan.close, FunctionInterFace.modelTiHuan);
+        }
+
+        /// <summary>Job: undo and redo of a replace take both goods as one step.</summary>
+        [Fact]
+        public void UndoAndRedoOfAReplaceSwapTheTwoGoods()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            GameObject put = Replace();
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/chexiao");
+            Assert.Same(model, Placed().Single());
+            Assert.True(Vector3.Distance(new Vector3(at.x, 0, at.z), model.transform.position) < 0.01f, model.transform.position + " " + at);
+            Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/huifu");
+            Assert.Same(put, Placed().Single());
         }
 
         [Fact]
@@ -510,6 +519,19 @@ namespace Zenrovik.Tests
             Mouse((from + to) / 2);
             Mouse(to);
             program.Run("up 0");
+        }
+
+        /// <summary>Replaces the selected good by the 106 good picked in the list that 替换 opens; the good put.</summary>
+        private GameObject Replace()
+        {
+            Click(Tool + "TiHuanModel");
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000106"), 100), string.Join(",", Cells(Slider)));
+            Click(Slider + "list/Viewport/Content/GD0000000106");
+            Assert.True(program.RunUntil(() => Placed().Any(m => m.name.EndsWith("&106")), 300));
+            program.Run("frames 5");
+            GameObject put = Placed().Single();
+            Assert.EndsWith("&106", put.name);
+            return put;
         }
 
         private void Select(GameObject model)
