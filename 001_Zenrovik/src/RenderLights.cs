@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the render-only lights under RoomsLightParent; the addEd flags make each step run once
-/// until EndRendLights resets them.
+/// until EndRendLights resets them; the lamps' lights alone are built anew at each render.
 /// </summary>
 public class RenderLights : Singleton<RenderLights>
 {
@@ -102,8 +102,8 @@ public class RenderLights : Singleton<RenderLights>
     public MainSunType mainSunType = MainSunType.Spot;
 
     /// <summary>
-    /// Order matters: house lights, then the sun, then user fixtures; each step is guarded by its
-    /// own addEd flag.
+    /// Order matters: house lights, then the sun, then user fixtures; the first two are guarded by
+    /// their own addEd flag.
     /// </summary>
     public void RendLightsValue()
     {
@@ -405,9 +405,15 @@ public class RenderLights : Singleton<RenderLights>
 
     private void RendPhysicsLight()
     {
-        if (this.addEdPhysicsLight)
+        // The lamps' render lights follow the lamps that stand at each render: those built for an
+        // earlier render go first.
+        var parent = this.RoomsLightParent;
+        for (int i = parent.childCount - 1; i >= 0; i--)
         {
-            return;
+            if (parent.GetChild(i).name == "TheLight")
+            {
+                UnityEngine.Object.DestroyImmediate(parent.GetChild(i).gameObject);
+            }
         }
         this.addEdPhysicsLight = true;
         // Each user-placed fixture becomes a new render light at its glow object's position; the
