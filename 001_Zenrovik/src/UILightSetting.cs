@@ -122,10 +122,14 @@ public class UILightSetting : UIBase
     }
     /// <summary>
     /// The colour picker output is copied to the sun light data every frame while this panel is
-    /// open.
+    /// open; a new colour drops the sun lights built so far, so the next render takes it.
     /// </summary>
     void Update()
     {
+        if (Singleton<RenderSunLightData>.Instance.LightColor != HSVPicker.outColor)
+        {
+            UISunSetting.DropSunLights();
+        }
         Singleton<RenderSunLightData>.Instance.LightColor = HSVPicker.outColor;
     }
     public override bool Init(object data)

@@ -63,9 +63,10 @@ public class UISunSetting : UIBase
 	/// <summary>
 	/// AddLight.AddRenderSunLight builds the sun lights from these settings once, until the
 	/// addEdSunLights flag is cleared (RenderLights.EndRendLights does so for a new plan); after a
-	/// render has built them, they are dropped here so the next render builds them anew.
+	/// render has built them, they are dropped here (and by a colour picked in UILightSetting) so the
+	/// next render builds them anew.
 	/// </summary>
-	private void DropSunLights()
+	public static void DropSunLights()
 	{
 		RenderLights lights = Singleton<RenderLights>.Instance;
 		if (lights.addEdSunLights)
