@@ -263,6 +263,33 @@ namespace Zenrovik.Tests
             AssertEmission("light_" + fill.gameObject.GetInstanceID(), 0.02f, RenderSunLightData._color);
         }
 
+        /// <summary>Job: a colour picked in a light's panel after a first render tints the next render's sun.</summary>
+        [Fact]
+        public void AColourPickedAfterARenderTintsTheNextSun()
+        {
+            OpenRenderPanel();
+            Stop(StartRender());
+            In2D();
+            ReopenRenderPanel();
+            PlaceBaseLight("30");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/color");
+            program.Run("type UIRoot/Canvas/UIRender/colorPanel/hex FFCC99");
+            program.Run("frames 1");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/delete");
+            Stop(StartRender());
+            Light sun = Singleton<RenderLights>.Instance.OutRoomParent.GetComponentInChildren<Light>();
+            AssertEmission("light_" + sun.gameObject.GetInstanceID(), sun.intensity, new Color32(0xFF, 0xCC, 0x99, 0xFF));
+
+            // The picker back to white, as the other tests have it.
+            In2D();
+            ReopenRenderPanel();
+            PlaceBaseLight("30");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/color");
+            program.Run("type UIRoot/Canvas/UIRender/colorPanel/hex FFFFFF");
+            program.Run("click UIRoot/Canvas/UILightSetting/bg/delete");
+            program.Run("click " + Render + "close");
+        }
+
         [Fact]
         public void CeilingLightsOfARenderSitOnTheOddCellsOfTheNewRoomsGrid()
         {
@@ -303,8 +330,7 @@ namespace Zenrovik.Tests
             AssertEmission("light_" + first.gameObject.GetInstanceID(), 300, RenderLights.roomsLightColors[0]);
 
             // A second one, brighter still, and a template that recolours the room lights.
-            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            In2D();
             ReopenRenderPanel();
             // The first light, hidden when the panel closed, can be picked again.
             Assert.True(first.GetComponentInParent<TuoDongLight>().GetComponent<BoxCollider>().enabled);
@@ -323,10 +349,14 @@ namespace Zenrovik.Tests
             Assert.True(two.b / two.r < one.b / one.r * 0.8f, one + " " + two);
         }
 
+        /// <summary>Job: a lamp placed after a first render lights the next one, and no longer once cleared away.</summary>
         [Fact]
-        public void ACatalogueLampLightsTheRender()
+        public void ACatalogueLampLightsTheRendersWhileItStands()
         {
             NewRoom(4, 3);
+            ReopenRenderPanel();
+            Stop(StartRender());
+            In2D();
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
             const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
@@ -352,7 +382,15 @@ namespace Zenrovik.Tests
             Assert.Equal(data.glowGo.transform.position, light.position);
             Assert.Equal(6f, light.GetComponent<Light>().intensity);
             Stop(item);
-            AssertEmission("light_" + light.gameObject.GetInstanceID(), 600, new Color(1, 0.95f, 0.85f));
+            string lit = "light_" + light.gameObject.GetInstanceID();
+            AssertEmission(lit, 600, new Color(1, 0.95f, 0.85f));
+
+            program.Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/furnitureBtn");
+            program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
+            ReopenRenderPanel();
+            Stop(StartRender());
+            Assert.Null(Singleton<RenderLights>.Instance.RoomsLightParent.Find("TheLight"));
+            Assert.DoesNotContain(lit, File.ReadAllText(Path.Combine(Application.dataPath, "sj.scene.xml")));
         }
 
         /// <summary>
@@ -409,6 +447,13 @@ namespace Zenrovik.Tests
             }
             Assert.Equal(strength, v[3], 2);
             Assert.True(Mathf.Abs(v[0] - color.r) + Mathf.Abs(v[1] - color.g) + Mathf.Abs(v[2] - color.b) < 0.001f, m.Value);
+        }
+
+        /// <summary>Back to the plan view (a stop turns the view to 3D).</summary>
+        private void In2D()
+        {
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation, 120);
         }
 
         /// <summary>Stops a render with its list item's stop button once it shows progress.</summary>
