@@ -148,9 +148,10 @@ public partial class OverrideModelToolPlaneController
 
     private static void FanZhuan()
     {
-        // When the model sits two levels deep, the parent is mirrored instead and no undo entry is
-        // recorded.
-        if (_pTool.current.transform.parent.parent != null)
+        // When the model sits two levels deep in a user's group, the group is mirrored instead and no
+        // undo entry is recorded; a cabinet under the holders YiGui/ChuGui mirrors itself.
+        string holder = _pTool.current.transform.parent.name;
+        if (_pTool.current.transform.parent.parent != null && holder != "YiGui" && holder != "ChuGui")
         {
             Vector3 model_scale = _pTool.current.transform.parent.localScale;
             // Negating z mirrors along depth; a second call restores the original scale.

@@ -269,6 +269,22 @@ namespace Zenrovik.Tests
             Assert.False(closet.activeSelf);
         }
 
+        [Fact]
+        public void SelectedWardrobeMirrorsInPlaceAndUndoes()
+        {
+            GameObject closet = Place("yigui", "GD0000000502");
+            Vector3 at = closet.GetComponent<BoxCollider>().bounds.center;
+            program.Run("click " + Panel + "menu/Six/FanZhuan");
+            // The wardrobe itself is mirrored where it stands, not its holder ROOT/YiGui.
+            Assert.Equal(new Vector3(1, 1, -1), closet.transform.localScale);
+            Assert.Equal(Vector3.one, closet.transform.parent.localScale);
+            Assert.Equal(at, closet.GetComponent<BoxCollider>().bounds.center);
+            program.Run("click " + Panel + "DingZhi_UI/YiguiTool/chexiao");
+            program.Run("frames 2");
+            Assert.True(closet.activeSelf);
+            Assert.Equal(Vector3.one, closet.transform.localScale);
+        }
+
         // ---- the user's steps ----
 
         private void Mouse(Vector3 world)
