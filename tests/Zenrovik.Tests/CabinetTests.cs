@@ -199,7 +199,7 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void WardrobeGetsATopMouldingAndTheSkirtingPickedInTheStyleList()
+        public void WardrobeGetsATopMoulding()
         {
             GameObject closet = Place("yigui", "GD0000000502");
             Generate("dingxianBtn");
@@ -208,7 +208,12 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_顶线") != null, 200), "no top moulding");
             Bounds crown = closet.transform.Find("单门衣柜_顶线").GetComponent<Renderer>().bounds;
             Assert.InRange(crown.size.x, 0.76f, 1f);
+        }
 
+        [Fact]
+        public void WardrobesSkirtingPickedInTheStyleListStands100mmHighAtItsFoot()
+        {
+            GameObject closet = Place("yigui", "GD0000000502");
             Generate("jiaoxianBtn");
             program.Run("click " + Canvas + "UIDingXian/bg/styleBtn");
             const string Item = Canvas + "UILoftStyle/bg/list/Viewport/Content/SC1HZZEW5SNB";
@@ -219,8 +224,12 @@ namespace Zenrovik.Tests
             Assert.Equal("SC1HZZEW5SNB", UILoftStyle.profileId);
             program.Run("click " + Canvas + "UIDingXian/bg/sure");
             Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_脚线") != null, 200), "no skirting");
+            // The profile's first edge (100 mm) stands on the floor, its 15 mm reach out round the bottom board.
             Bounds skirting = closet.transform.Find("单门衣柜_脚线").GetComponent<Renderer>().bounds;
-            Assert.True(skirting.center.y < crown.center.y - 1.5f);
+            Bounds bottom = closet.transform.Find("底板").GetComponentInChildren<Renderer>().bounds;
+            Assert.Equal(0.1f, skirting.size.y, 3);
+            Assert.Equal(bottom.min.y, skirting.min.y, 3);
+            Assert.Equal(bottom.size.z + 0.03f, skirting.size.z, 3);
         }
 
         [Fact]
