@@ -252,17 +252,28 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void KitchenCabinetGetsASinkOnItsTop()
+        public void WorktopPanelShowsItsDefaultMaterial()
         {
-            GameObject cabinet = Place("chugui", "GD0000000501");
-            Generate("IsWaterTank");
-            Assert.Equal("水槽", Find(Canvas + "UIWaterTank/bg/title").GetComponent<Text>().text);
-            program.Run("click " + Canvas + "UIWaterTank/bg/sure");
-            Assert.True(program.RunUntil(() => cabinet.transform.Find("单门地柜_水槽") != null && cabinet.transform.Find("单门地柜_水槽").GetComponentInChildren<Renderer>() != null, 200), "no sink");
+            Place("chugui", "GD0000000501");
+            Generate("taimianBtn");
+            Assert.True(program.RunUntil(() => Find(Canvas + "UITaiMian/bg/materialBtn/Image").GetComponent<RawImage>().texture != null, 200), "the worktop material is not served");
+            program.Run("click " + Canvas + "UITaiMian/bg/close");
             program.Run("frames 2");
-            Bounds sink = cabinet.transform.Find("单门地柜_水槽").GetComponentInChildren<Renderer>().bounds;
-            Assert.Equal(0.72f, sink.min.y, 3);
-            Assert.Equal(cabinet.transform.position.x, sink.center.x, 2);
+            Assert.Null(GameObject.Find(Canvas + "UITaiMian"));
+        }
+
+        [Fact]
+        public void SinkAndCooktopPickedFromTheirListsStandOnTwoCabinetsWorktops()
+        {
+            GameObject sinkCabinet = Place("chugui", "GD0000000501");
+            StandOnWorktop(sinkCabinet, "IsWaterTank", "GD0000000603", "_水槽");
+            program.Run("click " + Goods + "list/Viewport/Content/GD0000000501");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj != sinkCabinet && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null, 300), "no second cabinet");
+            GameObject cooktopCabinet = PutDown(DowningMoveCtr.obj, 2.3f);
+            StandOnWorktop(cooktopCabinet, "IsCookingBench", "GD0000000604", "_灶台");
+            // Each is the model picked: the sink box 500 x 200 x 400 mm, the cooktop 500 x 50 x 400.
+            Assert.Equal("(0.500, 0.200, 0.400)", sinkCabinet.transform.Find("单门地柜_水槽").GetComponentInChildren<Renderer>().bounds.size.ToString("F3"));
+            Assert.Equal("(0.500, 0.050, 0.400)", cooktopCabinet.transform.Find("单门地柜_灶台").GetComponentInChildren<Renderer>().bounds.size.ToString("F3"));
         }
 
         [Fact]
@@ -376,8 +387,13 @@ namespace Zenrovik.Tests
         /// <summary>Loads the cabinet from the menu and puts it down on a free floor spot with a click.</summary>
         private GameObject Place(string kind, string guid)
         {
-            GameObject cabinet = Load(kind, guid);
-            Mouse(FreeSpot(new Vector3(1f, 0, 1f), new Vector3(3f, 0, 2f)));
+            return PutDown(Load(kind, guid), 1f);
+        }
+
+        /// <summary>Puts the loaded cabinet down with a click on the first free floor spot from x on.</summary>
+        private GameObject PutDown(GameObject cabinet, float x)
+        {
+            Mouse(FreeSpot(new Vector3(x, 0, 1f), new Vector3(3.5f, 0, 2f)));
             program.Run("frames 2");
             program.Run("down 0");
             program.Run("up 0");
@@ -393,6 +409,27 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             program.Run("click " + Canvas + "UISureAndCancle/sure");
             program.Run("frames 2");
+        }
+
+        /// <summary>The cabinet's worktop, then the sink or cooktop picked in the style list, standing in the middle of the worktop.</summary>
+        private void StandOnWorktop(GameObject cabinet, string button, string guid, string part)
+        {
+            Generate("taimianBtn");
+            program.Run("click " + Canvas + "UITaiMian/bg/sure");
+            Generate(button);
+            program.Run("click " + Canvas + "UIWaterTank/bg/styleBtn");
+            string item = Canvas + "UICommMaterial/bg/list/Viewport/Content/" + guid;
+            Assert.True(program.RunUntil(() => GameObject.Find(item) != null && GameObject.Find(item + "/Image").GetComponent<RawImage>().texture != null, 200), guid + " not listed");
+            program.Run("click " + item);
+            program.Run("click " + Canvas + "UIWaterTank/bg/sure");
+            Transform model = cabinet.transform.Find(cabinet.name + part);
+            Assert.True(program.RunUntil(() => model.GetComponentInChildren<Renderer>() != null, 200), "nothing built");
+            program.Run("frames 2");
+            Bounds top = cabinet.transform.Find(cabinet.name + "_台面").GetComponent<Renderer>().bounds;
+            Bounds own = model.GetComponentInChildren<Renderer>().bounds;
+            Assert.Equal(top.max.y, own.min.y, 3);
+            Assert.Equal(top.center.x, own.center.x, 3);
+            Assert.Equal(top.center.z, own.center.z, 3);
         }
 
         /// <summary>Clicks the wardrobe's cell and waits until the built wardrobe follows the mouse.</summary>

@@ -60,6 +60,8 @@ namespace Zenrovik.Tests
             // The welcome window opens once the catalogue is read; the user closes it to reach the plan.
             if (RunUntil(() => GameObject.Find("UIRoot/Canvas/UIWelcomePanel") != null, 600))
             {
+                // Shown a frame later, once its Start has bound the close button.
+                Run("frames 1");
                 Run("click UIRoot/Canvas/UIWelcomePanel/bg/close");
             }
         }
