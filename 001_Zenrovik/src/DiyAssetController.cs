@@ -119,11 +119,11 @@ public class DiyAssetController : ReadAssetBase
                     closet.transform.SetParent(YiGui, false);
                     break;
                 case EnumList.PayProjec.ChuGui:  //DIY衣柜取组  不包含advance
-                    // A new ChuGui group is created only once per controller; later closets are
-                    // not parented while ChuGui is already set.
+                    // Every kitchen cabinet goes under the one ROOT/ChuGui (each load has its own
+                    // controller, so ChuGui starts unset here).
                     if (ChuGui == null)
                     {
-                        ChuGui = new GameObject("ChuGui").transform;
+                        ChuGui = GameObject.Find("ROOT/ChuGui") == null ? new GameObject("ChuGui").transform : GameObject.Find("ROOT/ChuGui").transform;
                         ChuGui.SetParent(CreateHouse.Instance.Root);
                         closet.transform.SetParent(ChuGui, false);
                     }

@@ -271,6 +271,7 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj != sinkCabinet && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null, 300), "no second cabinet");
             GameObject cooktopCabinet = PutDown(DowningMoveCtr.obj, 2.3f);
             StandOnWorktop(cooktopCabinet, "IsCookingBench", "GD0000000604", "_灶台");
+            Assert.Same(sinkCabinet.transform.parent, cooktopCabinet.transform.parent);
             // Each is the model picked: the sink box 500 x 200 x 400 mm, the cooktop 500 x 50 x 400.
             Assert.Equal("(0.500, 0.200, 0.400)", sinkCabinet.transform.Find("单门地柜_水槽").GetComponentInChildren<Renderer>().bounds.size.ToString("F3"));
             Assert.Equal("(0.500, 0.050, 0.400)", cooktopCabinet.transform.Find("单门地柜_灶台").GetComponentInChildren<Renderer>().bounds.size.ToString("F3"));
