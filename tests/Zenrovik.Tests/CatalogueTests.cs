@@ -518,7 +518,8 @@ namespace Zenrovik.Tests
             program.Run("down 0");
             program.Run("up 0");
             Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20), "mode " + EnumList.payProject);
-            program.Run("frames 1");
+            // The tool bar slides in from below the window (ModelSelect.UIToolplane, 0.3 s).
+            program.Run("frames 20");
         }
     }
 }

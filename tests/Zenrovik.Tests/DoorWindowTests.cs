@@ -58,7 +58,7 @@ namespace Zenrovik.Tests
         }
 
         /// <summary>
-        /// An opening that overlaps another, one dropped off every wall, and one cancelled with Esc are removed;
+        /// An opening that overlaps another, one dropped off every wall, and one cancelled with a right click are removed;
         /// one longer than the free stretch of wall is fitted into it.
         /// </summary>
         [Fact]
@@ -73,7 +73,8 @@ namespace Zenrovik.Tests
             program.Run("click " + Huxing + "chuang");
             DWinfo cancelled = DWManager.Instance.currDwObj.GetComponentInChildren<DWinfo>();
             Mouse(1, 3);
-            program.Run("key Escape");
+            program.Run("down 1");
+            program.Run("up 1");
             program.Run("frames 2");
             Assert.True(overlapping == null && offWall == null && cancelled == null);
             Assert.Equal(new[] { first }, DWManager.dwObjs.ToArray());

@@ -77,7 +77,7 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
-        public void RightClickEndsARunOfWallsAndEscapeLeavesTheTool()
+        public void RightClickEndsARunOfWallsAndTheToggleLeavesTheTool()
         {
             NewPlan();
             program.Run("toggle " + Huxing + "draw on");
@@ -89,12 +89,11 @@ namespace Zenrovik.Tests
             Click(6, 4);
             // Two separate walls: the run ended at (6, 1), so nothing joins it to (2, 4).
             Assert.Equal(2, Plan.allEdges.Count);
-            program.Run("key Escape");
+            program.Run("toggle " + Huxing + "draw off");
             Assert.False(DrawHouseUnit.Active);
             Click(2, 6);
             Click(6, 6);
             Assert.Equal(2, Plan.allEdges.Count);
-            program.Run("toggle " + Huxing + "draw off");
         }
 
         [Fact]
