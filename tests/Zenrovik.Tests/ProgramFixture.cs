@@ -122,26 +122,14 @@ namespace Zenrovik.Tests
             Run("click " + path);
         }
 
-        /// <summary>
-        /// Brings back the 户型 panel (the drawing tools) as a user does: its tab opens it only while the plan
-        /// has walls (UIMain.OnTogg), so an empty plan first gets the first template house, for the caller to clear.
-        /// </summary>
+        /// <summary>Brings back the 户型 panel (the drawing tools) as a user does, through its tab.</summary>
         public void ShowHuxing()
         {
-            if (Host.Program.Find("UIRoot/Canvas/UIMain/bg/panel/panel_0").activeInHierarchy)
+            if (!Host.Program.Find("UIRoot/Canvas/UIMain/bg/panel/panel_0").activeInHierarchy)
             {
-                return;
-            }
-            if (DrawHouseUnit.Instance.allEdges.Count == 0)
-            {
-                string cell = "UIRoot/Canvas/UIMain/bg/panel/panel_1/list/Viewport/Content/TPL0000000001";
                 Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
-                Assert.True(RunUntil(() => GameObject.Find(cell) != null, 300), "no template house is listed");
-                Run("click " + cell);
-                Assert.True(RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 300), "the template house did not open");
+                Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
             }
-            Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
-            Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
         }
 
         /// <summary>Walls through the corners in turn, added as a reopened plan adds them (DrawHouseUnit.AddEdges, CalcHouse).</summary>
