@@ -57,8 +57,8 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             Vector3 at = new Vector3(0.6f, DHConfig.WallHeight / 2, 0.5f);
             Vector3 s = RenderSet.renderTopCam.WorldToScreenPoint(at);
-            program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
             program.Run("toggle UIRoot/Canvas/UICustomLightSource/bg/base/b1 on");
+            program.Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", s.x, s.y));
             program.Run("frames 2");
             Transform lights = GameObject.Find("UICustomLightSource").GetComponent<UICustomLightSource>().DmLightParent.transform;
             Transform light = lights.GetChild(lights.childCount - 1);

@@ -264,6 +264,9 @@ namespace Zenrovik.Tests
             // 间隔铺 (JianGePu): rows of two tiles in turn.
             string pattern = Canvas + "UIProgramme/bg/list/Viewport/Content/double/#4";
             Assert.Equal("间隔铺", Host.Program.Find(pattern + "/Background/Label").GetComponent<Text>().text);
+            // It lies below the list's fold: the wheel over the list brings it up.
+            program.Hover(Canvas + "UIProgramme/bg/list/Viewport/Content/single/#0");
+            program.Run("wheel -300");
             program.Run("click " + pattern);
             Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name.StartsWith("TL"), 200), "the pattern's tiles did not come");
             // The two tiles are fetched side by side.

@@ -190,8 +190,7 @@ namespace Zenrovik.Tests
                 // A renderer of another process makes this one run on: stopped here, not by a later test.
                 if (item != null)
                 {
-                    UnityEngine.EventSystems.UIHost.Click(item.Find("Image/StopRendBut").gameObject);
-                    program.RunUntil(() => !Cam.InAnimation, 120);
+                    Click(item.Find("Image/StopRendBut"));
                 }
             }
         }
@@ -431,11 +430,17 @@ namespace Zenrovik.Tests
             return false;
         }
 
-        /// <summary>A click on a list item (its name, a URL, can't be written as a path); a stop
-        /// turns the view to 3D, whose camera switch is let finish so no later test inherits it.</summary>
+        /// <summary>A click on a list item or its stop button (the item's name, a URL, is written as its
+        /// place "#N" in the path); a stop turns the view to 3D, whose camera switch is let finish so no
+        /// later test inherits it.</summary>
         private void Click(Transform t)
         {
-            Assert.True(UnityEngine.EventSystems.UIHost.Click(t.gameObject));
+            string path = "";
+            for (Transform p = t; p != null; p = p.parent)
+            {
+                path = "/" + (p.name.Contains("/") ? "#" + p.GetSiblingIndex() : p.name) + path;
+            }
+            program.Run("click " + path.Substring(1));
             program.Run("frames 2");
             program.RunUntil(() => !Cam.InAnimation, 120);
         }
