@@ -438,7 +438,12 @@ namespace Zenrovik.Tests
             string path = "";
             for (Transform p = t; p != null; p = p.parent)
             {
-                path = "/" + (p.name.Contains("/") ? "#" + p.GetSiblingIndex() : p.name) + path;
+                int i = 0;
+                while (p.name.Contains("/") && p.parent.GetChild(i) != p)
+                {
+                    i++;
+                }
+                path = "/" + (p.name.Contains("/") ? "#" + i : p.name) + path;
             }
             program.Run("click " + path.Substring(1));
             program.Run("frames 2");
