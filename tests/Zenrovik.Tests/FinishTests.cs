@@ -162,15 +162,19 @@ namespace Zenrovik.Tests
             // The far wall's face, at a point that no panel covers.
             const string wall = "0Room0wall3";
             bool onWall = false;
+            string mouse = null;
             for (float x = 0.5f; x < 4f && !onWall; x += 0.5f)
             {
                 Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(x, 1.5f, 2.85f));
-                program.Run("mouse " + (int)at.x + " " + (int)at.y);
+                mouse = "mouse " + (int)at.x + " " + (int)at.y;
+                program.Run(mouse);
                 RaycastHit hit;
                 onWall = !ShareFunction.CursorOnGUI && Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) && hit.collider.name == wall;
             }
             Assert.True(onWall, "no free point on the wall");
+            // Picked from the list, the tile is brought back to that point.
             PickTile();
+            program.Run(mouse);
             program.Run("down 0");
             program.Run("up 0");
             MatInfoEx info = MatsUtil.Instance.Get(wall);
