@@ -26,13 +26,10 @@ namespace Zenrovik.Tests
             this.program = program;
         }
 
-        /// <summary>Leaves the tool with ESC, then hard decoration through the panel's close button.</summary>
+        /// <summary>Leaves hard decoration, and with it the tool, through the panel's close button (ESC would
+        /// quit the program).</summary>
         public void Dispose()
         {
-            for (int i = 0; i < 3 && EditPolyEx.CurrentTool != null; i++)
-            {
-                program.Run("key Escape");
-            }
             if (GameObject.Find(Canvas + "UIHardFitting") != null)
             {
                 program.Run("click " + Canvas + "UIHardFitting/close");
@@ -115,15 +112,14 @@ namespace Zenrovik.Tests
                 program.Run("click " + Bar + button);
                 Assert.IsType(tool, EditPolyEx.CurrentTool);
             }
-            // While the input bar shows a value, a key is typed there and keeps the tool.
+            // While the input bar shows a value, a key is typed there and keeps the tool; once a click
+            // on the plan has put the rectangle down, the key starts its tool.
             program.Run("click " + Bar + "rectangle");
             ClickAt(1f, 1f);
             MouseAt(3f, 2.5f);
             program.Run("key Alpha1");
             Assert.IsType<RectTool>(EditPolyEx.CurrentTool);
-            program.Run("key Escape");
-            program.Run("key Escape");
-            Assert.Null(EditPolyEx.CurrentTool);
+            ClickAt(3f, 2.5f);
             program.Run("key Alpha1");
             Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
             program.Run("key I");
@@ -254,7 +250,6 @@ namespace Zenrovik.Tests
             Enter();
             DrawRect();
             Vector3 camera = Camera.main.transform.position;
-            program.Run("key Escape");
             program.Run("key Alpha1");
             MouseAt(3f, 2f);
             Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(X0 + 3f, 0f, Z0 + 2f));
@@ -262,7 +257,6 @@ namespace Zenrovik.Tests
             program.Run("mouse " + ((int)at.x + 25) + " " + (int)at.y);
             program.Run("mouse " + ((int)at.x + 50) + " " + (int)at.y);
             program.Run("up 0");
-            program.Run("key Escape");
             float moved = Camera.main.ScreenToWorldPoint(new Vector3((int)at.x + 50, (int)at.y, 0)).x - Camera.main.ScreenToWorldPoint(new Vector3((int)at.x, (int)at.y, 0)).x;
             Assert.Equal(camera, Camera.main.transform.position);
             Near(2f + moved, Model().bounds.size.x);
