@@ -112,18 +112,16 @@ namespace Zenrovik.Tests
                 program.Run("click " + Bar + button);
                 Assert.IsType(tool, EditPolyEx.CurrentTool);
             }
-            // While the input bar shows a value, a key is typed there and keeps the tool; once a click
-            // on the plan has put the rectangle down, the key starts its tool.
+            program.Run("key Alpha1");
+            Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
+            program.Run("key I");
+            Assert.IsType<InsetTool>(EditPolyEx.CurrentTool);
+            // While the input bar shows a value, a key is typed there and keeps the tool.
             program.Run("click " + Bar + "rectangle");
             ClickAt(1f, 1f);
             MouseAt(3f, 2.5f);
             program.Run("key Alpha1");
             Assert.IsType<RectTool>(EditPolyEx.CurrentTool);
-            ClickAt(3f, 2.5f);
-            program.Run("key Alpha1");
-            Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
-            program.Run("key I");
-            Assert.IsType<InsetTool>(EditPolyEx.CurrentTool);
             program.Run("type " + Bar + "vertexColor #00FF00");
             Assert.IsType<VertexColorTool>(EditPolyEx.CurrentTool);
             // Leaving hard decoration ends the tool.
@@ -250,6 +248,9 @@ namespace Zenrovik.Tests
             Enter();
             DrawRect();
             Vector3 camera = Camera.main.transform.position;
+            // A click beside the rectangle leaves the input bar (it starts the next one, which the
+            // vertex tool's key drops).
+            ClickAt(3.5f, 0.5f);
             program.Run("key Alpha1");
             MouseAt(3f, 2f);
             Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(X0 + 3f, 0f, Z0 + 2f));
@@ -257,6 +258,8 @@ namespace Zenrovik.Tests
             program.Run("mouse " + ((int)at.x + 25) + " " + (int)at.y);
             program.Run("mouse " + ((int)at.x + 50) + " " + (int)at.y);
             program.Run("up 0");
+            // SPACE commits the move.
+            program.Run("key Space");
             float moved = Camera.main.ScreenToWorldPoint(new Vector3((int)at.x + 50, (int)at.y, 0)).x - Camera.main.ScreenToWorldPoint(new Vector3((int)at.x, (int)at.y, 0)).x;
             Assert.Equal(camera, Camera.main.transform.position);
             Near(2f + moved, Model().bounds.size.x);
