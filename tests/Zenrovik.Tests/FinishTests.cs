@@ -163,15 +163,19 @@ namespace Zenrovik.Tests
             // The far wall's face, at a point that no panel covers.
             const string wall = "0Room0wall3";
             bool onWall = false;
+            string mouse = null;
             for (float x = 0.5f; x < 4f && !onWall; x += 0.5f)
             {
                 Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(x, 1.5f, 2.85f));
-                program.Run("mouse " + (int)at.x + " " + (int)at.y);
+                mouse = "mouse " + (int)at.x + " " + (int)at.y;
+                program.Run(mouse);
                 RaycastHit hit;
                 onWall = !ShareFunction.CursorOnGUI && Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit, Mathf.Infinity, Camera.main.cullingMask) && hit.collider.name == wall;
             }
             Assert.True(onWall, "no free point on the wall");
+            // Picked from the list, the tile is brought back to that point.
             PickTile();
+            program.Run(mouse);
             program.Run("down 0");
             program.Run("up 0");
             MatInfoEx info = MatsUtil.Instance.Get(wall);
@@ -271,6 +275,9 @@ namespace Zenrovik.Tests
             // 间隔铺 (JianGePu): rows of two tiles in turn.
             string pattern = Canvas + "UIProgramme/bg/list/Viewport/Content/double/#4";
             Assert.Equal("间隔铺", Host.Program.Find(pattern + "/Background/Label").GetComponent<Text>().text);
+            // It lies below the list's fold: the wheel over the list brings it up.
+            program.Hover(Canvas + "UIProgramme/bg/list/Viewport/Content/single/#0");
+            program.Run("wheel -300");
             program.Run("click " + pattern);
             Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name.StartsWith("TL"), 200), "the pattern's tiles did not come");
             // The two tiles are fetched side by side.

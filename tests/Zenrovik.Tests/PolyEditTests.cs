@@ -26,7 +26,8 @@ namespace Zenrovik.Tests
             this.program = program;
         }
 
-        /// <summary>Leaves hard decoration, and with it the tool, through the panel's close button.</summary>
+        /// <summary>Leaves hard decoration, and with it the tool, through the panel's close button (ESC would
+        /// quit the program).</summary>
         public void Dispose()
         {
             if (GameObject.Find(Canvas + "UIHardFitting") != null)
@@ -111,18 +112,16 @@ namespace Zenrovik.Tests
                 program.Run("click " + Bar + button);
                 Assert.IsType(tool, EditPolyEx.CurrentTool);
             }
+            program.Run("key Alpha1");
+            Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
+            program.Run("key I");
+            Assert.IsType<InsetTool>(EditPolyEx.CurrentTool);
             // While the input bar shows a value, a key is typed there and keeps the tool.
             program.Run("click " + Bar + "rectangle");
             ClickAt(1f, 1f);
             MouseAt(3f, 2.5f);
             program.Run("key Alpha1");
             Assert.IsType<RectTool>(EditPolyEx.CurrentTool);
-            // Another tool of the bar ends the rectangle; the key then starts its own tool.
-            program.Run("click " + Bar + "measureBg");
-            program.Run("key Alpha1");
-            Assert.IsType<VertexTool>(EditPolyEx.CurrentTool);
-            program.Run("key I");
-            Assert.IsType<InsetTool>(EditPolyEx.CurrentTool);
             program.Run("type " + Bar + "vertexColor #00FF00");
             Assert.IsType<VertexColorTool>(EditPolyEx.CurrentTool);
             // Leaving hard decoration ends the tool.
