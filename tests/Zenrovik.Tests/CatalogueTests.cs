@@ -469,7 +469,9 @@ namespace Zenrovik.Tests
                 return;
             }
             program.Run("toggle " + Main + "togg/toggle1 on");
-            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_1/", false).Contains("TPL0000000001"), 300));
+            List<string> cells = null;
+            // A cell still loading its picture ("00") may lie over it.
+            Assert.True(program.RunUntil(() => (cells = Cells(Main + "panel/panel_1/", false)).Contains("TPL0000000001") && !cells.Contains("00"), 300));
             Click(Main + "panel/panel_1/list/Viewport/Content/TPL0000000001");
             Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 300));
         }

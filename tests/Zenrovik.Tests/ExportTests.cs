@@ -244,13 +244,7 @@ namespace Zenrovik.Tests
             NewRoom(4, 3);
             string png = Path.Combine(dir, "trace.png");
             File.WriteAllBytes(png, new Texture2D(2000, 1000).EncodeToPNG());
-            CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
-            program.Run("frames 2");
-            program.Run("file " + png);
-            program.Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
-            Assert.True(program.RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
-            program.Run("frames 1");
-            program.Run("click UIRoot/Canvas/UILMTBtnPanel/bg/manual");
+            program.ImportTracePicture(png);
             program.Run("frames 2");
             GameObject plane = GameObject.Find("copyCAD");
             Assert.NotNull(plane);

@@ -62,8 +62,8 @@ namespace Zenrovik.Tests
             Assert.Equal(floor.center.z, roof.center.z, 2);
         }
 
-        [Fact]
-        public void AWallAcrossARoomSplitsItInTwo()
+        /// <summary>A new plan's 4 x 3 room and a wall drawn across it at x = 4.</summary>
+        private void SplitRoom()
         {
             NewPlan();
             DrawRoom(2, 1, 4, 3);
@@ -71,6 +71,12 @@ namespace Zenrovik.Tests
             Click(4, 0);
             Click(4, 5);
             program.Run("toggle " + Huxing + "draw off");
+        }
+
+        [Fact]
+        public void AWallAcrossARoomSplitsItInTwo()
+        {
+            SplitRoom();
             // The new wall and the two walls it crosses are cut at the crossings.
             Assert.Equal(9, Plan.allEdges.Count);
             Assert.Equal(2, Plan.regions.Count);
@@ -274,12 +280,7 @@ namespace Zenrovik.Tests
         [Fact]
         public void TwoRoomsTakeTheNamesTypedForThem()
         {
-            NewPlan();
-            DrawRoom(2, 1, 4, 3);
-            program.Run("toggle " + Huxing + "draw on");
-            Click(4, 0);
-            Click(4, 5);
-            program.Run("toggle " + Huxing + "draw off");
+            SplitRoom();
             const string name = "UIRoot/Canvas/UIRegionalSetting/bg/name";
             Click(3, 2);
             program.Run("type " + name + " 客厅");

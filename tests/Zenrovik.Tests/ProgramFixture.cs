@@ -122,6 +122,21 @@ namespace Zenrovik.Tests
             Run("click " + path);
         }
 
+        /// <summary>
+        /// Imports the picture to trace through the welcome window's 导入图片 and its manual choice (the program
+        /// opens the welcome window only at start, so it is opened here).
+        /// </summary>
+        public void ImportTracePicture(string png)
+        {
+            CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
+            Run("frames 2");
+            Run("file " + png);
+            Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
+            Assert.True(RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
+            Run("frames 1");
+            Run("click UIRoot/Canvas/UILMTBtnPanel/bg/manual");
+        }
+
         /// <summary>Brings back the 户型 panel (the drawing tools) as a user does, through its tab.</summary>
         public void ShowHuxing()
         {

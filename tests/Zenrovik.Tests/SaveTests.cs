@@ -194,7 +194,8 @@ namespace Zenrovik.Tests
             NewPlan();
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
-            Assert.True(program.RunUntil(() => list.Find("TPL0000000001") != null, 200), "the template is not listed");
+            // A cell still loading its picture ("00") may lie over it.
+            Assert.True(program.RunUntil(() => list.Find("TPL0000000001") != null && list.Find("00") == null, 200), "the template is not listed");
             program.Run("click " + Path(list.Find("TPL0000000001")));
             Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the template did not open");
             program.AddWalls(new Vector2(2, 0), new Vector2(2, 3));
@@ -257,14 +258,7 @@ namespace Zenrovik.Tests
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             string png = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "trace-" + Guid.NewGuid().ToString("N") + ".png");
             System.IO.File.WriteAllBytes(png, new Texture2D(2000, 1000).EncodeToPNG());
-            // The program opens the welcome window only at start.
-            CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
-            program.Run("frames 2");
-            program.Run("file " + png);
-            program.Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
-            Assert.True(program.RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
-            program.Run("frames 1");
-            program.Run("click UIRoot/Canvas/UILMTBtnPanel/bg/manual");
+            program.ImportTracePicture(png);
             Assert.NotNull(GameObject.Find("copyCAD"));
             DrawRoomFromTheHuxingTab();
             program.Run("click UIRoot/Canvas/UIComm/linmotu/del");
