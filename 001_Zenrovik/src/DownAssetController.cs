@@ -181,17 +181,7 @@ public class DownAssetController : Singleton<DownAssetController>
         Transform placed = root.transform.parent;
         placed.position = replaced.transform.position;
         placed.eulerAngles = replaced.transform.eulerAngles;
-        string id = json["data"]["id"].ToString();
-        if (BuildAsset.excelIDs.Contains(id))
-        {
-            BuildAsset.countDic[id]++;
-        }
-        else
-        {
-            BuildAsset.excelIDs.Add(id);
-            BuildAsset.excelNames.Add(json["data"]["name"].ToString());
-            BuildAsset.countDic[id] = 1;
-        }
+        FunitureUndoRedo.CountForList(json);
         ModelUndoRedo swap = placed.GetComponent<TuoDongRecord>().AddModelUndoRedo();
         swap.pretran = replaced.transform;
         CollectCommandManager.ForwardCommand(new FunitureUndoRedo(swap, EnumList.FunitureRedoUndo.FunitureRedoUndo_TihuanModel));

@@ -109,7 +109,7 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
                 modelinfo.pretran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
                 modelinfo.pretran.eulerAngles = new Vector3(modelinfo.anagle.x, modelinfo.anagle.y, modelinfo.anagle.z);
                 modelinfo.pretran.gameObject.SetActive(true);
-                CountAgain(modelinfo.pretran);
+                CountForList(modelinfo.pretran.GetComponent<ModelSelect>().json);
 
                 modelinfo.tran.GetComponent<ModelSelect>().ReDelete(true);
             }
@@ -128,7 +128,7 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
             modelinfo.tran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
             debug(modelinfo);
             modelinfo.tran.gameObject.SetActive(true);
-            CountAgain(modelinfo.tran);
+            CountForList(modelinfo.tran.GetComponent<ModelSelect>().json);
         }
         else
         {
@@ -295,7 +295,7 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
                 modelinfo.tran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
                 modelinfo.tran.eulerAngles = new Vector3(modelinfo.anagle.x, modelinfo.anagle.y, modelinfo.anagle.z);
                 modelinfo.tran.gameObject.SetActive(true);
-                CountAgain(modelinfo.tran);
+                CountForList(modelinfo.tran.GetComponent<ModelSelect>().json);
 
                 modelinfo.pretran.GetComponent<ModelSelect>().ReDelete(true);
             }
@@ -375,11 +375,10 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
     }
 
     /// <summary>
-    /// Counts a model brought back into the goods list again, as a redone add does.
+    /// Counts a placed or restored model's goods (its json) in the goods list of the Excel quotation.
     /// </summary>
-    private static void CountAgain(Transform tran)
+    public static void CountForList(JsonData json)
     {
-        JsonData json = tran.GetComponent<ModelSelect>().json;
         if (json == null)
         {
             return;

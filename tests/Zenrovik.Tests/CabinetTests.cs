@@ -172,6 +172,7 @@ namespace Zenrovik.Tests
             GameObject cabinet = Place("chugui", "GD0000000501");
             Generate("taimianBtn");
             const string Tai = Canvas + "UITaiMian/bg/";
+            Assert.True(program.RunUntil(() => Find(Tai + "materialBtn/Image").GetComponent<RawImage>().texture != null, 200), "the worktop's default material is not served");
             // Its material picker lists the material kinds; a kind opens its materials, one is taken.
             program.Run("click " + Tai + "materialBtn");
             const string Kinds = Canvas + "UILoftMaterial/bg/list/Viewport/Content";
@@ -254,17 +255,6 @@ namespace Zenrovik.Tests
             // Side by side over the front, the middle one on the outer rail.
             Assert.Equal(0.8f, doors.Max(d => d.bounds.max.x) - doors.Min(d => d.bounds.min.x), 3);
             Assert.Equal(0.018f, doors[0].bounds.center.z - doors[1].bounds.center.z, 3);
-        }
-
-        [Fact]
-        public void WorktopPanelShowsItsDefaultMaterial()
-        {
-            Place("chugui", "GD0000000501");
-            Generate("taimianBtn");
-            Assert.True(program.RunUntil(() => Find(Canvas + "UITaiMian/bg/materialBtn/Image").GetComponent<RawImage>().texture != null, 200), "the worktop material is not served");
-            program.Run("click " + Canvas + "UITaiMian/bg/close");
-            program.Run("frames 2");
-            Assert.Null(GameObject.Find(Canvas + "UITaiMian"));
         }
 
         [Fact]

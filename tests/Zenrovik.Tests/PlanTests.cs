@@ -202,13 +202,19 @@ namespace Zenrovik.Tests
             Assert.Single(Plan.regions);
         }
 
+        /// <summary>The 户型 panel's column (zhuzi), following the mouse at (7, 4).</summary>
+        private void StartColumn()
+        {
+            program.Run("click " + Huxing + "zhuzi");
+            Mouse(7, 4);
+            program.Run("frames 2");
+        }
+
         [Fact]
         public void AColumnFollowsTheMouseUntilAClickPlacesIt()
         {
             OpenHuxingPanelOnARoom();
-            program.Run("click " + Huxing + "zhuzi");
-            Mouse(7, 4);
-            program.Run("frames 2");
+            StartColumn();
             program.Run("down 0");
             program.Run("up 0");
             Mouse(6.5f, 2);
@@ -223,9 +229,7 @@ namespace Zenrovik.Tests
         {
             OpenHuxingPanelOnARoom();
             int before = JieGouMgr.JieGouParent.transform.childCount;
-            program.Run("click " + Huxing + "zhuzi");
-            Mouse(7, 4);
-            program.Run("frames 2");
+            StartColumn();
             Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
             program.Run("down 1");
             program.Run("up 1");
@@ -335,9 +339,7 @@ namespace Zenrovik.Tests
         {
             OpenHuxingPanelOnARoom();
             int before = JieGouMgr.JieGouParent.transform.childCount;
-            program.Run("click " + Huxing + "zhuzi");
-            Mouse(7, 4);
-            program.Run("frames 2");
+            StartColumn();
             Click(7, 4);
             program.Run("frames 2");
             GameObject pillar = JieGouDrag.lastEelecObj;
