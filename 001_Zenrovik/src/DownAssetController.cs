@@ -242,6 +242,7 @@ public class DownAssetController : Singleton<DownAssetController>
                     placed.position = good.position;
                     placed.eulerAngles = good.angle;
                     placed.localScale = good.scale;
+                    FunitureUndoRedo.CountForList(json);
                 }
                 Destroy(file.root);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
+using OfficeOpenXml;
 using script.loginRegister;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -278,22 +279,7 @@ namespace Zenrovik.Tests
         {
             NewPlan();
             Room(4, 3);
-
-            const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
-            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
-            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
-            program.Run("type " + slider + "search 茶几");
-            program.Run("click " + slider + "searchBtn");
-            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/GD0000000102") != null, 100), "the good is not listed");
-            program.Run("click " + slider + "list/Viewport/Content/GD0000000102");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300), "the good does not follow the mouse");
-            Mouse(2.5f, 1.8f);
-            program.Run("frames 2");
-            program.Run("down 0");
-            program.Run("up 0");
-            Mouse(3.5f, 2.6f);
-            program.Run("frames 2");
+            PlaceGood("茶几", "GD0000000102", 2.5f, 1.8f);
             Assert.Single(Goods());
             Vector3 placed = Goods()[0].GetComponentInChildren<ModelInfo>().transform.position;
             Assert.Equal(2.5f, placed.x, 1);
@@ -317,6 +303,39 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => Goods().Count == 1 && DWManager.dwObjs.Count == 1, 300), "the good or the door did not come back");
             Assert.True(program.RunUntil(() => Goods()[0].GetComponentsInChildren<Transform>().Any(t => Vector3.Distance(t.position, placed) < 0.05f), 300), "the good is not where it was saved: " + string.Join(",", Goods()[0].GetComponentsInChildren<Transform>().Select(t => t.name + t.position)));
             Assert.Equal(1, DWManager.dwObjs.Single().transform.parent.position.x, 1);
+        }
+
+        /// <summary>
+        /// The goods of a reopened plan are counted as placed ones: the Excel quotation lists them and a copy of one
+        /// adds one.
+        /// </summary>
+        [Fact]
+        public void ReopenedPlansGoodsAreQuotedAndCopiedWithTheirCount()
+        {
+            NewPlan();
+            Room(4, 3);
+            PlaceGood("布艺沙发", "GD0000000101", 1, 1);
+            PlaceGood("布艺沙发", "GD0000000101", 3, 1);
+            SaveAs("报价 " + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
+            NewPlan();
+            program.Run("click " + Path(OpenMyList(guid).transform));
+            Assert.True(program.RunUntil(() => Goods().Count == 2, 300), "the goods did not come back");
+            Assert.Equal("布艺沙发 2", SofaRow());
+
+            Vector3 sofa = Goods()[0].transform.position;
+            Mouse(sofa.x, sofa.z);
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20), "the sofa is not selected");
+            program.Run("frames 20");
+            program.Run("click UIRoot/Canvas/UIComm/ProductTool/Copy");
+            Mouse(2, 2.2f);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.Equal(3, Goods().Count);
+            Assert.Equal("布艺沙发 3", SofaRow());
         }
 
         [Fact]
@@ -401,6 +420,39 @@ namespace Zenrovik.Tests
             program.Run("click UIRoot/Canvas/UISave/bg/sure");
             program.Run("frames 2");
             Assert.Null(GameObject.Find("UISave"));
+        }
+
+        /// <summary>The good searched by name in the catalogue, its cell clicked and the good put down at x, z.</summary>
+        private void PlaceGood(string name, string id, float x, float z)
+        {
+            const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
+            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
+            program.Run("type " + slider + "search " + name);
+            program.Run("click " + slider + "searchBtn");
+            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/" + id) != null, 100), "the good is not listed");
+            program.Run("click " + slider + "list/Viewport/Content/" + id);
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300), "the good does not follow the mouse");
+            Mouse(x, z);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            Mouse(x + 1, z + 0.8f);
+            program.Run("frames 2");
+        }
+
+        /// <summary>The Excel quotation exported from the tool menu: its first row's name and count.</summary>
+        private string SofaRow()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            program.Run("file " + path);
+            program.Click("UIRoot/Canvas/UIComm/GongJu/tool/Pnl/exportExcel");
+            using (ExcelPackage package = new ExcelPackage(new System.IO.FileInfo(path)))
+            {
+                ExcelWorksheet sheet = package.Workbook.Worksheets["sheet1"];
+                return sheet.Cells["D7"].Text + " " + sheet.Cells["J7"].Text;
+            }
         }
 
         /// <summary>The 户型 tab, then a 4 x 3 room drawn with its panel's draw tool, one click a corner.</summary>
