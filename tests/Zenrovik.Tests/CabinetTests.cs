@@ -52,6 +52,17 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void ATabsLabelIsClickedInItsHoverPanelOverTheGoodsAndListsItsGoods()
+        {
+            EnterCabinets("yigui");
+            // Pointing at the tab shows its labels beside it, over the goods panel; the pointer goes on to one.
+            program.Hover(Panel + "left/yichu/content/731");
+            program.Run("click " + Panel + "left/yichu/content/731/731/Viewport/Content/7311");
+            Assert.Equal("7311", DingZhi_UIControl.currentType);
+            Assert.True(program.RunUntil(() => Find(Goods + "list/Viewport/Content/GD0000000502") != null, 100), "the label's goods are not listed");
+        }
+
+        [Fact]
         public void AKindWithoutGoodsShowsTheEmptyNotice()
         {
             EnterCabinets("yigui");
