@@ -119,7 +119,7 @@ public class UILoftMaterial : UIBase
                 // The total page count comes from extend_data.page_total in the response.
                 CommonUtils.SetPageCount(pageItemObj, int.Parse(data1["extend_data"]["page_total"].ToString()));
 
-                wrapContent.Init(m_count - 1);
+                wrapContent.Init(m_count);
 
             }
             else

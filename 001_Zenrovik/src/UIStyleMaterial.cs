@@ -538,7 +538,7 @@ public class UIStyleMaterial : UIBase
                 int mCount = data.Count;
                 if (wrapContent)
                 {
-                    wrapContent.Init(mCount - 1);
+                    wrapContent.Init(mCount);
                 }
             }
             else

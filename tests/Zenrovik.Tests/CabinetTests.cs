@@ -204,6 +204,27 @@ namespace Zenrovik.Tests
             Assert.Equal(board.center.z, top.center.z, 3);
         }
 
+        /// <summary>Job: a material kind lists each material of its page, a kind of one material too.</summary>
+        [Fact]
+        public void EachMaterialKindListsAllItsMaterials()
+        {
+            Place("chugui", "GD0000000501");
+            Generate("taimianBtn");
+            program.Run("click " + Canvas + "UITaiMian/bg/materialBtn");
+            const string Kinds = Canvas + "UILoftMaterial/bg/list/Viewport/Content";
+            string[] listed() => Find(Kinds).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+            // 墙纸 and 板材 hold one material each, 瓷砖 a page of 12.
+            foreach ((string kind, int count, string last) in new[] { ("2", 1, "302"), ("3", 1, "503"), ("1", 12, "4380") })
+            {
+                Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "/" + kind)?.GetComponent<UIMaterialItem>().img.texture != null, 200), "no kind " + kind);
+                program.Run("click " + Kinds + "/" + kind);
+                Assert.True(program.RunUntil(() => listed().Length == count && listed().Last() == last, 200), kind + " lists " + string.Join(" ", listed()));
+                program.Run("click " + Canvas + "UILoftMaterial/bg/crumbs/0");
+            }
+            program.Run("click " + Canvas + "UILoftMaterial/bg/close");
+            program.Run("click " + Canvas + "UITaiMian/bg/cancel");
+        }
+
         [Fact]
         public void WardrobeGetsATopMoulding()
         {
