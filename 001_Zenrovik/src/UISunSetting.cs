@@ -12,6 +12,7 @@ public class UISunSetting : UIBase
 
     private int m_maxValue;
     private int m_minValue = 0;
+    private Color m_picked = HSVPicker.outColor;
 
 
 
@@ -34,6 +35,16 @@ public class UISunSetting : UIBase
 	private void OnColor()
 	{
 		UIRender.SColorPanel();
+	}
+
+	/// <summary>A colour picked while this panel is open becomes the sun's, for the next render.</summary>
+	void Update()
+	{
+		if (HSVPicker.outColor != m_picked)
+		{
+			m_picked = Singleton<RenderSunLightData>.Instance.LightColor = HSVPicker.outColor;
+			DropSunLights();
+		}
 	}
 
 	private void OnBrightNessInput(string arg0)

@@ -262,6 +262,34 @@ namespace Zenrovik.Tests
             AssertEmission("light_" + fill.gameObject.GetInstanceID(), 0.02f, RenderSunLightData._color);
         }
 
+        /// <summary>Job: a colour picked from the sun panel after a first render tints the next render's sun.</summary>
+        [Fact]
+        public void AColourPickedFromTheSunPanelTintsTheNextSun()
+        {
+            OpenRenderPanel();
+            Stop(StartRender());
+            In2D();
+            ReopenRenderPanel();
+            program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
+            program.Run("click " + Lights + "sunSetting");
+            program.Run("frames 2");
+            program.Run("click UIRoot/Canvas/UISunSetting/bg/color");
+            program.Run("type UIRoot/Canvas/UIRender/colorPanel/hex 0080FF");
+            program.Run("frames 1");
+            Stop(StartRender());
+            Light sun = Singleton<RenderLights>.Instance.OutRoomParent.GetComponentInChildren<Light>();
+            AssertEmission("light_" + sun.gameObject.GetInstanceID(), sun.intensity, new Color32(0x00, 0x80, 0xFF, 0xFF));
+
+            // The picker back to white, as the other tests have it.
+            In2D();
+            ReopenRenderPanel();
+            program.Run("click UIRoot/Canvas/UISunSetting/bg/color");
+            program.Run("type UIRoot/Canvas/UIRender/colorPanel/hex FFFFFF");
+            program.Run("frames 1");
+            program.Run("click " + Render + "close");
+        }
+
         /// <summary>Job: a colour picked in a light's panel after a first render tints the next render's sun.</summary>
         [Fact]
         public void AColourPickedAfterARenderTintsTheNextSun()
