@@ -74,7 +74,7 @@ public class UISunSetting : UIBase
 	/// <summary>
 	/// AddLight.AddRenderSunLight builds the sun lights from these settings once, until the
 	/// addEdSunLights flag is cleared (RenderLights.EndRendLights does so for a new plan); after a
-	/// render has built them, they are dropped here (and by a colour picked in UILightSetting) so the
+	/// render has built them, they are dropped here (and by a colour picked here or in UILightSetting) so the
 	/// next render builds them anew.
 	/// </summary>
 	public static void DropSunLights()
