@@ -57,8 +57,8 @@ namespace Zenrovik.Tests
             EnterCabinets("yigui");
             program.Run("click " + Panel + "left/leftTwo");
             Assert.Equal(Define.DefaultType.ZuHe, Define.defType);
-            Assert.True(program.RunUntil(() => GameObject.Find(Panel + "left/zuhe/content/751") != null, 100), "no tab of the kind");
-            Assert.True(program.RunUntil(() => GameObject.Find("UINull") != null, 100), "no empty notice");
+            Assert.True(program.RunUntil(() => GameObject.Find(Panel + "left/zuhe/content/751") != null), "no tab of the kind");
+            Assert.True(program.RunUntil(() => GameObject.Find("UINull") != null), "no empty notice");
             Assert.Equal(Panel + "DingZhi_UI/YiGui_GoodsPanel/UINull", Path(GameObject.Find("UINull").transform));
             Assert.Equal("暂无商品", Find("UIRoot/TopCanvas/tipsPanel/Instruction").GetComponent<Text>().text);
         }
@@ -172,15 +172,15 @@ namespace Zenrovik.Tests
             GameObject cabinet = Place("chugui", "GD0000000501");
             Generate("taimianBtn");
             const string Tai = Canvas + "UITaiMian/bg/";
-            Assert.True(program.RunUntil(() => Find(Tai + "materialBtn/Image").GetComponent<RawImage>().texture != null, 200), "the worktop's default material is not served");
+            Assert.True(program.RunUntil(() => Find(Tai + "materialBtn/Image").GetComponent<RawImage>().texture != null), "the worktop's default material is not served");
             // Its material picker lists the material kinds; a kind opens its materials, one is taken.
             program.Run("click " + Tai + "materialBtn");
             const string Kinds = Canvas + "UILoftMaterial/bg/list/Viewport/Content";
-            Assert.True(program.RunUntil(() => GameObject.Find(Kinds) != null && GameObject.Find(Kinds).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 3, 200), "no material kinds");
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds) != null && GameObject.Find(Kinds).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 3), "no material kinds");
             Assert.Equal("板材", Find(Kinds + "/3").GetComponent<UIMaterialItem>().nameLab.text);
-            Assert.True(program.RunUntil(() => Find(Kinds + "/1").GetComponent<UIMaterialItem>().img.texture != null, 200), "no icon of the kind");
+            Assert.True(program.RunUntil(() => Find(Kinds + "/1").GetComponent<UIMaterialItem>().img.texture != null), "no icon of the kind");
             program.Run("click " + Kinds + "/1");
-            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "/301")?.GetComponent<UIMaterialItem>().img.texture != null, 200), "the kind's materials are not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "/301")?.GetComponent<UIMaterialItem>().img.texture != null), "the kind's materials are not listed");
             Texture tile = Find(Kinds + "/301").GetComponent<UIMaterialItem>().img.texture;
             program.Run("click " + Kinds + "/301");
             program.Run("frames 2");
@@ -211,7 +211,7 @@ namespace Zenrovik.Tests
             Generate("dingxianBtn");
             Assert.Equal("顶线", Find(Canvas + "UIDingXian/bg/title").GetComponent<Text>().text);
             program.Run("click " + Canvas + "UIDingXian/bg/sure");
-            Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_顶线") != null, 200), "no top moulding");
+            Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_顶线") != null), "no top moulding");
             Bounds crown = closet.transform.Find("单门衣柜_顶线").GetComponent<Renderer>().bounds;
             Assert.InRange(crown.size.x, 0.76f, 1f);
         }
@@ -223,13 +223,13 @@ namespace Zenrovik.Tests
             Generate("jiaoxianBtn");
             program.Run("click " + Canvas + "UIDingXian/bg/styleBtn");
             const string Item = Canvas + "UILoftStyle/bg/list/Viewport/Content/SC1HZZEW5SNB";
-            Assert.True(program.RunUntil(() => GameObject.Find(Item) != null && GameObject.Find(Item + "/Image").GetComponent<RawImage>().texture != null, 200), "no skirting listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(Item) != null && GameObject.Find(Item + "/Image").GetComponent<RawImage>().texture != null), "no skirting listed");
             program.Run("click " + Item);
             program.Run("frames 2");
             Assert.Null(GameObject.Find(Canvas + "UILoftStyle"));
             Assert.Equal("SC1HZZEW5SNB", UILoftStyle.profileId);
             program.Run("click " + Canvas + "UIDingXian/bg/sure");
-            Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_脚线") != null, 200), "no skirting");
+            Assert.True(program.RunUntil(() => closet.transform.Find("单门衣柜_脚线") != null), "no skirting");
             // The profile's first edge (100 mm) stands on the floor, its 15 mm reach out round the bottom board.
             Bounds skirting = closet.transform.Find("单门衣柜_脚线").GetComponent<Renderer>().bounds;
             Bounds bottom = closet.transform.Find("底板").GetComponentInChildren<Renderer>().bounds;
@@ -263,7 +263,7 @@ namespace Zenrovik.Tests
             GameObject sinkCabinet = Place("chugui", "GD0000000501");
             StandOnWorktop(sinkCabinet, "IsWaterTank", "GD0000000603", "_水槽");
             program.Run("click " + Goods + "list/Viewport/Content/GD0000000501");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj != sinkCabinet && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null, 300), "no second cabinet");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj != sinkCabinet && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null), "no second cabinet");
             GameObject cooktopCabinet = PutDown(DowningMoveCtr.obj, 2.3f);
             StandOnWorktop(cooktopCabinet, "IsCookingBench", "GD0000000604", "_灶台");
             Assert.Same(sinkCabinet.transform.parent, cooktopCabinet.transform.parent);
@@ -365,7 +365,7 @@ namespace Zenrovik.Tests
         private void ClickMenu(string name)
         {
             // The menu is reached once the loading bar, drawn over it, is gone.
-            Assert.True(program.RunUntil(() => GameObject.Find("UIRoot/TopCanvas/UIProgress") == null, 300), "still loading");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIRoot/TopCanvas/UIProgress") == null), "still loading");
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/" + name);
             program.Run("frames 2");
         }
@@ -377,7 +377,7 @@ namespace Zenrovik.Tests
             ClickMenu(kind);
             Assert.NotNull(Find(Canvas + "UIYiGUI"));
             Assert.True(program.RunUntil(() => Find(Goods + "list/Viewport/Content").transform.Cast<Transform>()
-                .Any(t => t.gameObject.activeSelf && t.GetComponent<DownDIYBtn>() != null), 200), "no goods listed");
+                .Any(t => t.gameObject.activeSelf && t.GetComponent<DownDIYBtn>() != null)), "no goods listed");
         }
 
         /// <summary>Loads the cabinet from the menu and puts it down on a free floor spot with a click.</summary>
@@ -415,11 +415,11 @@ namespace Zenrovik.Tests
             Generate(button);
             program.Run("click " + Canvas + "UIWaterTank/bg/styleBtn");
             string item = Canvas + "UICommMaterial/bg/list/Viewport/Content/" + guid;
-            Assert.True(program.RunUntil(() => GameObject.Find(item) != null && GameObject.Find(item + "/Image").GetComponent<RawImage>().texture != null, 200), guid + " not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(item) != null && GameObject.Find(item + "/Image").GetComponent<RawImage>().texture != null), guid + " not listed");
             program.Run("click " + item);
             program.Run("click " + Canvas + "UIWaterTank/bg/sure");
             Transform model = cabinet.transform.Find(cabinet.name + part);
-            Assert.True(program.RunUntil(() => model.GetComponentInChildren<Renderer>() != null, 200), "nothing built");
+            Assert.True(program.RunUntil(() => model.GetComponentInChildren<Renderer>() != null), "nothing built");
             program.Run("frames 2");
             Bounds top = cabinet.transform.Find(cabinet.name + "_台面").GetComponent<Renderer>().bounds;
             Bounds own = model.GetComponentInChildren<Renderer>().bounds;
@@ -438,7 +438,7 @@ namespace Zenrovik.Tests
         {
             EnterCabinets(kind);
             program.Run("click " + Goods + "list/Viewport/Content/" + guid);
-            Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null, 300), "the wardrobe was not built");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.obj != null && DowningMoveCtr.obj.GetComponent<TuoDongDIY>() != null), "the wardrobe was not built");
             return DowningMoveCtr.obj;
         }
     }

@@ -20,7 +20,6 @@ namespace Zenrovik.Tests
         private const string Slider = Main + "panel/UICommSliderPanel/";
         private const string Tool = "UIRoot/Canvas/UIComm/ProductTool/";
         private readonly ProgramFixture program;
-        private static bool welcomeSeen;
 
         public CatalogueTests(ProgramFixture program)
         {
@@ -43,13 +42,13 @@ namespace Zenrovik.Tests
         {
             OpenLibrary();
             Click(Main + "modelObj/1");
-            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7), string.Join(",", Cells(Slider)));
             Assert.Equal("1/1页", Find(Slider + "page/pageItem(Clone)/page").GetComponent<Text>().text);
             // The second and third levels show while the pointer is over the first.
             program.Hover(Main + "modelObj/1");
             program.Run("frames 1");
             Click(Main + "modelObj/1/1/Viewport/Content/erjiPlane11/Viewport/Content/111");
-            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" })), string.Join(",", Cells(Slider)));
         }
 
         [Fact]
@@ -57,11 +56,11 @@ namespace Zenrovik.Tests
         {
             OpenLibrary();
             Click(Main + "modelObj/1");
-            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7, 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).Count == 7), string.Join(",", Cells(Slider)));
             program.Hover(Slider + "style");
             Click(Slider + "style/Template/Viewport/Content/2");
             Assert.Equal("北欧", Text(Slider + "style/Label"));
-            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000102", "GD0000000106" }), 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000102", "GD0000000106" })), string.Join(",", Cells(Slider)));
         }
 
         [Fact]
@@ -70,13 +69,13 @@ namespace Zenrovik.Tests
             OpenLibrary();
             program.Run("type " + Slider + "search 沙发");
             Click(Slider + "searchBtn");
-            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" }), 100));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GD0000000101", "GD0000000106" })));
             program.Run("type " + Slider + "search");
             Click(Slider + "searchBtn");
             Assert.Equal("请输入搜索内容", Tip());
             program.Run("type " + Slider + "search 不存在的商品");
             Click(Slider + "searchBtn");
-            Assert.True(program.RunUntil(() => Tip() == "暂无商品", 100));
+            Assert.True(program.RunUntil(() => Tip() == "暂无商品"));
         }
 
         [Fact]
@@ -85,12 +84,12 @@ namespace Zenrovik.Tests
             EnsureHouse();
             program.Run("toggle " + Main + "togg/toggle4 on");
             string list = Main + "panel/panel_4/";
-            Assert.True(program.RunUntil(() => Cells(list, false).Contains("1"), 100));
+            Assert.True(program.RunUntil(() => Cells(list, false).Contains("1")));
             Click(list + "list/Viewport/Content/1");
             string page = list + "bottom/pageItem(Clone)/";
-            Assert.True(program.RunUntil(() => Text(page + "page") == "1/2页" && Cells(list).Count == 12, 100), Text(page + "page"));
+            Assert.True(program.RunUntil(() => Text(page + "page") == "1/2页" && Cells(list).Count == 12), Text(page + "page"));
             Click(page + "next");
-            Assert.True(program.RunUntil(() => Text(page + "page") == "2/2页" && Cells(list).Count < 12, 100), Text(page + "page"));
+            Assert.True(program.RunUntil(() => Text(page + "page") == "2/2页" && Cells(list).Count < 12), Text(page + "page"));
             Click(page + "next");
             program.Run("frames 10");
             Assert.Equal("2/2页", Text(page + "page"));
@@ -103,10 +102,10 @@ namespace Zenrovik.Tests
             program.Run("toggle " + Main + "togg/toggle4 off");
             program.Run("toggle " + Main + "togg/toggle4 on");
             string list = Main + "panel/panel_4/";
-            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "1", "2" }), 100), string.Join(",", Cells(list, false)));
+            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "1", "2" })), string.Join(",", Cells(list, false)));
             program.Run("type " + list + "search 木语");
             Click(list + "searchBtn");
-            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "2" }), 100), string.Join(",", Cells(list, false)));
+            Assert.True(program.RunUntil(() => Cells(list, false).SequenceEqual(new[] { "2" })), string.Join(",", Cells(list, false)));
         }
 
         [Fact]
@@ -117,13 +116,13 @@ namespace Zenrovik.Tests
             program.Run("toggle " + Main + "togg/toggle3 on");
             Transform menu = Find(Main + "combinationObj").transform;
             Assert.Equal("客厅", menu.Find("810/Text").GetComponent<Text>().text);
-            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801", "GP0000000802" }), 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801", "GP0000000802" })), string.Join(",", Cells(Slider)));
             program.Hover(Main + "combinationObj/810");
             program.Run("frames 1");
             Click(Main + "combinationObj/810/810/Viewport/Content/8101");
-            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801" }), 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).SequenceEqual(new[] { "GP0000000801" })), string.Join(",", Cells(Slider)));
             Click(Slider + "list/Viewport/Content/GP0000000801");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")));
             GameObject package = DowningMoveCtr.obj;
             Vector3 at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f));
             Mouse(at);
@@ -153,7 +152,7 @@ namespace Zenrovik.Tests
             OpenLibrary();
             program.Run("type " + Slider + "search 床头柜");
             Click(Slider + "searchBtn");
-            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000107"), 100));
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000107")));
             Click(Slider + "list/Viewport/Content/GD0000000107");
             program.Run("frames 60");
             Assert.Empty(Placed());
@@ -181,7 +180,7 @@ namespace Zenrovik.Tests
             Vector3 at;
             Select(Place("布艺沙发", "GD0000000101", out at));
             Transform grid = Find("UIRoot/Canvas/UIProduct/bg/gridContent").transform;
-            Assert.True(program.RunUntil(() => grid.GetChild(0).gameObject.activeSelf, 100));
+            Assert.True(program.RunUntil(() => grid.GetChild(0).gameObject.activeSelf));
             Assert.Equal("GD0000000101", grid.GetChild(0).name);
             Assert.False(grid.GetChild(0).GetComponent<DownOBJBtn>().m_ison);
         }
@@ -214,12 +213,12 @@ namespace Zenrovik.Tests
             Assert.True(Vector3.Angle(model.transform.forward, to - c) < 5.5f, model.transform.eulerAngles + " " + (to - c));
             // In 3D, the good still selected, the lifting knob is dragged up the screen.
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
-            program.RunUntil(() => !Cam.InAnimation, 200);
+            program.RunUntil(() => !Cam.InAnimation);
             Vector3 y = GameObject.Find("GameTool/target/Y").transform.position;
             Drag(y, y + Camera.main.transform.up);
             Assert.Equal(Camera.main.transform.up.y, model.transform.position.y, 1);
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
-            program.RunUntil(() => !Cam.InAnimation, 200);
+            program.RunUntil(() => !Cam.InAnimation);
             Select(other);
             Assert.Equal("双人床", Text("UIRoot/Canvas/UIProduct/bg/m_name"));
         }
@@ -266,9 +265,9 @@ namespace Zenrovik.Tests
             Click(Panel + "parts/content/" + part.name);
             Click(Panel + "materialBtn");
             const string Kinds = "UIRoot/Canvas/UILoftMaterial/bg/list/Viewport/Content/";
-            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "1")?.GetComponent<UIMaterialItem>().img.texture != null, 200), "no kind with its icon");
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "1")?.GetComponent<UIMaterialItem>().img.texture != null), "no kind with its icon");
             Click(Kinds + "1");
-            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "301")?.GetComponent<UIMaterialItem>().img.texture != null, 200), "the kind's materials are not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(Kinds + "301")?.GetComponent<UIMaterialItem>().img.texture != null), "the kind's materials are not listed");
             Texture tile = Find(Kinds + "301").GetComponent<UIMaterialItem>().img.texture;
             Click(Kinds + "301");
             Click(Panel + "sure");
@@ -284,9 +283,9 @@ namespace Zenrovik.Tests
             OpenLibrary();
             program.Run("type " + Slider + "search 装饰画");
             Click(Slider + "searchBtn");
-            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000105"), 100));
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000105")));
             Click(Slider + "list/Viewport/Content/GD0000000105");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")));
             GameObject picture = DowningMoveCtr.obj;
             // The pointer is on the top wall's room half (the wall, 0.24 thick, runs along z 3).
             Vector3 wall = FreeSpot(new Vector3(1f, 0, 2.95f), new Vector3(3f, 0, 2.95f));
@@ -354,16 +353,16 @@ namespace Zenrovik.Tests
             Vector3 at;
             Select(Place("双人床", "GD0000000103", out at));
             Click(Tool + "ShouCang");
-            Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏"), 100), Tip());
+            Assert.True(program.RunUntil(() => Tip() != null && Tip().Contains("收藏")), Tip());
             program.Run("toggle " + Main + "togg/toggle5 on");
             program.Run("frames 2");
             string kind = Main + "panel/panel_5/kind";
             Click(kind);
             Click(kind + "/Dropdown List/Item 1: 我的收藏");
-            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
+            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103")));
             Click(kind);
             Click(kind + "/Dropdown List/Item 2: 使用记录");
-            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103"), 100));
+            Assert.True(program.RunUntil(() => Cells(Main + "panel/panel_5/", false).Contains("GD0000000103")));
         }
 
         [Fact]
@@ -459,11 +458,10 @@ namespace Zenrovik.Tests
         /// </summary>
         private void EnsureHouse()
         {
-            if (program.RunUntil(() => GameObject.Find("UIWelcomePanel") != null, welcomeSeen ? 1 : 100))
+            if (GameObject.Find("UIWelcomePanel") != null)
             {
                 Click("UIRoot/Canvas/UIWelcomePanel/bg/close");
             }
-            welcomeSeen = true;
             if (DrawHouseUnit.Instance.allEdges.Count > 0)
             {
                 return;
@@ -471,9 +469,9 @@ namespace Zenrovik.Tests
             program.Run("toggle " + Main + "togg/toggle1 on");
             List<string> cells = null;
             // A cell still loading its picture ("00") may lie over it.
-            Assert.True(program.RunUntil(() => (cells = Cells(Main + "panel/panel_1/", false)).Contains("TPL0000000001") && !cells.Contains("00"), 300));
+            Assert.True(program.RunUntil(() => (cells = Cells(Main + "panel/panel_1/", false)).Contains("TPL0000000001") && !cells.Contains("00")), string.Join(",", cells));
             Click(Main + "panel/panel_1/list/Viewport/Content/TPL0000000001");
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 300));
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0));
         }
 
         private void OpenLibrary()
@@ -481,7 +479,7 @@ namespace Zenrovik.Tests
             EnsureHouse();
             program.Run("toggle " + Main + "togg/toggle2 off");
             program.Run("toggle " + Main + "togg/toggle2 on");
-            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
+            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null));
         }
 
         /// <summary>
@@ -501,7 +499,7 @@ namespace Zenrovik.Tests
                 }
             }
             EnsureHouse();
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
             Assert.Empty(Placed());
         }
 
@@ -518,9 +516,9 @@ namespace Zenrovik.Tests
             OpenLibrary();
             program.Run("type " + Slider + "search " + name);
             Click(Slider + "searchBtn");
-            Assert.True(program.RunUntil(() => Cells(Slider).Contains(guid), 100));
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains(guid)));
             Click(Slider + "list/Viewport/Content/" + guid);
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")));
             GameObject model = DowningMoveCtr.obj;
             at = FreeSpot(new Vector3(0.6f, 0, 0.6f), new Vector3(3.4f, 0, 2.4f), p => besides == null || Vector3.Distance(p, besides.transform.position) > 2f);
             Mouse(at);
@@ -550,9 +548,9 @@ namespace Zenrovik.Tests
         private GameObject Replace()
         {
             Click(Tool + "TiHuanModel");
-            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000106"), 100), string.Join(",", Cells(Slider)));
+            Assert.True(program.RunUntil(() => Cells(Slider).Contains("GD0000000106")), string.Join(",", Cells(Slider)));
             Click(Slider + "list/Viewport/Content/GD0000000106");
-            Assert.True(program.RunUntil(() => Placed().Any(m => m.name.EndsWith("&106")), 300));
+            Assert.True(program.RunUntil(() => Placed().Any(m => m.name.EndsWith("&106"))));
             program.Run("frames 5");
             GameObject put = Placed().Single();
             Assert.EndsWith("&106", put.name);
@@ -564,7 +562,7 @@ namespace Zenrovik.Tests
             Mouse(ModelSpot(model));
             program.Run("down 0");
             program.Run("up 0");
-            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null, 20), "mode " + EnumList.payProject);
+            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null), "mode " + EnumList.payProject);
             // The tool bar slides in from below the window (ModelSelect.UIToolplane, 0.3 s).
             program.Run("frames 20");
         }

@@ -267,8 +267,8 @@ namespace Zenrovik.Tests
         private void NewRoom()
         {
             // The catalogue's loading window covers the toolbar until the catalogue is in.
-            program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
-            program.RunUntil(() => !Cam.InAnimation, 200);
+            program.RunUntil(() => GameObject.Find("UIProgress") == null);
+            program.RunUntil(() => !Cam.InAnimation);
             program.Run("toggle " + Huxing + "draw off");
             View("2D");
             if (!Clean.AliveHouse())
@@ -279,14 +279,14 @@ namespace Zenrovik.Tests
             Assert.Empty(DWManager.dwObjs);
             program.AddWalls(new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3), new Vector2(0, 0));
             Cam.Top(DrawHouseUnit.Instance.Center(10));
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic));
         }
 
         /// <summary>The title bar's view toggle (2D, 3D or free), until the camera has moved.</summary>
         private void View(string toggle)
         {
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/" + toggle + " on");
-            program.RunUntil(() => !Cam.InAnimation, 200);
+            program.RunUntil(() => !Cam.InAnimation);
             program.Run("frames 2");
         }
 
@@ -308,7 +308,7 @@ namespace Zenrovik.Tests
         /// <summary>Waits for the opening's model (and goods record) from the server.</summary>
         private DWinfo Loaded(DWinfo dw)
         {
-            Assert.True(program.RunUntil(() => dw.dwOBJ != null && dw.json != null, 300), "the opening's model did not load");
+            Assert.True(program.RunUntil(() => dw.dwOBJ != null && dw.json != null), "the opening's model did not load");
             return dw;
         }
 

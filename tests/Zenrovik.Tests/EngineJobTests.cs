@@ -51,7 +51,7 @@ namespace Zenrovik.Tests
             program.Run("click UIRoot/Canvas/UIComm/xuanran/xuanran_Btn");
             program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField engine test");
             program.Run("click UIRoot/Canvas/UISave/bg/sure");
-            Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null, 50), "the render panel did not open");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null), "the render panel did not open");
 
             program.Run("click " + Render + "bg/lightBtn");
             program.Run("frames 2");

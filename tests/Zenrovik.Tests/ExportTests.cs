@@ -72,7 +72,7 @@ namespace Zenrovik.Tests
             {
                 NewRoom(w, 3);
                 program.Click(Tool + "exportDrawings");
-                Assert.True(program.RunUntil(() => GameObject.Find("UITuZhi") != null, 100), "the plan picture window did not open");
+                Assert.True(program.RunUntil(() => GameObject.Find("UITuZhi") != null), "the plan picture window did not open");
                 Assert.Null(GameObject.Find("UITitle"));
                 float inner = (w - DHConfig.wallWidth) * (3 - DHConfig.wallWidth);
                 Assert.Equal(inner, float.Parse(GameObject.Find(TuZhiWindow + "area").GetComponent<UnityEngine.UI.InputField>().text, CultureInfo.InvariantCulture), 1);
@@ -149,7 +149,7 @@ namespace Zenrovik.Tests
             Mouse(new Vector3(2, 0, 3));
             program.Run("down 0");
             program.Run("up 0");
-            Assert.True(program.RunUntil(() => DWManager.dwObjs.Count == 1 && DWManager.dwObjs.Single().dwOBJ != null, 300), "the window did not load");
+            Assert.True(program.RunUntil(() => DWManager.dwObjs.Count == 1 && DWManager.dwObjs.Single().dwOBJ != null), "the window did not load");
             PolygonInfo[] holed = GameObject.FindObjectsOfType<PolygonInfo>().Where(p => p.holdPolygons.Count > 0).ToArray();
             Assert.NotEmpty(holed);
             List<Vector3> before = holed.SelectMany(p => p.holdPolygons.SelectMany(h => h)).ToList();
@@ -341,7 +341,7 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             program.AddWalls(new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d), new Vector2(0, 0));
             Cam.Top(DrawHouseUnit.Instance.Center(10));
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic, 200));
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && Camera.main.orthographic));
         }
 
         private void Mouse(Vector3 at)
@@ -356,7 +356,7 @@ namespace Zenrovik.Tests
             int before = GameObject.FindGameObjectsWithTag("model").Length;
             Mouse(at);
             Singleton<DownAssetController>.Instance.LoadGood(id, true);
-            Assert.True(program.RunUntil(() => GameObject.Find("DowningMoveCtr") != null, 600), "the good did not load");
+            Assert.True(program.RunUntil(() => GameObject.Find("DowningMoveCtr") != null), "the good did not load");
             program.Run("frames 2");
             program.Run("down 0");
             program.Run("up 0");

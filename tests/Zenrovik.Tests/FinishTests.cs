@@ -44,7 +44,7 @@ namespace Zenrovik.Tests
                 program.Click("UIRoot/Canvas/UIComm/GongJu/mainFrame/cleans/Pnl/canvasBtn");
                 program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
-            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null, 200), "no default floor texture");
+            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null), "no default floor texture");
             Vector2[] p = { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3), new Vector2(2, 0), new Vector2(2, 3) };
             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
             for (int i = 0; i < (twoRooms ? 5 : 4); i++)
@@ -68,7 +68,7 @@ namespace Zenrovik.Tests
                 program.Run("click " + Canvas + "UIHardFitting/close");
             }
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/YingZhuang");
-            Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null, 200), "the tile is not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301") != null), "the tile is not listed");
         }
 
         /// <summary>Clicks a tile in the catalogue and waits until its picture is on the cursor.</summary>
@@ -77,7 +77,7 @@ namespace Zenrovik.Tests
             // Each pick gets its own copy of the picture.
             Texture former = HouseDeco.tmpTex;
             program.Run("click " + Canvas + "UISliderPanel/list/Viewport/Content/" + id);
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != former && HouseDeco.tmpTex.name == id, 200), "the tile was not picked up");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != former && HouseDeco.tmpTex.name == id), "the tile was not picked up");
         }
 
         /// <summary>Puts the mouse on world point p, which no panel may cover.</summary>
@@ -269,7 +269,7 @@ namespace Zenrovik.Tests
         {
             DrawRoom();
             EnterHardDecoration();
-            Assert.True(program.RunUntil(() => DownYZGoods.canClick, 200), "the catalogue tabs are not in");
+            Assert.True(program.RunUntil(() => DownYZGoods.canClick), "the catalogue tabs are not in");
             program.Run("click " + Canvas + "UIHardFitting/button2");
             program.Run("wait " + Canvas + "UIProgramme/bg/list/Viewport/Content/double/#4");
             // 间隔铺 (JianGePu): rows of two tiles in turn.
@@ -279,7 +279,7 @@ namespace Zenrovik.Tests
             program.Hover(Canvas + "UIProgramme/bg/list/Viewport/Content/single/#0");
             program.Run("wheel -300");
             program.Run("click " + pattern);
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name.StartsWith("TL"), 200), "the pattern's tiles did not come");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name.StartsWith("TL")), "the pattern's tiles did not come");
             // The two tiles are fetched side by side.
             program.Run("frames 10");
             MouseOnFloor();
@@ -308,7 +308,7 @@ namespace Zenrovik.Tests
             program.Run("up 0");
             program.Run("click " + Canvas + "UIRegionalSetting/bg/grid/#0/Btn");
             string list = Canvas + "UIStyleMaterial/bg/list/Viewport/Content/";
-            Assert.True(program.RunUntil(() => GameObject.Find(list + "GD0000000302/img")?.GetComponent<RawImage>().texture != null, 200), "the wallpaper is not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(list + "GD0000000302/img")?.GetComponent<RawImage>().texture != null), "the wallpaper is not listed");
             Assert.NotNull(GameObject.Find(list + "GD0000000301"));
             Assert.Equal("1/1页", Host.Program.Find(Canvas + "UIStyleMaterial/bg/page/#0/page").GetComponent<Text>().text);
 
@@ -372,7 +372,7 @@ namespace Zenrovik.Tests
         {
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && !Camera.main.orthographic, 200), "no 3D view");
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && !Camera.main.orthographic), "no 3D view");
             mouseOnSurface();
             program.Run("down 0");
             program.Run("up 0");
@@ -390,7 +390,7 @@ namespace Zenrovik.Tests
             EnterHardDecoration();
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
-            Assert.True(program.RunUntil(() => !Cam.InAnimation && EnumList.viewMode == EnumList.ViewType.TwoD, 200), "no 2D view");
+            Assert.True(program.RunUntil(() => !Cam.InAnimation && EnumList.viewMode == EnumList.ViewType.TwoD), "no 2D view");
             List<GameObject> floors = new List<GameObject>(CreateHouse.floorObjs.Values);
             Assert.Equal(2, floors.Count);
             Texture[] before = floors.ConvertAll(f => f.GetComponent<MeshRenderer>().material.mainTexture).ToArray();

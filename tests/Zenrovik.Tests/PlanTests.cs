@@ -365,9 +365,9 @@ namespace Zenrovik.Tests
         {
             NewPlan();
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
             Assert.Same(DrawHouseUnit.Instance, UFrame.DrawGridEvt.Target);
         }
 
@@ -375,7 +375,7 @@ namespace Zenrovik.Tests
         private void NewPlan()
         {
             // The catalogue's loading window covers the toolbar until the catalogue is in.
-            program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
+            program.RunUntil(() => GameObject.Find("UIProgress") == null);
             program.ShowHuxing();
             program.Run("toggle " + Huxing + "draw off");
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
@@ -384,7 +384,7 @@ namespace Zenrovik.Tests
                 program.Click(Frame + "cleans/Pnl/canvasBtn");
                 program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
             }
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace Zenrovik.Tests
         private void Enter()
         {
             SystemEvt.CleanData();
-            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null, 200), "no default floor texture");
+            Assert.True(program.RunUntil(() => Singleton<DHConfig>.Instance.floorTex != null), "no default floor texture");
             if (GameObject.Find(Canvas + "UIWelcomePanel") != null)
             {
                 program.Run("click " + Canvas + "UIWelcomePanel/bg/close");

@@ -56,14 +56,12 @@ namespace Zenrovik.Tests
             Run("type UIRoot/Canvas/MAIN/UILogin/Login/User demo");
             Run("type UIRoot/Canvas/MAIN/UILogin/Login/Pass demo123");
             Run("click UIRoot/Canvas/MAIN/UILogin/Login/Login");
-            Assert.True(RunUntil(() => GameObject.Find("Main") != null, 600), "the main scene did not load");
+            Assert.True(RunUntil(() => GameObject.Find("Main") != null), "the main scene did not load");
             // The welcome window opens once the catalogue is read; the user closes it to reach the plan.
-            if (RunUntil(() => GameObject.Find("UIRoot/Canvas/UIWelcomePanel") != null, 600))
-            {
-                // Shown a frame later, once its Start has bound the close button.
-                Run("frames 1");
-                Run("click UIRoot/Canvas/UIWelcomePanel/bg/close");
-            }
+            Assert.True(RunUntil(() => GameObject.Find("UIRoot/Canvas/UIWelcomePanel") != null), "the welcome window did not open");
+            // Shown a frame later, once its Start has bound the close button.
+            Run("frames 1");
+            Run("click UIRoot/Canvas/UIWelcomePanel/bg/close");
         }
 
         /// <summary>The repository's root, from this source file's place in it.</summary>
@@ -132,7 +130,7 @@ namespace Zenrovik.Tests
             Run("frames 2");
             Run("file " + png);
             Run("click UIRoot/Canvas/UIWelcomePanel/bg/btns/btn5");
-            Assert.True(RunUntil(() => GameObject.Find("UILMTBtnPanel") != null, 100), "the trace dialog did not open");
+            Assert.True(RunUntil(() => GameObject.Find("UILMTBtnPanel") != null), "the trace dialog did not open");
             Run("frames 1");
             Run("click UIRoot/Canvas/UILMTBtnPanel/bg/manual");
         }
@@ -160,19 +158,23 @@ namespace Zenrovik.Tests
             Run("frames 2");
         }
 
-        /// <summary>Runs frames until the condition holds (true) or the count is spent (false).</summary>
-        public bool RunUntil(Func<bool> condition, int frames)
+        /// <summary>
+        /// Runs frames until the condition holds (true) or 30 seconds are spent (false): on a busy machine a frame
+        /// comes later, not a server's answer or a load sooner.
+        /// </summary>
+        public bool RunUntil(Func<bool> condition)
         {
-            for (int i = 0; i < frames; i++)
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
             {
-                if (condition())
+                if (watch.Elapsed.TotalSeconds > 30)
                 {
-                    return true;
+                    return false;
                 }
                 EngineHost.RunFrames(1);
                 Thread.Sleep(1);
             }
-            return condition();
+            return true;
         }
 
         public void Dispose()

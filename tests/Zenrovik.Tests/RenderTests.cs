@@ -60,7 +60,7 @@ namespace Zenrovik.Tests
                 program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField render test");
                 program.Run("click UIRoot/Canvas/UISave/bg/sure");
             }
-            Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null, 50), "the render panel did not open");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIRender") != null), "the render panel did not open");
         }
 
         private static Transform RenderList()
@@ -116,10 +116,10 @@ namespace Zenrovik.Tests
         {
             OpenRenderPanel();
             Transform item = StartRender();
-            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/")), "the render was not uploaded");
             Assert.False(BocsCyclesServer.CyclesIsRunning());
             Assert.False(item.Find("Image").gameObject.activeSelf);
-            Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800, 50));
+            Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800));
             Assert.Equal(450, item.GetComponent<RawImage>().texture.height);
             // The renderer's frame: opaque and not black.
             Color pixel = ((Texture2D)item.GetComponent<RawImage>().texture).GetPixel(400, 225);
@@ -154,7 +154,7 @@ namespace Zenrovik.Tests
             Transform rig = Singleton<RendCamera>.Instance.rendCamera.transform.parent;
             Quaternion before = rig.localRotation;
             Transform item = StartRender();
-            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf, 500));
+            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf));
             Assert.Equal((4096, 2048), (BocsCyclesServer._width, BocsCyclesServer._height));
             Assert.True(Quaternion.Angle(Quaternion.Euler(-90, 0, 0), rig.localRotation) < 0.1f);
             Click(item.Find("Image/StopRendBut"));
@@ -200,20 +200,20 @@ namespace Zenrovik.Tests
         {
             OpenRenderPanel();
             Transform item = StartRender();
-            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/")), "the render was not uploaded");
             string url = item.name;
             Click(item);
             Transform thumbs = null;
-            Assert.True(program.RunUntil(() => (thumbs = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbumContent/xuanranPanel/n_bg(2)/n_bg(3)/n_bg(1)")) != null && Has(thumbs, url), 100));
+            Assert.True(program.RunUntil(() => (thumbs = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbumContent/xuanranPanel/n_bg(2)/n_bg(3)/n_bg(1)")) != null && Has(thumbs, url)));
             int count = thumbs.childCount;
             program.Run("click UIRoot/TopCanvas/UIRenderAlbumContent/xuanranPanel/del");
-            Assert.True(program.RunUntil(() => thumbs.childCount == count - 1, 100));
+            Assert.True(program.RunUntil(() => thumbs.childCount == count - 1));
             Assert.False(Has(thumbs, url));
             Assert.DoesNotContain(url, Singleton<RendedTexturesList>.Instance.names);
             // Closing the big view shows the album of the order's renders, without the deleted one.
             program.Run("click UIRoot/TopCanvas/UIRenderAlbumContent/xuanranPanel/close");
             Transform album = null;
-            Assert.True(program.RunUntil(() => (album = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbum/gridLayoutContent")) != null && album.childCount == count - 1, 100));
+            Assert.True(program.RunUntil(() => (album = GameObject.Find("UIRoot").transform.Find("TopCanvas/UIRenderAlbum/gridLayoutContent")) != null && album.childCount == count - 1));
             Assert.False(Has(album, url));
             program.Run("click UIRoot/TopCanvas/UIRenderAlbum/return");
         }
@@ -361,9 +361,9 @@ namespace Zenrovik.Tests
             const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
             program.Run("type " + slider + "search 吸顶灯");
             program.Run("click " + slider + "searchBtn");
-            Assert.True(program.RunUntil(() => GameObject.Find("GD0000000104") != null, 100));
+            Assert.True(program.RunUntil(() => GameObject.Find("GD0000000104") != null));
             program.Run("click " + slider + "list/Viewport/Content/GD0000000104");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null, 300));
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null));
             GameObject lamp = DowningMoveCtr.obj;
             Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(1, 0, 1));
             program.Run("mouse " + p.x + " " + p.y);
@@ -415,7 +415,7 @@ namespace Zenrovik.Tests
             program.Run("frames 1");
             program.Run("down 0");
             program.Run("up 0");
-            Assert.True(program.RunUntil(() => GameObject.Find("UILightSetting") != null, 20));
+            Assert.True(program.RunUntil(() => GameObject.Find("UILightSetting") != null));
             program.Run("slider UIRoot/Canvas/UILightSetting/bg/brightness " + brightness);
             return light;
         }
@@ -423,7 +423,7 @@ namespace Zenrovik.Tests
         /// <summary>Waits for the render's upload; the mean colour of its picture.</summary>
         private Color Picture(Transform item)
         {
-            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/"), 3000), "the render was not uploaded");
+            Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/")), "the render was not uploaded");
             Color sum = Color.clear;
             Color[] pixels = ((Texture2D)item.GetComponent<RawImage>().texture).GetPixels();
             foreach (Color c in pixels)
@@ -452,13 +452,13 @@ namespace Zenrovik.Tests
         private void In2D()
         {
             program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
         }
 
         /// <summary>Stops a render with its list item's stop button once it shows progress.</summary>
         private void Stop(Transform item)
         {
-            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf, 500));
+            Assert.True(program.RunUntil(() => item.Find("Image").gameObject.activeSelf));
             Click(item.Find("Image/StopRendBut"));
         }
 
@@ -492,7 +492,7 @@ namespace Zenrovik.Tests
             }
             program.Run("click " + path.Substring(1));
             program.Run("frames 2");
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
         }
     }
 }

@@ -87,7 +87,7 @@ namespace Zenrovik.Tests
             GameObject cell = OpenMyList(guid);
             Assert.Equal(name, cell.transform.Find("UserName").GetComponent<Text>().text);
             program.Run("click " + Path(cell.transform));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4), "the plan did not reopen");
             Assert.Equal(walls, Walls());
             Assert.Single(DrawHouseUnit.Instance.regions);
             Assert.Equal(name, PlaneUIMgr.BaseInfo.planeName);
@@ -109,10 +109,10 @@ namespace Zenrovik.Tests
             }
             CommInter.OnOpenWindow(EnumList.PanelName.UIWelcomePanel);
             Transform list = Host.Program.Find("UIRoot/Canvas/UIWelcomePanel/bg/list/Viewport/Content").transform;
-            Assert.True(program.RunUntil(() => list.Find(id) != null, 200), "the saved plan is not listed");
+            Assert.True(program.RunUntil(() => list.Find(id) != null), "the saved plan is not listed");
             Assert.Equal(name, list.Find(id + "/lab").GetComponent<Text>().text);
             program.Run("click " + Path(list.Find(id)));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4), "the plan did not reopen");
             Assert.Null(GameObject.Find("UIWelcomePanel"));
             Assert.Equal(name, PlaneUIMgr.BaseInfo.planeName);
             Assert.Equal(Detail(id)["guid"].ToString(), LoginSucces.OrderID);
@@ -127,7 +127,7 @@ namespace Zenrovik.Tests
             string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
             NewPlan();
             program.Run("click " + Path(OpenMyList(guid).transform));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4), "the plan did not reopen");
             int plans = MyPlans().Count;
 
             program.AddWalls(new Vector2(3, 0), new Vector2(3, 4));
@@ -149,14 +149,14 @@ namespace Zenrovik.Tests
             NewPlan();
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
-            Assert.True(program.RunUntil(() => Cells(list).Count(c => c.name.StartsWith("TPL")) == 2, 200), "the templates are not listed");
+            Assert.True(program.RunUntil(() => Cells(list).Count(c => c.name.StartsWith("TPL")) == 2), "the templates are not listed");
             Assert.Contains("两室户 6×4", Cells(list).Select(c => c.Find("UserName").GetComponent<Text>().text));
 
             program.Run("type " + Panel + "panel_1/search 两室");
             program.Run("click " + Panel + "panel_1/searchBtn");
-            Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002", 200), "the search found no template");
+            Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002"), "the search found no template");
             program.Run("click " + Path(Cells(list)[0]));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0, 200), "the template did not open");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count > 0), "the template did not open");
             program.Run("frames 2");
             Assert.Equal(2, DrawHouseUnit.Instance.regions.Count);
             Assert.Equal("0", LoginSucces.OrderID);
@@ -173,14 +173,14 @@ namespace Zenrovik.Tests
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle0 on");
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
-            Assert.True(program.RunUntil(() => Cells(list).Count(c => c.name.StartsWith("TPL")) == 2, 200), "the templates are not listed");
+            Assert.True(program.RunUntil(() => Cells(list).Count(c => c.name.StartsWith("TPL")) == 2), "the templates are not listed");
             program.Run("click " + Panel + "panel_1/screen");
             Transform left = Host.Program.Find(Panel + "panel_1/left").transform;
             Assert.Equal(new[] { "客厅", "卧室", "厨房" }, left.GetChild(0).Find("obj").Cast<Transform>().Select(t => t.GetComponent<Text>().text));
             program.Run("click " + Panel + "panel_1/left/#1/obj/2");
-            Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002", 200), "the style kept other templates");
+            Assert.True(program.RunUntil(() => Cells(list).Count == 1 && Cells(list)[0].name == "TPL0000000002"), "the style kept other templates");
             program.Run("click " + Panel + "panel_1/left/#0/obj/3");
-            Assert.True(program.RunUntil(() => Cells(list).Count == 0, 200), "the room type did not narrow the list");
+            Assert.True(program.RunUntil(() => Cells(list).Count == 0), "the room type did not narrow the list");
             program.Run("click " + Panel + "panel_1/dis");
         }
 
@@ -195,9 +195,9 @@ namespace Zenrovik.Tests
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             Transform list = Host.Program.Find(Panel + "panel_1/list/Viewport/Content").transform;
             // A cell still loading its picture ("00") may lie over it.
-            Assert.True(program.RunUntil(() => list.Find("TPL0000000001") != null && list.Find("00") == null, 200), "the template is not listed");
+            Assert.True(program.RunUntil(() => list.Find("TPL0000000001") != null && list.Find("00") == null), "the template is not listed");
             program.Run("click " + Path(list.Find("TPL0000000001")));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the template did not open");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4), "the template did not open");
             program.AddWalls(new Vector2(2, 0), new Vector2(2, 3));
             program.Run("click " + Frame + "save_as_btn");
             program.Run("frames 2");
@@ -207,7 +207,7 @@ namespace Zenrovik.Tests
 
             NewPlan();
             program.Run("click " + Path(OpenMyList(saved["guid"].ToString()).transform));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 7, 200), "the changed plan did not reopen");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 7), "the changed plan did not reopen");
             Assert.Equal(2, DrawHouseUnit.Instance.regions.Count);
         }
 
@@ -226,7 +226,7 @@ namespace Zenrovik.Tests
             program.Run("type " + save + "jibenPanel/InputField " + name);
             program.Run("toggle " + save + "fangan on");
             Dropdown type = Host.Program.Find(save + "fanganPanel/roomType").GetComponent<Dropdown>();
-            Assert.True(program.RunUntil(() => type.options.Count == 3, 100), "the room types are not listed");
+            Assert.True(program.RunUntil(() => type.options.Count == 3), "the room types are not listed");
             program.Run("click " + save + "fanganPanel/roomType");
             program.Run("click " + save + "fanganPanel/roomType/Dropdown List/Item 1: 卧室");
             Assert.Equal("卧室", type.captionText.text);
@@ -239,11 +239,11 @@ namespace Zenrovik.Tests
 
             NewPlan();
             program.Run("click " + Path(OpenMyList(saved["guid"].ToString()).transform));
-            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4, 200), "the plan did not reopen");
+            Assert.True(program.RunUntil(() => DrawHouseUnit.Instance.allEdges.Count == 4), "the plan did not reopen");
             program.Click(Frame + "file/Pnl/editScheme");
             program.Run("toggle " + save + "fangan on");
             type = Host.Program.Find(save + "fanganPanel/roomType").GetComponent<Dropdown>();
-            Assert.True(program.RunUntil(() => type.captionText.text == "卧室", 100), "the room type is not shown again");
+            Assert.True(program.RunUntil(() => type.captionText.text == "卧室"), "the room type is not shown again");
             program.Run("click " + save + "close");
         }
 
@@ -282,12 +282,12 @@ namespace Zenrovik.Tests
             const string slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 off");
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
-            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
+            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null));
             program.Run("type " + slider + "search 茶几");
             program.Run("click " + slider + "searchBtn");
-            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/GD0000000102") != null, 100), "the good is not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/GD0000000102") != null), "the good is not listed");
             program.Run("click " + slider + "list/Viewport/Content/GD0000000102");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300), "the good does not follow the mouse");
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")), "the good does not follow the mouse");
             Mouse(2.5f, 1.8f);
             program.Run("frames 2");
             program.Run("down 0");
@@ -303,7 +303,7 @@ namespace Zenrovik.Tests
             Mouse(1, 0);
             program.Run("down 0");
             program.Run("up 0");
-            Assert.True(program.RunUntil(() => DWManager.dwObjs.Count == 1 && DWManager.dwObjs.Single().dwOBJ != null, 300), "the door did not load");
+            Assert.True(program.RunUntil(() => DWManager.dwObjs.Count == 1 && DWManager.dwObjs.Single().dwOBJ != null), "the door did not load");
             Mouse(2, 1.5f);
             program.Run("frames 2");
             Assert.Equal(1, DWManager.dwObjs.Single().transform.parent.position.x, 1);
@@ -314,8 +314,8 @@ namespace Zenrovik.Tests
             Assert.Empty(Goods());
             Assert.Empty(DWManager.dwObjs);
             program.Run("click " + Path(OpenMyList(guid).transform));
-            Assert.True(program.RunUntil(() => Goods().Count == 1 && DWManager.dwObjs.Count == 1, 300), "the good or the door did not come back");
-            Assert.True(program.RunUntil(() => Goods()[0].GetComponentsInChildren<Transform>().Any(t => Vector3.Distance(t.position, placed) < 0.05f), 300), "the good is not where it was saved: " + string.Join(",", Goods()[0].GetComponentsInChildren<Transform>().Select(t => t.name + t.position)));
+            Assert.True(program.RunUntil(() => Goods().Count == 1 && DWManager.dwObjs.Count == 1), "the good or the door did not come back");
+            Assert.True(program.RunUntil(() => Goods()[0].GetComponentsInChildren<Transform>().Any(t => Vector3.Distance(t.position, placed) < 0.05f)), "the good is not where it was saved: " + string.Join(",", Goods()[0].GetComponentsInChildren<Transform>().Select(t => t.name + t.position)));
             Assert.Equal(1, DWManager.dwObjs.Single().transform.parent.position.x, 1);
         }
 
@@ -356,7 +356,7 @@ namespace Zenrovik.Tests
             string token = Send(UnityWebRequest.Post(IUrl._instance.login, form))["pr_token"].ToString();
             try
             {
-                Assert.True(program.RunUntil(() => GameObject.Find("UIStateConfirm") != null, 400), "the taken account was not reported");
+                Assert.True(program.RunUntil(() => GameObject.Find("UIStateConfirm") != null), "the taken account was not reported");
                 program.Run("frames 1");
                 int plans = MyPlans(token).Count;
                 program.Run("click UIRoot/Canvas/UIStateConfirm/bg/exit");
@@ -375,7 +375,7 @@ namespace Zenrovik.Tests
         private void NewPlan()
         {
             // The catalogue's loading window covers the toolbar until the catalogue is in.
-            program.RunUntil(() => GameObject.Find("UIProgress") == null, 600);
+            program.RunUntil(() => GameObject.Find("UIProgress") == null);
             DrawHouseUnit.EndDraw();
             if (Clean.AliveHouse())
             {
@@ -383,7 +383,7 @@ namespace Zenrovik.Tests
             }
             program.Click(Frame + "file/Pnl/newBuild");
             program.Run("click UIRoot/Canvas/UICommonTips/bg/btns/btn1");
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
             Assert.True(Clean.AliveHouse());
         }
 
@@ -444,7 +444,7 @@ namespace Zenrovik.Tests
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle1 on");
             program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle5 on");
             Transform list = Host.Program.Find(Panel + "panel_5/list/Viewport/Content").transform;
-            Assert.True(program.RunUntil(() => list.Find(guid) != null, 200), "the saved plan is not listed");
+            Assert.True(program.RunUntil(() => list.Find(guid) != null), "the saved plan is not listed");
             return list.Find(guid).gameObject;
         }
 

@@ -43,7 +43,7 @@ namespace Zenrovik.Tests
                 program.Run("toggle " + Window + "kind/" + kind + " on");
                 program.Run("type " + Window + "input 墙体画不直 " + kind);
                 program.Run("click " + Window + "submit");
-                Assert.True(program.RunUntil(() => GameObject.Find(Window + "submit") == null, 600), "the feedback window did not close");
+                Assert.True(program.RunUntil(() => GameObject.Find(Window + "submit") == null), "the feedback window did not close");
             }
             var sent = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(stored)).AsArray();
             Assert.Equal(new[] { "反馈问题 墙体画不直 wenti", "改善建议 墙体画不直 gaishan", "其他 墙体画不直 other" },

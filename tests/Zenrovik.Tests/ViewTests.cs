@@ -61,12 +61,12 @@ namespace Zenrovik.Tests
 
             string slider = Canvas + "UIMain/bg/panel/UICommSliderPanel/";
             program.Run("toggle " + Canvas + "UIMain/bg/togg/toggle2 on");
-            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null, 60));
+            Assert.True(program.RunUntil(() => GameObject.Find("UICommSliderPanel") != null));
             program.Run("type " + slider + "search 布艺沙发");
             program.Run("click " + slider + "searchBtn");
-            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/GD0000000101") != null, 100));
+            Assert.True(program.RunUntil(() => GameObject.Find(slider + "list/Viewport/Content/GD0000000101") != null));
             program.Run("click " + slider + "list/Viewport/Content/GD0000000101");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model"), 300));
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")));
             GameObject model = DowningMoveCtr.obj;
             Vector3 at = c + new Vector3(1, 0, 0.7f);
             Mouse(at);
@@ -91,7 +91,7 @@ namespace Zenrovik.Tests
             DrawRoom(Vector3.zero, 4, 3);
             program.Click(Canvas + "UIComm/GongJu/tool/Pnl/exportDrawings");
             string w = Canvas + "UITuZhi/bg/";
-            Assert.True(program.RunUntil(() => GameObject.Find(w + "close") != null, 60), "the drawing window did not open");
+            Assert.True(program.RunUntil(() => GameObject.Find(w + "close") != null), "the drawing window did not open");
             RawImage plan = GameObject.Find(w + "view/scale/plan").GetComponent<RawImage>();
             Transform scale = GameObject.Find(w + "view/scale").transform;
             Texture picture = plan.texture;
@@ -117,16 +117,16 @@ namespace Zenrovik.Tests
             program.Click(Canvas + "UIMain/bg/dingzhi/Pnl/list/YingZhuang");
             program.Run("click " + Canvas + "UIHardFitting/button1");
             string tile = Canvas + "UISliderPanel/list/Viewport/Content/GD0000000301";
-            Assert.True(program.RunUntil(() => GameObject.Find(tile) != null, 200), "the tile is not listed");
+            Assert.True(program.RunUntil(() => GameObject.Find(tile) != null), "the tile is not listed");
             program.Run("click " + tile);
-            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301", 200), "the tile was not picked up");
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != null && HouseDeco.tmpTex.name == "GD0000000301"), "the tile was not picked up");
             Mouse(c);
             program.Run("down 0");
             program.Run("up 0");
             program.Run("down 0");
             program.Run("up 0");
             string panel = Canvas + "UIRegionalSetting/bg/";
-            Assert.True(program.RunUntil(() => GameObject.Find(panel + "dropDown") != null, 20), "the tile settings did not open");
+            Assert.True(program.RunUntil(() => GameObject.Find(panel + "dropDown") != null), "the tile settings did not open");
             MatInfoEx info = MatsUtil.Instance.Get("0Room0_Floor");
             Vector2[] uv = GameObject.Find("0Room0_Floor").GetComponent<MeshFilter>().mesh.uv;
 
@@ -148,7 +148,7 @@ namespace Zenrovik.Tests
         {
             Dispose();
             // The welcome window opens once, when the catalogue has loaded.
-            if (program.RunUntil(() => GameObject.Find(Canvas + "UIWelcomePanel") != null, 100))
+            if (GameObject.Find(Canvas + "UIWelcomePanel") != null)
             {
                 program.Run("frames 1");
                 program.Run("click " + Canvas + "UIWelcomePanel/bg/close");
@@ -164,7 +164,7 @@ namespace Zenrovik.Tests
                     program.Run("click " + Canvas + "UICommonTips/bg/btns/btn1");
                 }
             }
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
             Assert.Empty(DrawHouseUnit.Instance.allEdges);
         }
 
