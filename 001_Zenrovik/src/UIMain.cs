@@ -303,7 +303,7 @@ public class UIMain : UIBase
                 }
                 else if (commType == EnumList.CommIngType.yangbanjian)
                 {
-                    UIYangBanJian.OnExtInit();
+                    // The panel's OnEnable has asked for the template list: it is filled once.
                     CommInter.OnCloseWindow(EnumList.PanelName.UICommSliderPanel, true);
                 }
                 else if (commType == EnumList.CommIngType.myCollect)
@@ -316,6 +316,8 @@ public class UIMain : UIBase
                     // Found by name, so the "panel_5" object must be active and hold a UIMy.
                     myUI = GameObject.Find("panel_5").GetComponent<UIMy>();
                     myContent = myUI.GetComponent<UIMy>().wrapContent;
+                    // Emptied until the answer fills it, so no cell of the former list is clicked as it is replaced.
+                    myContent.Init(0);
                     IEnumerator coroutine = myUI.GetComponent<UIMy>().RefreshSpeciesList(1, myContent);
                     SystemEvt.StartCoroutineAction( coroutine);
                     myUI.PageFresh();

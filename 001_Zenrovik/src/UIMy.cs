@@ -28,6 +28,7 @@ public class UIMy : MonoBehaviour
     private GameObject go1;
     private GameObject go2;
     private PageItem itemPage;//页数
+    private IEnumerator loading;
     /// <summary>
     /// Static copy of the list so static-level code and coroutines can reach the same container.
     /// </summary>
@@ -137,9 +138,9 @@ public class UIMy : MonoBehaviour
     /// <param name="m_search">搜索字段</param>
     public IEnumerator RefreshSpeciesList(int m_index, UIWrapContent go, string m_search = "")
     {
-        // Stops a new iterator instance rather than the running one, so earlier requests are not
-        // cancelled by this call.
-        SystemEvt.StopCorouttineAction(RefreshSpeciesList(m_index, go, ""));
+        // The answer of an earlier request still on its way no longer fills the list: a second fill would
+        // replace the cells under the pointer.
+        SystemEvt.StopCorouttineAction(loading);
         if (go != null)
         {
             string m_url = "";
@@ -179,7 +180,8 @@ public class UIMy : MonoBehaviour
                     }
                     break;
             }
-            SystemEvt.StartCoroutineAction(GetGoodsList(m_url));
+            loading = GetGoodsList(m_url);
+            SystemEvt.StartCoroutineAction(loading);
         }
         yield return null;
     }

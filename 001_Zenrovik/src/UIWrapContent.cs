@@ -90,6 +90,9 @@ public class UIWrapContent : MonoBehaviour
         {
             if (item != null)
             {
+                // Out of the list at once (Destroy waits for the frame's end): a former cell is neither found nor clicked.
+                item.gameObject.SetActive(false);
+                item.transform.SetParent(null);
                 Destroy(item.gameObject);
             }
         }

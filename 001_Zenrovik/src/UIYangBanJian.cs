@@ -32,7 +32,7 @@ public class UIYangBanJian : MonoBehaviour
         content.onInitializeItem = OnInititem;
         content.Init(0);
         searchBtn.onClick.AddListener(OnSearch);
-        SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content, "","", ""));
+        // OnEnable, run before Start, has asked for the list: a second answer would fill it again under the pointer.
 
         CommonUtils.SortUI(leftObj.transform, 0);
 
@@ -142,6 +142,8 @@ public class UIYangBanJian : MonoBehaviour
             CommonUtils.SetTextColor(m_roomStyleObj, null);
         }
         
+        // Emptied until the answer fills it, so no cell of the former list is clicked as it is replaced.
+        content.Init(0);
         SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content, "", "", ""));
     }
     /// <summary>
