@@ -391,7 +391,7 @@ namespace Zenrovik.Tests
             program.Run("click " + slider + "searchBtn");
             Assert.True(program.RunUntil(() => GameObject.Find("GD0000000104") != null));
             program.Run("click " + slider + "list/Viewport/Content/GD0000000104");
-            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null));
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")));
             GameObject lamp = DowningMoveCtr.obj;
             Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(1, 0, 1));
             program.Run("mouse " + p.x + " " + p.y);
