@@ -549,7 +549,8 @@ public class CreateHouse : Singleton<CreateHouse>
                plast.Add(po);
             }
 
-            GameObject tPlane = MeshGenerator.T_Plane(plast, edge.height, false, "T_Plane", DHConfig.wallMat2D);
+            // The cap lies 1 mm under the 2D wall's top, so in the plan a click meets the wall first.
+            GameObject tPlane = MeshGenerator.T_Plane(plast, edge.height - 0.001f, false, "T_Plane", DHConfig.wallMat2D);
             tPlane.transform.SetParent(House3D);
 
             // 删除老的切面

@@ -317,16 +317,29 @@ namespace Zenrovik.Tests
             Assert.Contains(Plan.allEdges.Values, e => Mathf.Abs(((DHEdge)e).width - 0.24f) < 0.001f);
         }
 
+        /// <summary>
+        /// Two rooms side by side, 240 and 200 mm walls and a dragged corner: every wall takes a click
+        /// at its middle (the 2D wall, not the 3D cap under it, meets the pointer).
+        /// </summary>
         [Fact]
-        public void EveryWallTakesAClickAfterAThicknessEdit()
+        public void EveryWallTakesAClickAfterThicknessEditsInTwoRooms()
         {
             NewPlan();
-            DrawRoom(2, 1, 4, 3);
-            Click(4, 1);
+            DrawRoom(-2, -1.5f, 4, 3);
+            program.Run("toggle " + Huxing + "draw on");
+            Click(2, -1.5f);
+            Click(4, -1.5f);
+            Click(4, 1.5f);
+            Click(2, 1.5f);
+            program.Run("toggle " + Huxing + "draw off");
+            Click(4, 0);
             program.Run("frames 1");
             program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 240");
-            // The edited wall (first listed) last: the first click goes to another wall.
-            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().Reverse().ToList())
+            Click(2, 0);
+            program.Run("frames 1");
+            program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 200");
+            Drag(new Vector2(4, -1.5f), new Vector2(4.5f, -1));
+            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().ToList())
             {
                 Click((wall.p1.x + wall.p2.x) / 2, (wall.p1.y + wall.p2.y) / 2);
                 Assert.Same(wall, ((EdgeUnit)Assert.Single(SelecteUtil.selectedObjs)).e);
