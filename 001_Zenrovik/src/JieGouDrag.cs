@@ -39,6 +39,7 @@ public class JieGouDrag : SelecteUtil
         SelecteUtil.UnSelecteAll();
         base.Selecte();
         lastEelecObj = Part;
+        MergeDrag.targetObject = Part;
         OpenGLOutLine outLine = Part.GetComponent<OpenGLOutLine>();
         if (outLine != null)
         {

@@ -33,18 +33,16 @@ public class ObjectDrag : MonoBehaviour {
 					MergeDrag.CreateParentTran(EnumList.ClickModeType.JieGou);
 				}
 				RaycastHit hit;
-				// The grab offset is recorded only for ShuiMoDao. Other modes keep whatever offset
-				// was stored before.
-				if (MergeDrag.currClickType == EnumList.ClickModeType.ShuiMoDao)
+				// The grab offset: from the floor point under the pointer to the object dragged.
 				if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, 1<<LayerMask.NameToLayer("FloorLayer")))
-					offset = transform.position - hit.point;
+					offset = MergeDrag.targetObject.transform.position - hit.point;
 			}
 		}
 	}
 	//拖动，更新节点的位置，和往小节点拖动的改变大小
 	void OnMouseDrag(){
-		// Only the object chosen in OnMouseDown reacts to the drag.
-		if (MergeDrag.targetObject != gameObject)
+		// Only the object chosen in OnMouseDown (a structure face's part) reacts to the drag.
+		if (MergeDrag.targetObject == null || !transform.IsChildOf(MergeDrag.targetObject.transform))
 			return;
 		//射线检测到UI时或者处于墙体模式下，则返回
 		if (EventSystem.current.IsPointerOverGameObject() || (EnumList.viewMode != EnumList.ViewType.Top && 
@@ -56,6 +54,8 @@ public class ObjectDrag : MonoBehaviour {
 			if(this.gameObject.layer == LyMgr.L_EditRegion){
 				MergeDrag.DragCubeObj(this.transform.gameObject);
 			}else if(this.gameObject.layer == LyMgr.L_JieGou){
+				// The part goes with the pointer on the floor, as while it is placed.
+				JieGouMgr.SetPosition(this.transform.parent.gameObject, offset);
 				MergeDrag.DragCubeObj(this.transform.parent.gameObject);
 			}
 		}

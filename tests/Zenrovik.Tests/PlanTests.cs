@@ -373,6 +373,44 @@ namespace Zenrovik.Tests
             Assert.Equal(4, back.position.z, 1);
         }
 
+        /// <summary>A pillar selected in the plan goes 1000 mm from the wall on its left when 1000 is typed in that distance box.</summary>
+        [Fact]
+        public void APillarStandsAtTheDistanceTypedInItsBox()
+        {
+            OpenHuxingPanelOnARoom();
+            StartColumn();
+            Click(7, 4);
+            Transform pillar = JieGouDrag.lastEelecObj.transform;
+            program.Run("click UIRoot/Canvas/m_import/left");
+            program.Run("type UIRoot/Canvas/m_import/left 1000");
+            Assert.Equal(2 + DHConfig.wallWidth / 2 + 1, pillar.position.x - pillar.localScale.x / 2, 3);
+        }
+
+        /// <summary>In the top view (where undoing a ceiling lamp leads) a pillar dragged goes with the pointer.</summary>
+        [Fact]
+        public void APillarDraggedInTheTopViewFollowsThePointer()
+        {
+            OpenHuxingPanelOnARoom();
+            StartColumn();
+            Click(7, 4);
+            Transform pillar = JieGouDrag.lastEelecObj.transform;
+            const string Slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
+            program.Run("wait " + Slider + "search");
+            program.Run("type " + Slider + "search 吸顶灯");
+            program.Run("click " + Slider + "searchBtn");
+            program.Run("wait " + Slider + "list/Viewport/Content/GD0000000104");
+            program.Run("click " + Slider + "list/Viewport/Content/GD0000000104");
+            program.RunUntil(() => DowningMoveCtr.follow, 300);
+            Click(4, 2);
+            Undo();
+            program.RunUntil(() => !Cam.InAnimation, 120);
+            Assert.Equal(EnumList.ViewType.Top, EnumList.viewMode);
+            Drag(new Vector2(7.2f, 3.8f), new Vector2(4.2f, 2.8f));
+            Assert.Equal(4, pillar.position.x, 2);
+            Assert.Equal(3, pillar.position.z, 2);
+        }
+
         [Fact]
         public void TheGridDrawerStaysThePlansAfterAViewChange()
         {
