@@ -317,16 +317,29 @@ namespace Zenrovik.Tests
             Assert.Contains(Plan.allEdges.Values, e => Mathf.Abs(((DHEdge)e).width - 0.24f) < 0.001f);
         }
 
+        /// <summary>
+        /// Two rooms side by side, 240 and 200 mm walls and a dragged corner: every wall takes a click
+        /// at its middle (the 2D wall, not the 3D cap under it, meets the pointer).
+        /// </summary>
         [Fact]
-        public void EveryWallTakesAClickAfterAThicknessEdit()
+        public void EveryWallTakesAClickAfterThicknessEditsInTwoRooms()
         {
             NewPlan();
-            DrawRoom(2, 1, 4, 3);
-            Click(4, 1);
+            DrawRoom(-2, -1.5f, 4, 3);
+            program.Run("toggle " + Huxing + "draw on");
+            Click(2, -1.5f);
+            Click(4, -1.5f);
+            Click(4, 1.5f);
+            Click(2, 1.5f);
+            program.Run("toggle " + Huxing + "draw off");
+            Click(4, 0);
             program.Run("frames 1");
             program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 240");
-            // The edited wall (first listed) last: the first click goes to another wall.
-            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().Reverse().ToList())
+            Click(2, 0);
+            program.Run("frames 1");
+            program.Run("type UIRoot/Canvas/UIWall/bg/depth/InputField 200");
+            Drag(new Vector2(4, -1.5f), new Vector2(4.5f, -1));
+            foreach (DHEdge wall in Plan.allEdges.Values.Cast<DHEdge>().ToList())
             {
                 Click((wall.p1.x + wall.p2.x) / 2, (wall.p1.y + wall.p2.y) / 2);
                 Assert.Same(wall, ((EdgeUnit)Assert.Single(SelecteUtil.selectedObjs)).e);
@@ -358,6 +371,44 @@ namespace Zenrovik.Tests
             Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
             Assert.Equal(7, back.position.x, 1);
             Assert.Equal(4, back.position.z, 1);
+        }
+
+        /// <summary>A pillar selected in the plan goes 1000 mm from the wall on its left when 1000 is typed in that distance box.</summary>
+        [Fact]
+        public void APillarStandsAtTheDistanceTypedInItsBox()
+        {
+            OpenHuxingPanelOnARoom();
+            StartColumn();
+            Click(7, 4);
+            Transform pillar = JieGouDrag.lastEelecObj.transform;
+            program.Run("click UIRoot/Canvas/m_import/left");
+            program.Run("type UIRoot/Canvas/m_import/left 1000");
+            Assert.Equal(2 + DHConfig.wallWidth / 2 + 1, pillar.position.x - pillar.localScale.x / 2, 3);
+        }
+
+        /// <summary>In the top view (where undoing a ceiling lamp leads) a pillar dragged goes with the pointer.</summary>
+        [Fact]
+        public void APillarDraggedInTheTopViewFollowsThePointer()
+        {
+            OpenHuxingPanelOnARoom();
+            StartColumn();
+            Click(7, 4);
+            Transform pillar = JieGouDrag.lastEelecObj.transform;
+            const string Slider = "UIRoot/Canvas/UIMain/bg/panel/UICommSliderPanel/";
+            program.Run("toggle UIRoot/Canvas/UIMain/bg/togg/toggle2 on");
+            program.Run("wait " + Slider + "search");
+            program.Run("type " + Slider + "search 吸顶灯");
+            program.Run("click " + Slider + "searchBtn");
+            program.Run("wait " + Slider + "list/Viewport/Content/GD0000000104");
+            program.Run("click " + Slider + "list/Viewport/Content/GD0000000104");
+            program.RunUntil(() => DowningMoveCtr.follow, 300);
+            Click(4, 2);
+            Undo();
+            program.RunUntil(() => !Cam.InAnimation, 120);
+            Assert.Equal(EnumList.ViewType.Top, EnumList.viewMode);
+            Drag(new Vector2(7.2f, 3.8f), new Vector2(4.2f, 2.8f));
+            Assert.Equal(4, pillar.position.x, 2);
+            Assert.Equal(3, pillar.position.z, 2);
         }
 
         [Fact]
