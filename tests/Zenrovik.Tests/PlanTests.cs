@@ -401,10 +401,10 @@ namespace Zenrovik.Tests
             program.Run("click " + Slider + "searchBtn");
             program.Run("wait " + Slider + "list/Viewport/Content/GD0000000104");
             program.Run("click " + Slider + "list/Viewport/Content/GD0000000104");
-            program.RunUntil(() => DowningMoveCtr.follow, 300);
+            program.RunUntil(() => DowningMoveCtr.follow);
             Click(4, 2);
             Undo();
-            program.RunUntil(() => !Cam.InAnimation, 120);
+            program.RunUntil(() => !Cam.InAnimation);
             Assert.Equal(EnumList.ViewType.Top, EnumList.viewMode);
             Drag(new Vector2(7.2f, 3.8f), new Vector2(4.2f, 2.8f));
             Assert.Equal(4, pillar.position.x, 2);
