@@ -7,8 +7,7 @@ namespace Zenrovik.Tests
 {
     /// <summary>
     /// The house plan: walls drawn with the mouse in the 2D view, rooms and the 3D house, wall and
-    /// corner edits, undo and redo, the wall panel, structure parts. The panels sit at the screen's
-    /// centre (the views have no layout), so the plan is drawn away from the origin.
+    /// corner edits, undo and redo, the wall panel, structure parts.
     /// </summary>
     [Collection("Program")]
     public class PlanTests
