@@ -315,7 +315,7 @@ namespace Zenrovik.Tests
             NewPlan();
             Room(4, 3);
             PlaceGood("布艺沙发", "GD0000000101", 1, 1);
-            PlaceGood("布艺沙发", "GD0000000101", 3, 1);
+            PlaceGood("布艺沙发", "GD0000000101", 3, 2.2f);
             SaveAs("报价 " + Guid.NewGuid().ToString("N").Substring(0, 6));
             string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
             NewPlan();
@@ -330,11 +330,12 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null), "the sofa is not selected");
             program.Run("frames 20");
             program.Run("click UIRoot/Canvas/UIComm/ProductTool/Copy");
-            Mouse(2, 2.2f);
+            Mouse(2, 1.6f);
             program.Run("frames 2");
             program.Run("down 0");
             program.Run("up 0");
             Assert.Equal(3, Goods().Count);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<CopyFollowMouse>());
             Assert.Equal("布艺沙发 3", SofaRow());
         }
 
@@ -438,6 +439,7 @@ namespace Zenrovik.Tests
             program.Run("frames 2");
             program.Run("down 0");
             program.Run("up 0");
+            Assert.False(DowningMoveCtr.follow, "the good was not put down");
             Mouse(x + 1, z + 0.8f);
             program.Run("frames 2");
         }
