@@ -400,7 +400,7 @@ namespace Zenrovik.Tests
             program.Run("click " + Slider + "searchBtn");
             program.Run("wait " + Slider + "list/Viewport/Content/GD0000000104");
             program.Run("click " + Slider + "list/Viewport/Content/GD0000000104");
-            program.RunUntil(() => DowningMoveCtr.follow);
+            Assert.True(program.RunUntil(() => DowningMoveCtr.follow && DowningMoveCtr.obj != null && DowningMoveCtr.obj.CompareTag("model")), "the lamp does not follow the pointer");
             Click(4, 2);
             Undo();
             program.RunUntil(() => !Cam.InAnimation);
