@@ -204,7 +204,8 @@ namespace Zenrovik.Tests
             Assert.Equal("布艺沙发 2", SofaRow(Export(Tool + "exportExcel", "undone.xlsx")));
         }
 
-        private static string SofaRow(string path)
+        /// <summary>The Excel quotation's first row: the good's name and count.</summary>
+        internal static string SofaRow(string path)
         {
             using (ExcelPackage package = new ExcelPackage(new FileInfo(path)))
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
-using OfficeOpenXml;
 using script.loginRegister;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -450,11 +449,9 @@ namespace Zenrovik.Tests
             string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
             program.Run("file " + path);
             program.Click("UIRoot/Canvas/UIComm/GongJu/tool/Pnl/exportExcel");
-            using (ExcelPackage package = new ExcelPackage(new System.IO.FileInfo(path)))
-            {
-                ExcelWorksheet sheet = package.Workbook.Worksheets["sheet1"];
-                return sheet.Cells["D7"].Text + " " + sheet.Cells["J7"].Text;
-            }
+            string row = ExportTests.SofaRow(path);
+            System.IO.File.Delete(path);
+            return row;
         }
 
         /// <summary>The 户型 tab, then a 4 x 3 room drawn with its panel's draw tool, one click a corner.</summary>
