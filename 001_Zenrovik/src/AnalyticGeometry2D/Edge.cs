@@ -272,7 +272,7 @@ namespace AnalyticGeometry2D
         public static Point CrossPoint( Edge e1, Edge e2 )
         {
             Point rt = new Point(0, 0);
-            if (e1.p1.x == e1.p2.x && e2.p1.x == e2.p2.x && e1.p1.x == e2.p1.x)
+            if (e1.p1.x == e1.p2.x && e2.p1.x == e2.p2.x)
                 return null;//平行无交点
             // A vertical e1 fixes x, and y comes from e2's slope-intercept form.
             if (e1.p1.x == e1.p2.x)//垂直线
