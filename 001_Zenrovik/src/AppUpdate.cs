@@ -99,14 +99,13 @@ public class AppUpdate : Singleton<AppUpdate>
     }
     /// <summary>
     /// Rebuilds the data path with '/' separators, dropping its last segment, e.g.
-    /// "C:/App/Game_Data" becomes "C:/App". Splitting on '-' too means a hyphen in a folder name is
-    /// turned into '/'.
+    /// "C:/App/Game_Data" becomes "C:/App". Hyphens in folder names are kept as they are.
     /// </summary>
     private string URL()
     {
         string updateURL = null;
-        //将程序路径按-和/ 格式化
-        string[] assetsPath = Application.dataPath.Split('/', '-');
+        //将程序路径按/ 格式化
+        string[] assetsPath = Application.dataPath.Split('/');
         //将程序路径拼接掉最后一个 即Map
         for (int i = 0; i < assetsPath.Length - 1; i++)
         {
