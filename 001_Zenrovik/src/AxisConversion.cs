@@ -105,6 +105,16 @@ public class AxisConversion
                     break;
             }
         }
+        // The model now has its final pose under the pivot, so the combined mesh is rebuilt in
+        // the pivot's space and the mesh collider is refreshed to match the visible model.
+        for (int i = 0; i < meshFilters.Length; i++)
+        {
+            combine[i].transform = trans.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
+        }
+        finalMesh.CombineMeshes(combine);
+        MeshCollider meshCollider = centerPiovt.GetComponent<MeshCollider>();
+        meshCollider.sharedMesh = null;
+        meshCollider.sharedMesh = finalMesh;
         return centerPiovt;
     }
 
