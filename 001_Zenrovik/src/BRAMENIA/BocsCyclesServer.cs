@@ -738,6 +738,7 @@ namespace BRAMENIA
             // 0.785.
             xml.WriteAttributeString("spot_angle", (lgt._spotAngle* 0.017453292f).ToString());
             xml.WriteEndElement();
+            xml.WriteEndElement();
 
             _totalObjects++;
         }
@@ -835,7 +836,6 @@ namespace BRAMENIA
             xml.WriteAttributeString("mesh_light_samples", _cameraSettings._mesh_light_samples.ToString());
             xml.WriteAttributeString("subsurface_samples", _cameraSettings._subsurface_samples.ToString());
             xml.WriteAttributeString("volume_samples", _cameraSettings._volume_samples.ToString());
-            xml.WriteAttributeString("motion_blur", _cameraSettings._motion_blur.ToString());
             xml.WriteAttributeString("sample_all_lights_direct", _cameraSettings._sample_all_lights_direct.ToString());
             xml.WriteAttributeString("sample_all_lights_indirect", _cameraSettings._sample_all_lights_indirect.ToString());
             xml.WriteAttributeString("method", _cameraSettings._methods[_cameraSettings._method]);
