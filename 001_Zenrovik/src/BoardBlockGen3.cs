@@ -66,12 +66,13 @@ public class BoardBlockGen
         Material mat = GameObject.Instantiate(material);
         mat.mainTexture = matTex;
 
-        // The download runs separately, and the loop waits each frame until it fills
-        // dingxianProfile. That happens only when attrType is dingxian or jiaoxian.
-        SystemEvt.StartCoroutineAction(GetSectionFront(UILoftStyle.profileId));
-
-        while (dingxianProfile == null)
-            yield return Message_Deal.IEwaitForEndOfFrame;
+        // The download runs inside this coroutine and may fill dingxianProfile. That happens
+        // only when attrType is dingxian or jiaoxian; otherwise nothing is built.
+        dingxianProfile = null;
+        yield return GetSectionFront(UILoftStyle.profileId);
+        Vector2[] profile = dingxianProfile;
+        if (profile == null)
+            yield break;
 
         selectObj = null;
         // Fills selectObj. If nothing matches it stays null and nothing is built.
@@ -106,14 +107,14 @@ public class BoardBlockGen
                 selectObj,
                 thick,
                 ports,
-                dingxianProfile,
+                profile,
                 mat,
                 LayerMask.NameToLayer("Closet"),
                 "ClosetDingXian",
                 dingxianModelName));
         }
 
-        // Cleared so the next call waits for a fresh download.
+        // Cleared so no later call reads this download.
         dingxianProfile = null;
     }
 
@@ -127,11 +128,12 @@ public class BoardBlockGen
         Material mat = GameObject.Instantiate(material);
         mat.mainTexture = matTex;
 
-        SystemEvt.StartCoroutineAction(GetSectionFront(UILoftStyle.profileId));
-
-        // Base trim waits on the same field as top trim.
-        while (dingxianProfile == null)
-            yield return Message_Deal.IEwaitForEndOfFrame;
+        dingxianProfile = null;
+        // Base trim reads the same field as top trim.
+        yield return GetSectionFront(UILoftStyle.profileId);
+        Vector2[] profile = dingxianProfile;
+        if (profile == null)
+            yield break;
 
         Dictionary<GameObject, GameObject> pairDict = new Dictionary<GameObject, GameObject>();
         selectObj = null;
@@ -176,7 +178,7 @@ public class BoardBlockGen
                 selectObj,
                 offset,
                 ports,
-                dingxianProfile,
+                profile,
                 mat,
                 LayerMask.NameToLayer("Closet"),
                 "ClosetJiaoXian",
