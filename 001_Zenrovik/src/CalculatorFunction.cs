@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Turns a parameter formula into expression text: named parameters are substituted first, then
@@ -50,9 +51,9 @@ public class CalculatorFunction : Singleton<CalculatorFunction>
     /// <returns></returns>
     public string ConvertParam(string str)
     {
-        // Replacement is plain substring matching in list order, so a parameter whose name is a
-        // prefix of another (e.g. "w" and "width") can corrupt "#width" if it comes first.
-        foreach (var item in CalculatorParamDataList)
+        // Replacement is plain substring matching, longest names first, so a parameter whose name
+        // is a prefix of another (e.g. "w" and "width") cannot corrupt "#width".
+        foreach (var item in CalculatorParamDataList.OrderByDescending(p => p.name == null ? 0 : p.name.Length))
         {
             switch (item.type)
             {
