@@ -190,10 +190,10 @@ public class CommonUtils
         float cellSpaceY = grid.spacing.y;
         // The column count stays a float. Width 400 with cell 90 and spacing 10 gives 4.0.
         float colum = rect.sizeDelta.x / (cellsizeX + cellSpaceX);
-        // With 10 items and 4 columns this gives row 2.5. Any count above zero then gets one more
-        // row, so 3.5 rows. A count of 0 gives height 0.
-        float row = m_count / colum;
-        if ((m_count / colum) != 0)
+        // With 10 items and 4 columns this gives row 2. A partly filled last row adds one more
+        // row, so 3 rows. A count of 0 gives height 0.
+        float row = Mathf.Floor(m_count / colum);
+        if ((m_count % colum) != 0)
             row++;
         float aa = row * (cellsizeY + cellSpaceY);
         m_trans.GetComponent<RectTransform>().sizeDelta = new Vector2(rect.sizeDelta.x, aa);
