@@ -566,7 +566,7 @@ public class CreateHouse : Singleton<CreateHouse>
             topCutObjDic.Add(edge, tPlane);
 
             // 删除之前的侧面切割
-            for (int i = 0; i < edge.sideCutObjs.Length; i++)
+            for (int i = 0; edge.sideCutObjs != null && i < edge.sideCutObjs.Length; i++)
             {
                GameObject item2 = edge.sideCutObjs[i];
                if (item2)
