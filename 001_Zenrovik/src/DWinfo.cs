@@ -530,9 +530,8 @@ public class DWinfo : MonoBehaviour
 		for (int i = 1; i < segCout; i++)
 		{
 			Vector3 vector9 = vector7 - vector4.normalized * num3 * i;
-			float num4 = Mathf.Pow(r * r - (vector9.x - vector5.x) * (vector9.x - vector5.x), 0.5f) + vector5.y;
-			float num5 = Mathf.Pow(r * r - (vector9.z - vector5.z) * (vector9.z - vector5.z), 0.5f) + vector5.y;
-			vector9 = new Vector3(vector9.x, num4 * vector9.x / (vector9.x + vector9.z) + num5 * vector9.z / (vector9.x + vector9.z), vector9.z);
+			float num4 = Mathf.Pow(r * r - (vector9.x - vector5.x) * (vector9.x - vector5.x) - (vector9.z - vector5.z) * (vector9.z - vector5.z), 0.5f) + vector5.y;
+			vector9 = new Vector3(vector9.x, num4, vector9.z);
 			list.Add(vector9);
 		}
 		list.Add(item);
@@ -816,11 +815,11 @@ public class DWinfo : MonoBehaviour
 		{
 			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
 			float x = h / size.y * base.transform.localScale.y;
-			// Frame height is scaled against the 2.4 default Height; holeObj gets x on its x axis.
+			// Frame height is scaled against the 2.4 default Height; holeObj gets x on its y axis.
 			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, h / 2.4f, holeFrame.transform.localScale.z);
 			if ((bool)holeObj)
 			{
-				holeObj.transform.localScale = new Vector3(x, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+				holeObj.transform.localScale = new Vector3(holeObj.transform.localScale.x, x, holeObj.transform.localScale.z);
 			}
 		}
 		Height = h;
