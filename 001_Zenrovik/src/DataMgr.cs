@@ -63,9 +63,9 @@ public class DataMgr {
         for (int j=0;j<MFs.Length;j++)
         {
             combine[j].mesh = MFs[j].sharedMesh;
-            // The world matrices are used while the parent has no rotation and scale of 1, so the
-            // combined mesh is offset by the parent's position.
-            combine[j].transform = MFs[j].transform.localToWorldMatrix;
+            // Each world matrix is made relative to the parent, so the combined mesh sits on the
+            // pieces wherever the parent is placed.
+            combine[j].transform = parent.transform.worldToLocalMatrix * MFs[j].transform.localToWorldMatrix;
         }
         parent.GetComponent<MeshFilter>().mesh = new Mesh();
         parent.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
