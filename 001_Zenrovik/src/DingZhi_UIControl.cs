@@ -496,7 +496,7 @@ public class YiGui_CloseToggle : MonoBehaviour, IPointerEnterHandler, IPointerEx
 				}
 				else
 				{
-					type = DefaultType.YiGui;
+					type = DefaultType.YiGuiBanJian;
 				}
 				break;
 		}
