@@ -261,7 +261,7 @@ public class EditRegion : Region
         }
         Active = false;
         UModelerEditor.Instance.Start();
-        drawType = EnumList.DrawType.None;
+        CancelDraw();
         MessageInterface<MessageDef.IsPavingMethodMode>.Dispatch(new MessageDef.IsPavingMethodMode { arg_type = EnumList.PavingMethodType.none });
         foreach (GameObject line in lineObjs)
         {
@@ -889,8 +889,8 @@ public class EditRegion : Region
         }
     }
     /// <summary>
-    /// Resets to just the outline. Created objects are destroyed, but their dictionary entries
-    /// remain.
+    /// Resets to just the outline. Created objects are destroyed and their dictionary entries
+    /// removed.
     /// </summary>
     public new void Clear()
     {
@@ -900,6 +900,7 @@ public class EditRegion : Region
         {
             GameObject.Destroy(item.Value);
         }
+        createdObjs.Clear();
         ClearEdgesAndPlans();
         InitialRegion(outPoly);
         ReEntity();
