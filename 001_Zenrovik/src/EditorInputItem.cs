@@ -105,6 +105,11 @@ public class EditorInputItem : MonoBehaviour
 
     void OnWData(string arg0)
     {
+        if (!float.TryParse(arg0, out _))
+        {
+            _inputField.text = silder.value.ToString();
+            return;
+        }
         MessageDef.CustomVariablesMaskData CustomVariablesMaskD = new MessageDef.CustomVariablesMaskData();
         CustomVariablesMaskD.arg_value = float.Parse(arg0);
         CustomVariablesMaskD.arg_mask = EnumList.CustomVariables_mask.W;
@@ -119,6 +124,11 @@ public class EditorInputItem : MonoBehaviour
 
     void OnDData(string arg0)
     {
+        if (!float.TryParse(arg0, out _))
+        {
+            _inputField.text = silder.value.ToString();
+            return;
+        }
         MessageDef.CustomVariablesMaskData CustomVariablesMaskD = new MessageDef.CustomVariablesMaskData();
         CustomVariablesMaskD.arg_value = float.Parse(arg0);
         CustomVariablesMaskD.arg_mask = EnumList.CustomVariables_mask.D;
@@ -129,6 +139,11 @@ public class EditorInputItem : MonoBehaviour
 
     void OnHData(string arg0)
     {
+        if (!float.TryParse(arg0, out _))
+        {
+            _inputField.text = silder.value.ToString();
+            return;
+        }
         MessageDef.CustomVariablesMaskData CustomVariablesMaskD = new MessageDef.CustomVariablesMaskData();
         CustomVariablesMaskD.arg_value = float.Parse(arg0);
         CustomVariablesMaskD.arg_mask = EnumList.CustomVariables_mask.H;
