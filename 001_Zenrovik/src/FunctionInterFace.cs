@@ -507,11 +507,11 @@ public class FunctionInterFace
 					yield break;
 				}
 				int pageSum = 0;
-				// The key check looks at extend_data, but the count is then read from data. The
-				// page total comes from extend_data["page_total"] when that key is missing.
+				// The key check and the count both use extend_data. The page total comes from
+				// extend_data["page_total"] when that key is missing.
 				if (ReadJSON.ContainsKey(jsonData["extend_data"], "page_count"))
 				{
-					pageSum = int.Parse(m_data["page_count"].ToString());//总页数
+					pageSum = int.Parse(extend_data["page_count"].ToString());//总页数
 				}
 				else
 				{
@@ -989,8 +989,8 @@ public class FunctionInterFace
 				int Count = m_data.Count;
 				if (m_type == EnumList.OnGoodsClass.getChoiceEstate)
 				{
-					// Estate lists get one extra slot. The loop below then reads m_data[Count-1],
-					// one past the returned entries.
+					// Estate lists get one extra slot. The loop below reads only the returned
+					// entries.
 					Count += 1;
 				}
 				if (m_type == EnumList.OnGoodsClass.getRoomType)
@@ -1008,7 +1008,7 @@ public class FunctionInterFace
 					m_GetChoiceEstate = new string[Count];
 				}
 				{
-					for (int i = 0; i < Count; i++)
+					for (int i = 0; i < m_data.Count; i++)
 					{
 						int num = i;
 						Dropdown.OptionData m_Data = new Dropdown.OptionData();
