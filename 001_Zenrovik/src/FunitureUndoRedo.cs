@@ -150,9 +150,8 @@ public class FunitureUndoRedo : FunitureCommand, BaseCommand
 
             else if (type == EnumList.FunitureRedoUndo.FunitureRedoUndo_MoveOrRotate)
             {
-                // Mixed on purpose or not: x and z come from position, and only y, scale and angle
-                // come from the pre* values.
-                modelinfo.tran.position = new Vector3(modelinfo.position.x, modelinfo.preposition.y, modelinfo.position.z);
+                // Position, scale and angle all come from the pre* values.
+                modelinfo.tran.position = new Vector3(modelinfo.preposition.x, modelinfo.preposition.y, modelinfo.preposition.z);
                 modelinfo.tran.localScale = new Vector3(modelinfo.prescale.x, modelinfo.prescale.y, modelinfo.prescale.z);
                 modelinfo.tran.eulerAngles = new Vector3(modelinfo.preanagle.x, modelinfo.preanagle.y, modelinfo.preanagle.z);
 
