@@ -214,9 +214,9 @@ public class JieGouMgr
     {
         // Cleared first; UpdatePosition or TemUpdate sets it again once placement ends.
         canC = false;
-        // Subscribed even when regain is true, so restoring a part also turns on the Escape and
+        // Subscribed only for a new part; parts restored with regain get no Escape or
         // right-click handling.
-        InputEvt.updateEvt += TemUpdate;
+        if (!regain) InputEvt.updateEvt += TemUpdate;
         obj = new GameObject(name);
         obj.AddComponent<MeshFilter>();
         JieGouInfo info = obj.AddComponent<JieGouInfo>();
@@ -388,6 +388,7 @@ public class JieGouMgr
             moveing = false;
             InputEvt.updateEvt -= TemUpdate;
             SystemEvt.StopCoroutineCorouDelgate(coro);
+            MBaseEvent.Instane.mVisibleCtr(MEventType.EngineType.JIEGOU, true);
             // DestroyImmediate makes obj null at once, so the selection check below fails in this
             // same frame.
             Object.DestroyImmediate(obj);
