@@ -129,8 +129,9 @@ public class JieGouRayline
         {
             if (dlWay == StrokeMgr.DrawLineWay.Center)
             {
+                left = new Vector3(center.x, center.y, center.z + size.z);
                 back = new Vector3(center.x + size.x, center.y, center.z);
-                right = new Vector3(center.x, center.y, center.z + size.z);
+                right = new Vector3(center.x, center.y, center.z - size.z);
                 forward = new Vector3(center.x - size.x, center.y, center.z);
                 up = new Vector3(center.x, center.y + size.y, center.z);
                 down = new Vector3(center.x, center.y - size.y, center.z);
