@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 public class KeyTabCtr : MonoBehaviour, ISelectHandler, IDeselectHandler {
     private EventSystem _system;
+    private int _turns;
     public void LoginTabCt()
     {
         if (_system == null)
@@ -45,8 +46,12 @@ public class KeyTabCtr : MonoBehaviour, ISelectHandler, IDeselectHandler {
             }
             else
             {
-                SetDirect();
-                LoginTabCt();
+                if (_turns++ < 3)
+                {
+                    SetDirect();
+                    LoginTabCt();
+                }
+                _turns = 0;
             }
 
         }
@@ -132,8 +137,12 @@ public class KeyTabCtr : MonoBehaviour, ISelectHandler, IDeselectHandler {
             }
             else
             {
-                SetDirect();
-                RegisterTabCtr();
+                if (_turns++ < 3)
+                {
+                    SetDirect();
+                    RegisterTabCtr();
+                }
+                _turns = 0;
             }
 
         }
