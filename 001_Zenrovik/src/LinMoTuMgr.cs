@@ -104,14 +104,15 @@ public class LinMoTuMgr
     public static IEnumerator SmoothMoveMainCamera(Vector3 pos, float orthographicSize, float deltaTime)
     {
         // The camera moves at constant speed to cover the gap in deltaTime seconds, and stops once
-        // x is within 0.04 of the target.
+        // it is within 0.04 of the target in x and z.
         Vector2 camPos = new Vector2((pos.x - Camera.main.transform.position.x), (pos.z - Camera.main.transform.position.z));
         Cam.SetOrthoSize(orthographicSize);
         Vector2 movePerTime = camPos / deltaTime;
-        while (Mathf.Abs(Camera.main.transform.position.x - pos.x) > 0.04f)
+        while (new Vector2(Camera.main.transform.position.x - pos.x, Camera.main.transform.position.z - pos.z).magnitude > 0.04f)
         {
-            Vector3 delta = new Vector3(movePerTime.x * Time.deltaTime, 0, movePerTime.y * Time.deltaTime);
-            Camera.main.transform.position += delta;
+            Vector3 cur = Camera.main.transform.position;
+            Vector3 target = new Vector3(pos.x, cur.y, pos.z);
+            Camera.main.transform.position = Vector3.MoveTowards(cur, target, movePerTime.magnitude * Time.deltaTime);
             yield return null;
         }
     }
@@ -131,13 +132,14 @@ public class LinMoTuMgr
                 MeshRenderer _mRender = plane.Value.GetComponent<MeshRenderer>();
 
                 Texture _map = _mRender.material.mainTexture;
+                Color _oldColor = _mRender.material.color;
 
                 _mRender.material = Singleton<MatsUtil>.Instance.StdMatTrans;
                 _mRender.material.mainTexture = _map;
 
-                color.r = _mRender.material.color.r;
-                color.g = _mRender.material.color.g;
-                color.b = _mRender.material.color.b;
+                color.r = _oldColor.r;
+                color.g = _oldColor.g;
+                color.b = _oldColor.b;
                 _mRender.material.color = color;
             }
         }
