@@ -154,6 +154,10 @@ public class MainFrame : MonoBehaviour
     private void OnDestroy()
     {
         MessageInterface<MessageDef.OnViewState>.msgHandler -= OnPatternchange_Mess;
+        InputEvt.updateEvt -= OpenBtn;
+        InputEvt.updateEvt -= KeyBoardCtr;
+        SystemEvt.CleanData -= CleanData;
+        valueCount -= GetCount;
     }
     private void OnPatternchange_Mess(MessageDef.OnViewState arg)
     {
