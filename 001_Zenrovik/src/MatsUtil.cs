@@ -1150,6 +1150,10 @@ public class FloorSelect : SelecteUtil
         // The lookup is by object name and slot 0 only. A floor with no applied material returns
         // null here.
         MatInfoEx info = Singleton<MatsUtil>.Instance.TryGetMatInfo(this.gameObject.name);
+        if (info == null)
+        {
+            return;
+        }
         info.YZ_Type = EnumList.YZ_type.ProgramTex;
         if (HouseDeco.tmpTex != null)
         {
