@@ -86,6 +86,7 @@ public class MergeDrag {
 			// Clearing the list forces the eight handles to be rebuilt below for the new mode.
 			dragPoints.Clear();
 			Object.Destroy(pointsParent);
+			pointsParent = null;
 		}
 
 		//如果没有选中和未选中的材质球则进行加载
@@ -452,7 +453,7 @@ public class MergeDrag {
 			// The floor hit plus the grab offset from OnMouseDown gives the new xz position.
 			Vector3 target = hit.point + offset;
 			//主要是让桌子放在地上，0.01(桌子如果关联了移动轴，显示模式也是平面，只能调用垂直于xz的轴,就让桌子悬浮起来，方便选中桌子和点击
-			target.y = obj.transform.position.y + tempSize.y / 2.0f * 1.1f;
+			target.y = hit.point.y + tempSize.y / 2.0f * 1.1f;
 			obj.transform.position = target;
 			// Snaps the object against walls within 0.3 along its forward axis.
 			script.common.AttachMgr.AttachCtr (obj, 1 << LayerMask.NameToLayer ("WallLayer"), obj.transform.forward, true, 0.3f);
