@@ -570,6 +570,10 @@ public class MeshGenerator : Singleton<MeshGenerator>
             // Poly2Mesh supplies the final vertex list, which may differ from _mesh_vertex. Its
             // triangles index into that list.
             int[] data = Poly2Mesh.Triangulate(_mesh_vertex, holes, out List<Vector3> _mesh_vertex1);
+            if (reverse)
+            {
+                Array.Reverse(data);
+            }
 
             _mesh.vertices = _mesh_vertex1.ToArray();
             _mesh.triangles = data;
@@ -876,7 +880,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
         for (int m = 0, v = nv - 1; nv > 2;)
         {
             if ((count--) <= 0)
-                return indicies.ToArray();
+                break;
 
             int u = v;
             if (nv <= u)
