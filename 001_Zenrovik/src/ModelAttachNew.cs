@@ -148,53 +148,52 @@ public class ModelAttachNew : Singleton<ModelAttachNew>
         // and RT corners. Because this is an else-if chain, at most one move is applied.
         if (ishitLeft )
         {
-            // Moves the collider center, not the face, by the hit distance, and assigns it as the
-            // transform position. This shift equals the face distance, so the face lands one gap
-            // short of the hit point.
-            Vector3 posi = center + GoLeftDirLe * (hitL.distance - gap);
+            // Moves the transform position, not the face, by the hit distance. This shift equals
+            // the face distance, so the face lands one gap short of the hit point.
+            Vector3 posi = trans.position + GoLeftDirLe * (hitL.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitL.point);
 
         }
         else if (ishitForward )
         {
-            Vector3 posi = center + GoRightDirHei * (hitF.distance - gap);
+            Vector3 posi = trans.position + GoRightDirHei * (hitF.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitF.point);
         }
         else if(ishitBack)
         {
-            Vector3 posi = center + GoBackDirHei * (hitB.distance - gap);
+            Vector3 posi = trans.position + GoBackDirHei * (hitB.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitB.point);
         }
         else if (ishitRight)
         {
-            Vector3 posi = center + GoLeftDirHei * (hitR.distance - gap);
+            Vector3 posi = trans.position + GoLeftDirHei * (hitR.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitR.point);
         }
         else if (ishitLB)
         {
-            Vector3 posi = center + GoBackDir * (hitLB.distance - gap);
+            Vector3 posi = trans.position + GoBackDir * (hitLB.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitLB.point);
         }
         else if (ishitRB)
         {
-            Vector3 posi = center + GoLeftDir * (hitRB.distance - gap);
+            Vector3 posi = trans.position + GoLeftDir * (hitRB.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitRB.point);
         }
         else if (ishitLT)
         {
-            Vector3 posi = center + GoAheadDir * (hitLT.distance - gap);
+            Vector3 posi = trans.position + GoAheadDir * (hitLT.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitLT.point);
         }
         else if (ishitRT)
         {
-            Vector3 posi = center + GoRightDir * (hitRT.distance - gap);
+            Vector3 posi = trans.position + GoRightDir * (hitRT.distance - gap);
             trans.position = new Vector3(posi.x, trans.position.y, posi.z);
             modelAttachInfo = new ModelAttachInfo(trans.position, hitRT.point);
         }
