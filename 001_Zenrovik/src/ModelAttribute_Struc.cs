@@ -81,10 +81,6 @@ public class ModelAttribute_Struc
         {
             return;
         }
-        // Taken before the collider and pointer checks, so the base scale updates even when the
-        // panel does not open.
-        curreScale = obj_.transform.localScale;
-
         // Clicks landing on UI do not change the selection.
         if (obj_.GetComponent<BoxCollider>() == null || EventSystem.current.IsPointerOverGameObject()) {
             return;
@@ -108,6 +104,7 @@ public class ModelAttribute_Struc
 
             // Collider size times scale gives world size; the factor 1000 gives the slider units
             // used in OnAttr_Mess.
+            curreScale = obj_.transform.localScale;
             colliderSize = new Vector3(boxCollider.size.x * obj_.transform.localScale.x * 1000f, boxCollider.size.y * obj_.transform.localScale.y * 1000f, boxCollider.size.z * obj_.transform.localScale.z * 1000f);
             var size = new Vector3(Mathf.Round(colliderSize.x), Mathf.Round(colliderSize.y), Mathf.Round(colliderSize.z));
 
@@ -246,24 +243,24 @@ public class ModelAttribute_Struc
                 {
                     case 0:
                         {
-                            trans.Translate(-trans.forward * dist); 
+                            trans.Translate(-trans.forward * dist, Space.World); 
                             Debug.Log(trans.forward);
                             break;
                         }
                     case 1:
                         {
-                            trans.Translate(trans.forward * dist);
+                            trans.Translate(trans.forward * dist, Space.World);
                             break;
                         }
                     case 2:
                         {
-                            trans.Translate(-trans.right * dist);
+                            trans.Translate(-trans.right * dist, Space.World);
                             Debug.LogError(trans.right);
                             break;
                         }
                     case 3:
                         {
-                            trans.Translate(trans.right * dist); break;
+                            trans.Translate(trans.right * dist, Space.World); break;
                         }
                 }
 
