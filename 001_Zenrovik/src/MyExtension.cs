@@ -4,14 +4,16 @@ using UnityEngine;
 public static class MyExtension
 {
 	/// <summary>
-	/// Drops the first result, which is taken to be go's own component; fails on an empty result.
+	/// Drops the first result if it is go's own component; fails on an empty result.
 	/// </summary>
 	public static T[] GetComponentsInRealChildren<T>(this GameObject go)// Unity在 GameObject.GetComponentsInChildren(); 中加入了本身对象
 	{
 		var outList = new List<T>();
 		var list = go.GetComponentsInChildren<T>();
 		outList.AddRange(list);
-		outList.RemoveAt(0);
+		var first = list[0] as Component;
+		if (first == null || first.gameObject == go)
+			outList.RemoveAt(0);
 		return outList.ToArray();
 	}
 
