@@ -106,7 +106,7 @@ public class OperateTool
         if (ObjectPool.ContainsKey(tras) && !Input.GetMouseButton(0) && EventSystem.current && !EventSystem.current.IsPointerOverGameObject())
         {
             mouseOnTool = false;
-            tras.GetComponent<Renderer>().material.color = EnterCol;
+            tras.GetComponent<Renderer>().material.color = ObjectPool[tras].InitColor;
         }
         else if (id == 1)
         {
@@ -276,9 +276,9 @@ public class OperateTool
                         default:
                             break;
                     }
-                    // This runs for drag frames too. selectModel is not null-checked here, unlike
+                    // This runs for drag frames too. selectModel is null-checked here, like
                     // the checks above.
-                    if (selectModel.GetComponent<TuoDongFloor>())
+                    if (selectModel && selectModel.GetComponent<TuoDongFloor>())
                     {
                         selectModel.GetComponent<TuoDongFloor>().Selecte();
                     }
