@@ -54,8 +54,18 @@ public class OptixAPI
     {
         _input = null; _denoised = null; _renderTexture = null;
     }
+    private static void DestroyTexture(Texture t)
+    {
+        if (t)
+            UnityEngine.Object.Destroy(t);
+    }
     private static void CreateTextures(int w, int h)
     {
+        DestroyTexture(_input);
+        DestroyTexture(_denoised);
+        if (_renderTexture)
+            _renderTexture.Release();
+        DestroyTexture(_renderTexture);
         // RGBAHalf uses 8 bytes per pixel, so a 1920x1080 frame is 16,588,800 raw bytes passed
         // natively.
         _input = new Texture2D(w, h, TextureFormat.RGBAHalf, false);
