@@ -50,12 +50,14 @@ public class OrderMgr
     {
 
         // Re-entry guard: a second save started while one is still yielding to the upload returns
-        // at once, and the flag is cleared only on the two exit paths below.
+        // at once, and the flag is cleared whenever the save below ends or is disposed.
         if (saving)
         {
             yield break;
         }
         saving = true;
+        try
+        {
 
         // With no wall points there is nothing to save; the guard flag is released before leaving
         // so later saves can run.
@@ -97,7 +99,11 @@ public class OrderMgr
         // never resumes.
         yield return Singleton<BriefSaveData>.Instance.UpToService(edit, "0");
 
-        saving = false;
+        }
+        finally
+        {
+            saving = false;
+        }
     }
 
     /// <summary>
