@@ -448,9 +448,9 @@ public partial class OverrideModelToolPlaneController
         for (int i = 0; i < meshFilter.Length; i++)
         {
             combine[i].mesh = meshFilter[i].sharedMesh;
-            // World matrices are used, so the combined mesh is in world space while sitting under
-            // the parent.
-            combine[i].transform = meshFilter[i].transform.localToWorldMatrix;
+            // Matrices are taken relative to the parent, so the combined mesh is in the parent's
+            // local space.
+            combine[i].transform = parent.transform.worldToLocalMatrix * meshFilter[i].transform.localToWorldMatrix;
         }
         parent.GetComponent<MeshFilter>().mesh = new Mesh();
         parent.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
