@@ -142,7 +142,7 @@ public class PolyTreeNode
     public void Clear() 
     {
         if (poly != null)
-            poly.Clear();
+            poly = null;
         if (tempHoles != null)
             tempHoles.Clear();
         if (holesHash != null)
@@ -153,6 +153,7 @@ public class PolyTreeNode
             {
                 childs[i].Clear();
             }
+            childs.Clear();
         }
     }
 
