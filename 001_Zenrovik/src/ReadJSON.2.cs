@@ -30,10 +30,15 @@ public class ReadJSON
         var www = UnityWebRequest.Get(m_url);
         CommonUtils.SendHead(www);
         yield return www.SendWebRequest();
-        // A failed request does nothing here, so the progress panel stays open.
+        // A failed request closes the progress panel and shows the error.
         if (www.isDone && www.error == null)
         {
             yield return ReadYiJi(www.downloadHandler.text, m_type);
+        }
+        else
+        {
+            CommInter.OnCloseWindow(EnumList.PanelName.UIProgress, true);
+            CommonUtils.SetTips_Data(www.error);
         }
     }
     static IEnumerator ReadYiJi(string str, EnumList.CommIngType m_type)
