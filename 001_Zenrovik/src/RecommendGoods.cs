@@ -52,7 +52,7 @@ public class RecommendGoods
                 LitJson.JsonData itemData = data["data"];
                 int j = 0;
                 if (gridContent == null) { yield break; }
-                for (int i = k; i < itemData.Count - 1; i++)
+                for (int i = k; i < itemData.Count; i++)
                 {
                     // Stops once every grid slot has an item.
                     if (j == gridContent.transform.childCount)
