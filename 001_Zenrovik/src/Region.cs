@@ -127,10 +127,10 @@ public class Region : INewPoint
                         // foot on the line's extension past an end does not count.
                         if (d.Value.PointOnEdge(ptmp, 1e-05))
                         {
-                            // A point on a line may still be pulled to an aligned axis. It keeps
-                            // attachEdge so AddEdges can later split that line at it.
+                            // A point on a line may still be pulled to an aligned axis that stays on
+                            // the line. It keeps attachEdge so AddEdges can later split that line at it.
                             var pAxis = AxisAttach(ptmp, axisThreshold, fstHitPoint);
-                            if (pAxis == null)
+                            if (pAxis == null || !d.Value.PointOnEdge(pAxis.p, 1e-05))
                             {
                                 return new AttachPoint
                                 {
@@ -267,20 +267,13 @@ public class Region : INewPoint
                 AddEdge(((RegPoint)edges[i].p1).attachEdge.p1, (RegPoint)edges[i].p1, edges[i], bezierDHEdge);
                 AddEdge((RegPoint)edges[i].p1, ((RegPoint)edges[i].p1).attachEdge.p2, edges[i], bezierDHEdge);
                 // If the new edge's other end is an end of the split line, the new edge lies along
-                // that line. The method recomputes and returns at once, so any later edges in the
-                // list are not added.
+                // that line. The rest of this edge's handling is skipped and the loop moves on to
+                // the next edge in the list.
                 if (((RegPoint)edges[i].p1).attachEdge.p1 == (RegPoint)edges[i].p2 ||
                     ((RegPoint)edges[i].p1).attachEdge.p2 == (RegPoint)edges[i].p2)
                 {
                     ((RegPoint)edges[i].p1).attachEdge = null;
-                    CalcWeges();
-                    CalcRegion();
-                    if (oldRegionCnt != regions.Count)
-                    {
-                        return true;
-                    }
-
-                    return false;
+                    continue;
                 }
 
                 ((RegPoint)edges[i].p1).attachEdge = null;
@@ -296,14 +289,7 @@ public class Region : INewPoint
                     ((RegPoint)edges[i].p2).attachEdge.p2 == (RegPoint)edges[i].p1)
                 {
                     ((RegPoint)edges[i].p2).attachEdge = null;
-                    CalcWeges();
-                    CalcRegion();
-                    if (oldRegionCnt != regions.Count)
-                    {
-                        return true;
-                    }
-
-                    return false;
+                    continue;
                 }
 
                 ((RegPoint)edges[i].p2).attachEdge = null;
@@ -335,14 +321,19 @@ public class Region : INewPoint
                     if (crossPoint != null)
                     {
                         var np = NewPoint(crossPoint);
-                        // A crossing at an end of the stored line needs no split. It is also not
-                        // used to cut the new edge.
+                        // A crossing at an end of the stored line needs no split. It still cuts
+                        // the new edge there.
                         if (!np.Equals(crossEdges[k].p1) && !np.Equals(crossEdges[k].p2))
                         {
                             dicPointDis.Add(Point.Distance(edges[i].p1, np), np);
                             DelEdge(crossEdges[k]);
                             AddEdge(crossEdges[k].p1, np, crossEdges[k], bezierDHEdge);
                             AddEdge(np, crossEdges[k].p2, crossEdges[k], bezierDHEdge);
+                        }
+                        else
+                        {
+                            var corner = np.Equals(crossEdges[k].p1) ? crossEdges[k].p1 : crossEdges[k].p2;
+                            dicPointDis[Point.Distance(edges[i].p1, corner)] = corner;
                         }
                     }
                 }
@@ -431,7 +422,7 @@ public class Region : INewPoint
 
     /// <summary>
     /// Registers both directions of the edge. Returns false as soon as one direction's angle is
-    /// already taken. In that case the other direction may already be registered.
+    /// already taken. In that case neither direction is left registered.
     /// </summary>
     protected bool AddVector(Edge edge)
     {
@@ -464,6 +455,7 @@ public class Region : INewPoint
         {
             if (sortedVectors[edge2Add.p1].ContainsKey(angle2Add))
             {
+                RemoveVector(edge);
                 return false;
             }
             else
@@ -750,11 +742,13 @@ public class Region : INewPoint
 
     public void CalcWithEdges()
     {
-        // With fewer than three lines no loop can exist, so only the angle index is cleared. Room
-        // and outline lists keep their previous contents.
+        // With fewer than three lines no loop can exist, so the angle index is cleared and the room
+        // and outline lists are emptied.
         if (allEdges.Count < 3)
         {
             sortedVectors.Clear();
+            CalcWeges();
+            CalcRegion();
             return;
         }
 
