@@ -22,10 +22,12 @@ public class RenderMaterials : Singleton<RenderMaterials>
     /// </summary>
     Color wallStartColor = Color.white;
     /// <summary>
-    /// Grey (150,150,150) applied to every wall material while rendering; the original colour is
-    /// held in wallStartColor.
+    /// Grey (150,150,150) applied to every wall material while rendering; the original colour of
+    /// each material is held in wallStartColors.
     /// </summary>
     Color32 wallRendColor = new Color32(150, 150, 150, 255);
+    private Dictionary<Material, Color> wallStartColors = new Dictionary<Material, Color>();
+    private Dictionary<Material, Color> roofStartColors = new Dictionary<Material, Color>();
     /// <summary>
     /// 天花板颜色
     /// </summary>
@@ -78,14 +80,15 @@ public class RenderMaterials : Singleton<RenderMaterials>
         {
             if (rend)
             {
-                // wallStartColor is a single field, so each material overwrites it; restoring puts
-                // the last saved colour back on every wall material, not each one's own.
+                // Each material's own colour is kept in wallStartColors so restoring puts it back.
                 wallStartColor = mats[i].color;
+                wallStartColors[mats[i]] = wallStartColor;
                 mats[i].SetColor("_Color", wallRendColor);
             }
             else
             {
-                mats[i].SetColor("_Color", wallStartColor);
+                Color savedColor;
+                mats[i].SetColor("_Color", wallStartColors.TryGetValue(mats[i], out savedColor) ? savedColor : wallStartColor);
             }
         }
     }
@@ -102,9 +105,9 @@ public class RenderMaterials : Singleton<RenderMaterials>
         {
             if (rend)
             {
-                // Same single-field rule as walls: restore uses the colour of the last ceiling
-                // material that was processed.
+                // Same as walls: each ceiling material's own colour is kept for restoring.
                 roofStartColor = mats[i].color;
+                roofStartColors[mats[i]] = roofStartColor;
                 mats[i].SetColor("_Color", roofRendColor);
                 // White scaled by 0.2 gives emission (0.2, 0.2, 0.2); restoring sets it back to
                 // black.
@@ -112,7 +115,8 @@ public class RenderMaterials : Singleton<RenderMaterials>
             }
             else
             {
-                mats[i].SetColor("_Color", roofStartColor);
+                Color savedColor;
+                mats[i].SetColor("_Color", roofStartColors.TryGetValue(mats[i], out savedColor) ? savedColor : roofStartColor);
                 mats[i].SetColor("_EmissionColor", Color.black);
             }
         }
@@ -318,9 +322,8 @@ public class RenderMaterials : Singleton<RenderMaterials>
             }
         }
 
-        // Always written to Renderer.material, the first slot only, even when matid is greater
-        // than 0.
-        obj.GetComponent<Renderer>().material.CopyPropertiesFromMaterial(renderMat);//复制属性
+        // Written to the renderer's material in slot matid.
+        obj.GetComponent<Renderer>().materials[matid].CopyPropertiesFromMaterial(renderMat);//复制属性
     }
 
 
