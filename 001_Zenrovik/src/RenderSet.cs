@@ -50,7 +50,8 @@ public class RenderSet
         CommInter.OnCloseWindow(EnumList.PanelName.UIRender, true);
         // renderTopCam is destroyed here, so any later use before PreRenderSet runs again will
         // fail.
-        GameObject.Destroy(renderTopCam.gameObject);
+        if (renderTopCam != null)
+            GameObject.Destroy(renderTopCam.gameObject);
 
         if (!testModel)
         {
