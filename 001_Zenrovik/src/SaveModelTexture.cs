@@ -120,6 +120,7 @@ public class SaveModelTexture : Singleton<SaveModelTexture>
             Texture2D myTexture2D = new Texture2D(temp.width, temp.height, TextureFormat.ARGB32, false);
             myTexture2D.ReadPixels(new Rect(0, 0, temp.width, temp.height), 0, 0);
             byte[] bytes = myTexture2D.EncodeToPNG();
+            UnityEngine.Object.Destroy(myTexture2D);
             // OpenWrite does not truncate; a shorter file written over a longer one keeps the old
             // trailing bytes.
             Stream type = new FileInfo(path + name).OpenWrite();
