@@ -57,10 +57,10 @@ public class SpaceCalc : Singleton<SpaceCalc>
 		Ray dRay = new Ray(startPoint, -trans.up);
 		// Ray length per axis is size times scale, e.g. size.x 0.5 with scale.x 2 reaches 1 each
 		// way.
-		Physics.Raycast(lRay, out lHit, size.x * scale.x, mask);
-		Physics.Raycast(rRay, out rHit, size.x * scale.x, mask);
-		Physics.Raycast(uRay, out uHit, size.y * scale.y, mask);
-		Physics.Raycast(dRay, out dHit, size.y * scale.y, mask);
+		if (!Physics.Raycast(lRay, out lHit, size.x * scale.x, mask)) lHit.point = lRay.GetPoint(size.x * scale.x);
+		if (!Physics.Raycast(rRay, out rHit, size.x * scale.x, mask)) rHit.point = rRay.GetPoint(size.x * scale.x);
+		if (!Physics.Raycast(uRay, out uHit, size.y * scale.y, mask)) uHit.point = uRay.GetPoint(size.y * scale.y);
+		if (!Physics.Raycast(dRay, out dHit, size.y * scale.y, mask)) dHit.point = dRay.GetPoint(size.y * scale.y);
 		Debug.DrawLine(startPoint, lHit.point);
 		Debug.DrawLine(startPoint, rHit.point);
 		Debug.DrawLine(startPoint, uHit.point);
