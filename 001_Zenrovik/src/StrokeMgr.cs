@@ -117,6 +117,7 @@ public class StrokeMgr
                 switch (cabinetType)
                 {
                     case CabinetType.HOME_DESIGN:
+                        Case1(trans, gLType);
                         Case2(trans, gLType, cabinetType, dlWay);
                         break;
                     case CabinetType.HOME_CUSTOMIZATION:
