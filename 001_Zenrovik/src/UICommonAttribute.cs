@@ -272,13 +272,13 @@ public class UICommonAttribute : UIBase
             {
                 UIStyleTransPo(m_StyleObj.transform.parent.gameObject, ms_obj);
                 UIStyleLabelPo(ms_obj);
-                m_canshuObj.GetComponent<RectTransform>().sizeDelta = new Vector2(340, basicTrans.GetComponent<RectTransform>().sizeDelta.y + advancedTrans.GetComponent<RectTransform>().sizeDelta.y);
+                m_canshuObj.GetComponent<RectTransform>().sizeDelta = new Vector2(340, (basicTrans ? basicTrans.GetComponent<RectTransform>().sizeDelta.y : 0) + (advancedTrans ? advancedTrans.GetComponent<RectTransform>().sizeDelta.y : 0));
             }
             else
             {
                 UIStyleTransPo(m_StyleObj.transform.parent.gameObject, -ms_obj);
                 UIStyleLabelPo(-ms_obj);
-                m_canshuObj.GetComponent<RectTransform>().sizeDelta = new Vector2(340, basicTrans.GetComponent<RectTransform>().sizeDelta.y + advancedTrans.GetComponent<RectTransform>().sizeDelta.y);
+                m_canshuObj.GetComponent<RectTransform>().sizeDelta = new Vector2(340, (basicTrans ? basicTrans.GetComponent<RectTransform>().sizeDelta.y : 0) + (advancedTrans ? advancedTrans.GetComponent<RectTransform>().sizeDelta.y : 0));
             }
             m_StyleObj.SetActive(m_ison);
         }
@@ -393,7 +393,7 @@ public class UICommonAttribute : UIBase
                 caizhiWenliObj.transform.GetChild(1).gameObject.SetActive(false);
                 caizhiWenliObj.transform.GetChild(2).gameObject.SetActive(false);
                 int len = caizhiWenliObj.transform.childCount;
-                for (int i = 3; i < len; i++)
+                for (int i = len - 1; i >= 3; i--)
                 {
                     DestroyImmediate(caizhiWenliObj.transform.GetChild(i).gameObject);
                 }
@@ -407,7 +407,7 @@ public class UICommonAttribute : UIBase
             {
                 caizhiWenliObj.SetActive(true);
                 int len = caizhiWenliObj.transform.childCount;
-                for (int i = 3; i < len; i++)
+                for (int i = len - 1; i >= 3; i--)
                 {
                     DestroyImmediate(caizhiWenliObj.transform.GetChild(i).gameObject);
                 }
@@ -1028,7 +1028,7 @@ public class UICommonAttribute : UIBase
     }
 
     /// <summary>
-    /// Adds one style row per category key, and a material row when the first key's first model has
+    /// Adds one style row per category key, and a material row when that key's first model has
     /// a texture. Each row grows the containers by styleLabelValue (134). With two keys and a
     /// texture that makes four rows, or 536 units.
     /// </summary>
@@ -1105,9 +1105,9 @@ public class UICommonAttribute : UIBase
             UIStyleTransPo(m_StyleObj.transform.parent.gameObject, styleLabelValue);
             UIStyleLabelPo(styleLabelValue);
 
-            // The texture check and the material data always use keys[0], not keys[i]. Every
-            // material row therefore shows the first group's texture.
-            if (DD[keys[0]][0].textureAvailable)
+            // The texture check and the material data use the row's own key, so each material
+            // row shows its own group's texture.
+            if (DD[keys[i]][0].textureAvailable)
             {
                 GameObject _m_style = Singleton<UIManager>.Instance.AddPrefabs(m_StyleObj.transform, "UIStyleContent", Vector3.one);
                 UIStyleCotent _stylecotent2 = _m_style.GetComponent<UIStyleCotent>();
@@ -1128,14 +1128,14 @@ public class UICommonAttribute : UIBase
                 {
                     _stylecotent2.titleLab.text = "装饰线材质";
                 }
-                _stylecotent2.nameLab.text = DD[keys[0]][0].textureName;
-                GetTexture(DD[keys[0]][0], _stylecotent2);
+                _stylecotent2.nameLab.text = DD[keys[i]][0].textureName;
+                GetTexture(DD[keys[i]][0], _stylecotent2);
 
                 _stylecotent2.btn.onClick.AddListener(() =>
                 {
                     //// 添加材质
                     CommInter.OnOpenWindow(EnumList.PanelName.UIStyleMaterial,
-                        new UIStyleTypeData(DD[keys[0]][0], AttrType.material, _stylecotent2.img, _stylecotent2.nameLab, _stylecotent2.gameObject, null)
+                        new UIStyleTypeData(DD[keys[j]][0], AttrType.material, _stylecotent2.img, _stylecotent2.nameLab, _stylecotent2.gameObject, null)
                         , true, null, UIManager.UITrasType.DefUI);
                 });
 
@@ -1430,14 +1430,21 @@ public class UICommonAttribute : UIBase
 
     #region MyRegion
     /// <summary>
-    /// Subscriptions are added on every enable but removed only in OnDestroy. Each disable and
-    /// enable cycle adds another copy of each handler.
+    /// Subscriptions are added on every enable and removed in OnDestroy. Each enable first removes
+    /// any earlier copy, so each handler is held once.
     /// </summary>
     protected override void OnEnable()
     {
         base.OnEnable();
         mSlider = new Slider[5];
         mInput = new InputField[5];
+
+        MessageInterface<OnEditHandle>.msgHandler -= OnEditHandle;
+        MessageInterface<OnIsHandle>.msgHandler -= OnIsHandleArg;
+        MessageInterface<OnEditorAttribute>.msgHandler -= OnEditorAttributeArg;
+        MessageInterface<OnOffground>.msgHandler -= OnOffgroundArg;
+        MessageInterface<OnIsHandPoDir>.msgHandler -= OnIsHandPoDirArg;
+        MessageInterface<EndDestroyObj>.msgHandler -= OnEndDestroyObj;
 
         MessageInterface<OnEditHandle>.msgHandler += OnEditHandle;         /////手工添加把手attr
         MessageInterface<OnIsHandle>.msgHandler += OnIsHandleArg;          /////锁定右键复原 item
