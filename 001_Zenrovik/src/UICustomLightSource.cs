@@ -158,8 +158,9 @@ public class UICustomLightSource : UIBase
     /// <param name="m_ison"></param>
     private void OnBaseight(int m_index, bool m_ison)
     {
-        // Unlike the spotlights, this runs on both toggle on and toggle off, so each change of
-        // toggle 0 or 1 adds another light.
+        // As with the spotlights, only the switch-on edge adds a light; switching off adds none.
+        if (m_ison == false)
+            return;
         switch (m_index)
         {
             case 0:
