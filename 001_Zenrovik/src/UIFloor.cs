@@ -162,7 +162,7 @@ public class UIFloor : UIBase
         // floor selects nothing.
         if (id == minID)
         {
-            id++;
+            id = id == -1 ? 1 : id + 1;
         }
         else if(id==maxID)
         {
