@@ -2,6 +2,8 @@ using LitJson;
 
 using System.Collections;
 
+using System.Collections.Generic;
+
 using UnityEngine;
 
 using UnityEngine.Networking;
@@ -27,6 +29,7 @@ public class UILoftStyle : UIBase
 
     public UIWrapContent m_wrapContent;
     private JsonData jsonData;
+    private readonly HashSet<Texture> mDownTexs = new HashSet<Texture>();
 
     public override bool Init(object data)
     {
@@ -118,6 +121,9 @@ public class UILoftStyle : UIBase
         string img = jsonData["img"].ToString();
         string _goodsNos = jsonData["shop_id"].ToString();
         var rawImg = go.transform.Find("Image").GetComponent<RawImage>();
+        Texture oldTex = rawImg.texture;
+        rawImg.texture = null;
+        ReleaseTex(oldTex);
         // The download runs as its own coroutine, so this one finishes at once without waiting for
         // the image.
         SystemEvt.StartCoroutineAction(DownTex(img, _ID, _name, _goodsNos, rawImg));
@@ -132,10 +138,24 @@ public class UILoftStyle : UIBase
         {
             // Skipped when the RawImage has already been destroyed, for example after the panel
             // was closed.
-            if (rwImg != null)
+            if (rwImg != null && rwImg.transform.parent.name == imgIDS)
             {
-                rwImg.texture = imgWWW.texture;
+                Texture oldTex = rwImg.texture;
+                Texture newTex = imgWWW.texture;
+                mDownTexs.Add(newTex);
+                rwImg.texture = newTex;
+                ReleaseTex(oldTex);
             }
+        }
+
+        imgWWW.Dispose();
+    }
+
+    private void ReleaseTex(Texture tex)
+    {
+        if (tex != null && mDownTexs.Remove(tex) && tex != mMyData.rawImg.texture)
+        {
+            Destroy(tex);
         }
     }
 }
