@@ -384,6 +384,10 @@ public class UILogin : Window
                 ConfirmPanel.SetActive(true);
             }
         }
+        else
+        {
+            CommonUtils.SetTips(true, "请检查您的网络连接");
+        }
     }
 
     void ForceLogin(int type)
