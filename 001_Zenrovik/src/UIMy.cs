@@ -37,6 +37,7 @@ public class UIMy : MonoBehaviour
     /// Static "data" array of the last loaded page; SetGoodsBtn reads rows from it by index.
     /// </summary>
     static JsonData data;
+    private Dictionary<string, int> m_retryCount = new Dictionary<string, int>();
     public enum ClickUIMy
     {
         Up,Down
@@ -295,9 +296,9 @@ public class UIMy : MonoBehaviour
             yield return www.SendWebRequest();
             if (www.isDone && www.error == null)
             {
-                // id is reset here and declared locally, so each retry call starts at 0 and the
-                // limit of 3 is never reached across calls.
+                // The retry count kept for this URL is cleared once the thumbnail loads.
                 id = 0;
+                m_retryCount.Remove(m_url);
                 Texture tex = DownloadHandlerTexture.GetContent(www);
                 www.Dispose();
                 if (btn)
@@ -344,9 +345,14 @@ public class UIMy : MonoBehaviour
             {
                 if (www.error != null)
                 {
+                    m_retryCount.TryGetValue(m_url, out id);
                     id++;
+                    m_retryCount[m_url] = id;
                     if (id > 3)
+                    {
+                        m_retryCount.Remove(m_url);
                         yield break;
+                    }
                     yield return new WaitForSeconds(3f);
                     yield return SetGoodsBtn(i, btn);
                 }
