@@ -167,6 +167,7 @@ public class UIProduct : UIBase
     void OnYZAttribute(MessageDef.OnYZAttribute arg)
     {
         SetAttributeData(arg);
+        m_size = new Vector3(arg.width, arg.hight, arg.depth);
     }
     protected override void Start()
     {
@@ -441,7 +442,7 @@ public class UIProduct : UIBase
     private void SetAttributeInput()
     {
         // Each field is clamped into its slider range and rewritten before parsing below.
-        // int.Parse throws on empty or non-numeric text.
+        // Empty or non-numeric text is replaced with the slider's current value.
         OnInputText(0);
         OnInputText(1);
         OnInputText(2);
@@ -471,7 +472,8 @@ public class UIProduct : UIBase
     void OnInputText(int i)
     {
         // Example: min 300, max 1200, text "1500" becomes "1200".
-        float value = Mathf.Clamp(int.Parse(mInput[i].text), mSlider[i].minValue, mSlider[i].maxValue);
+        int parsed;
+        float value = int.TryParse(mInput[i].text, out parsed) ? Mathf.Clamp(parsed, mSlider[i].minValue, mSlider[i].maxValue) : mSlider[i].value;
         mInput[i].text = ((int)value).ToString();
     }
     protected override void OnDestroy()
