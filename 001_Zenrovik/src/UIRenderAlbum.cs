@@ -40,6 +40,7 @@ public class UIRenderAlbum : UIBase
         returnBut.onClick.AddListener(() =>
         {
             // Hand the borrowed thumbnails back before closing, again in reverse order.
+            if (parentTran != null)
             for (int i = parent.childCount - 1; i >= 0; i--)
             {
                 Transform child = parent.GetChild(i);
