@@ -79,10 +79,9 @@ public class UIRenderAlbumContent : UIBase
     public IEnumerator WaitTakeSequenceScreenShot()
     { 
         
-        // The PNG bytes come from the first thumbnail under parent, not from the large preview,
-        // and they are encoded before the dialog opens. An empty list throws here because
-        // GetChild(0) has no child.
-        byte[] bytes = ((parent.GetChild(0).GetComponent<RawImage>().texture as Texture2D).EncodeToPNG());
+        // The PNG bytes come from the large preview, and they are encoded before the dialog
+        // opens.
+        byte[] bytes = ((transform.Find("xuanranPanel/RawImage").GetChild(0).GetChild(0).GetComponent<RawImage>().texture as Texture2D).EncodeToPNG());
         SFB.ExtensionFilter[] extensionList = new[]
         {
 
