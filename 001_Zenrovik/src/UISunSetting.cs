@@ -54,9 +54,9 @@ public class UISunSetting : UIBase
 		{
 			return;
 		}
-		// Typed values are applied as intensity unchanged, but a slider change applies value / 20,
-		// so typing 40 gives 40 while sliding to 40 gives 2.
-		Singleton<RenderSunLightData>.Instance.LightIntensity = brightness;
+		// Typed values are applied as value / 20, the same scaling a slider change applies,
+		// so typing 40 and sliding to 40 both give 2.
+		Singleton<RenderSunLightData>.Instance.LightIntensity = brightness / 20;
 		DropSunLights();
 		// Setting the slider fires OnBrigHtNessSlider, which then overwrites the intensity with
 		// brightness / 20.
