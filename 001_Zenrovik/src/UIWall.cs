@@ -38,6 +38,7 @@ public class UIWall : UIBase
             OnInit(0);
             OnInit(1);
             OnInit(2);
+            OnChangeType();
         }
         return true;
     }
