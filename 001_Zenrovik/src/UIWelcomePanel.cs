@@ -106,7 +106,7 @@ public class UIWelcomePanel : UIBase
             CommonUtils.SetErrorLog("执行还原户型+该订单名称" + PlaneUIMgr.BaseInfo.planeName);
 
             // An empty name leaves CurHuxingName unchanged.
-            if (info[i]["name"].ToString() != "")
+            if (info[i]["name"] != null && info[i]["name"].ToString() != "")
             {
                 HouseMng.CurHuxingName = info[i]["name"].ToString();
             }
