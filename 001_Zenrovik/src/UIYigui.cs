@@ -280,12 +280,18 @@ public class UIYiGUI : UIBase
         // as urls.
         string[] urls = url.Split(',');
         go.name = ids[0];
-        go.AddComponent<DownDIYBtn>();
+        if (!go.GetComponent<DownDIYBtn>())
+            go.AddComponent<DownDIYBtn>();
         Text text1 = go.transform.Find("Text").GetComponent<Text>();
         text1.text = names[0];
         SystemEvt.StartCoroutineAction(Fun(urls, i, ids, names, go));
         //获取容器
         Transform parent = go.transform.Find("goodDrop");
+        Transform oldContent = parent.Find("Viewport/Content");
+        for (int c = oldContent.childCount - 1; c >= 0; c--)
+        {
+            Object.Destroy(oldContent.GetChild(c).gameObject);
+        }
 
         //给容器添加图片
         SystemEvt.StartCoroutineAction(CreateGoodsList(go, parent, ids, names, urls));
