@@ -84,7 +84,7 @@ public class URMatRecord : MonoBehaviour
     {
         // MaterialInfo is a MonoBehaviour, and Unity does not support creating it with new; it
         // expects AddComponent.
-        MaterialInfo undomat = new MaterialInfo();
+        MaterialInfo undomat = gameObject.AddComponent<MaterialInfo>();
         return undomat;
     }
 
