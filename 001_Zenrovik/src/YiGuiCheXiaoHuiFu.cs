@@ -26,7 +26,7 @@ public class YiGuiCheXiaoHuiFu : BaseCommand
     }
 
     /// <summary>
-    /// Each case puts the object back on screen, because a delete is recorded by hiding it.
+    /// Each case puts the object back on screen except delete, which is recorded by hiding it.
     /// </summary>
     public void Recovery()
     {
@@ -34,7 +34,7 @@ public class YiGuiCheXiaoHuiFu : BaseCommand
         {
             modelinfo.tran.position = new Vector3(modelinfo.position.x, modelinfo.position.y, modelinfo.position.z);
             modelinfo.tran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
-            modelinfo.tran.gameObject.SetActive(true);
+            modelinfo.tran.gameObject.SetActive(false);
         }
         else if(type == EnumList.YiGuiCXHFType.YiGuiRedoUndo_Add)
         {
@@ -56,8 +56,7 @@ public class YiGuiCheXiaoHuiFu : BaseCommand
 
     public void Revoke()
     {
-        // Undo of add or delete is not handled, so those steps leave the scene unchanged on
-        // revoke.
+        // Undo of add hides the object, and undo of delete shows it again.
         if(type == EnumList.YiGuiCXHFType.YiGuiRedoUndo_Rotate)
         {
             modelinfo.tran.eulerAngles = new Vector3(modelinfo.anagle.x, modelinfo.anagle.y, modelinfo.anagle.z);
@@ -70,6 +69,16 @@ public class YiGuiCheXiaoHuiFu : BaseCommand
             vNextPoint.y = modelinfo.position.y;
             vNextPoint.z = modelinfo.position.z;
             modelinfo.tran.position = vNextPoint;
+            modelinfo.tran.gameObject.SetActive(true);
+        }
+        else if(type == EnumList.YiGuiCXHFType.YiGuiRedoUndo_Add)
+        {
+            modelinfo.gobj.SetActive(false);
+        }
+        else if(type == EnumList.YiGuiCXHFType.YiGuiUndoRedo_Destory)
+        {
+            modelinfo.tran.position = new Vector3(modelinfo.position.x, modelinfo.position.y, modelinfo.position.z);
+            modelinfo.tran.localScale = new Vector3(modelinfo.scale.x, modelinfo.scale.y, modelinfo.scale.z);
             modelinfo.tran.gameObject.SetActive(true);
         }
     }
