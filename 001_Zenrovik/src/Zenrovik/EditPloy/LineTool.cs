@@ -587,6 +587,10 @@ namespace Zenrovik.EditPloy
                             polyA.AddEdge(polyB.GetPureEdge(i).Clone().Invert());
                         }
                     }
+                    else
+                    {
+                        return false;
+                    }
 
                     polyA.SortEdges();
                     Vertex frontVertex = polyA.GetVertex(0);
@@ -612,7 +616,7 @@ namespace Zenrovik.EditPloy
                     }
 
                     // polyB's edges have already been copied into polyA, so polyB is removed in
-                    // every case.
+                    // every joined case.
                     EditPolyEx.Context.EditableMesh.RemovePolygon(polyB);
                 }
 
