@@ -122,6 +122,7 @@ namespace Zenrovik.EditPloy
                                 {
                                     triangulated_mesh = new EditableMesh();
                                 }
+                                int first_new_tri = triangulated_mesh.GetPolygonCount();
                                 for (int j = 0; j < tri_polygons.Count; ++j)
                                 {
                                     triangulated_mesh.AddUnitedPolygon(tri_polygons[j]);
@@ -143,10 +144,10 @@ namespace Zenrovik.EditPloy
                                         polygon_clear_uvislands_temp.Add(island);
                                     }
 
-                                    // This walks every triangle gathered so far, including
-                                    // triangles from earlier polygons, and copies UVs only where a
-                                    // corner position matches a vertex of this polygon.
-                                    for (int j = 0; j < triangulated_mesh.GetPolygonCount(); ++j)
+                                    // This walks the triangles made from this polygon and copies
+                                    // UVs only where a corner position matches a vertex of this
+                                    // polygon.
+                                    for (int j = first_new_tri; j < triangulated_mesh.GetPolygonCount(); ++j)
                                     {
                                         SimplePolygon new_tri_polygon = triangulated_mesh.GetPolygon(j);
                                         new_tri_polygon.EnableUnwrapped(true);
@@ -276,8 +277,8 @@ namespace Zenrovik.EditPloy
                         List<Edge> pos_matched_edges = vertex_info.tokens[i].polygon.FindEdgesConnectedToPos(transformed[0].pos);
                         for (int j = 0; pos_matched_edges != null && j < pos_matched_edges.Count; ++j)
                         {
-                            float p0_dist = hit_poly.Plane.GetDistanceToPoint(pos_matched_edges[j].p0);
-                            float p1_dist = hit_poly.Plane.GetDistanceToPoint(pos_matched_edges[j].p1);
+                            float p0_dist = Mathf.Abs(hit_poly.Plane.GetDistanceToPoint(pos_matched_edges[j].p0));
+                            float p1_dist = Mathf.Abs(hit_poly.Plane.GetDistanceToPoint(pos_matched_edges[j].p1));
                             // Only edges lying on the hit plane to within 0.001 on both ends are
                             // collected; Finish later cuts these edges into the hit polygon.
                             if (p0_dist < 0.001f && p1_dist < 0.001f)
@@ -344,14 +345,12 @@ namespace Zenrovik.EditPloy
             }
             if (same_plane_vertices.Count == 0) return;
 
-            // The first candidate in range is the starting choice, and each later one is compared
-            // against the current choice rather than the selection centre, so the result depends
-            // on candidate order.
+            // The candidate in range nearest the transformed selection centre is chosen.
             Vector3 selected = same_plane_vertices[0];
             float close_distance = 3e+10f;
-            for (int i = 1; i < same_plane_vertices.Count; ++i)
+            for (int i = 0; i < same_plane_vertices.Count; ++i)
             {
-                float close = Vector3.Distance(selected, same_plane_vertices[i]);
+                float close = Vector3.Distance(center_transformed, same_plane_vertices[i]);
                 if (close < close_distance)
                 {
                     close_distance = close;
