@@ -115,8 +115,8 @@ namespace Zenrovik.EditPloy
                 Vector3 TopDirY = center.y < camera_pos.y ? Vector3.up : -Vector3.up;
                 Vector3 RightDirZ = center.z < camera_pos.z ? Vector3.forward : -Vector3.forward;
                 //Gizmoのローカル空間に戻して平面の4つの頂点を導出
-                TopDirY = axis_inverse * TopDirY;
-                RightDirZ = axis_inverse * RightDirZ;
+                TopDirY = rotation * TopDirY;
+                RightDirZ = rotation * RightDirZ;
                 return new Vector3[]{
                     position,
                     position + TopDirY * window_size,
@@ -136,8 +136,8 @@ namespace Zenrovik.EditPloy
                 Vector3 TopDirX = center.x < camera_pos.x ? Vector3.right : -Vector3.right;
                 Vector3 RightDirZ = center.z < camera_pos.z ? Vector3.forward : -Vector3.forward;
                 //Gizmoのローカル空間に戻して平面の4つの頂点を導出
-                TopDirX = axis_inverse * TopDirX;
-                RightDirZ = axis_inverse * RightDirZ;
+                TopDirX = rotation * TopDirX;
+                RightDirZ = rotation * RightDirZ;
                 return new Vector3[]{
                     position,
                     position + RightDirZ * window_size,
@@ -157,8 +157,8 @@ namespace Zenrovik.EditPloy
                 Vector3 TopDirY = center.y < camera_pos.y ? Vector3.up : -Vector3.up;
                 Vector3 RightDirX = center.x < camera_pos.x ? Vector3.right : -Vector3.right;
                 //Gizmoのローカル空間に戻して平面の4つの頂点を導出
-                TopDirY = axis_inverse * TopDirY;
-                RightDirX = axis_inverse * RightDirX;
+                TopDirY = rotation * TopDirY;
+                RightDirX = rotation * RightDirX;
                 return new Vector3[]{
                     position,
                     position + TopDirY * window_size,
