@@ -47,6 +47,7 @@ namespace Zenrovik.EditPloy
 
             for (int i = 0; i < strs.Length; i++)
             {
+                inputUtils[i].Active = true;
                 inputUtils[i].InputText = strs[i].text;
                 inputUtils[i].LabelText = strs[i].label;
             }
