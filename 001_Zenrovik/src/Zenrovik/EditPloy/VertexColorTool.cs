@@ -235,8 +235,10 @@ namespace Zenrovik.EditPloy
 
             if (!shelved_)
             {
+                Color chosen = Properties<VertexColorToolProperties>().color;
                 EditorUndo.RecordScene(UndoFlag.CompactScene);
                 Shelve();
+                Properties<VertexColorToolProperties>().color = chosen;
                 EditPolyEx.Context.CompileModel(-1);
             }
             // Forced true so that the brush sphere stays drawn after a property change.
@@ -329,7 +331,7 @@ namespace Zenrovik.EditPloy
         void SelectVerticesWithColor(Color color)
         {
             EditorUndo.RecordScene(UndoFlag.CompactScene);
-            EditPolyEx.Context.EditableMesh.MovePolygonsBetweenShelves(1, 0);
+            Unshelve();
             EditPolyEx.SelectedElements.Clear();
 
             for (int i = 0; i < EditPolyEx.Context.VertexDict.GetVertexCount(); i++)
