@@ -57,8 +57,7 @@ namespace script.Data
                     WebType = IUrl._instance.shangPinFenLei + "&type=wardrobe&subtype=wcctTool";
                     break;
                 case Define.DefaultType.YiGui:
-                    // The trailing space in this subtype is sent with the URL.
-                    WebType = IUrl._instance.shangPinFenLei + "&type=wardrobe&subtype=assemblyTool ";
+                    WebType = IUrl._instance.shangPinFenLei + "&type=wardrobe&subtype=assemblyTool";
                     break;
                 case Define.DefaultType.YiGuiBanJian:
                     WebType = IUrl._instance.shangPinFenLei + "&type=wardrobe&subtype=wmctTool";
