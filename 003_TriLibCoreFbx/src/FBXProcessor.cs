@@ -1621,8 +1621,8 @@ namespace TriLibCore.Fbx
                     sortedIndices[i] = i;
                 }
                 Array.Sort(sortedIndices, (a, b) => animationCurve.KeyTime[a].CompareTo(animationCurve.KeyTime[b]));
-                Array.Sort(sortedIndices, animationCurve.KeyTime);
-                Array.Sort(sortedIndices, animationCurve.KeyValueFloat);
+                animationCurve.KeyValueFloat = sortedIndices.Select(i => animationCurve.KeyValueFloat[i]).ToArray();
+                animationCurve.KeyTime = sortedIndices.Select(i => animationCurve.KeyTime[i]).ToArray();
             }
             var keyAttrDataFloatNode = node.GetNodeByName("KeyAttrDataFloat");
             if (keyAttrDataFloatNode != null)
