@@ -21,6 +21,7 @@ public class UICommMaterial : UIBase
     List<OneSubModels> _subModels;
     string url;
     UICommMaterialData mMyData;
+    readonly HashSet<Texture> mDownTexs = new HashSet<Texture>();
     public override bool Init(object data)
     {
         // If data is not a UICommMaterialData, mMyData is null and the next line throws.
@@ -139,18 +140,34 @@ public class UICommMaterial : UIBase
         string imgNames = jsonData["name"].ToString();
         string imageUrls = jsonData["img"].ToString();
         RawImage rwImg = go.transform.Find("Image").GetComponent<RawImage>();
+        Texture oldTex = rwImg.texture;
+        rwImg.texture = null;
+        ReleaseTex(oldTex);
         SystemEvt.StartCoroutineAction.Invoke(DownTex(imageUrls, imgIDS, imgNames, rwImg));
         yield return true;
     }
 
-    static IEnumerator DownTex(string imageUrls, string imgIDS, string imgNames, RawImage rwImg)
+    IEnumerator DownTex(string imageUrls, string imgIDS, string imgNames, RawImage rwImg)
     {
         WWW imgWWW = new WWW(imageUrls);
         yield return imgWWW;
         // 判断资源是否下载完成，且没有错误
-        if (imgWWW.isDone && imgWWW.error == null && (bool)rwImg)
+        if (imgWWW.isDone && imgWWW.error == null && (bool)rwImg && rwImg.transform.parent.name == imgIDS)
         {
-            rwImg.texture = imgWWW.texture;
+            Texture oldTex = rwImg.texture;
+            Texture newTex = imgWWW.texture;
+            mDownTexs.Add(newTex);
+            rwImg.texture = newTex;
+            ReleaseTex(oldTex);
+        }
+        imgWWW.Dispose();
+    }
+
+    void ReleaseTex(Texture tex)
+    {
+        if (tex != null && mDownTexs.Remove(tex) && tex != mMyData.rawImg.texture)
+        {
+            Destroy(tex);
         }
     }
 
