@@ -308,8 +308,9 @@ public class UIYiGUI : UIBase
         {
             Texture2D tex = DownloadHandlerTexture.GetContent(imgWWW);
             Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
-            // The item can be destroyed while the download runs, so it is checked before use.
-            if (m_go)
+            // The item can be destroyed or reused for other goods while the download runs, so it is
+            // checked before use.
+            if (m_go && m_go.name == imgIDS[0])
             {
                 m_go.transform.Find("image").GetComponent<Image>().sprite = sp;
             }
