@@ -19,6 +19,7 @@ public class UILoftMaterial : UIBase
     public UIWrapContent wrapContent;
 
     JsonData jsonData;
+    readonly HashSet<Texture> mDownTexs = new HashSet<Texture>();
 
     public GameObject pageItemParentObj;
     GameObject pageItemObj;
@@ -182,20 +183,27 @@ public class UILoftMaterial : UIBase
                 }
             }
         });
-        SystemEvt.StartCoroutineAction(DownTexture(imageName, item.img));
+        Texture oldTex = item.img.texture;
+        item.img.texture = null;
+        ReleaseTex(oldTex);
+        SystemEvt.StartCoroutineAction(DownTexture(imageName, item.img, id));
     }
-    IEnumerator DownTexture(string imgUrl, RawImage img)
+    IEnumerator DownTexture(string imgUrl, RawImage img, string id)
     {
 
         if (imgUrl != null)
         {
             WWW www = new WWW(imgUrl);
             yield return www;
-            if (www.isDone && www.error == null)
+            if (www.isDone && www.error == null && img && img.transform.parent.name == id)
             {
-                img.texture = www.texture;
-                www.Dispose();
+                Texture oldTex = img.texture;
+                Texture newTex = www.texture;
+                mDownTexs.Add(newTex);
+                img.texture = newTex;
+                ReleaseTex(oldTex);
             }
+            www.Dispose();
         }
         else
         {
@@ -203,6 +211,14 @@ public class UILoftMaterial : UIBase
             img.texture = CommonUtils.LoadTexture(CommonUtils.ImageType.DefaultIcon, "m_materialBg");
         }
 
+    }
+
+    void ReleaseTex(Texture tex)
+    {
+        if (tex != null && mDownTexs.Remove(tex) && tex != _mMyData.img.texture)
+        {
+            Destroy(tex);
+        }
     }
 
     void OnClose(GameObject go=null)
