@@ -414,7 +414,9 @@ public class UIStyleMaterial : UIBase
             }
         });
 
-        SystemEvt.StartCoroutineAction(DownTexture(ImageUrl, item.img));//下载图片
+        // A reused row shows no picture until its own arrives, so a click never applies another row's.
+        item.img.texture = null;
+        SystemEvt.StartCoroutineAction(DownTexture(ImageUrl, item.img, id));//下载图片
     }
 
     /// <summary>
@@ -638,14 +640,15 @@ public class UIStyleMaterial : UIBase
     /// </summary>
     /// <param name="imgUrl"></param>
     /// <returns></returns>
-    private IEnumerator DownTexture(string imgUrl, RawImage img)
+    private IEnumerator DownTexture(string imgUrl, RawImage img, string id)
     {
         if (imgUrl != null)
         {
             WWW www = new WWW(imgUrl);
             yield return www;
 
-            if (www.isDone && www.error == null)
+            // A row reused for another item while downloading keeps that item's picture.
+            if (www.isDone && www.error == null && img && img.transform.parent.name == id)
             {
                 // Waits for SetParent to finish before this coroutine ends.
                 yield return SetParent(www, img);
