@@ -171,9 +171,9 @@ public class UISliderPanel: UIBase
         {
             Texture2D texture = DownloadHandlerTexture.GetContent(www);
             www.Dispose();
-            // The item can be destroyed while the download runs; the texture is dropped in that
-            // case.
-            if (m_go)
+            // The item can be destroyed or reused for other goods while the download runs; the
+            // texture is dropped in that case.
+            if (m_go && m_go.name == m_id)
             {
                 m_go.transform.Find("frame").GetComponent<RawImage>().texture = texture;
                 m_go.transform.Find("Text").GetComponent<Text>().text = "";
