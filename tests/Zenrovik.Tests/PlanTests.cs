@@ -82,6 +82,20 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void AWallThroughARoomsCornerIsCutThere()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            program.Run("toggle " + Huxing + "draw on");
+            Click(0, 3);
+            Click(3, 0);
+            program.Run("toggle " + Huxing + "draw off");
+            // The new wall meets the room only at its corner (2, 1), where it is cut in two.
+            Assert.Equal(6, Plan.allEdges.Count);
+            Assert.Equal(4, Plan.allEdges.Values.Count(e => e.p1.x == 2 && e.p1.y == 1 || e.p2.x == 2 && e.p2.y == 1));
+        }
+
+        [Fact]
         public void RightClickEndsARunOfWallsAndTheToggleLeavesTheTool()
         {
             NewPlan();
