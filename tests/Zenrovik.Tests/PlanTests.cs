@@ -386,6 +386,24 @@ namespace Zenrovik.Tests
             Assert.Equal(4, back.position.z, 1);
         }
 
+        [Fact]
+        public void ARightClickLeavesAPillarBroughtBackByUndo()
+        {
+            OpenHuxingPanelOnARoom();
+            int before = JieGouMgr.JieGouParent.transform.childCount;
+            StartColumn();
+            Click(7, 4);
+            program.Run("key Delete");
+            program.Run("frames 2");
+            Undo();
+            program.Run("frames 2");
+            Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
+            program.Run("down 1");
+            program.Run("up 1");
+            program.Run("frames 2");
+            Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
+        }
+
         /// <summary>A pillar selected in the plan goes 1000 mm from the wall on its left when 1000 is typed in that distance box.</summary>
         [Fact]
         public void APillarStandsAtTheDistanceTypedInItsBox()
