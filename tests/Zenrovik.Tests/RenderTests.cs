@@ -262,6 +262,22 @@ namespace Zenrovik.Tests
             AssertEmission("light_" + fill.gameObject.GetInstanceID(), 0.02f, RenderSunLightData._color);
         }
 
+        /// <summary>Job: a sun brightness typed again, where the slider already stands, is scaled as the slider's is.</summary>
+        [Fact]
+        public void SunBrightnessTypedAtTheSlidersValueIsScaledAlike()
+        {
+            OpenRenderPanel();
+            program.Run("click " + Render + "lightBtn");
+            program.Run("frames 2");
+            program.Run("click " + Lights + "sunSetting");
+            program.Run("frames 2");
+            const string sun = "UIRoot/Canvas/UISunSetting/bg/";
+            program.Run("type " + sun + "brightnessInput 20");
+            program.Run("type " + sun + "brightnessInput 20");
+            Assert.Equal(1f, Singleton<RenderSunLightData>.Instance.LightIntensity);
+            program.Run("click " + Render + "close");
+        }
+
         /// <summary>Job: a colour picked from the sun panel after a first render tints the next render's sun.</summary>
         [Fact]
         public void AColourPickedFromTheSunPanelTintsTheNextSun()
