@@ -175,6 +175,18 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void AClearedSizeFieldKeepsTheSize()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField");
+            Assert.Equal("1500", Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text);
+            Assert.Equal(1.5f, model.transform.localScale.x, 3);
+        }
+
+        [Fact]
         public void RecommendedSlotsOfThePanelHoldRecommendedGoods()
         {
             Vector3 at;
