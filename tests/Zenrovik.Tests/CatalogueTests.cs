@@ -198,6 +198,16 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void TheLastRecommendedGoodsFillsASlotToo()
+        {
+            Vector3 at;
+            Select(Place("布艺沙发", "GD0000000101", out at));
+            Transform grid = Find("UIRoot/Canvas/UIProduct/bg/gridContent").transform;
+            Assert.True(program.RunUntil(() => grid.GetChild(2).gameObject.activeSelf), "the last recommended goods was not shown");
+            Assert.Equal("GD0000000106", grid.GetChild(2).name);
+        }
+
+        [Fact]
         public void RotateButtonTurnsAndUndoRedoReplayIt()
         {
             Vector3 at;
