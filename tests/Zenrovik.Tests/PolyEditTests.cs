@@ -298,5 +298,19 @@ namespace Zenrovik.Tests
             program.Run("click " + Bar + "chexiao");
             Assert.DoesNotContain(Color.red, Model().colors);
         }
+
+        [Fact]
+        public void ACornerClickedTakesTheColourTypedNext()
+        {
+            Enter();
+            DrawRect();
+            program.Run("type " + Bar + "vertexColor #FF0000");
+            ClickAt(3f, 2f);
+            program.Run("type " + Bar + "vertexColor #0000FF");
+            // The face of the clicked corner is painted on the shelf while the tool holds it.
+            Mesh face = EditPolyEx.Context.ShelfObject.GetComponent<MeshFilter>().sharedMesh;
+            int corner = System.Array.FindIndex(face.vertices, v => Vector3.Distance(v, new Vector3(X0 + 3f, 0f, Z0 + 2f)) < 0.05f);
+            Assert.Equal(Color.blue, face.colors[corner]);
+        }
     }
 }
