@@ -154,6 +154,27 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void ALineBetweenMiddleCornersOfTwoOpenLinesKeepsBoth()
+        {
+            Enter();
+            program.Run("click " + Bar + "straightLine");
+            foreach (float z in new[] { 0.5f, 1.5f })
+            {
+                ClickAt(1f, z);
+                ClickAt(2f, z + 0.5f);
+                ClickAt(3f, z);
+                program.Run("key Space");
+            }
+            EditableMesh mesh = EditPolyEx.Context.EditableMesh;
+            Assert.Equal(2, mesh.GetPolygonCount());
+            // Neither corner ends its line, so the lines cannot be joined and both stay.
+            ClickAt(2f, 1f);
+            ClickAt(2f, 2f);
+            Assert.Equal(2, mesh.GetPolygonCount());
+            Assert.All(new[] { 0, 1 }, i => Assert.Equal(2, mesh.GetPolygon(i).GetEdgeCount()));
+        }
+
+        [Fact]
         public void DiskIsDrawnAndUndone()
         {
             Enter();
