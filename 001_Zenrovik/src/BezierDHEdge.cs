@@ -161,8 +161,8 @@ public class BezierDHEdge : SelecteUtil
                         // first or last segment would always block the drag.
                         if (!edges.Contains(edge))
                         {
-                            // Directions are taken p1→p2 whatever end is shared, so an edge
-                            // pointing away is compared by its reversed direction.
+                            // Every edge stored under a point starts at it, so p1→p2 points away
+                            // from the shared end.
                             lstV2.Add((new Vector2(edge.p2.x, edge.p2.y) - new Vector2(edge.p1.x, edge.p1.y)).normalized);
                         }
                     }

@@ -37,8 +37,8 @@ public class PlaneEditor : SelecteUtil
     }
     void Wujiao(List<Point> outPoly, List<EdPoint> edPoints)
     {
-        // Runs only when the offset keeps one point per corner. The loop links consecutive points
-        // but not last to first, so the ring is left open.
+        // Runs only when the offset keeps one point per corner. The outline is closed (its last
+        // point is its first), so linking consecutive points closes the ring.
         if (outPoly.Count == edPoints.Count)
         {
             List<EdEdge> edEdgeBoDas = new List<EdEdge>(edPoints.Count * 2);

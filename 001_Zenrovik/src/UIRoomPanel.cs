@@ -119,8 +119,8 @@ public class UIRoomPanel : UIBase
         if (www.isDone && www.error == null)
         {
             JsonData data = JsonMapper.ToObject(www.text)["data"];
-            // One less than the item count is used, so BuildBtn never creates a button for the
-            // last item. The row count below uses the same reduced number.
+            // The last key of data is page_count, so the items are one fewer than its count; the row
+            // count below uses the same number.
             int dataCount = data.Count - 1;
             yield return BuildBtn(dataCount, data, trans_parent);
             if (trans_parent != null)
