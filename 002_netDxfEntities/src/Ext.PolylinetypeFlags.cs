@@ -3,7 +3,7 @@ namespace netDxf.Entities
 	/// <summary>
 	/// Gives a flag test on .NET Framework 4.5, where Enum.HasFlag boxes both values.
 	/// </summary>
-	internal static class Ext4
+	internal static partial class Ext
 	{
 		public static bool HasFlag(this PolylinetypeFlags flags, PolylinetypeFlags flag)
 		{

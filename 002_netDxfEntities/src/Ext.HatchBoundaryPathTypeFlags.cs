@@ -1,6 +1,6 @@
 namespace netDxf.Entities
 {
-    internal static class Ext
+    internal static partial class Ext
     {
         public static bool HasFlag(this HatchBoundaryPathTypeFlags flags, HatchBoundaryPathTypeFlags flag)
         {

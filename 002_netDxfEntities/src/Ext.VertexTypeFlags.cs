@@ -1,6 +1,6 @@
 namespace netDxf.Entities
 {
-	internal static class Ext2
+	internal static partial class Ext
 	{
 		public static bool HasFlag(this VertexTypeFlags flags, VertexTypeFlags flag)
 		{

@@ -1,6 +1,6 @@
 namespace netDxf.Entities
 {
-    internal static class Ext1
+    internal static partial class Ext
     {
         public static bool HasFlag(this MLineFlags flags, MLineFlags flag)
         {

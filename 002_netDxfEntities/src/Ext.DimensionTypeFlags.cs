@@ -1,6 +1,6 @@
 namespace netDxf.Entities
 {
-    internal static class Ext3
+    internal static partial class Ext
     {
         public static bool HasFlag(this DimensionTypeFlags flags, DimensionTypeFlags flag)
         {

@@ -1,6 +1,6 @@
 namespace netDxf.Entities
 {
-	internal static class Ext5
+	internal static partial class Ext
 	{
 		public static bool HasFlag(this SplinetypeFlags flags, SplinetypeFlags flag)
 		{
