@@ -60,19 +60,18 @@ public class DWJieGouShareFunc : Singleton<DWJieGouShareFunc>
 
 
     /// <summary>
-    /// Despite its name, this returns true when position, rotation and scale are all exactly equal,
-    /// and false as soon as any component differs.
+    /// Returns true when position, rotation and scale are all exactly equal, and false as soon as
+    /// any component differs.
     /// </summary>
-    public bool Difference(GoodData star, GoodData curr)
+    public bool Same(GoodData star, GoodData curr)
     {
-        bool isDiff = true;
         if (star.position.x != curr.position.x || star.position.y != curr.position.y || star.position.z != curr.position.z ||
             star.angle.x != curr.angle.x || star.angle.y != curr.angle.y || star.angle.z != curr.angle.z ||
             star.scale.x != curr.scale.x || star.scale.y != curr.scale.y || star.scale.z != curr.scale.z)
         {
             return false;
         }
-        return isDiff;
+        return true;
     }
 }
 

@@ -238,7 +238,7 @@ public class OperateTool
                                 // either way.
                                 if (upCom != null && !Singleton<DWJieGouShareFunc>.Instance.firstCreateJieG)
                                 {
-                                   if(!Singleton<DWJieGouShareFunc>.Instance.Difference(upCom.goodData, m_goodData))
+                                   if(!Singleton<DWJieGouShareFunc>.Instance.Same(upCom.goodData, m_goodData))
                                     {
                                      
                                         JieGouCommandData nextCom = new JieGouCommandData(guid, m_goodData, selectModel);
