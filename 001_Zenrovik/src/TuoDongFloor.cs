@@ -256,15 +256,12 @@ public class TuoDongFloor : ModelSelect
     {
         Vector2 p1 = new Vector2(modelAttachInfo.attachPoint.x, modelAttachInfo.attachPoint.z);
 
-        Vector3 p11 = currMouseHitPoint;
-        Vector3 p22 = mouseStartHitPoint;
+        Vector3 dirMousehit = (currMouseHitPoint - mouseStartHitPoint).normalized;
 
-        Vector3 dirMousehit = (p11 - p22).normalized;
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 attachScreenPos = Camera.main.WorldToScreenPoint(new Vector3(modelAttachInfo.attachPoint.x, transform.position.y, modelAttachInfo.attachPoint.z));
 
-        Vector3 p1111 = Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 p2222 = Camera.main.WorldToScreenPoint(new Vector3(modelAttachInfo.attachPoint.x, transform.position.y, modelAttachInfo.attachPoint.z));
-
-        Vector3 dirMousehitAttack = (p1111 - p2222).normalized;
+        Vector3 dirMousehitAttack = (screenPos - attachScreenPos).normalized;
 
 
         // Lets the piece break free once the floor hit is more than six times as far from the
