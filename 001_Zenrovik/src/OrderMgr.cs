@@ -620,14 +620,14 @@ public class OrderMgr
                     }
                 }
             }
-            string ssss = "";
+            string goodsStr = "";
             for (int j = 0; j < goods.Count; j++) {
                 if (j == goods.Count - 1) {
-                    ssss += goods[j].goodID + "|" + goods[j].num + "|" + "[" + goods[j].detail + "]";
+                    goodsStr += goods[j].goodID + "|" + goods[j].num + "|" + "[" + goods[j].detail + "]";
                 } else {
-                    ssss += goods[j].goodID + "|" + goods[j].num + "|" + "[" + goods[j].detail + "];";
+                    goodsStr += goods[j].goodID + "|" + goods[j].num + "|" + "[" + goods[j].detail + "];";
                 }
-                str = ssss;
+                str = goodsStr;
             }
 
 
