@@ -92,11 +92,11 @@ public class UIRegionalSetting : UIBase
                 // distinct object names.
                 btn.name = str + "_" + tt;
                 btn.GetComponent<Button>().onClick.AddListener(() => {
-                    string nnnn = btn.transform.Find("Text").GetComponent<Text>().text;
-                    inputField.text = nnnn;
+                    string roomTypeName = btn.transform.Find("Text").GetComponent<Text>().text;
+                    inputField.text = roomTypeName;
                     // Picking a room type both fills the name input and broadcasts the name, the
                     // same message a typed name sends.
-                    MessageInterface<MessageDef.OnRoomName>.Dispatch(new MessageDef.OnRoomName() { arg_name = nnnn });
+                    MessageInterface<MessageDef.OnRoomName>.Dispatch(new MessageDef.OnRoomName() { arg_name = roomTypeName });
                     roomTypeObj.SetActive(false);
                 });
             }
