@@ -64,8 +64,8 @@ public class ModelAttribute_Struc
         // its height.
         if (arg.arg_type == EnumList.AttrNameType.struct_hengliang)
         {
-            var y111 = DHConfig.WallHeight - curObj.transform.GetComponent<BoxCollider>().bounds.size.y;
-            curObj.transform.position = new Vector3(curObj.transform.position.x, y111, curObj.transform.position.z);
+            var beamY = DHConfig.WallHeight - curObj.transform.GetComponent<BoxCollider>().bounds.size.y;
+            curObj.transform.position = new Vector3(curObj.transform.position.x, beamY, curObj.transform.position.z);
         }
         // After resizing, the part is pushed back inside its polygon toward the surrounding walls.
         BoundPoints(curObj.transform);
