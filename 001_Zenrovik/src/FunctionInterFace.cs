@@ -863,8 +863,8 @@ public class FunctionInterFace
 			}
 			CommData.curSpecies = categoryid;
 			List<GoodsListData> m_list = new List<GoodsListData>();
-			// Stops at Count - 1, so the last entry is never read, and BrrayNum below leaves it
-			// out too. With 5 entries, indexes 0 to 3 are shown as 4 cells.
+			// The last key of data is "count", so the brands are indexes 0 to Count - 2, and
+			// BrrayNum below is their number.
 			for (int i = 0; i < m_data.Count - 1; i++)
 			{
 				// The key is checked on the entry looked up by the index as a string, but the
@@ -885,8 +885,8 @@ public class FunctionInterFace
 				}
 			}
 			list = m_list;
-			// If data has fewer than one entry, this becomes negative or zero. The popup still
-			// shows because of the <= 0 check.
+			// With no brands, data holds only "count" and this is zero; the popup shows because of
+			// the <= 0 check.
 			int BrrayNum = m_data.Count - 1;
 			wrapContent.viewCount = BrrayNum;//content的viewCount
 			wrapContent.setDataCount(BrrayNum);
