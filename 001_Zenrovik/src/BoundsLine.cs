@@ -57,16 +57,16 @@ public class BoundsLine
                 Vector3 vector10 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y + (height / 2f), vector.z + (depth / 2f)));
                 GL.PushMatrix();
                 this.lineMat.SetPass(0);
-                // Mode 2 is a line strip: the bottom face, closed by repeating the first corner.
+                // The bottom face, closed by repeating the first corner.
                 // The second strip is the top face.
-                GL.Begin(2);
+                GL.Begin(GL.LINE_STRIP);
                 GL.Vertex(vector3);
                 GL.Vertex(vector4);
                 GL.Vertex(vector5);
                 GL.Vertex(vector6);
                 GL.Vertex(vector3);
                 GL.End();
-                GL.Begin(2);
+                GL.Begin(GL.LINE_STRIP);
                 GL.Vertex(vector7);
                 GL.Vertex(vector8);
                 GL.Vertex(vector9);
@@ -74,21 +74,20 @@ public class BoundsLine
                 GL.Vertex(vector7);
                 GL.End();
                 GL.End();
-                // Mode 1 is a list of lines: the four vertical edges join the bottom and top
-                // corners.
-                GL.Begin(1);
+                // The four vertical edges join the bottom and top corners.
+                GL.Begin(GL.LINES);
                 GL.Vertex(vector3);
                 GL.Vertex(vector7);
                 GL.End();
-                GL.Begin(1);
+                GL.Begin(GL.LINES);
                 GL.Vertex(vector4);
                 GL.Vertex(vector8);
                 GL.End();
-                GL.Begin(1);
+                GL.Begin(GL.LINES);
                 GL.Vertex(vector5);
                 GL.Vertex(vector9);
                 GL.End();
-                GL.Begin(1);
+                GL.Begin(GL.LINES);
                 GL.Vertex(vector6);
                 GL.Vertex(vector10);
                 GL.End();

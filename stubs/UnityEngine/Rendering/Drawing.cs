@@ -5,6 +5,7 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
+        public const int LINE_STRIP = 2;
         public const int QUADS = 7;
 
         public static void Begin(int mode)
