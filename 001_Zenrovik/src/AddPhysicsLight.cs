@@ -23,7 +23,7 @@ public class AddPhysicsLight : Singleton<AddPhysicsLight>
 		{
 			Transform transform = componentsInChildren[j];
 			// A part matching both the object-name and the material-name test is added twice.
-			if (transform.gameObject.name.Contains("lightglow_ixvovik") && (bool)transform.GetComponent<MeshFilter>() && (bool)transform.GetComponent<MeshRenderer>())
+			if (transform.gameObject.name.Contains("lightglow_ixvovik") && transform.GetComponent<MeshFilter>() && transform.GetComponent<MeshRenderer>())
 			{
 				list.Add(transform.gameObject);
 			}
@@ -33,12 +33,12 @@ public class AddPhysicsLight : Singleton<AddPhysicsLight>
 			}
 			if (!transform.GetComponent<MeshRenderer>().material.name.Contains("lightglow_ixvovik"))
 			{
-				if (transform.GetComponent<MeshRenderer>().material.name.Contains("lightglow") && (bool)transform.gameObject.GetComponent<MeshFilter>())
+				if (transform.GetComponent<MeshRenderer>().material.name.Contains("lightglow") && transform.gameObject.GetComponent<MeshFilter>())
 				{
 					list.Add(transform.gameObject);
 				}
 			}
-			else if ((bool)transform.gameObject.GetComponent<MeshFilter>())
+			else if (transform.gameObject.GetComponent<MeshFilter>())
 			{
 				list.Add(transform.gameObject);
 			}
@@ -64,7 +64,7 @@ public class AddPhysicsLight : Singleton<AddPhysicsLight>
 		{
 			MeshFilter component = list[j].GetComponent<MeshFilter>();
 			MeshRenderer component2 = list[j].GetComponent<MeshRenderer>();
-			if ((bool)component && (bool)component2)
+			if (component && component2)
 			{
 				list2.Add(component);
 				list3.Add(component2);

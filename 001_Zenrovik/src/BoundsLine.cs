@@ -25,7 +25,7 @@ public class BoundsLine
         {
             // Destroyed objects test false here; they are queued and removed after the loop,
             // because removing from dicPrepare while enumerating would throw.
-            if (!(bool)data.prepareObj)
+            if (!data.prepareObj)
             {
                 this.removedList.Add(data.prepareObj);
             }
@@ -34,7 +34,7 @@ public class BoundsLine
                 this.lineMat.color = data.usedColor;
                 // Objects with only a MeshCollider get a BoxCollider, sized by Unity to the mesh
                 // bounds. An object with neither collider makes the lines below throw.
-                if (((bool)!data.prepareObj.GetComponent<BoxCollider>()) && (bool)data.prepareObj.GetComponent<MeshCollider>())
+                if (!data.prepareObj.GetComponent<BoxCollider>() && data.prepareObj.GetComponent<MeshCollider>())
                 {
                     data.prepareObj.AddComponent<BoxCollider>();
                 }

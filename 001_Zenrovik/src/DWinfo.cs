@@ -672,7 +672,7 @@ public class DWinfo : MonoBehaviour
 			Vector3 size3 = holeFrame.GetComponent<BoxCollider>().size;
 			float num = l / size3.x * base.transform.localScale.x;
 			holeFrame.transform.localScale = new Vector3(num, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
-			if ((bool)holeObj)
+			if (holeObj)
 			{
 				holeObj.transform.localScale = new Vector3(num, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
 			}
@@ -749,7 +749,7 @@ public class DWinfo : MonoBehaviour
 			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
 			float num3 = width / size.z * base.transform.localScale.z;
 			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeFrame.transform.localScale.y, num3);
-			if ((bool)holeObj)
+			if (holeObj)
 			{
 				holeObj.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeObj.transform.localScale.y, num3);
 			}
@@ -797,7 +797,7 @@ public class DWinfo : MonoBehaviour
 			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
 			float num = l / size.x * base.transform.localScale.x;
 			holeFrame.transform.localScale = new Vector3(num, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
-			if ((bool)holeObj)
+			if (holeObj)
 			{
 				holeObj.transform.localScale = new Vector3(num, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
 			}
@@ -817,7 +817,7 @@ public class DWinfo : MonoBehaviour
 			float x = h / size.y * base.transform.localScale.y;
 			// Frame height is scaled against the 2.4 default Height; holeObj gets x on its y axis.
 			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, h / 2.4f, holeFrame.transform.localScale.z);
-			if ((bool)holeObj)
+			if (holeObj)
 			{
 				holeObj.transform.localScale = new Vector3(holeObj.transform.localScale.x, x, holeObj.transform.localScale.z);
 			}

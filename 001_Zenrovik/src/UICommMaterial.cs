@@ -152,7 +152,7 @@ public class UICommMaterial : UIBase
         WWW imgWWW = new WWW(imageUrls);
         yield return imgWWW;
         // 判断资源是否下载完成，且没有错误
-        if (imgWWW.isDone && imgWWW.error == null && (bool)rwImg && rwImg.transform.parent.name == imgIDS)
+        if (imgWWW.isDone && imgWWW.error == null && rwImg && rwImg.transform.parent.name == imgIDS)
         {
             Texture oldTex = rwImg.texture;
             Texture newTex = imgWWW.texture;
