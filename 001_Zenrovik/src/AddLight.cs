@@ -96,8 +96,8 @@ public class AddLight : Singleton<AddLight>
 			// m edge with a 3 m wall height gives 6 / 1.5 = 4 cells.
 			int num4 = Mathf.Max(1, (int)Mathf.Round(num / (spac.x / 2f)));
 			int num5 = Mathf.Max(1, (int)Mathf.Round(num2 / (spac.y / 2f)));
-			float num6 = num / (float)num4;
-			float num7 = num2 / (float)num5;
+			float num6 = num / num4;
+			float num7 = num2 / num5;
 			Vector2 normalized2 = (vector2 - vector).normalized;
 			// Only inner grid lines at odd indices get a light, so lights sit one cell apart and
 			// none touch the walls; with 4 cells per axis only m = n = 1 and m = n = 3 qualify.
@@ -107,7 +107,7 @@ public class AddLight : Singleton<AddLight>
 				{
 					if (m % 2 == 1 && n % 2 == 1)
 					{
-						list2.Add(vector + normalized * num7 * (float)n + normalized2 * num6 * (float)m);
+						list2.Add(vector + normalized * num7 * n + normalized2 * num6 * m);
 					}
 				}
 			}

@@ -71,7 +71,7 @@ public class AddPhysicsLight : Singleton<AddPhysicsLight>
 			}
 			zero += list[j].transform.position;
 		}
-		zero /= (float)list.Count;
+		zero /= list.Count;
 		// Meshes are baked in world space before their objects are destroyed; Destroy waits until
 		// the end of the frame, so the transforms are still valid here.
 		CombineInstance[] array2 = new CombineInstance[list2.Count];
