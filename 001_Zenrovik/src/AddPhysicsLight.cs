@@ -16,9 +16,8 @@ public class AddPhysicsLight : Singleton<AddPhysicsLight>
 		{
 			return;
 		}
-		Transform[] array = obj.GetComponentsInChildren<Transform>();
+		componentsInChildren = obj.GetComponentsInChildren<Transform>();
 		List<GameObject> list = new List<GameObject>();
-		componentsInChildren = array;
 		for (j = 0; j < componentsInChildren.Length; j++)
 		{
 			Transform transform = componentsInChildren[j];
