@@ -17,81 +17,81 @@ public class AddPhysicsLight : Singleton<AddPhysicsLight>
 			return;
 		}
 		componentsInChildren = obj.GetComponentsInChildren<Transform>();
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> glowParts = new List<GameObject>();
 		for (j = 0; j < componentsInChildren.Length; j++)
 		{
-			Transform transform = componentsInChildren[j];
+			Transform part = componentsInChildren[j];
 			// A part matching both the object-name and the material-name test is added twice.
-			if (transform.gameObject.name.Contains("lightglow_ixvovik") && transform.GetComponent<MeshFilter>() && transform.GetComponent<MeshRenderer>())
+			if (part.gameObject.name.Contains("lightglow_ixvovik") && part.GetComponent<MeshFilter>() && part.GetComponent<MeshRenderer>())
 			{
-				list.Add(transform.gameObject);
+				glowParts.Add(part.gameObject);
 			}
-			if (!transform.GetComponent<MeshRenderer>())
+			if (!part.GetComponent<MeshRenderer>())
 			{
 				continue;
 			}
-			if (!transform.GetComponent<MeshRenderer>().material.name.Contains("lightglow_ixvovik"))
+			if (!part.GetComponent<MeshRenderer>().material.name.Contains("lightglow_ixvovik"))
 			{
-				if (transform.GetComponent<MeshRenderer>().material.name.Contains("lightglow") && transform.gameObject.GetComponent<MeshFilter>())
+				if (part.GetComponent<MeshRenderer>().material.name.Contains("lightglow") && part.gameObject.GetComponent<MeshFilter>())
 				{
-					list.Add(transform.gameObject);
+					glowParts.Add(part.gameObject);
 				}
 			}
-			else if (transform.gameObject.GetComponent<MeshFilter>())
+			else if (part.gameObject.GetComponent<MeshFilter>())
 			{
-				list.Add(transform.gameObject);
+				glowParts.Add(part.gameObject);
 			}
 		}
 		// One glowing part is used as it is; with none nothing is tagged.
-		if (list.Count == 1)
+		if (glowParts.Count == 1)
 		{
-			AddPhysicsLightData(list[0], obj, type);
-			AddPhysicsModelLightData(list[0], type);
+			AddPhysicsLightData(glowParts[0], obj, type);
+			AddPhysicsModelLightData(glowParts[0], type);
 			return;
 		}
-		if (list.Count <= 1)
+		if (glowParts.Count <= 1)
 		{
 			return;
 		}
-		Vector3 zero = Vector3.zero;
+		Vector3 center = Vector3.zero;
 		// The merged mesh takes the first part's material, so the parts are expected to share one
 		// look.
-		Material material = list[0].GetComponent<MeshRenderer>().material;
-		List<MeshFilter> list2 = new List<MeshFilter>();
-		List<MeshRenderer> list3 = new List<MeshRenderer>();
-		for (j = 0; j < list.Count; j++)
+		Material material = glowParts[0].GetComponent<MeshRenderer>().material;
+		List<MeshFilter> meshFilters = new List<MeshFilter>();
+		List<MeshRenderer> meshRenderers = new List<MeshRenderer>();
+		for (j = 0; j < glowParts.Count; j++)
 		{
-			MeshFilter component = list[j].GetComponent<MeshFilter>();
-			MeshRenderer component2 = list[j].GetComponent<MeshRenderer>();
-			if (component && component2)
+			MeshFilter meshFilter = glowParts[j].GetComponent<MeshFilter>();
+			MeshRenderer meshRenderer = glowParts[j].GetComponent<MeshRenderer>();
+			if (meshFilter && meshRenderer)
 			{
-				list2.Add(component);
-				list3.Add(component2);
+				meshFilters.Add(meshFilter);
+				meshRenderers.Add(meshRenderer);
 			}
-			zero += list[j].transform.position;
+			center += glowParts[j].transform.position;
 		}
-		zero /= list.Count;
+		center /= glowParts.Count;
 		// Meshes are baked in world space before their objects are destroyed; Destroy waits until
 		// the end of the frame, so the transforms are still valid here.
-		CombineInstance[] array2 = new CombineInstance[list2.Count];
-		for (j = 0; j < list2.Count; j++)
+		CombineInstance[] combine = new CombineInstance[meshFilters.Count];
+		for (j = 0; j < meshFilters.Count; j++)
 		{
-			array2[j].mesh = list2[j].sharedMesh;
-			array2[j].transform = list2[j].transform.localToWorldMatrix;
-			Object.Destroy(list2[j].gameObject);
+			combine[j].mesh = meshFilters[j].sharedMesh;
+			combine[j].transform = meshFilters[j].transform.localToWorldMatrix;
+			Object.Destroy(meshFilters[j].gameObject);
 		}
-		GameObject gameObject = new GameObject("lightGlowParent");
-		gameObject.transform.position = zero;
-		GameObject gameObject2 = new GameObject("lightGlow");
-		gameObject2.transform.SetParent(gameObject.transform);
-		gameObject2.AddComponent<MeshFilter>().mesh.CombineMeshes(array2);
-		gameObject2.AddComponent<MeshRenderer>().sharedMaterial = material;
+		GameObject glowParent = new GameObject("lightGlowParent");
+		glowParent.transform.position = center;
+		GameObject glow = new GameObject("lightGlow");
+		glow.transform.SetParent(glowParent.transform);
+		glow.AddComponent<MeshFilter>().mesh.CombineMeshes(combine);
+		glow.AddComponent<MeshRenderer>().sharedMaterial = material;
 		// The parent sits at the average position of all the glowing parts, and the merged mesh
 		// inherits the fixture's layer.
-		gameObject.transform.SetParent(obj.transform);
-		gameObject.layer = (gameObject2.layer = obj.layer);
-		AddPhysicsLightData(gameObject, obj, type);
-		AddPhysicsModelLightData(gameObject2, type);
+		glowParent.transform.SetParent(obj.transform);
+		glowParent.layer = (glow.layer = obj.layer);
+		AddPhysicsLightData(glowParent, obj, type);
+		AddPhysicsModelLightData(glow, type);
 	}
 
 	/// <summary>
