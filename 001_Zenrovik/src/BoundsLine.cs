@@ -38,67 +38,67 @@ public class BoundsLine
                 {
                     data.prepareObj.AddComponent<BoxCollider>();
                 }
-                BoxCollider component = data.prepareObj.GetComponent<BoxCollider>();
-                Vector3 vector = component.center;
+                BoxCollider boxCollider = data.prepareObj.GetComponent<BoxCollider>();
+                Vector3 center = boxCollider.center;
                 // width, height and depth are static and overwritten for each object, so they hold
                 // the last object drawn.
-                width = component.size.x;
-                height = component.size.y;
-                depth = component.size.z;
+                width = boxCollider.size.x;
+                height = boxCollider.size.y;
+                depth = boxCollider.size.z;
                 // Eight corners from local center ± half size, moved to world space. For example,
                 // center (0,0,0) and size (2,4,6) give local corners at (±1, ±2, ±3).
-                Vector3 vector3 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y - (height / 2f), vector.z - (depth / 2f)));
-                Vector3 vector4 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y - (height / 2f), vector.z - (depth / 2f)));
-                Vector3 vector5 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y - (height / 2f), vector.z + (depth / 2f)));
-                Vector3 vector6 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y - (height / 2f), vector.z + (depth / 2f)));
-                Vector3 vector7 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y + (height / 2f), vector.z - (depth / 2f)));
-                Vector3 vector8 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y + (height / 2f), vector.z - (depth / 2f)));
-                Vector3 vector9 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x + (width / 2f), vector.y + (height / 2f), vector.z + (depth / 2f)));
-                Vector3 vector10 = data.prepareObj.transform.TransformPoint(new Vector3(vector.x - (width / 2f), vector.y + (height / 2f), vector.z + (depth / 2f)));
+                Vector3 bottom0 = data.prepareObj.transform.TransformPoint(new Vector3(center.x - (width / 2f), center.y - (height / 2f), center.z - (depth / 2f)));
+                Vector3 bottom1 = data.prepareObj.transform.TransformPoint(new Vector3(center.x + (width / 2f), center.y - (height / 2f), center.z - (depth / 2f)));
+                Vector3 bottom2 = data.prepareObj.transform.TransformPoint(new Vector3(center.x + (width / 2f), center.y - (height / 2f), center.z + (depth / 2f)));
+                Vector3 bottom3 = data.prepareObj.transform.TransformPoint(new Vector3(center.x - (width / 2f), center.y - (height / 2f), center.z + (depth / 2f)));
+                Vector3 top0 = data.prepareObj.transform.TransformPoint(new Vector3(center.x - (width / 2f), center.y + (height / 2f), center.z - (depth / 2f)));
+                Vector3 top1 = data.prepareObj.transform.TransformPoint(new Vector3(center.x + (width / 2f), center.y + (height / 2f), center.z - (depth / 2f)));
+                Vector3 top2 = data.prepareObj.transform.TransformPoint(new Vector3(center.x + (width / 2f), center.y + (height / 2f), center.z + (depth / 2f)));
+                Vector3 top3 = data.prepareObj.transform.TransformPoint(new Vector3(center.x - (width / 2f), center.y + (height / 2f), center.z + (depth / 2f)));
                 GL.PushMatrix();
                 this.lineMat.SetPass(0);
                 // The bottom face, closed by repeating the first corner.
                 // The second strip is the top face.
                 GL.Begin(GL.LINE_STRIP);
-                GL.Vertex(vector3);
-                GL.Vertex(vector4);
-                GL.Vertex(vector5);
-                GL.Vertex(vector6);
-                GL.Vertex(vector3);
+                GL.Vertex(bottom0);
+                GL.Vertex(bottom1);
+                GL.Vertex(bottom2);
+                GL.Vertex(bottom3);
+                GL.Vertex(bottom0);
                 GL.End();
                 GL.Begin(GL.LINE_STRIP);
-                GL.Vertex(vector7);
-                GL.Vertex(vector8);
-                GL.Vertex(vector9);
-                GL.Vertex(vector10);
-                GL.Vertex(vector7);
+                GL.Vertex(top0);
+                GL.Vertex(top1);
+                GL.Vertex(top2);
+                GL.Vertex(top3);
+                GL.Vertex(top0);
                 GL.End();
                 GL.End();
                 // The four vertical edges join the bottom and top corners.
                 GL.Begin(GL.LINES);
-                GL.Vertex(vector3);
-                GL.Vertex(vector7);
+                GL.Vertex(bottom0);
+                GL.Vertex(top0);
                 GL.End();
                 GL.Begin(GL.LINES);
-                GL.Vertex(vector4);
-                GL.Vertex(vector8);
+                GL.Vertex(bottom1);
+                GL.Vertex(top1);
                 GL.End();
                 GL.Begin(GL.LINES);
-                GL.Vertex(vector5);
-                GL.Vertex(vector9);
+                GL.Vertex(bottom2);
+                GL.Vertex(top2);
                 GL.End();
                 GL.Begin(GL.LINES);
-                GL.Vertex(vector6);
-                GL.Vertex(vector10);
+                GL.Vertex(bottom3);
+                GL.Vertex(top3);
                 GL.End();
                 GL.PopMatrix();
             }
         }
         // removedList is never cleared, so destroyed objects stay in it and are removed again on
         // every frame.
-        foreach (GameObject obj2 in this.removedList)
+        foreach (GameObject removed in this.removedList)
         {
-            CancelDraw(obj2);
+            CancelDraw(removed);
         }
     }
 
