@@ -32,23 +32,23 @@ public class BShotRenderManager : Singleton<BShotRenderManager>
 		target = Camera3D.target.gameObject;
 		// Every camera and light not marked to be skipped gets a Cycles component; lights tagged
 		// LightDirectional are also left out.
-		Camera[] array = Object.FindObjectsOfType<Camera>();
-		for (int i = 0; i < array.Length; i++)
+		Camera[] cameras = Object.FindObjectsOfType<Camera>();
+		for (int i = 0; i < cameras.Length; i++)
 		{
-			if (array[i].gameObject.GetComponent<BocsCyclesSkip>() == null && array[i].gameObject.GetComponent<BocsCyclesCamera>() == null)
+			if (cameras[i].gameObject.GetComponent<BocsCyclesSkip>() == null && cameras[i].gameObject.GetComponent<BocsCyclesCamera>() == null)
 			{
-				array[i].gameObject.AddComponent<BocsCyclesCamera>();
+				cameras[i].gameObject.AddComponent<BocsCyclesCamera>();
 			}
 		}
 		BocsCyclesCamera component = Singleton<RendCamera>.Instance.rendCamera.gameObject.GetComponent<BocsCyclesCamera>();
 		component._exposure = 1.1f;
 		component.SJReset();
-		Light[] array2 = Object.FindObjectsOfType<Light>();
-		for (int i = 0; i < array2.Length; i++)
+		Light[] lights = Object.FindObjectsOfType<Light>();
+		for (int i = 0; i < lights.Length; i++)
 		{
-			if (array2[i].gameObject.GetComponent<BocsCyclesSkip>() == null && !(array2[i].gameObject.tag == "LightDirectional") && array2[i].gameObject.GetComponent<BocsCyclesLight>() == null)
+			if (lights[i].gameObject.GetComponent<BocsCyclesSkip>() == null && !(lights[i].gameObject.tag == "LightDirectional") && lights[i].gameObject.GetComponent<BocsCyclesLight>() == null)
 			{
-				array2[i].gameObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
+				lights[i].gameObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
 			}
 		}
 		// The scene is handed over only after textures load, which spreads over several frames.
