@@ -13,31 +13,31 @@ public class AddLightBeltModel : Singleton<AddLightBeltModel>
 			return;
 		}
 		float y = path[0].y;
-		Vector2[] array = new Vector2[path.Length];
+		Vector2[] path2D = new Vector2[path.Length];
 		for (int i = 0; i < path.Length; i++)
 		{
-			array[i] = new Vector2(path[i].x, path[i].z);
+			path2D[i] = new Vector2(path[i].x, path[i].z);
 		}
-		Vector2[] array2 = Polygon.PolygonOffset(array, -0.002f);
+		Vector2[] offsetPath = Polygon.PolygonOffset(path2D, -0.002f);
 		path = null;
-		path = new Vector3[array2.Length];
-		float num = Vector2.Distance(profile[0], profile[1]);
-		float num2 = Vector2.Distance(profile[1], profile[2]);
-		float num3 = Mathf.Min(num, num2);
-		for (int j = 0; j < array2.Length; j++)
+		path = new Vector3[offsetPath.Length];
+		float firstSide = Vector2.Distance(profile[0], profile[1]);
+		float secondSide = Vector2.Distance(profile[1], profile[2]);
+		float shorterSide = Mathf.Min(firstSide, secondSide);
+		for (int j = 0; j < offsetPath.Length; j++)
 		{
-			path[j] = new Vector3(array2[j].x, y + num / 3f, array2[j].y);
+			path[j] = new Vector3(offsetPath[j].x, y + firstSide / 3f, offsetPath[j].y);
 		}
 		// Replaces the given profile with a closed square a third of its shorter side wide; the
 		// last point repeats the first.
-		Vector2[] array3 = new Vector2[5];
-		array3[0] = new Vector2(0f, 0f);
-		array3[1] = new Vector2(num3 / 3f, 0f);
-		array3[2] = new Vector2(num3 / 3f, num3 / 3f);
-		array3[3] = new Vector2(0f, num3 / 3f);
-		array3[4] = array3[0];
+		Vector2[] square = new Vector2[5];
+		square[0] = new Vector2(0f, 0f);
+		square[1] = new Vector2(shorterSide / 3f, 0f);
+		square[2] = new Vector2(shorterSide / 3f, shorterSide / 3f);
+		square[3] = new Vector2(0f, shorterSide / 3f);
+		square[4] = square[0];
 		profile = null;
-		profile = array3;
+		profile = square;
 		Material material = Object.Instantiate(Resources.Load("Materials/Mat")) as Material;
 		material.color = new Color(0.8f, 0.8f, 0.8f);
 		material.SetFloat("_Metallic", 0.33f);
