@@ -175,6 +175,18 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void AClearedSizeFieldKeepsTheSize()
+        {
+            Vector3 at;
+            GameObject model = Place("布艺沙发", "GD0000000101", out at);
+            Select(model);
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField 1500");
+            program.Run("type UIRoot/Canvas/UIProduct/bg/width/InputField");
+            Assert.Equal("1500", Find("UIRoot/Canvas/UIProduct/bg/width/InputField").GetComponent<InputField>().text);
+            Assert.Equal(1.5f, model.transform.localScale.x, 3);
+        }
+
+        [Fact]
         public void RecommendedSlotsOfThePanelHoldRecommendedGoods()
         {
             Vector3 at;
@@ -183,6 +195,16 @@ namespace Zenrovik.Tests
             Assert.True(program.RunUntil(() => grid.GetChild(0).gameObject.activeSelf));
             Assert.Equal("GD0000000101", grid.GetChild(0).name);
             Assert.False(grid.GetChild(0).GetComponent<DownOBJBtn>().m_ison);
+        }
+
+        [Fact]
+        public void TheLastRecommendedGoodsFillsASlotToo()
+        {
+            Vector3 at;
+            Select(Place("布艺沙发", "GD0000000101", out at));
+            Transform grid = Find("UIRoot/Canvas/UIProduct/bg/gridContent").transform;
+            Assert.True(program.RunUntil(() => grid.GetChild(2).gameObject.activeSelf), "the last recommended goods was not shown");
+            Assert.Equal("GD0000000106", grid.GetChild(2).name);
         }
 
         [Fact]

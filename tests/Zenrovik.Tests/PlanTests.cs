@@ -82,6 +82,20 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void AWallThroughARoomsCornerIsCutThere()
+        {
+            NewPlan();
+            DrawRoom(2, 1, 4, 3);
+            program.Run("toggle " + Huxing + "draw on");
+            Click(0, 3);
+            Click(3, 0);
+            program.Run("toggle " + Huxing + "draw off");
+            // The new wall meets the room only at its corner (2, 1), where it is cut in two.
+            Assert.Equal(6, Plan.allEdges.Count);
+            Assert.Equal(4, Plan.allEdges.Values.Count(e => e.p1.x == 2 && e.p1.y == 1 || e.p2.x == 2 && e.p2.y == 1));
+        }
+
+        [Fact]
         public void RightClickEndsARunOfWallsAndTheToggleLeavesTheTool()
         {
             NewPlan();
@@ -370,6 +384,24 @@ namespace Zenrovik.Tests
             Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
             Assert.Equal(7, back.position.x, 1);
             Assert.Equal(4, back.position.z, 1);
+        }
+
+        [Fact]
+        public void ARightClickLeavesAPillarBroughtBackByUndo()
+        {
+            OpenHuxingPanelOnARoom();
+            int before = JieGouMgr.JieGouParent.transform.childCount;
+            StartColumn();
+            Click(7, 4);
+            program.Run("key Delete");
+            program.Run("frames 2");
+            Undo();
+            program.Run("frames 2");
+            Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
+            program.Run("down 1");
+            program.Run("up 1");
+            program.Run("frames 2");
+            Assert.Equal(before + 1, JieGouMgr.JieGouParent.transform.childCount);
         }
 
         /// <summary>A pillar selected in the plan goes 1000 mm from the wall on its left when 1000 is typed in that distance box.</summary>

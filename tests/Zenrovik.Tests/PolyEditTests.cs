@@ -154,6 +154,27 @@ namespace Zenrovik.Tests
         }
 
         [Fact]
+        public void ALineBetweenMiddleCornersOfTwoOpenLinesKeepsBoth()
+        {
+            Enter();
+            program.Run("click " + Bar + "straightLine");
+            foreach (float z in new[] { 0.5f, 1.5f })
+            {
+                ClickAt(1f, z);
+                ClickAt(2f, z + 0.5f);
+                ClickAt(3f, z);
+                program.Run("key Space");
+            }
+            EditableMesh mesh = EditPolyEx.Context.EditableMesh;
+            Assert.Equal(2, mesh.GetPolygonCount());
+            // Neither corner ends its line, so the lines cannot be joined and both stay.
+            ClickAt(2f, 1f);
+            ClickAt(2f, 2f);
+            Assert.Equal(2, mesh.GetPolygonCount());
+            Assert.All(new[] { 0, 1 }, i => Assert.Equal(2, mesh.GetPolygon(i).GetEdgeCount()));
+        }
+
+        [Fact]
         public void DiskIsDrawnAndUndone()
         {
             Enter();
@@ -297,6 +318,20 @@ namespace Zenrovik.Tests
 
             program.Run("click " + Bar + "chexiao");
             Assert.DoesNotContain(Color.red, Model().colors);
+        }
+
+        [Fact]
+        public void ACornerClickedTakesTheColourTypedNext()
+        {
+            Enter();
+            DrawRect();
+            program.Run("type " + Bar + "vertexColor #FF0000");
+            ClickAt(3f, 2f);
+            program.Run("type " + Bar + "vertexColor #0000FF");
+            // The face of the clicked corner is painted on the shelf while the tool holds it.
+            Mesh face = EditPolyEx.Context.ShelfObject.GetComponent<MeshFilter>().sharedMesh;
+            int corner = System.Array.FindIndex(face.vertices, v => Vector3.Distance(v, new Vector3(X0 + 3f, 0f, Z0 + 2f)) < 0.05f);
+            Assert.Equal(Color.blue, face.colors[corner]);
         }
     }
 }
