@@ -41,12 +41,14 @@ public class UIRenderAlbum : UIBase
         {
             // Hand the borrowed thumbnails back before closing, again in reverse order.
             if (parentTran != null)
-            for (int i = parent.childCount - 1; i >= 0; i--)
             {
-                Transform child = parent.GetChild(i);
-                child.SetParent(parentTran);
-                child.GetComponent<RectTransform>().localScale = Vector3.one;
+                for (int i = parent.childCount - 1; i >= 0; i--)
+                {
+                    Transform child = parent.GetChild(i);
+                    child.SetParent(parentTran);
+                    child.GetComponent<RectTransform>().localScale = Vector3.one;
 
+                }
             }
             CommInter.OnCloseWindow(EnumList.PanelName.UIRenderAlbum,true);
         });
