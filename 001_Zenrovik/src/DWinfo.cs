@@ -91,12 +91,12 @@ public class DWinfo : MonoBehaviour
 				// length; a point 1.5 from p1 on a 6 long edge gives 0.25. It is not clamped, so a
 				// point past either end gives a value outside 0..1, and a zero-length edge divides
 				// by zero.
-				DHPoint second = new DHPoint(value.x, value.z);
-				float num = Point.Distance(curAttach.p1, second);
-				float num2 = Point.Distance(curAttach.p1, curAttach.p2);
+				DHPoint newPoint = new DHPoint(value.x, value.z);
+				float distanceFromP1 = Point.Distance(curAttach.p1, newPoint);
+				float edgeLength = Point.Distance(curAttach.p1, curAttach.p2);
 				// ratio is only refreshed while attached; with no curAttach the point is stored
 				// and the old ratio kept.
-				ratio = num / num2;
+				ratio = distanceFromP1 / edgeLength;
 			}
 			_attachPoint = value;
 		}
@@ -202,20 +202,20 @@ public class DWinfo : MonoBehaviour
 		{
 			return;
 		}
-		int num = points.Length / 4;
-		Vector3 vector = AnalyticGeometry3D.CalcCenter(points);
+		int quadCount = points.Length / 4;
+		Vector3 center = AnalyticGeometry3D.CalcCenter(points);
 		for (int i = 0; i < points.Length; i++)
 		{
 			// Points are made relative to their centre so the frame transform sits at that centre
 			// and the quads stay local to it.
-			points[i] -= vector;
+			points[i] -= center;
 		}
-		holeFrame.position = new Vector3(vector.x, heightFromGround, vector.z);
-		for (int j = 0; j < num; j++)
+		holeFrame.position = new Vector3(center.x, heightFromGround, center.z);
+		for (int j = 0; j < quadCount; j++)
 		{
-			GameObject gameObject = new GameObject(name + j);
-			Mesh mesh2;
-			List<Vector3> list;
+			GameObject quadObj = new GameObject(name + j);
+			Mesh quadMesh;
+			List<Vector3> quadPoints;
 			if (j == 0)
 			{
 				Mesh mesh = new Mesh
@@ -229,28 +229,28 @@ public class DWinfo : MonoBehaviour
 					},
 					triangles = new int[6] { 0, 1, 2, 0, 2, 3 }
 				};
-				mesh2 = mesh;
-				list = null;
-				list = new List<Vector3>();
-				list.Add(points[j]);
-				list.Add(points[j + 1]);
-				list.Add(points[j + 2]);
-				list.Add(points[j + 3]);
-				List<Vector3> v = list;
-				mesh2.RecalculateBounds();
-				mesh2.RecalculateNormals();
-				mesh2.RecalculateTangents();
-				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-				gameObject.AddComponent<PolygonInfo>().polygon = v;
-				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
+				quadMesh = mesh;
+				quadPoints = null;
+				quadPoints = new List<Vector3>();
+				quadPoints.Add(points[j]);
+				quadPoints.Add(points[j + 1]);
+				quadPoints.Add(points[j + 2]);
+				quadPoints.Add(points[j + 3]);
+				List<Vector3> polygon = quadPoints;
+				quadMesh.RecalculateBounds();
+				quadMesh.RecalculateNormals();
+				quadMesh.RecalculateTangents();
+				quadObj.AddComponent<MeshFilter>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshCollider>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				quadObj.AddComponent<PolygonInfo>().polygon = polygon;
+				quadObj.transform.SetParent(holeFrame, worldPositionStays: false);
 				// Shifts each quad by the difference between the centre height and
 				// heightFromGround, because the frame itself was placed at heightFromGround.
-				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
-				gameObject.tag = "FLOOR";
+				quadObj.transform.Translate(0f, center.y - heightFromGround, 0f);
+				quadObj.tag = "FLOOR";
 			}
-			else if (j == num - 1)
+			else if (j == quadCount - 1)
 			{
 				// The last quad uses reversed winding (2,1,0 / 3,2,0) so it faces the opposite way
 				// from quad 0.
@@ -265,28 +265,28 @@ public class DWinfo : MonoBehaviour
 					},
 					triangles = new int[6] { 2, 1, 0, 3, 2, 0 }
 				};
-				mesh2 = mesh;
-				list = null;
-				list = new List<Vector3>();
-				list.Add(points[points.Length - 4]);
-				list.Add(points[points.Length - 3]);
-				list.Add(points[points.Length - 2]);
-				list.Add(points[points.Length - 1]);
-				List<Vector3> v2 = list;
-				mesh2.RecalculateBounds();
-				mesh2.RecalculateNormals();
-				mesh2.RecalculateTangents();
-				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-				gameObject.AddComponent<PolygonInfo>().polygon = v2;
-				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
-				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
-				gameObject.tag = "WALL";
+				quadMesh = mesh;
+				quadPoints = null;
+				quadPoints = new List<Vector3>();
+				quadPoints.Add(points[points.Length - 4]);
+				quadPoints.Add(points[points.Length - 3]);
+				quadPoints.Add(points[points.Length - 2]);
+				quadPoints.Add(points[points.Length - 1]);
+				List<Vector3> polygon = quadPoints;
+				quadMesh.RecalculateBounds();
+				quadMesh.RecalculateNormals();
+				quadMesh.RecalculateTangents();
+				quadObj.AddComponent<MeshFilter>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshCollider>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				quadObj.AddComponent<PolygonInfo>().polygon = polygon;
+				quadObj.transform.SetParent(holeFrame, worldPositionStays: false);
+				quadObj.transform.Translate(0f, center.y - heightFromGround, 0f);
+				quadObj.tag = "WALL";
 			}
-			else if (j == num - 2)
+			else if (j == quadCount - 2)
 			{
-				mesh2 = new Mesh
+				quadMesh = new Mesh
 				{
 					vertices = new Vector3[4]
 					{
@@ -297,26 +297,26 @@ public class DWinfo : MonoBehaviour
 					},
 					triangles = new int[6] { 0, 1, 2, 0, 2, 3 }
 				};
-				List<Vector3> v3 = null;
-				v3 = new List<Vector3>();
-				v3.Add(points[points.Length - 8]);
-				v3.Add(points[points.Length - 7]);
-				v3.Add(points[points.Length - 6]);
-				v3.Add(points[points.Length - 5]);
-				mesh2.RecalculateBounds();
-				mesh2.RecalculateNormals();
-				mesh2.RecalculateTangents();
-				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-				gameObject.AddComponent<PolygonInfo>().polygon = v3;
-				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
-				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
-				gameObject.tag = "WALL";
+				List<Vector3> polygon = null;
+				polygon = new List<Vector3>();
+				polygon.Add(points[points.Length - 8]);
+				polygon.Add(points[points.Length - 7]);
+				polygon.Add(points[points.Length - 6]);
+				polygon.Add(points[points.Length - 5]);
+				quadMesh.RecalculateBounds();
+				quadMesh.RecalculateNormals();
+				quadMesh.RecalculateTangents();
+				quadObj.AddComponent<MeshFilter>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshCollider>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				quadObj.AddComponent<PolygonInfo>().polygon = polygon;
+				quadObj.transform.SetParent(holeFrame, worldPositionStays: false);
+				quadObj.transform.Translate(0f, center.y - heightFromGround, 0f);
+				quadObj.tag = "WALL";
 			}
 			else
 			{
-				mesh2 = new Mesh
+				quadMesh = new Mesh
 				{
 					vertices = new Vector3[4]
 					{
@@ -327,22 +327,22 @@ public class DWinfo : MonoBehaviour
 					},
 					triangles = new int[6] { 2, 1, 0, 3, 2, 0 }
 				};
-				List<Vector3> v4 = null;
-				v4 = new List<Vector3>();
-				v4.Add(points[j * 4]);
-				v4.Add(points[j * 4 + 1]);
-				v4.Add(points[j * 4 + 2]);
-				v4.Add(points[j * 4 + 3]);
-				mesh2.RecalculateBounds();
-				mesh2.RecalculateNormals();
-				mesh2.RecalculateTangents();
-				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshCollider>().sharedMesh = mesh2;
-				gameObject.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-				gameObject.AddComponent<PolygonInfo>().polygon = v4;
-				gameObject.transform.SetParent(holeFrame, worldPositionStays: false);
-				gameObject.transform.Translate(0f, vector.y - heightFromGround, 0f);
-				gameObject.tag = "ROOF";
+				List<Vector3> polygon = null;
+				polygon = new List<Vector3>();
+				polygon.Add(points[j * 4]);
+				polygon.Add(points[j * 4 + 1]);
+				polygon.Add(points[j * 4 + 2]);
+				polygon.Add(points[j * 4 + 3]);
+				quadMesh.RecalculateBounds();
+				quadMesh.RecalculateNormals();
+				quadMesh.RecalculateTangents();
+				quadObj.AddComponent<MeshFilter>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshCollider>().sharedMesh = quadMesh;
+				quadObj.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+				quadObj.AddComponent<PolygonInfo>().polygon = polygon;
+				quadObj.transform.SetParent(holeFrame, worldPositionStays: false);
+				quadObj.transform.Translate(0f, center.y - heightFromGround, 0f);
+				quadObj.tag = "ROOF";
 			}
 		}
 		// The BoxCollider is added once and sized from the first quad: width |p0p1| and depth
@@ -375,24 +375,24 @@ public class DWinfo : MonoBehaviour
 	/// </summary>
 	private Vector2[] GetHoulePointsV2()
 	{
-		Vector2 vector = new Vector2(p0.position.x, p0.position.z);
-		Vector2 vector2 = new Vector2(p1.position.x, p1.position.z);
-		Vector2 vector3;
+		Vector2 p0XZ = new Vector2(p0.position.x, p0.position.z);
+		Vector2 p1XZ = new Vector2(p1.position.x, p1.position.z);
+		Vector2 normalOffset;
 		if (curAttach == null)
 		{
 			// Turning the 2D direction 90° about z gives the in-plane normal of the p0-p1 axis.
-			vector3 = (Quaternion.Euler(0f, 0f, 90f) * (vector2 - vector)).normalized * DHConfig.wallWidth / 2f;
+			normalOffset = (Quaternion.Euler(0f, 0f, 90f) * (p1XZ - p0XZ)).normalized * DHConfig.wallWidth / 2f;
 		}
 		else
 		{
-			vector3 = (Quaternion.Euler(0f, 0f, 90f) * (vector2 - vector)).normalized * curAttach.width / 2f;
+			normalOffset = (Quaternion.Euler(0f, 0f, 90f) * (p1XZ - p0XZ)).normalized * curAttach.width / 2f;
 		}
 		return new Vector2[4]
 		{
-			vector + vector3,
-			vector2 + vector3,
-			vector2 - vector3,
-			vector - vector3
+			p0XZ + normalOffset,
+			p1XZ + normalOffset,
+			p1XZ - normalOffset,
+			p0XZ - normalOffset
 		};
 	}
 
@@ -407,79 +407,79 @@ public class DWinfo : MonoBehaviour
 		{
 			segNumber = 1;
 		}
-		List<Vector3> list = new List<Vector3>();
-		Vector3 point = new Vector3(v2s[0].x, heightFromGround, v2s[0].y);
-		Vector3 point2 = new Vector3(v2s[1].x, heightFromGround, v2s[1].y);
-		Vector3 point3 = new Vector3(v2s[2].x, heightFromGround, v2s[2].y);
-		Vector3 point4 = new Vector3(v2s[3].x, heightFromGround, v2s[3].y);
-		list.Add(point);
-		list.Add(point2);
-		list.Add(point3);
-		list.Add(point4);
-		Vector3 vector = new Vector3(v2s[0].x, heightFromGround + Height - arcHight, v2s[0].y);
-		Vector3 vector2 = new Vector3(v2s[1].x, heightFromGround + Height - arcHight, v2s[1].y);
-		Vector3 vector3 = new Vector3(v2s[2].x, heightFromGround + Height - arcHight, v2s[2].y);
+		List<Vector3> points = new List<Vector3>();
+		Vector3 bottom0 = new Vector3(v2s[0].x, heightFromGround, v2s[0].y);
+		Vector3 bottom1 = new Vector3(v2s[1].x, heightFromGround, v2s[1].y);
+		Vector3 bottom2 = new Vector3(v2s[2].x, heightFromGround, v2s[2].y);
+		Vector3 bottom3 = new Vector3(v2s[3].x, heightFromGround, v2s[3].y);
+		points.Add(bottom0);
+		points.Add(bottom1);
+		points.Add(bottom2);
+		points.Add(bottom3);
+		Vector3 top0 = new Vector3(v2s[0].x, heightFromGround + Height - arcHight, v2s[0].y);
+		Vector3 top1 = new Vector3(v2s[1].x, heightFromGround + Height - arcHight, v2s[1].y);
+		Vector3 top2 = new Vector3(v2s[2].x, heightFromGround + Height - arcHight, v2s[2].y);
 		// With segNumber above 1 but arcHight 0, neither branch runs, so no top quad is added.
 		if (segNumber > 1 && arcHight > 0f)
 		{
-			if (arcHight > Vector3.Distance(vector, vector2) / 2f)
+			if (arcHight > Vector3.Distance(top0, top1) / 2f)
 			{
-				arcHight = Vector3.Distance(vector, vector2) / 2f;
+				arcHight = Vector3.Distance(top0, top1) / 2f;
 			}
-			float num = Vector3.Distance(vector, vector2) / 2f;
-			float r = GetR(arcHight, num);
-			Vector3 vector4 = (vector + vector2) / 2f;
-			Vector3 position = new Vector3(vector4.x, vector4.y - (r - arcHight), vector4.z);
-			// A temporary "center" object is parented here only to turn vector2 into local
+			float halfSpan = Vector3.Distance(top0, top1) / 2f;
+			float r = GetR(arcHight, halfSpan);
+			Vector3 topMid = (top0 + top1) / 2f;
+			Vector3 arcCenter = new Vector3(topMid.x, topMid.y - (r - arcHight), topMid.z);
+			// A temporary "center" object is parented here only to turn top1 into local
 			// coordinates.
-			GameObject gameObject = new GameObject("center")
+			GameObject centerObj = new GameObject("center")
 			{
 				transform = 
 				{
-					position = position
+					position = arcCenter
 				}
 			};
-			gameObject.transform.SetParent(base.transform);
-			Vector3 vector5 = gameObject.transform.InverseTransformPoint(vector2);
-			UnityEngine.Object.Destroy(gameObject);
-			// num2 is the full arc angle and num3 starts at the angle of the arc's end point; each
-			// step advances by num2/segNumber.
-			float num2 = Mathf.Atan(vector5.x / vector5.y) * 2f;
-			float num3 = Mathf.Asin((r - arcHight) / r);
-			float magnitude = (vector3 - vector2).magnitude;
-			Vector3 vector6 = (vector3 - vector2).normalized * magnitude;
+			centerObj.transform.SetParent(base.transform);
+			Vector3 localTop1 = centerObj.transform.InverseTransformPoint(top1);
+			UnityEngine.Object.Destroy(centerObj);
+			// arcAngle is the full arc angle and curAngle starts at the angle of the arc's end
+			// point; each step advances by arcAngle/segNumber.
+			float arcAngle = Mathf.Atan(localTop1.x / localTop1.y) * 2f;
+			float curAngle = Mathf.Asin((r - arcHight) / r);
+			float depth = (top2 - top1).magnitude;
+			Vector3 depthOffset = (top2 - top1).normalized * depth;
 			for (int i = 0; i < segNumber; i++)
 			{
-				Vector3 vector7 = position + new Vector3(r * Mathf.Cos(num3), r * Mathf.Sin(num3), 0f);
-				Vector3 point5 = vector7 + vector6;
-				list.Add(vector7);
-				list.Add(point5);
-				num3 += num2 / (float)segNumber;
-				Vector3 vector8 = position + new Vector3(r * Mathf.Cos(num3), r * Mathf.Sin(num3), 0f);
-				Vector3 point6 = vector8 + vector6;
-				list.Add(point6);
-				list.Add(vector8);
+				Vector3 arcPoint = arcCenter + new Vector3(r * Mathf.Cos(curAngle), r * Mathf.Sin(curAngle), 0f);
+				Vector3 arcPointBack = arcPoint + depthOffset;
+				points.Add(arcPoint);
+				points.Add(arcPointBack);
+				curAngle += arcAngle / (float)segNumber;
+				Vector3 nextArcPoint = arcCenter + new Vector3(r * Mathf.Cos(curAngle), r * Mathf.Sin(curAngle), 0f);
+				Vector3 nextArcPointBack = nextArcPoint + depthOffset;
+				points.Add(nextArcPointBack);
+				points.Add(nextArcPoint);
 			}
 		}
 		else if (segNumber == 1)
 		{
 			arcHight = 0f;
-			list.Add(new Vector3(v2s[0].x, heightFromGround + Height, v2s[0].y));
-			list.Add(new Vector3(v2s[1].x, heightFromGround + Height, v2s[1].y));
-			list.Add(new Vector3(v2s[2].x, heightFromGround + Height, v2s[2].y));
-			list.Add(new Vector3(v2s[3].x, heightFromGround + Height, v2s[3].y));
+			points.Add(new Vector3(v2s[0].x, heightFromGround + Height, v2s[0].y));
+			points.Add(new Vector3(v2s[1].x, heightFromGround + Height, v2s[1].y));
+			points.Add(new Vector3(v2s[2].x, heightFromGround + Height, v2s[2].y));
+			points.Add(new Vector3(v2s[3].x, heightFromGround + Height, v2s[3].y));
 		}
-		list.Add(new Vector3(v2s[0].x, heightFromGround, v2s[0].y));
-		list.Add(new Vector3(v2s[3].x, heightFromGround, v2s[3].y));
-		list.Add(new Vector3(v2s[3].x, heightFromGround + Height - arcHight, v2s[3].y));
-		list.Add(new Vector3(v2s[0].x, heightFromGround + Height - arcHight, v2s[0].y));
-		list.Add(new Vector3(v2s[1].x, heightFromGround, v2s[1].y));
-		list.Add(new Vector3(v2s[2].x, heightFromGround, v2s[2].y));
-		list.Add(new Vector3(v2s[2].x, heightFromGround + Height - arcHight, v2s[2].y));
-		list.Add(new Vector3(v2s[1].x, heightFromGround + Height - arcHight, v2s[1].y));
+		points.Add(new Vector3(v2s[0].x, heightFromGround, v2s[0].y));
+		points.Add(new Vector3(v2s[3].x, heightFromGround, v2s[3].y));
+		points.Add(new Vector3(v2s[3].x, heightFromGround + Height - arcHight, v2s[3].y));
+		points.Add(new Vector3(v2s[0].x, heightFromGround + Height - arcHight, v2s[0].y));
+		points.Add(new Vector3(v2s[1].x, heightFromGround, v2s[1].y));
+		points.Add(new Vector3(v2s[2].x, heightFromGround, v2s[2].y));
+		points.Add(new Vector3(v2s[2].x, heightFromGround + Height - arcHight, v2s[2].y));
+		points.Add(new Vector3(v2s[1].x, heightFromGround + Height - arcHight, v2s[1].y));
 		segCout = segNumber;
 		arcHigh = arcHight;
-		return list;
+		return points;
 	}
 
 	/// <summary>
