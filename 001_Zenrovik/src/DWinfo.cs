@@ -497,46 +497,46 @@ public class DWinfo : MonoBehaviour
 	/// </summary>
 	public Vector3[] GetPoly(InOutDHEdge edge)
 	{
-		float num = 0f;
-		num = ((curAttach != null) ? (curAttach.width / 2f) : (width / 2f));
-		Vector3 vector = attachPoint;
-		Vector3 vector2 = new Vector3(vector.x + edge.normal.normalized.x * num - edge.xCenter, 0f - DHConfig.WallHeight / 2f + heightFromGround, vector.z + edge.normal.normalized.y * num - edge.zCenter);
-		Vector3 vector3 = new Vector3(vector.x + edge.normal.normalized.x * num - edge.xCenter, Height - DHConfig.WallHeight / 2f + heightFromGround, vector.z + edge.normal.normalized.y * num - edge.zCenter);
-		Vector3 vector4 = new Vector3(edge.p2.x - edge.p1.x, 0f, edge.p2.y - edge.p1.y);
+		float halfThickness = 0f;
+		halfThickness = ((curAttach != null) ? (curAttach.width / 2f) : (width / 2f));
+		Vector3 attachPos = attachPoint;
+		Vector3 bottomCenter = new Vector3(attachPos.x + edge.normal.normalized.x * halfThickness - edge.xCenter, 0f - DHConfig.WallHeight / 2f + heightFromGround, attachPos.z + edge.normal.normalized.y * halfThickness - edge.zCenter);
+		Vector3 topCenter = new Vector3(attachPos.x + edge.normal.normalized.x * halfThickness - edge.xCenter, Height - DHConfig.WallHeight / 2f + heightFromGround, attachPos.z + edge.normal.normalized.y * halfThickness - edge.zCenter);
+		Vector3 edgeVector = new Vector3(edge.p2.x - edge.p1.x, 0f, edge.p2.y - edge.p1.y);
 		// Items whose goodID is not "0", and flat tops, always give a plain rectangle. Only arched
 		// holes get the extra top points.
 		if (segCout == 1 || arcHigh == 0f || goodID != "0")
 		{
 			return new Vector3[4]
 			{
-				vector2 + vector4.normalized * HalfLentgh,
-				vector3 + vector4.normalized * HalfLentgh,
-				vector3 - vector4.normalized * HalfLentgh,
-				vector2 - vector4.normalized * HalfLentgh
+				bottomCenter + edgeVector.normalized * HalfLentgh,
+				topCenter + edgeVector.normalized * HalfLentgh,
+				topCenter - edgeVector.normalized * HalfLentgh,
+				bottomCenter - edgeVector.normalized * HalfLentgh
 			};
 		}
-		List<Vector3> list = new List<Vector3>();
-		list.Add(vector2 + vector4.normalized * HalfLentgh);
-		float num2 = Vector3.Distance(p1.position, p0.position) / 2f;
-		float r = GetR(arcHigh, num2);
-		Vector3 vector5 = new Vector3(vector2.x, vector2.y + Height - r, vector2.z);
-		Vector3 vector6 = vector3 + vector4.normalized * HalfLentgh;
-		Vector3 vector7 = new Vector3(vector6.x, vector6.y - arcHigh, vector6.z);
-		list.Add(vector7);
-		Vector3 vector8 = vector3 - vector4.normalized * HalfLentgh;
-		Vector3 item = new Vector3(vector8.x, vector8.y - arcHigh, vector8.z);
+		List<Vector3> outline = new List<Vector3>();
+		outline.Add(bottomCenter + edgeVector.normalized * HalfLentgh);
+		float halfSpan = Vector3.Distance(p1.position, p0.position) / 2f;
+		float r = GetR(arcHigh, halfSpan);
+		Vector3 arcCenter = new Vector3(bottomCenter.x, bottomCenter.y + Height - r, bottomCenter.z);
+		Vector3 topStart = topCenter + edgeVector.normalized * HalfLentgh;
+		Vector3 arcStart = new Vector3(topStart.x, topStart.y - arcHigh, topStart.z);
+		outline.Add(arcStart);
+		Vector3 topEnd = topCenter - edgeVector.normalized * HalfLentgh;
+		Vector3 arcEnd = new Vector3(topEnd.x, topEnd.y - arcHigh, topEnd.z);
 		// The span is split into segCout equal steps, and one point is added at each inner step.
-		float num3 = 2f * num2 / (float)segCout;
+		float step = 2f * halfSpan / (float)segCout;
 		for (int i = 1; i < segCout; i++)
 		{
-			Vector3 vector9 = vector7 - vector4.normalized * num3 * i;
-			float num4 = Mathf.Pow(r * r - (vector9.x - vector5.x) * (vector9.x - vector5.x) - (vector9.z - vector5.z) * (vector9.z - vector5.z), 0.5f) + vector5.y;
-			vector9 = new Vector3(vector9.x, num4, vector9.z);
-			list.Add(vector9);
+			Vector3 arcPoint = arcStart - edgeVector.normalized * step * i;
+			float arcY = Mathf.Pow(r * r - (arcPoint.x - arcCenter.x) * (arcPoint.x - arcCenter.x) - (arcPoint.z - arcCenter.z) * (arcPoint.z - arcCenter.z), 0.5f) + arcCenter.y;
+			arcPoint = new Vector3(arcPoint.x, arcY, arcPoint.z);
+			outline.Add(arcPoint);
 		}
-		list.Add(item);
-		list.Add(vector2 - vector4.normalized * HalfLentgh);
-		return list.ToArray();
+		outline.Add(arcEnd);
+		outline.Add(bottomCenter - edgeVector.normalized * HalfLentgh);
+		return outline.ToArray();
 	}
 
 	/// <summary>
@@ -581,16 +581,16 @@ public class DWinfo : MonoBehaviour
 	{
 		if (segment2D != null)
 		{
-			float num = Vector2.Distance(segment2D.startP, segment2D.endP);
-			Vector2 vector = (segment2D.startP + segment2D.endP) / 2f;
-			float num2 = Vector2.Distance(new Vector2(p0.position.x, p0.position.z), new Vector2(p1.position.x, p1.position.z));
-			if (num2 >= num)
+			float segmentLength = Vector2.Distance(segment2D.startP, segment2D.endP);
+			Vector2 segmentMid = (segment2D.startP + segment2D.endP) / 2f;
+			float openingLength = Vector2.Distance(new Vector2(p0.position.x, p0.position.z), new Vector2(p1.position.x, p1.position.z));
+			if (openingLength >= segmentLength)
 			{
 				Singleton<DWManager>.Instance.StopMoveDwUi();
 				// The parent is centred on the segment and attachPoint follows, which also
 				// refreshes ratio and attchDHEdgeName.
-				base.transform.parent.position = new Vector3(vector.x, base.transform.parent.position.y, vector.y);
-				attachPoint = new Vector3(vector.x, DHConfig.WallHeight, vector.y);
+				base.transform.parent.position = new Vector3(segmentMid.x, base.transform.parent.position.y, segmentMid.y);
+				attachPoint = new Vector3(segmentMid.x, DHConfig.WallHeight, segmentMid.y);
 				p0.position = new Vector3(segment2D.startP.x, p0.position.y, segment2D.startP.y);
 				p1.position = new Vector3(segment2D.endP.x, p1.position.y, segment2D.endP.y);
 				SetLength(Vector2.Distance(new Vector2(p0.position.x, p0.position.z), new Vector2(p1.position.x, p1.position.z)));
@@ -599,7 +599,7 @@ public class DWinfo : MonoBehaviour
 			}
 			if (EndChecklLegal(e))
 			{
-				SetLength(num2);
+				SetLength(openingLength);
 				meshRenderer.materials[1].color = oriCol;
 				return true;
 			}
@@ -648,33 +648,33 @@ public class DWinfo : MonoBehaviour
 		if (dwOBJ != null)
 		{
 			Vector3 localScale = dwOBJ.transform.localScale;
-			Vector3 size2 = dwOBJ.GetComponent<BoxCollider>().size;
+			Vector3 dwSize = dwOBJ.GetComponent<BoxCollider>().size;
 			// Scales dwOBJ so that its collider width times the scale equals l.
-			dwOBJ.transform.localScale = new Vector3(l / size2.x, localScale.y, localScale.z);
+			dwOBJ.transform.localScale = new Vector3(l / dwSize.x, localScale.y, localScale.z);
 		}
 		HalfLentgh = l / 2f;
 		float y = p0.position.y;
-		Point p = new Point(attachPoint.x, attachPoint.z);
-		Point p2 = curAttach.FootPoint(p);
-		Vector2 vector = new Vector2(p2.x, p2.y);
-		Point p3 = new Point(p0.position.x, p0.position.z);
-		Point p4 = curAttach.FootPoint(p3);
-		Vector2 vector2 = new Vector2(p4.x, p4.y);
-		Point p5 = new Point(p1.position.x, p1.position.z);
-		Point p6 = curAttach.FootPoint(p5);
-		Vector2 vector3 = new Vector2(p6.x, p6.y);
-		Vector2 vector4 = vector + (vector2 - vector).normalized * HalfLentgh;
-		Vector2 vector5 = vector + (vector3 - vector).normalized * HalfLentgh;
-		p0.position = new Vector3(vector4.x, y, vector4.y);
-		p1.position = new Vector3(vector5.x, y, vector5.y);
+		Point attachPt = new Point(attachPoint.x, attachPoint.z);
+		Point attachFootPt = curAttach.FootPoint(attachPt);
+		Vector2 attachFoot = new Vector2(attachFootPt.x, attachFootPt.y);
+		Point p0Pt = new Point(p0.position.x, p0.position.z);
+		Point p0FootPt = curAttach.FootPoint(p0Pt);
+		Vector2 p0Foot = new Vector2(p0FootPt.x, p0FootPt.y);
+		Point p1Pt = new Point(p1.position.x, p1.position.z);
+		Point p1FootPt = curAttach.FootPoint(p1Pt);
+		Vector2 p1Foot = new Vector2(p1FootPt.x, p1FootPt.y);
+		Vector2 newP0 = attachFoot + (p0Foot - attachFoot).normalized * HalfLentgh;
+		Vector2 newP1 = attachFoot + (p1Foot - attachFoot).normalized * HalfLentgh;
+		p0.position = new Vector3(newP0.x, y, newP0.y);
+		p1.position = new Vector3(newP1.x, y, newP1.y);
 		if (holeFrame != null)
 		{
-			Vector3 size3 = holeFrame.GetComponent<BoxCollider>().size;
-			float num = l / size3.x * base.transform.localScale.x;
-			holeFrame.transform.localScale = new Vector3(num, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
+			Vector3 frameSize = holeFrame.GetComponent<BoxCollider>().size;
+			float scaleX = l / frameSize.x * base.transform.localScale.x;
+			holeFrame.transform.localScale = new Vector3(scaleX, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
 			if (holeObj)
 			{
-				holeObj.transform.localScale = new Vector3(num, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+				holeObj.transform.localScale = new Vector3(scaleX, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
 			}
 		}
 		// Polygon.DengBiLi runs after the hole is rescaled and before the segment check.
@@ -686,17 +686,17 @@ public class DWinfo : MonoBehaviour
 		{
 			if (PointOverWall(new Vector2(p0.position.x, p0.position.z), segment2D) && !PointOverWall(new Vector2(p1.position.x, p1.position.z), segment2D))
 			{
-				float num2 = Mathf.Min(Vector2.Distance(new Vector2(p1.position.x, p1.position.z), segment2D.startP), Vector2.Distance(new Vector2(p1.position.x, p1.position.z), segment2D.endP));
-				Vector2 vector6 = vector + (vector2 - vector).normalized * num2;
-				base.transform.parent.position = new Vector3(vector6.x, base.transform.parent.position.y, vector6.y);
-				attachPoint = new Vector3(vector6.x, DHConfig.WallHeight, vector6.y);
+				float overhang = Mathf.Min(Vector2.Distance(new Vector2(p1.position.x, p1.position.z), segment2D.startP), Vector2.Distance(new Vector2(p1.position.x, p1.position.z), segment2D.endP));
+				Vector2 newCenter = attachFoot + (p0Foot - attachFoot).normalized * overhang;
+				base.transform.parent.position = new Vector3(newCenter.x, base.transform.parent.position.y, newCenter.y);
+				attachPoint = new Vector3(newCenter.x, DHConfig.WallHeight, newCenter.y);
 			}
 			else if (!PointOverWall(new Vector2(p0.position.x, p0.position.z), segment2D) && PointOverWall(new Vector2(p1.position.x, p1.position.z), segment2D))
 			{
-				float num3 = Mathf.Min(Vector2.Distance(new Vector2(p0.position.x, p0.position.z), segment2D.startP), Vector2.Distance(new Vector2(p0.position.x, p0.position.z), segment2D.endP));
-				Vector2 vector7 = vector + (vector3 - vector).normalized * num3;
-				base.transform.parent.position = new Vector3(vector7.x, base.transform.parent.position.y, vector7.y);
-				attachPoint = new Vector3(vector7.x, DHConfig.WallHeight, vector7.y);
+				float overhang = Mathf.Min(Vector2.Distance(new Vector2(p0.position.x, p0.position.z), segment2D.startP), Vector2.Distance(new Vector2(p0.position.x, p0.position.z), segment2D.endP));
+				Vector2 newCenter = attachFoot + (p1Foot - attachFoot).normalized * overhang;
+				base.transform.parent.position = new Vector3(newCenter.x, base.transform.parent.position.y, newCenter.y);
+				attachPoint = new Vector3(newCenter.x, DHConfig.WallHeight, newCenter.y);
 			}
 		}
 	}
@@ -707,58 +707,58 @@ public class DWinfo : MonoBehaviour
 	/// </summary>
 	public void SetWidth(DHEdge e)
 	{
-		Vector2 vector = new Vector2(attachPoint.x, attachPoint.z);
-		Vector2 vector2 = (new Vector2(e.p1.x, e.p1.y) - new Vector2(e.p2.x, e.p2.y)).normalized * HalfLentgh;
-		Vector2 item = vector + vector2;
-		Vector2 item2 = vector - vector2;
-		Vector2 vector3 = new Vector2(e.normal.normalized.x, e.normal.normalized.y) * e.width / 2f;
-		List<Vector2> list = new List<Vector2>();
-		list.Add(item + vector3);
-		list.Add(item - vector3);
-		list.Add(item2 - vector3);
-		list.Add(item2 + vector3);
-		Transform[] array = new Transform[4] { v1, v2, v3, v4 };
-		Dictionary<Transform, Vector2> dictionary = new Dictionary<Transform, Vector2>();
-		Transform[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Vector2 attachXZ = new Vector2(attachPoint.x, attachPoint.z);
+		Vector2 halfAlong = (new Vector2(e.p1.x, e.p1.y) - new Vector2(e.p2.x, e.p2.y)).normalized * HalfLentgh;
+		Vector2 end0 = attachXZ + halfAlong;
+		Vector2 end1 = attachXZ - halfAlong;
+		Vector2 halfNormal = new Vector2(e.normal.normalized.x, e.normal.normalized.y) * e.width / 2f;
+		List<Vector2> corners = new List<Vector2>();
+		corners.Add(end0 + halfNormal);
+		corners.Add(end0 - halfNormal);
+		corners.Add(end1 - halfNormal);
+		corners.Add(end1 + halfNormal);
+		Transform[] dummies = new Transform[4] { v1, v2, v3, v4 };
+		Dictionary<Transform, Vector2> nearestCorners = new Dictionary<Transform, Vector2>();
+		Transform[] loopDummies = dummies;
+		for (int i = 0; i < loopDummies.Length; i++)
 		{
-			float num = float.PositiveInfinity;
-			Vector2 value = list[0];
-			for (int j = 0; j < list.Count; j++)
+			float bestDistance = float.PositiveInfinity;
+			Vector2 nearest = corners[0];
+			for (int j = 0; j < corners.Count; j++)
 			{
-				float num2 = Vector2.Distance(list[j], new Vector2(array2[i].transform.position.x, array2[i].transform.position.z));
-				if (num2 < num)
+				float distance = Vector2.Distance(corners[j], new Vector2(loopDummies[i].transform.position.x, loopDummies[i].transform.position.z));
+				if (distance < bestDistance)
 				{
-					num = num2;
-					value = list[j];
+					bestDistance = distance;
+					nearest = corners[j];
 				}
 			}
-			if (!dictionary.ContainsKey(array2[i]))
+			if (!nearestCorners.ContainsKey(loopDummies[i]))
 			{
-				dictionary.Add(array2[i], value);
+				nearestCorners.Add(loopDummies[i], nearest);
 			}
 		}
-		Dictionary<Transform, Vector2>.Enumerator enumerator2 = dictionary.GetEnumerator();
-		while (enumerator2.MoveNext())
+		Dictionary<Transform, Vector2>.Enumerator enumerator = nearestCorners.GetEnumerator();
+		while (enumerator.MoveNext())
 		{
-			enumerator2.Current.Key.position = new Vector3(enumerator2.Current.Value.x, enumerator2.Current.Key.position.y, enumerator2.Current.Value.y);
+			enumerator.Current.Key.position = new Vector3(enumerator.Current.Value.x, enumerator.Current.Key.position.y, enumerator.Current.Value.y);
 		}
 		width = e.width;
 		if (holeFrame != null)
 		{
-			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
-			float num3 = width / size.z * base.transform.localScale.z;
-			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeFrame.transform.localScale.y, num3);
+			Vector3 frameSize = holeFrame.GetComponent<BoxCollider>().size;
+			float scaleZ = width / frameSize.z * base.transform.localScale.z;
+			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeFrame.transform.localScale.y, scaleZ);
 			if (holeObj)
 			{
-				holeObj.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeObj.transform.localScale.y, num3);
+				holeObj.transform.localScale = new Vector3(holeFrame.transform.localScale.x, holeObj.transform.localScale.y, scaleZ);
 			}
 		}
 		// dwOBJ depth is not rescaled for "pw".
 		if (dwOBJ != null && !(name0 == "pw"))
 		{
-			Vector3 size2 = GetComponent<BoxCollider>().size;
-			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, dwOBJ.transform.localScale.y, dwOBJ.transform.localScale.z * width / (dwOBJ.transform.localScale.z * size2.z));
+			Vector3 colliderSize = GetComponent<BoxCollider>().size;
+			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, dwOBJ.transform.localScale.y, dwOBJ.transform.localScale.z * width / (dwOBJ.transform.localScale.z * colliderSize.z));
 		}
 	}
 
