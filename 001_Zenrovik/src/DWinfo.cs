@@ -789,17 +789,17 @@ public class DWinfo : MonoBehaviour
 	public void InitLength(float l)
 	{
 		HalfLentgh = l / 2f;
-		Vector3 vector = (p0.position + p1.position) / 2f;
-		p0.position = vector + (p0.position - vector).normalized * HalfLentgh;
-		p1.position = vector + (p1.position - vector).normalized * HalfLentgh;
+		Vector3 mid = (p0.position + p1.position) / 2f;
+		p0.position = mid + (p0.position - mid).normalized * HalfLentgh;
+		p1.position = mid + (p1.position - mid).normalized * HalfLentgh;
 		if (holeFrame != null)
 		{
 			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
-			float num = l / size.x * base.transform.localScale.x;
-			holeFrame.transform.localScale = new Vector3(num, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
+			float scaleX = l / size.x * base.transform.localScale.x;
+			holeFrame.transform.localScale = new Vector3(scaleX, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
 			if (holeObj)
 			{
-				holeObj.transform.localScale = new Vector3(num, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+				holeObj.transform.localScale = new Vector3(scaleX, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
 			}
 		}
 		if (curAttach != null)
@@ -814,12 +814,12 @@ public class DWinfo : MonoBehaviour
 		if (holeFrame != null)
 		{
 			Vector3 size = holeFrame.GetComponent<BoxCollider>().size;
-			float x = h / size.y * base.transform.localScale.y;
-			// Frame height is scaled against the 2.4 default Height; holeObj gets x on its y axis.
+			float scaleY = h / size.y * base.transform.localScale.y;
+			// Frame height is scaled against the 2.4 default Height; holeObj gets scaleY on its y axis.
 			holeFrame.transform.localScale = new Vector3(holeFrame.transform.localScale.x, h / 2.4f, holeFrame.transform.localScale.z);
 			if (holeObj)
 			{
-				holeObj.transform.localScale = new Vector3(holeObj.transform.localScale.x, x, holeObj.transform.localScale.z);
+				holeObj.transform.localScale = new Vector3(holeObj.transform.localScale.x, scaleY, holeObj.transform.localScale.z);
 			}
 		}
 		Height = h;
@@ -846,7 +846,7 @@ public class DWinfo : MonoBehaviour
 		{
 			return;
 		}
-		float y2 = dwOBJ.GetComponent<BoxCollider>().size.y;
+		float colliderHeight = dwOBJ.GetComponent<BoxCollider>().size.y;
 		// Names are matched with and without the "(Clone)" suffix Unity gives instantiated copies.
 		// Unlisted names skip scaling but still get SetHeight.
 		switch (name)
@@ -863,11 +863,11 @@ public class DWinfo : MonoBehaviour
 		case "wallHole":
 		case "pw(Clone)":
 		case "pw":
-			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, y / y2, dwOBJ.transform.localScale.z);
+			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, y / colliderHeight, dwOBJ.transform.localScale.z);
 			break;
 		case "nw(Clone)":
 		case "nw":
-			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, y / y2, base.transform.parent.localScale.z);
+			dwOBJ.transform.localScale = new Vector3(dwOBJ.transform.localScale.x, y / colliderHeight, base.transform.parent.localScale.z);
 			break;
 		}
 		SetHeight(y);
@@ -886,14 +886,14 @@ public class DWinfo : MonoBehaviour
 	/// </summary>
 	public Vector2[] ChangeRange(Point foot)
 	{
-		Vector2[] array = Range(foot);
-		if (array == null)
+		Vector2[] range = Range(foot);
+		if (range == null)
 		{
 			return null;
 		}
-		Vector2 item = array[0] + (array[1] - array[0]).normalized * DHConfig.wallWidth;
-		Vector2 item2 = array[1] + (array[0] - array[1]).normalized * DHConfig.wallWidth;
-		return new Vector2[2] { item, item2 };
+		Vector2 start = range[0] + (range[1] - range[0]).normalized * DHConfig.wallWidth;
+		Vector2 end = range[1] + (range[0] - range[1]).normalized * DHConfig.wallWidth;
+		return new Vector2[2] { start, end };
 	}
 
 	/// <summary>
@@ -906,13 +906,13 @@ public class DWinfo : MonoBehaviour
 		{
 			return true;
 		}
-		Vector2 lhs = new Vector2(foot.x, foot.y);
-		Vector2 vector = new Vector2(p0.position.x, p0.position.z);
-		Vector2 vector2 = new Vector2(p1.position.x, p1.position.z);
-		float num = Vector2.Distance(vector, vector2);
-		Vector2 lhs2 = sgment2D.startP;
-		Vector2 vector3 = sgment2D.endP;
-		if (Vector2.Distance(lhs, lhs2) < num / 2f || Vector2.Distance(lhs, vector3) < num / 2f)
+		Vector2 footXZ = new Vector2(foot.x, foot.y);
+		Vector2 p0XZ = new Vector2(p0.position.x, p0.position.z);
+		Vector2 p1XZ = new Vector2(p1.position.x, p1.position.z);
+		float openingLength = Vector2.Distance(p0XZ, p1XZ);
+		Vector2 segStart = sgment2D.startP;
+		Vector2 segEnd = sgment2D.endP;
+		if (Vector2.Distance(footXZ, segStart) < openingLength / 2f || Vector2.Distance(footXZ, segEnd) < openingLength / 2f)
 		{
 			return false;
 		}
@@ -927,9 +927,9 @@ public class DWinfo : MonoBehaviour
 		}
 		// The point lies between the ends when the directions to them are almost opposite (dot
 		// below -0.95). A point on an end gives a zero vector and false.
-		Vector2 v = (sgment2D.startP - dragDwP).normalized;
-		Vector2 b = (sgment2D.endP - dragDwP).normalized;
-		if (Vector2.Dot(v, b) < -0.95f)
+		Vector2 toStart = (sgment2D.startP - dragDwP).normalized;
+		Vector2 toEnd = (sgment2D.endP - dragDwP).normalized;
+		if (Vector2.Dot(toStart, toEnd) < -0.95f)
 		{
 			return true;
 		}
@@ -947,100 +947,100 @@ public class DWinfo : MonoBehaviour
 		{
 			return null;
 		}
-		DHEdge dHEdge = (DHEdge)DrawHouseUnit.Instance.allEdges[curAttach];
-		InOutDHEdge inOutDHEdge;
-		if (dHEdge.wallEdges[0].Length > dHEdge.wallEdges[1].Length)
+		DHEdge edge = (DHEdge)DrawHouseUnit.Instance.allEdges[curAttach];
+		InOutDHEdge shorterFace;
+		if (edge.wallEdges[0].Length > edge.wallEdges[1].Length)
 		{
-			inOutDHEdge = dHEdge.wallEdges[1];
+			shorterFace = edge.wallEdges[1];
 		}
 		else
 		{
-			inOutDHEdge = dHEdge.wallEdges[0];
+			shorterFace = edge.wallEdges[0];
 		}
-		Point point = dHEdge.FootPoint(inOutDHEdge.p1);
-		Point point2 = dHEdge.FootPoint(inOutDHEdge.p2);
-		List<Vector2> list = new List<Vector2>();
-		list.Add(new Vector2(point.x, point.y));
-		HashSet<Segment2D> hashSet = new HashSet<Segment2D>();
+		Point faceStartFoot = edge.FootPoint(shorterFace.p1);
+		Point faceEndFoot = edge.FootPoint(shorterFace.p2);
+		List<Vector2> edgePoints = new List<Vector2>();
+		edgePoints.Add(new Vector2(faceStartFoot.x, faceStartFoot.y));
+		HashSet<Segment2D> coveredSpans = new HashSet<Segment2D>();
 		HashSet<DWinfo> dws = curAttach.dws;
-		HashSet<DWinfo>.Enumerator enumerator2 = dws.GetEnumerator();
-		while (enumerator2.MoveNext())
+		HashSet<DWinfo>.Enumerator dwEnumerator = dws.GetEnumerator();
+		while (dwEnumerator.MoveNext())
 		{
-			if (!enumerator2.Current.Equals(this))
+			if (!dwEnumerator.Current.Equals(this))
 			{
-				Vector3 position = enumerator2.Current.p0.position;
-				Vector3 position2 = enumerator2.Current.p1.position;
-				list.Add(new Vector2(position.x, position.z));
-				list.Add(new Vector2(position2.x, position2.z));
+				Vector3 otherP0 = dwEnumerator.Current.p0.position;
+				Vector3 otherP1 = dwEnumerator.Current.p1.position;
+				edgePoints.Add(new Vector2(otherP0.x, otherP0.z));
+				edgePoints.Add(new Vector2(otherP1.x, otherP1.z));
 				// Both directions are stored so a covered span matches however its ends are
 				// ordered.
-				hashSet.Add(new Segment2D(new Vector2(position.x, position.z), new Vector2(position2.x, position2.z)));
-				hashSet.Add(new Segment2D(new Vector2(position2.x, position2.z), new Vector2(position.x, position.z)));
+				coveredSpans.Add(new Segment2D(new Vector2(otherP0.x, otherP0.z), new Vector2(otherP1.x, otherP1.z)));
+				coveredSpans.Add(new Segment2D(new Vector2(otherP1.x, otherP1.z), new Vector2(otherP0.x, otherP0.z)));
 			}
 		}
-		list.Add(new Vector2(point2.x, point2.y));
-		SortedDictionary<float, Vector2> sortedDictionary = new SortedDictionary<float, Vector2>();
-		for (int i = 1; i < list.Count; i++)
+		edgePoints.Add(new Vector2(faceEndFoot.x, faceEndFoot.y));
+		SortedDictionary<float, Vector2> byDistance = new SortedDictionary<float, Vector2>();
+		for (int i = 1; i < edgePoints.Count; i++)
 		{
-			float key = Vector2.Distance(list[i], list[0]);
+			float key = Vector2.Distance(edgePoints[i], edgePoints[0]);
 			// Points at equal distance from the start are collapsed, so only the first one is
 			// kept.
-			if (!sortedDictionary.ContainsKey(key))
+			if (!byDistance.ContainsKey(key))
 			{
-				sortedDictionary.Add(key, list[i]);
+				byDistance.Add(key, edgePoints[i]);
 			}
 		}
-		List<Vector2> list2 = new List<Vector2>();
-		list2.Add(list[0]);
-		SortedDictionary<float, Vector2>.Enumerator enumerator3 = sortedDictionary.GetEnumerator();
-		while (enumerator3.MoveNext())
+		List<Vector2> sortedPoints = new List<Vector2>();
+		sortedPoints.Add(edgePoints[0]);
+		SortedDictionary<float, Vector2>.Enumerator sortedEnumerator = byDistance.GetEnumerator();
+		while (sortedEnumerator.MoveNext())
 		{
-			list2.Add(enumerator3.Current.Value);
+			sortedPoints.Add(sortedEnumerator.Current.Value);
 		}
-		int count = list2.Count;
-		List<Segment2D> list3 = new List<Segment2D>();
+		int count = sortedPoints.Count;
+		List<Segment2D> freeSpans = new List<Segment2D>();
 		// Each point is joined to its nearest later point; joins equal to another opening's span
 		// are dropped, leaving the free gaps.
 		for (int j = 0; j < count - 1; j++)
 		{
-			float num = float.PositiveInfinity;
-			Vector2 vector = list2[j];
-			Vector2 end = vector;
-			for (int k = j + 1; k < list2.Count; k++)
+			float nearestDistance = float.PositiveInfinity;
+			Vector2 start = sortedPoints[j];
+			Vector2 end = start;
+			for (int k = j + 1; k < sortedPoints.Count; k++)
 			{
-				float num2 = Vector2.Distance(list2[k], vector);
-				if (num2 < num)
+				float distance = Vector2.Distance(sortedPoints[k], start);
+				if (distance < nearestDistance)
 				{
-					num = num2;
-					end = list2[k];
+					nearestDistance = distance;
+					end = sortedPoints[k];
 				}
 			}
-			HashSet<Segment2D>.Enumerator enumerator4 = hashSet.GetEnumerator();
-			bool flag = false;
-			while (enumerator4.MoveNext())
+			HashSet<Segment2D>.Enumerator spanEnumerator = coveredSpans.GetEnumerator();
+			bool covered = false;
+			while (spanEnumerator.MoveNext())
 			{
-				Segment2D current = enumerator4.Current;
-				if (current.startP == vector && current.endP == end)
+				Segment2D current = spanEnumerator.Current;
+				if (current.startP == start && current.endP == end)
 				{
-					flag = true;
+					covered = true;
 				}
 			}
-			if (!flag)
+			if (!covered)
 			{
-				list3.Add(new Segment2D(vector, end));
+				freeSpans.Add(new Segment2D(start, end));
 			}
 		}
 		Segment2D sgment2D = null;
-		for (int l = 0; l < list3.Count; l++)
+		for (int l = 0; l < freeSpans.Count; l++)
 		{
-			Vector2 lhs = new Vector2(foot.x, foot.y);
-			Vector2 vector2 = list3[l].startP;
-			Vector2 vector3 = list3[l].endP;
-			Vector2 v = (vector2 - lhs).normalized;
-			Vector2 b = (vector3 - lhs).normalized;
-			if (Vector2.Dot(v, b) < -0.99f)
+			Vector2 footXZ = new Vector2(foot.x, foot.y);
+			Vector2 spanStart = freeSpans[l].startP;
+			Vector2 spanEnd = freeSpans[l].endP;
+			Vector2 toStart = (spanStart - footXZ).normalized;
+			Vector2 toEnd = (spanEnd - footXZ).normalized;
+			if (Vector2.Dot(toStart, toEnd) < -0.99f)
 			{
-				sgment2D = list3[l];
+				sgment2D = freeSpans[l];
 				break;
 			}
 		}
@@ -1052,10 +1052,10 @@ public class DWinfo : MonoBehaviour
 		{
 			return null;
 		}
-		Vector2 vector4 = new Vector2(p0.position.x, p0.position.z);
-		Vector2 normalized = (new Vector2(p1.position.x, p1.position.z) - vector4).normalized;
-		Vector2 normalized2 = (sgment2D.endP - sgment2D.startP).normalized;
-		if (Vector2.Dot(normalized, normalized2) > 0.96f)
+		Vector2 p0XZ = new Vector2(p0.position.x, p0.position.z);
+		Vector2 openingDir = (new Vector2(p1.position.x, p1.position.z) - p0XZ).normalized;
+		Vector2 spanDir = (sgment2D.endP - sgment2D.startP).normalized;
+		if (Vector2.Dot(openingDir, spanDir) > 0.96f)
 		{
 			return new Vector2[2] { sgment2D.startP, sgment2D.endP };
 		}
