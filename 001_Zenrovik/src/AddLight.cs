@@ -27,95 +27,95 @@ public class AddLight : Singleton<AddLight>
 	/// </summary>
 	public List<HouseLightsPos> CreatLights()
 	{
-		List<HouseLightsPos> list = new List<HouseLightsPos>();
+		List<HouseLightsPos> houseLights = new List<HouseLightsPos>();
 		for (int i = 0; i < outlineRegions.Count; i++)
 		{
-			List<Vector2> list2 = new List<Vector2>();
-			List<Point> list3 = outlineRegions[i];
-			List<Edge> list4 = new List<Edge>();
-			for (int j = 0; j < list3.Count; j++)
+			List<Vector2> lightPoints = new List<Vector2>();
+			List<Point> outline = outlineRegions[i];
+			List<Edge> outlineEdges = new List<Edge>();
+			for (int j = 0; j < outline.Count; j++)
 			{
 				// Closes the ring: the last point joins back to the first through the modulo.
-				list4.Add(new DHEdge((DHPoint)list3[j], (DHPoint)list3[(j + 1) % list3.Count], DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
+				outlineEdges.Add(new DHEdge((DHPoint)outline[j], (DHPoint)outline[(j + 1) % outline.Count], DHConfig.wallWidth, DHConfig.WallHeight, EnumList.IsWall.commWall));
 			}
-			if (list4.Count <= 0)
+			if (outlineEdges.Count <= 0)
 			{
 				continue;
 			}
 			// The longest edge becomes the grid's base axis; on ties the first one found wins.
-			float num = 0f;
-			Edge edge = list4[0];
-			for (int k = 0; k < list4.Count; k++)
+			float baseLength = 0f;
+			Edge edge = outlineEdges[0];
+			for (int k = 0; k < outlineEdges.Count; k++)
 			{
-				if (list4[k].Length > num)
+				if (outlineEdges[k].Length > baseLength)
 				{
-					num = list4[k].Length;
-					edge = list4[k];
+					baseLength = outlineEdges[k].Length;
+					edge = outlineEdges[k];
 				}
 			}
-			Vector2 vector = new Vector2(edge.p1.x, edge.p1.y);
-			Vector2 vector2 = new Vector2(edge.p2.x, edge.p2.y);
+			Vector2 baseStart = new Vector2(edge.p1.x, edge.p1.y);
+			Vector2 baseEnd = new Vector2(edge.p2.x, edge.p2.y);
 			// The farthest point from that edge gives the grid's depth across the room.
-			float num2 = 0f;
-			Point point = list3[0];
-			for (int l = 0; l < list3.Count; l++)
+			float depth = 0f;
+			Point farthestPoint = outline[0];
+			for (int l = 0; l < outline.Count; l++)
 			{
-				float num3 = edge.DisToPoint(list3[l]);
-				if (num3 > num2)
+				float distance = edge.DisToPoint(outline[l]);
+				if (distance > depth)
 				{
-					num2 = num3;
-					point = list3[l];
+					depth = distance;
+					farthestPoint = outline[l];
 				}
 			}
-			Point point2 = edge.FootPoint(point);
+			Point footPoint = edge.FootPoint(farthestPoint);
 			// If the foot of the farthest point lies past the edge, the base is stretched to reach
 			// it and the length is recomputed, so the grid spans the whole room.
-			if (!edge.PointOnEdge(point2))
+			if (!edge.PointOnEdge(footPoint))
 			{
-				Vector2 vector3 = new Vector2(point2.x, point2.y);
-				if (Vector2.Distance(vector3, vector) > Vector2.Distance(vector3, vector2))
+				Vector2 foot = new Vector2(footPoint.x, footPoint.y);
+				if (Vector2.Distance(foot, baseStart) > Vector2.Distance(foot, baseEnd))
 				{
-					vector2 = vector3;
-					num = Vector2.Distance(vector, vector3);
+					baseEnd = foot;
+					baseLength = Vector2.Distance(baseStart, foot);
 				}
 				else
 				{
-					vector = vector3;
-					num = Vector2.Distance(vector2, vector3);
+					baseStart = foot;
+					baseLength = Vector2.Distance(baseEnd, foot);
 				}
 			}
 			// Probes one wall width off the edge midpoint and flips the normal if the probe falls
 			// outside, so the grid always grows into the room.
-			Vector2 normalized = edge.Normal().normalized;
-			Vector2 vector4 = (vector + vector2) / 2f + normalized * DHConfig.wallWidth;
-			if (!Polygon.Contains(list3, new Point(vector4.x, vector4.y)))
+			Vector2 inwardNormal = edge.Normal().normalized;
+			Vector2 probe = (baseStart + baseEnd) / 2f + inwardNormal * DHConfig.wallWidth;
+			if (!Polygon.Contains(outline, new Point(probe.x, probe.y)))
 			{
-				normalized = -normalized;
+				inwardNormal = -inwardNormal;
 			}
 			// Cells are half the wall height on each side, at least one per axis; for example a 6
 			// m edge with a 3 m wall height gives 6 / 1.5 = 4 cells.
-			int num4 = Mathf.Max(1, (int)Mathf.Round(num / (spac.x / 2f)));
-			int num5 = Mathf.Max(1, (int)Mathf.Round(num2 / (spac.y / 2f)));
-			float num6 = num / num4;
-			float num7 = num2 / num5;
-			Vector2 normalized2 = (vector2 - vector).normalized;
+			int lengthCells = Mathf.Max(1, (int)Mathf.Round(baseLength / (spac.x / 2f)));
+			int depthCells = Mathf.Max(1, (int)Mathf.Round(depth / (spac.y / 2f)));
+			float cellLength = baseLength / lengthCells;
+			float cellDepth = depth / depthCells;
+			Vector2 baseDirection = (baseEnd - baseStart).normalized;
 			// Only inner grid lines at odd indices get a light, so lights sit one cell apart and
 			// none touch the walls; with 4 cells per axis only m = n = 1 and m = n = 3 qualify.
-			for (int m = 1; m < num4; m++)
+			for (int m = 1; m < lengthCells; m++)
 			{
-				for (int n = 1; n < num5; n++)
+				for (int n = 1; n < depthCells; n++)
 				{
 					if (m % 2 == 1 && n % 2 == 1)
 					{
-						list2.Add(vector + normalized * num7 * n + normalized2 * num6 * m);
+						lightPoints.Add(baseStart + inwardNormal * cellDepth * n + baseDirection * cellLength * m);
 					}
 				}
 			}
-			Point point3 = Polygon.CalcCenter(list3);
-			HouseLightsPos item = new HouseLightsPos(list2, new Vector2(point3.x, point3.y));
-			list.Add(item);
+			Point center = Polygon.CalcCenter(outline);
+			HouseLightsPos item = new HouseLightsPos(lightPoints, new Vector2(center.x, center.y));
+			houseLights.Add(item);
 		}
-		return list;
+		return houseLights;
 	}
 
 	/// <summary>
@@ -131,10 +131,10 @@ public class AddLight : Singleton<AddLight>
 		Singleton<RenderLights>.Instance.addEdSunLights = true;
 		foreach (KeyValuePair<List<InOutDHEdge>, List<List<InOutDHEdge>>> houseDatum in DrawHouseUnit.Instance.houseData)
 		{
-			List<InOutDHEdge> key = houseDatum.Key;
-			for (int num = 0; num < key.Count; num++)
+			List<InOutDHEdge> outlineFaces = houseDatum.Key;
+			for (int edgeIndex = 0; edgeIndex < outlineFaces.Count; edgeIndex++)
 			{
-				InOutDHEdge inOutDHEdge = key[num];
+				InOutDHEdge inOutDHEdge = outlineFaces[edgeIndex];
 				HashSet<DWinfo> dws = inOutDHEdge.dws;
 				Vector2 normal = inOutDHEdge.normal;
 				foreach (DWinfo item in dws)
@@ -144,41 +144,41 @@ public class AddLight : Singleton<AddLight>
 					// flatter.
 					if (!(name == "dkm"))
 					{
-						float num2 = Singleton<RenderSunLightData>.Instance.LightRot.x;
+						float pitch = Singleton<RenderSunLightData>.Instance.LightRot.x;
 						if (item.name0 == "pw")
 						{
-							num2 -= 10f;
+							pitch -= 10f;
 						}
 						Vector3 position = item.dwOBJ.transform.position;
-						float num3 = item.Height / 2f + item.heightFromGround;
+						float middleHeight = item.Height / 2f + item.heightFromGround;
 						// Lifts the light by tan(pitch) times ToWdDis above the opening's middle,
 						// so aiming back at the pitch angle points it at the opening.
-						float num4 = Mathf.Tan(num2 * (float)Math.PI / 180f) * Singleton<RenderSunLightData>.Instance.ToWdDis;
-						position = new Vector3(position.x, num3 + num4, position.z);
-						Vector3 vector = new Vector3(normal.x, 0f, normal.y);
-						GameObject gameObject = new GameObject("RendSunObj");
-						Light light = gameObject.AddComponent<Light>();
+						float lift = Mathf.Tan(pitch * (float)Math.PI / 180f) * Singleton<RenderSunLightData>.Instance.ToWdDis;
+						position = new Vector3(position.x, middleHeight + lift, position.z);
+						Vector3 normal3D = new Vector3(normal.x, 0f, normal.y);
+						GameObject sunObject = new GameObject("RendSunObj");
+						Light light = sunObject.AddComponent<Light>();
 						light.type = LightType.Spot;
 						light.color = Singleton<RenderSunLightData>.Instance.LightColor;
 						light.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 3000f;
-						gameObject.transform.localRotation = Quaternion.Euler(num2, Vector3.SignedAngle(Vector3.forward, -vector, Vector3.up), 0f);
-						gameObject.transform.position = position + vector.normalized * Singleton<RenderSunLightData>.Instance.ToWdDis;
+						sunObject.transform.localRotation = Quaternion.Euler(pitch, Vector3.SignedAngle(Vector3.forward, -normal3D, Vector3.up), 0f);
+						sunObject.transform.position = position + normal3D.normalized * Singleton<RenderSunLightData>.Instance.ToWdDis;
 						// The cone is sized from the opening's diagonal: the half diagonal seen
 						// from the slant distance, doubled, gives the full spot angle.
-						float num5 = Mathf.Sqrt(item.Height * item.Height + item.HalfLentgh * 2f * (item.HalfLentgh * 2f));
-						float num6 = num4 / Mathf.Sin(num2 * (float)Math.PI / 180f);
-						float num7 = 90f - num2;
-						float num8 = Mathf.Sin(num7 * (float)Math.PI / 180f) * num5 / 2f;
-						float num9 = Mathf.Cos(num7 * (float)Math.PI / 180f) * num5 / 2f;
-						float num10 = num6 - num9;
-						float num11 = Mathf.Atan2(num8, num10) * 57.29578f * 2f;
-						light.spotAngle = num11;
-						light.range = (num3 + num4) / Mathf.Sin(num2 * (float)Math.PI / 180f) / 2.5f;
+						float diagonal = Mathf.Sqrt(item.Height * item.Height + item.HalfLentgh * 2f * (item.HalfLentgh * 2f));
+						float slantDistance = lift / Mathf.Sin(pitch * (float)Math.PI / 180f);
+						float complementAngle = 90f - pitch;
+						float halfDiagonalAcross = Mathf.Sin(complementAngle * (float)Math.PI / 180f) * diagonal / 2f;
+						float halfDiagonalAlong = Mathf.Cos(complementAngle * (float)Math.PI / 180f) * diagonal / 2f;
+						float nearDistance = slantDistance - halfDiagonalAlong;
+						float spotAngle = Mathf.Atan2(halfDiagonalAcross, nearDistance) * 57.29578f * 2f;
+						light.spotAngle = spotAngle;
+						light.range = (middleHeight + lift) / Mathf.Sin(pitch * (float)Math.PI / 180f) / 2.5f;
 						light.shadows = LightShadows.Soft;
 						// Mask 16 means only layer 4 is lit by these lights.
 						light.cullingMask = 16;
-						gameObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
-						gameObject.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
+						sunObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
+						sunObject.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
 					}
 				}
 			}
@@ -187,40 +187,40 @@ public class AddLight : Singleton<AddLight>
 		// i = 0.
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject gameObject2 = new GameObject("RendSunObj");
-			Light light2 = gameObject2.AddComponent<Light>();
-			light2.type = LightType.Directional;
-			light2.color = Singleton<RenderSunLightData>.Instance.LightColor;
-			light2.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 0.01f;
-			gameObject2.transform.localRotation = Quaternion.Euler(0f, i * 120, 0f);
-			gameObject2.transform.position = new Vector3(Singleton<RenderManager>.Instance.xCenter, DHConfig.WallHeight / 2f, Singleton<RenderManager>.Instance.yCenter);
-			light2.shadows = LightShadows.Soft;
-			light2.cullingMask = 16;
-			gameObject2.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
-			gameObject2.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
+			GameObject fillObject = new GameObject("RendSunObj");
+			Light fillLight = fillObject.AddComponent<Light>();
+			fillLight.type = LightType.Directional;
+			fillLight.color = Singleton<RenderSunLightData>.Instance.LightColor;
+			fillLight.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 0.01f;
+			fillObject.transform.localRotation = Quaternion.Euler(0f, i * 120, 0f);
+			fillObject.transform.position = new Vector3(Singleton<RenderManager>.Instance.xCenter, DHConfig.WallHeight / 2f, Singleton<RenderManager>.Instance.yCenter);
+			fillLight.shadows = LightShadows.Soft;
+			fillLight.cullingMask = 16;
+			fillObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
+			fillObject.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
 		}
-		GameObject gameObject3 = new GameObject("RendSunObj");
-		Light light3 = gameObject3.AddComponent<Light>();
-		light3.type = LightType.Directional;
-		light3.color = Singleton<RenderSunLightData>.Instance.LightColor;
-		light3.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 0.01f;
-		gameObject3.transform.localRotation = Quaternion.Euler(70f, 0f, 0f);
-		gameObject3.transform.position = new Vector3(Singleton<RenderManager>.Instance.xCenter, DHConfig.WallHeight / 2f, Singleton<RenderManager>.Instance.yCenter);
-		light3.shadows = LightShadows.Soft;
-		light3.cullingMask = 16;
-		gameObject3.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
-		gameObject3.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
+		GameObject topSunObject = new GameObject("RendSunObj");
+		Light topSunLight = topSunObject.AddComponent<Light>();
+		topSunLight.type = LightType.Directional;
+		topSunLight.color = Singleton<RenderSunLightData>.Instance.LightColor;
+		topSunLight.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 0.01f;
+		topSunObject.transform.localRotation = Quaternion.Euler(70f, 0f, 0f);
+		topSunObject.transform.position = new Vector3(Singleton<RenderManager>.Instance.xCenter, DHConfig.WallHeight / 2f, Singleton<RenderManager>.Instance.yCenter);
+		topSunLight.shadows = LightShadows.Soft;
+		topSunLight.cullingMask = 16;
+		topSunObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
+		topSunObject.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
 		// Opposite pitch to the light above, so surfaces facing down also get some fill.
-		GameObject gameObject4 = new GameObject("rendDownSunObj");
-		Light light4 = gameObject4.AddComponent<Light>();
-		light4.type = LightType.Directional;
-		light4.color = Singleton<RenderSunLightData>.Instance.LightColor;
-		light4.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 0.01f;
-		light4.transform.localRotation = Quaternion.Euler(-70f, 0f, 0f);
-		light4.transform.position = new Vector3(Singleton<RenderManager>.Instance.xCenter, DHConfig.WallHeight / 2f, Singleton<RenderManager>.Instance.yCenter);
-		light4.shadows = LightShadows.Soft;
-		light4.cullingMask = 16;
-		gameObject4.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
-		gameObject4.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
+		GameObject downSunObject = new GameObject("rendDownSunObj");
+		Light downSunLight = downSunObject.AddComponent<Light>();
+		downSunLight.type = LightType.Directional;
+		downSunLight.color = Singleton<RenderSunLightData>.Instance.LightColor;
+		downSunLight.intensity = Singleton<RenderSunLightData>.Instance.LightIntensity * 0.01f;
+		downSunLight.transform.localRotation = Quaternion.Euler(-70f, 0f, 0f);
+		downSunLight.transform.position = new Vector3(Singleton<RenderManager>.Instance.xCenter, DHConfig.WallHeight / 2f, Singleton<RenderManager>.Instance.yCenter);
+		downSunLight.shadows = LightShadows.Soft;
+		downSunLight.cullingMask = 16;
+		downSunObject.AddComponent<BocsCyclesLight>().IxvoVikAddFunc();
+		downSunObject.transform.SetParent(Singleton<RenderLights>.Instance.OutRoomParent);
 	}
 }
