@@ -134,7 +134,7 @@ public class OrderMgr
         //CAD无需显示网格线 所以移除委托
         UFrame.DrawGridEvt = null;
 
-        bool flag = HouseMng.UIactive;
+        bool roomUIWasActive = HouseMng.UIactive;
 
         HouseMng.SetRoomUIActive(true);//捕获cad时开启房间面积显示
 
@@ -157,13 +157,13 @@ public class OrderMgr
         Cam.UpdateUiPos(topCam);
         Singleton<UIManager>.Instance.UIState(false);
 
-        Texture2D tex = ShareFunction.CaptureCamera(topCam, new Rect(0, 0, size.x, size.y)); //调用截图方法
-        Texture2D tex2 = null;
+        Texture2D planTex = ShareFunction.CaptureCamera(topCam, new Rect(0, 0, size.x, size.y)); //调用截图方法
+        Texture2D uiTex = null;
         // The UI camera is captured on its own and blended over the plan, so room labels land on
         // top of the drawing.
-        tex2 = ShareFunction.CaptureCamera(CommonUtils.GetUICamera(), new Rect(0, 0, size.x, size.y));
+        uiTex = ShareFunction.CaptureCamera(CommonUtils.GetUICamera(), new Rect(0, 0, size.x, size.y));
 
-        Texture2D ntex = ShareFunction.AlphaBlend(tex, tex2);
+        Texture2D ntex = ShareFunction.AlphaBlend(planTex, uiTex);
 
         Singleton<UIManager>.Instance.UIState(true);
 
@@ -208,7 +208,7 @@ public class OrderMgr
         topCam.gameObject.AddComponent<UFrame>();//画网格的组件
         // The label, name, area and delegate states are recorded first so they can be restored
         // after the capture.
-        bool flag = HouseMng.UIactive;//记录户型UI面积非面积文字状态
+        bool roomUIWasActive = HouseMng.UIactive;//记录户型UI面积非面积文字状态
         HouseMng.SetRoomUIActive(true);//捕获图纸状态设置为启用状态
         Action DrawSizeLineAction = UFrame.DrawSizeLineEvt;//获取网格的代理并报存
         if (showchicun)
@@ -223,8 +223,8 @@ public class OrderMgr
         }
         Action DrawGridEvtAction = UFrame.DrawGridEvt;//不显示地板上的网格线
         UFrame.DrawGridEvt = null;
-        bool flag2 = HouseMng.ShowRoom;
-        bool flag3 = HouseMng.ShouArea;
+        bool roomNamesWereShown = HouseMng.ShowRoom;
+        bool roomAreasWereShown = HouseMng.ShouArea;
         CreateHouse.OnShowRoom(showroomname);
         CreateHouse.OnShowArea(showroomSize);
 
@@ -275,13 +275,13 @@ public class OrderMgr
         Singleton<UIManager>.Instance.UIState(false); //隐藏uI
 
         //拍摄户型的2d图
-        Texture2D tex = ShareFunction.CaptureCamera(topCam, new Rect(0, 0, size.x, size.y)); //调用截图方法
+        Texture2D planTex = ShareFunction.CaptureCamera(topCam, new Rect(0, 0, size.x, size.y)); //调用截图方法
         //拍摄营销UI图 （当别的CAMERA与UI叠加的时候UI会与户型重叠） 单独拍摄相机UI处理
-        Texture2D tex2 = null;
-        tex2 = ShareFunction.CaptureCamera(CommonUtils.GetUICamera(), new Rect(0, 0, size.x, size.y));
+        Texture2D uiTex = null;
+        uiTex = ShareFunction.CaptureCamera(CommonUtils.GetUICamera(), new Rect(0, 0, size.x, size.y));
 
         //户型图和相机UI图叠加
-        Texture2D ntex = ShareFunction.AlphaBlend(tex, tex2);
+        Texture2D ntex = ShareFunction.AlphaBlend(planTex, uiTex);
 
         Singleton<UIManager>.Instance.UIState(true);
 
@@ -291,9 +291,9 @@ public class OrderMgr
         CommonUtils.CADtex = ntex;
 
         //截图结束后恢复户型的UI状态
-        HouseMng.SetRoomUIActive(flag);
-        CreateHouse.OnShowRoom(flag2);
-        CreateHouse.OnShowArea(flag3);
+        HouseMng.SetRoomUIActive(roomUIWasActive);
+        CreateHouse.OnShowRoom(roomNamesWereShown);
+        CreateHouse.OnShowArea(roomAreasWereShown);
 
         HouseMng.SetHouseFLActive(true);
 
@@ -574,17 +574,17 @@ public class OrderMgr
     {
         // Each record is id|count|[details], joined by semicolons; a record with fewer than three
         // fields throws.
-        string[] strs = str.Split(';');
+        string[] records = str.Split(';');
         List<GoodsDataInfo> goods = new List<GoodsDataInfo>();
-        for (int i = 0; i < strs.Length; i++) {
-            string[] strmodel = strs[i].Split('|');
+        for (int i = 0; i < records.Length; i++) {
+            string[] strmodel = records[i].Split('|');
             string detail = strmodel[2].Replace("[", "");
             detail = detail.Replace("]", "");
-            GoodsDataInfo tt = new GoodsDataInfo();
-            tt.goodID = strmodel[0];
-            tt.num = strmodel[1];
-            tt.detail = detail;
-            goods.Add(tt);
+            GoodsDataInfo goodsRecord = new GoodsDataInfo();
+            goodsRecord.goodID = strmodel[0];
+            goodsRecord.num = strmodel[1];
+            goodsRecord.detail = detail;
+            goods.Add(goodsRecord);
         }
 
 
@@ -596,9 +596,9 @@ public class OrderMgr
                 if ("FloorLayer" + floorID != item.Key) {
                     // Every value in the goods dictionary other than the current floor key is cast
                     // to a string here.
-                    string[] strs1 = ((string)item.Value).Split(';');
-                    for (int i = 0; i < strs1.Length; i++) {
-                        string[] strmodel = strs1[i].Split('|');
+                    string[] floorRecords = ((string)item.Value).Split(';');
+                    for (int i = 0; i < floorRecords.Length; i++) {
+                        string[] strmodel = floorRecords[i].Split('|');
                         string detail = strmodel[2].Replace("[", "");
                         detail = detail.Replace("]", "");
                         bool isAdd = false;
@@ -611,11 +611,11 @@ public class OrderMgr
                             }
                         }
                         if (!isAdd) {
-                            GoodsDataInfo tt1 = new GoodsDataInfo();
-                            tt1.goodID = strmodel[0];
-                            tt1.num = strmodel[1];
-                            tt1.detail = detail;
-                            goods.Add(tt1);
+                            GoodsDataInfo newRecord = new GoodsDataInfo();
+                            newRecord.goodID = strmodel[0];
+                            newRecord.num = strmodel[1];
+                            newRecord.detail = detail;
+                            goods.Add(newRecord);
                         }
                     }
                 }
