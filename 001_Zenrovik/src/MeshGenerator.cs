@@ -569,13 +569,13 @@ public class MeshGenerator : Singleton<MeshGenerator>
 
             // Poly2Mesh supplies the final vertex list, which may differ from _mesh_vertex. Its
             // triangles index into that list.
-            int[] data = Poly2Mesh.Triangulate(_mesh_vertex, holes, out List<Vector3> _mesh_vertex1);
+            int[] data = Poly2Mesh.Triangulate(_mesh_vertex, holes, out List<Vector3> _final_vertex);
             if (reverse)
             {
                 Array.Reverse(data);
             }
 
-            _mesh.vertices = _mesh_vertex1.ToArray();
+            _mesh.vertices = _final_vertex.ToArray();
             _mesh.triangles = data;
 
         }
@@ -759,10 +759,10 @@ public class MeshGenerator : Singleton<MeshGenerator>
 
         // The caps are triangulated without the repeated closing point. Their indices still match
         // mesh_vertex because the closing point is last in each ring.
-        List<Vector2> _poly2 = new List<Vector2>(_poly1);
-        _poly2.RemoveAt(_poly2.Count - 1);
+        List<Vector2> capPoly = new List<Vector2>(_poly1);
+        capPoly.RemoveAt(capPoly.Count - 1);
         //求出第一个面的mesh信息
-        int[] triVt = Triangulate(_poly2.ToArray(), reverse);
+        int[] triVt = Triangulate(capPoly.ToArray(), reverse);
 
        
 
@@ -779,7 +779,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
         }
 
         //求出第二个面的mesh信息
-        triVt = Triangulate(_poly2.ToArray(), !reverse);
+        triVt = Triangulate(capPoly.ToArray(), !reverse);
 
       
         
@@ -793,18 +793,18 @@ public class MeshGenerator : Singleton<MeshGenerator>
         //求出拉伸面的mesh信息
         for (int i = 0; i < _poly1.Count; ++i)
         {
-            int index1 = i;
+            int bottomIndex = i;
             // The modulo wraps the last point back to point 0.
-            int index2 = (i + 1) % _poly1.Count;
-            int index3 = index1 + _poly1.Count;
-            int index4 = index2 + _poly1.Count;
+            int nextBottomIndex = (i + 1) % _poly1.Count;
+            int topIndex = bottomIndex + _poly1.Count;
+            int nextTopIndex = nextBottomIndex + _poly1.Count;
             // Side faces copy their four corners instead of reusing ring vertices, so side normals
             // stay separate from the cap normals.
             int Index = mesh_vertex.Count;
-            mesh_vertex.Add(mesh_vertex[index1]);
-            mesh_vertex.Add(mesh_vertex[index2]);
-            mesh_vertex.Add(mesh_vertex[index3]);
-            mesh_vertex.Add(mesh_vertex[index4]);
+            mesh_vertex.Add(mesh_vertex[bottomIndex]);
+            mesh_vertex.Add(mesh_vertex[nextBottomIndex]);
+            mesh_vertex.Add(mesh_vertex[topIndex]);
+            mesh_vertex.Add(mesh_vertex[nextTopIndex]);
 
 
             if (reverse)
@@ -1509,7 +1509,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
         };
 
         List<Vector3> mesh_vertex = new List<Vector3>();
-        List<Vector3> mesh_vertex1 = new List<Vector3>();
+        List<Vector3> ring_vertex = new List<Vector3>();
         List<int> mesh_triangles = new List<int>();
 
 
@@ -1519,10 +1519,10 @@ public class MeshGenerator : Singleton<MeshGenerator>
             mesh_vertex.Add(new Vector3(_poly1[i].x, 0, _poly1[i].y));
         }
 
-        List<Vector2> _poly2 = new List<Vector2>(_poly1);
-        _poly2.RemoveAt(_poly2.Count - 1);
+        List<Vector2> capPoly = new List<Vector2>(_poly1);
+        capPoly.RemoveAt(capPoly.Count - 1);
         //求出第一个面的mesh信息
-        int[] triVt = Triangulate(_poly2.ToArray(), reverse);
+        int[] triVt = Triangulate(capPoly.ToArray(), reverse);
 
 
 
@@ -1539,7 +1539,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
         }
 
         //求出第二个面的mesh信息
-        triVt = Triangulate(_poly2.ToArray(), !reverse);
+        triVt = Triangulate(capPoly.ToArray(), !reverse);
 
 
 
@@ -1548,30 +1548,30 @@ public class MeshGenerator : Singleton<MeshGenerator>
             mesh_triangles.Add(triVt[i] + _poly1.Count);
         }
 
-        // mesh_vertex1 holds a clean copy of both rings, so the side quads read from it while
+        // ring_vertex holds a clean copy of both rings, so the side quads read from it while
         // mesh_vertex keeps growing.
         for (int i = 0; i < _poly1.Count; ++i)
         {
-            mesh_vertex1.Add(new Vector3(_poly1[i].x, 0, _poly1[i].y));
+            ring_vertex.Add(new Vector3(_poly1[i].x, 0, _poly1[i].y));
 
         }
         for (int i = 0; i < _poly1.Count; ++i)
         {
-            mesh_vertex1.Add(new Vector3(_poly1[i].x, t_thicknes, _poly1[i].y));
+            ring_vertex.Add(new Vector3(_poly1[i].x, t_thicknes, _poly1[i].y));
         }
        
         //求出拉伸面的mesh信息
         for (int i = 0; i < _poly1.Count; ++i)
         {
-            int index1 = i;
-            int index2 = (i + 1) % _poly1.Count;
-            int index3 = index1 + _poly1.Count;
-            int index4 = index2 + _poly1.Count;
+            int bottomIndex = i;
+            int nextBottomIndex = (i + 1) % _poly1.Count;
+            int topIndex = bottomIndex + _poly1.Count;
+            int nextTopIndex = nextBottomIndex + _poly1.Count;
             int Index = mesh_vertex.Count;
-            mesh_vertex.Add(mesh_vertex1[index1]);
-            mesh_vertex.Add(mesh_vertex1[index2]);
-            mesh_vertex.Add(mesh_vertex1[index3]);
-            mesh_vertex.Add(mesh_vertex1[index4]);
+            mesh_vertex.Add(ring_vertex[bottomIndex]);
+            mesh_vertex.Add(ring_vertex[nextBottomIndex]);
+            mesh_vertex.Add(ring_vertex[topIndex]);
+            mesh_vertex.Add(ring_vertex[nextTopIndex]);
 
 
             if (reverse)
@@ -1700,7 +1700,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
         List<Vector3> currentProf = new List<Vector3>();
         List<Vector3> Vertexes = new List<Vector3>();
         List<Vector3> DealedVertexes = new List<Vector3>();
-        List<Vector3> DealedVertexes1 = new List<Vector3>();
+        List<Vector3> MitredVertexes = new List<Vector3>();
         List<int> Triangles = new List<int>();
 
         int verticesCount = profile.Length;
@@ -1748,18 +1748,18 @@ public class MeshGenerator : Singleton<MeshGenerator>
         // start from the same frame.
         if (Vector3.Distance(targetVector.normalized, loftingPositiveDir.normalized) > 0.01f)
         {
-            Matrix4x4 quar0 = Matrix4x4.Rotate(Quaternion.FromToRotation(targetVector, loftingPositiveDir));
-            currentVector = quar0 * currentVector;
+            Matrix4x4 alignMatrix = Matrix4x4.Rotate(Quaternion.FromToRotation(targetVector, loftingPositiveDir));
+            currentVector = alignMatrix * currentVector;
 
             for (int i = 0; i < verticesCount; ++i)
             {
-                currentProf[i] = quar0 * currentProf[i];
+                currentProf[i] = alignMatrix * currentProf[i];
             }
         }
 
 
-        int[] triangle0 = null;
-        int[] triangle1 = null;
+        int[] startCapTriangles = null;
+        int[] endCapTriangles = null;
 
         // When the path ends are more than 0.01 apart, ifPathOpen becomes false and flat end caps
         // are built, but only for a closed profile. Otherwise the ends are mitred together at
@@ -1777,56 +1777,56 @@ public class MeshGenerator : Singleton<MeshGenerator>
                     _poly.Add(profile[i]);
                 }
 
-                triangle0 = Triangulate(_poly.ToArray());
-                triangle1 = Triangulate(_poly.ToArray(), true);
+                startCapTriangles = Triangulate(_poly.ToArray());
+                endCapTriangles = Triangulate(_poly.ToArray(), true);
 
             }
         }
 
 
-        Vector3 vector2 = loftingPositiveDir.normalized;
+        Vector3 positiveDir = loftingPositiveDir.normalized;
 
         for (int i = 0; i < path.Length - 1; ++i)
         {
             // The profile is turned from its last heading to this segment's direction, so the
             // rotations add up along the path and the section follows each bend.
-            Vector3 vector0 = path[i + 1] - path[i];
+            Vector3 segment = path[i + 1] - path[i];
 
 
-            Quaternion quaternion0;
+            Quaternion segmentTurn;
             // Opposite directions leave FromToRotation without a single axis, so when the lofting
             // direction is straight up a half turn about Y, the quaternion (0,1,0,0), is used
             // instead.
-            if (Vector3.Angle(currentVector, vector0) == 180 && vector2.y == 1)
+            if (Vector3.Angle(currentVector, segment) == 180 && positiveDir.y == 1)
             {
-                quaternion0 = new Quaternion(0, 1, 0, 0);
+                segmentTurn = new Quaternion(0, 1, 0, 0);
             }
             else
             {
-                quaternion0 = Quaternion.FromToRotation(currentVector, vector0);
+                segmentTurn = Quaternion.FromToRotation(currentVector, segment);
             }
-            Matrix4x4 quar1 = Matrix4x4.Rotate(quaternion0);
+            Matrix4x4 segmentTurnMatrix = Matrix4x4.Rotate(segmentTurn);
 
             for (int j = 0; j < verticesCount; ++j)
             {
-                currentProf[j] = quar1 * currentProf[j];
+                currentProf[j] = segmentTurnMatrix * currentProf[j];
             }
-            currentVector = quar1 * currentVector;
+            currentVector = segmentTurnMatrix * currentVector;
 
-            // This offset puts profile point 0 on path[i]; vector3 does the same for path[i + 1].
+            // This offset puts profile point 0 on path[i]; endOffset does the same for path[i + 1].
             // Each segment therefore adds two rings of verticesCount points to Vertexes.
-            Vector3 vector1 = path[i] - currentProf[0];
-            Vector3 vector3 = path[i + 1] - currentProf[0];
+            Vector3 startOffset = path[i] - currentProf[0];
+            Vector3 endOffset = path[i + 1] - currentProf[0];
 
 
             for (int j = 0; j < verticesCount; j++)
             {
-                Vertexes.Add(currentProf[j] + vector1);
+                Vertexes.Add(currentProf[j] + startOffset);
             }
 
             for (int j = 0; j < verticesCount; j++)
             {
-                Vertexes.Add(currentProf[j] + vector3);
+                Vertexes.Add(currentProf[j] + endOffset);
             }
 
 
@@ -1838,14 +1838,14 @@ public class MeshGenerator : Singleton<MeshGenerator>
             for (int i = 0; i < verticesCount; ++i)
             {
                 DealedVertexes.Add(Vertexes[i]);
-                DealedVertexes1.Add(Vertexes[i]);
+                MitredVertexes.Add(Vertexes[i]);
 
             }
             if (ifPathClose)
             {
-                for (int i = 0; i < triangle0.Length; ++i)
+                for (int i = 0; i < startCapTriangles.Length; ++i)
                 {
-                    Triangles.Add(triangle0[i]);
+                    Triangles.Add(startCapTriangles[i]);
                 }
             }
         }
@@ -1860,30 +1860,30 @@ public class MeshGenerator : Singleton<MeshGenerator>
             // For a path whose ends meet, the first joint is mitred between the last segment and
             // the first segment. The last point repeats the first, so path[pathCount - 1] is the
             // point before it.
-            Vector3 vectorDifference0 = path[0] - path[pathCount - 1];
-            Vector3 vectorDifference1 = path[1] - path[0];
+            Vector3 incoming = path[0] - path[pathCount - 1];
+            Vector3 outgoing = path[1] - path[0];
 
-            Vector3 vector0 = vectorDifference0.normalized;
-            Vector3 vector1 = vectorDifference1.normalized;
+            Vector3 incomingDir = incoming.normalized;
+            Vector3 outgoingDir = outgoing.normalized;
 
-            Vector3 vectorDifference2 = vector1 - vector0;
+            Vector3 directionChange = outgoingDir - incomingDir;
             AnalyticGeometry3D.Plane plane;
 
-            if (Vector3.Distance(vectorDifference2, Vector3.zero) < 0.001f)
+            if (Vector3.Distance(directionChange, Vector3.zero) < 0.001f)
             {
-               plane = new AnalyticGeometry3D.Plane(path[0], vectorDifference0.normalized);
+               plane = new AnalyticGeometry3D.Plane(path[0], incoming.normalized);
             }
             else
             {
                 // For a real bend, crossing the bend axis with the direction change gives a normal
                 // that lies halfway between the two directions, so the joint plane splits the
                 // angle evenly.
-                Vector3 crossValue0 = Vector3.Cross(vector0, vector1);
-                Vector3 crossValue1 = Vector3.Cross(vectorDifference2, crossValue0);
+                Vector3 bendAxis = Vector3.Cross(incomingDir, outgoingDir);
+                Vector3 mitreNormal = Vector3.Cross(directionChange, bendAxis);
 
 
                 
-                plane = new AnalyticGeometry3D.Plane(path[0], crossValue1);
+                plane = new AnalyticGeometry3D.Plane(path[0], mitreNormal);
             }
 
             for (int i = 0; i < verticesCount; i++)
@@ -1891,36 +1891,36 @@ public class MeshGenerator : Singleton<MeshGenerator>
                 Vector3 source = Vertexes[i];
                 Vector3 target = Vertexes[i + verticesCount];
 
-                DealedVertexes1.Add(AnalyticGeometry3D.CrossPointOfPlaneAndLine(plane, source, target));
+                MitredVertexes.Add(AnalyticGeometry3D.CrossPointOfPlaneAndLine(plane, source, target));
             }
         }
 
         counter = DealedVertexes.Count;
 
-        int vertexesCounter2 = path.Length-2;
-        for(int i = 0; i < vertexesCounter2; ++i)
+        int interiorPointCount = path.Length-2;
+        for(int i = 0; i < interiorPointCount; ++i)
         {
             // Each interior path point gets a mitre plane; the profile edges of the segments on
             // either side are cut by it so the tube has no gaps or overlaps at a bend.
-            Vector3 vectorDifference0 = path[i + 1] - path[i];
-            Vector3 vectorDifference1 = path[i + 2] - path[i + 1];
-            Vector3 vectorDifference2 = vectorDifference1.normalized- vectorDifference0.normalized;
+            Vector3 incoming = path[i + 1] - path[i];
+            Vector3 outgoing = path[i + 2] - path[i + 1];
+            Vector3 directionChange = outgoing.normalized- incoming.normalized;
 
             AnalyticGeometry3D.Plane plane;
 
             // When consecutive directions match within 0.001, the cross products would be near
             // zero, so the plane normal is taken along the segment instead.
-            if (Vector3.Distance(vectorDifference2, Vector3.zero) < 0.001f)
+            if (Vector3.Distance(directionChange, Vector3.zero) < 0.001f)
             {
-                plane = new AnalyticGeometry3D.Plane(path[i + 1], vectorDifference0.normalized);
+                plane = new AnalyticGeometry3D.Plane(path[i + 1], incoming.normalized);
             }
             else
             {
-                Vector3 crossValue0 = Vector3.Cross(vectorDifference0.normalized, vectorDifference1.normalized);
-                Vector3 crossValue1 = Vector3.Cross(vectorDifference2, crossValue0);
+                Vector3 bendAxis = Vector3.Cross(incoming.normalized, outgoing.normalized);
+                Vector3 mitreNormal = Vector3.Cross(directionChange, bendAxis);
 
 
-                plane = new AnalyticGeometry3D.Plane(path[i + 1], crossValue1);
+                plane = new AnalyticGeometry3D.Plane(path[i + 1], mitreNormal);
             }
 
             for (int j = 0; j < verticesCount; ++j)
@@ -1928,7 +1928,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
                 Vector3 source = Vertexes[j + 2 * i * verticesCount];
                 Vector3 target = Vertexes[j + (2 * i + 1) * verticesCount];
 
-                DealedVertexes1.Add(AnalyticGeometry3D.CrossPointOfPlaneAndLine(plane, source, target));
+                MitredVertexes.Add(AnalyticGeometry3D.CrossPointOfPlaneAndLine(plane, source, target));
             }
 
         }
@@ -1936,19 +1936,19 @@ public class MeshGenerator : Singleton<MeshGenerator>
 
         if (!ifPathOpen)
         {
-            int vertexesCounter3 = Vertexes.Count - verticesCount;
-            for (int i = vertexesCounter3; i < Vertexes.Count; i++)
+            int lastRingStart = Vertexes.Count - verticesCount;
+            for (int i = lastRingStart; i < Vertexes.Count; i++)
             {
                 DealedVertexes.Add(Vertexes[i]);
 
-                DealedVertexes1.Add(Vertexes[i]);
+                MitredVertexes.Add(Vertexes[i]);
             }
 
             if (ifPathClose)     //截面闭合
             {
-                for (int i = 0; i < triangle1.Length; i++)
+                for (int i = 0; i < endCapTriangles.Length; i++)
                 {
-                    Triangles.Add(triangle1[i] + counter);
+                    Triangles.Add(endCapTriangles[i] + counter);
                 }
             }
         }
@@ -1958,7 +1958,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
             // the start of the loop.
             for (int i = 0; i < verticesCount; i++)
             {
-                DealedVertexes1.Add(DealedVertexes1[i]);
+                MitredVertexes.Add(MitredVertexes[i]);
             }
         }
 
@@ -1966,29 +1966,29 @@ public class MeshGenerator : Singleton<MeshGenerator>
         
         for (int i = 0; i < path.Length - 1; i++)
         {
-            int count2 = verticesCount;
+            int sideCount = verticesCount;
             // An open profile has no edge from its last point back to its first, so one side quad
             // per ring is skipped.
             if (!ifPathClose)
             {
-                count2--;
+                sideCount--;
             }
 
-            for (int j = 0; j < count2; ++j)
+            for (int j = 0; j < sideCount; ++j)
             {
                 int currentIndex = j + ringOffset;
                 int nextIndex = (j + 1) % verticesCount + ringOffset;
 
-                int targetIndex0 = currentIndex + verticesCount;
-                int targetCount1 = nextIndex + verticesCount;
+                int nextRingCurrentIndex = currentIndex + verticesCount;
+                int nextRingNextIndex = nextIndex + verticesCount;
 
                 // Each side quad gets four vertices of its own so that RecalculateNormals keeps a
                 // hard edge between adjacent faces.
                 counter = DealedVertexes.Count;
-                DealedVertexes.Add(DealedVertexes1[currentIndex]);
-                DealedVertexes.Add(DealedVertexes1[nextIndex]);
-                DealedVertexes.Add(DealedVertexes1[targetIndex0]);
-                DealedVertexes.Add(DealedVertexes1[targetCount1]);
+                DealedVertexes.Add(MitredVertexes[currentIndex]);
+                DealedVertexes.Add(MitredVertexes[nextIndex]);
+                DealedVertexes.Add(MitredVertexes[nextRingCurrentIndex]);
+                DealedVertexes.Add(MitredVertexes[nextRingNextIndex]);
 
                 Triangles.Add(counter + 3);
                 Triangles.Add(counter + 2);
@@ -2060,7 +2060,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
             }
         }
 
-        int index3 = 0;
+        int positionCounter = 0;
         foreach (var o in verticeLocate.Keys)
         {
             // 如果相邻顶点法线的夹角小于阈值，则取这些典型的法线的平均值
@@ -2100,7 +2100,7 @@ public class MeshGenerator : Singleton<MeshGenerator>
 
             // This is a coroutine: it yields after every fourth position so a large mesh is spread
             // over several frames. The new normals are applied only once the iteration ends.
-            if (index3 ++ % 4 == 0)
+            if (positionCounter ++ % 4 == 0)
                 yield return null;
         }
 
