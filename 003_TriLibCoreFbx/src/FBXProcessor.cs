@@ -281,8 +281,8 @@ namespace TriLibCore.Fbx
                                     }
                                     else if (child.ObjectType == FBXObjectType.AnimationLayer && parent.ObjectType == FBXObjectType.AnimationStack)
                                     {
-                                        var animationStack = (FBXAnimationLayer)child;
-                                        ((FBXAnimationStack)parent).AnimationLayers.Add(animationStack);
+                                        var animationLayer = (FBXAnimationLayer)child;
+                                        ((FBXAnimationStack)parent).AnimationLayers.Add(animationLayer);
                                     }
                                     else if (child.ObjectType == FBXObjectType.Deformer && parent.ObjectType == FBXObjectType.Geometry)
                                     {
@@ -366,8 +366,8 @@ namespace TriLibCore.Fbx
                                     }
                                     else if (child.ObjectType == FBXObjectType.Texture && parent.ObjectType == FBXObjectType.Material)
                                     {
-                                        var material = (FBXTexture)child;
-                                        var model = (FBXMaterial)parent;
+                                        var texture = (FBXTexture)child;
+                                        var material = (FBXMaterial)parent;
                                         var propertyTemp = property;
                                         // Only the part after the last '|' is kept, so
                                         // "Maya|baseColor" is stored as "baseColorTex". Layered
@@ -377,13 +377,13 @@ namespace TriLibCore.Fbx
                                         {
                                             propertyTemp = propertyTemp.Substring(separatorTextIndex + 1);
                                         }
-                                        model.AddProperty(propertyTemp + "Tex", material);
+                                        material.AddProperty(propertyTemp + "Tex", texture);
                                     }
                                     else if (child.ObjectType == FBXObjectType.LayeredTexture && parent.ObjectType == FBXObjectType.Material)
                                     {
-                                        var material = (FBXLayeredTexture)child;
-                                        var model = (FBXMaterial)parent;
-                                        model.AddProperty(property + "Tex", material);
+                                        var layeredTexture = (FBXLayeredTexture)child;
+                                        var material = (FBXMaterial)parent;
+                                        material.AddProperty(property + "Tex", layeredTexture);
                                     }
                                     break;
                                 }
@@ -562,19 +562,19 @@ namespace TriLibCore.Fbx
                 var allNodes = objectNode.GetAllNodes();
                 if (allNodes != null)
                 {
-                    foreach (var node2 in allNodes)
+                    foreach (var childNode in allNodes)
                     {
                         // Nodes with no data carry no id, name or type and are skipped.
-                        if (node2.Data == null || node2.Data.Length == 0)
+                        if (childNode.Data == null || childNode.Data.Length == 0)
                         {
                             continue;
                         }
 
-                        var objectId = Convert.ToInt64(node2.Data[0]);
+                        var objectId = Convert.ToInt64(childNode.Data[0]);
                         // Data[1] holds both name and class; the separator and the field order
                         // depend on the encoding (see SplitObjectNameData).
-                        SplitObjectNameData((string)node2.Data[1], out var name, out var objectClass);
-                        var nodeType = (string)node2.Data[2];
+                        SplitObjectNameData((string)childNode.Data[1], out var name, out var objectClass);
+                        var nodeType = (string)childNode.Data[2];
                         switch (objectClass)
                         {
                             case "Model":
@@ -583,7 +583,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var model = ProcessModel(node2, objectId, name, nodeType);
+                                var model = ProcessModel(childNode, objectId, name, nodeType);
                                 objects.Add(model.Id, model);
                                 models.Add(model);
                                 break;
@@ -594,7 +594,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var material = ProcessMaterial(node2, objectId, name, nodeType);
+                                var material = ProcessMaterial(childNode, objectId, name, nodeType);
                                 objects.Add(material.Id, material);
                                 break;
                             }
@@ -604,7 +604,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var video = ProcessVideo(node2, objectId, name, nodeType);
+                                var video = ProcessVideo(childNode, objectId, name, nodeType);
                                 objects.Add(video.Id, video);
                                 break;
                             }
@@ -614,7 +614,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var texture = ProcessTexture(node2, objectId, name, nodeType);
+                                var texture = ProcessTexture(childNode, objectId, name, nodeType);
                                 objects.Add(texture.Id, texture);
                                 break;
                             }
@@ -624,7 +624,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var texture = ProcessLayeredTexture(node2, objectId, name, nodeType);
+                                var texture = ProcessLayeredTexture(childNode, objectId, name, nodeType);
                                 objects.Add(texture.Id, texture);
                                 break;
                             }
@@ -642,7 +642,7 @@ namespace TriLibCore.Fbx
                                     {
                                         continue;
                                     }
-                                    var geometryGroup = ProcessBlendShapeGeometryGroup(node2, objectId, name, nodeType);
+                                    var geometryGroup = ProcessBlendShapeGeometryGroup(childNode, objectId, name, nodeType);
                                     objects.Add(geometryGroup.Id, geometryGroup);
                                 }
                                 else if (nodeType == "Mesh")
@@ -651,7 +651,7 @@ namespace TriLibCore.Fbx
                                     {
                                         continue;
                                     }
-                                    var geometryGroup = ProcessGeometryGroup(node2, objectId, name, nodeType);
+                                    var geometryGroup = ProcessGeometryGroup(childNode, objectId, name, nodeType);
                                     objects.Add(geometryGroup.Id, geometryGroup);
                                 }
                                 break;
@@ -663,7 +663,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var animationStack = ProcessAnimationStack(node2, objectId, name, nodeType);
+                                var animationStack = ProcessAnimationStack(childNode, objectId, name, nodeType);
                                 objects.Add(animationStack.Id, animationStack);
                                 // Animation stacks are the animations exposed by the document, so
                                 // each is registered both as an object and in the list.
@@ -678,7 +678,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var animationLayer = ProcessAnimationLayer(node2, objectId, name, nodeType);
+                                var animationLayer = ProcessAnimationLayer(childNode, objectId, name, nodeType);
                                 objects.Add(animationLayer.Id, animationLayer);
                                 break;
                             }
@@ -689,7 +689,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var animationCurve = ProcessAnimationCurve(node2, objectId, name, nodeType);
+                                var animationCurve = ProcessAnimationCurve(childNode, objectId, name, nodeType);
                                 objects.Add(animationCurve.Id, animationCurve);
                                 break;
                             }
@@ -700,7 +700,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var animationCurveNode = ProcessAnimationCurveNode(node2, objectId, name, nodeType);
+                                var animationCurveNode = ProcessAnimationCurveNode(childNode, objectId, name, nodeType);
                                 objects.Add(animationCurveNode.Id, animationCurveNode);
                                 break;
                             }
@@ -710,7 +710,7 @@ namespace TriLibCore.Fbx
                                 {
                                     continue;
                                 }
-                                var deformer = ProcessDeformer(node2, objectId, name, nodeType);
+                                var deformer = ProcessDeformer(childNode, objectId, name, nodeType);
                                 objects.Add(deformer.Id, deformer);
                                 break;
                             }
@@ -725,7 +725,7 @@ namespace TriLibCore.Fbx
                                     {
                                         continue;
                                     }
-                                    var subDeformer = ProcessBlendShapeSubDeformer(node2, objectId, name, nodeType);
+                                    var subDeformer = ProcessBlendShapeSubDeformer(childNode, objectId, name, nodeType);
                                     objects.Add(subDeformer.Id, subDeformer);
                                 }
                                 if (_reader.AssetLoaderContext.Options.AnimationType != AnimationType.None && nodeType == "Cluster")
@@ -734,7 +734,7 @@ namespace TriLibCore.Fbx
                                     {
                                         continue;
                                     }
-                                    var subDeformer = ProcessSubDeformer(node2, objectId, name, nodeType);
+                                    var subDeformer = ProcessSubDeformer(childNode, objectId, name, nodeType);
                                     objects.Add(subDeformer.Id, subDeformer);
                                 }
                                 break;
@@ -923,10 +923,10 @@ namespace TriLibCore.Fbx
             var separatorIndex = nameData.IndexOf(_document.IsBinary ? "\0\u0001" : "::", StringComparison.Ordinal);
             if (separatorIndex >= 0)
             {
-                var text = nameData.Substring(0, separatorIndex);
-                var str2 = nameData.Substring(separatorIndex + 2);
-                type = _document.IsBinary ? str2 : text;
-                name = _document.IsBinary ? text : str2;
+                var firstPart = nameData.Substring(0, separatorIndex);
+                var secondPart = nameData.Substring(separatorIndex + 2);
+                type = _document.IsBinary ? secondPart : firstPart;
+                name = _document.IsBinary ? firstPart : secondPart;
             }
             else
             {
@@ -2616,17 +2616,17 @@ namespace TriLibCore.Fbx
         {
             // Flat x,y,z values are grouped into vectors, and any trailing partial triple is
             // dropped.
-            var vector3Values = new Vector3[values.Length / 3];
-            for (var i = 0; i < vector3Values.Length; i++)
+            var vertices = new Vector3[values.Length / 3];
+            for (var i = 0; i < vertices.Length; i++)
             {
                 var index = i * 3;
                 var x = Convert.ToSingle(values[index], CultureInfo.InvariantCulture);
                 var y = Convert.ToSingle(values[index + 1], CultureInfo.InvariantCulture);
                 var z = Convert.ToSingle(values[index + 2], CultureInfo.InvariantCulture);
-                var vector3 = new Vector3(x, y, z);
-                vector3Values[i] = vector3;
+                var vertex = new Vector3(x, y, z);
+                vertices[i] = vertex;
             }
-            geometryGroup.Vertices = vector3Values;
+            geometryGroup.Vertices = vertices;
         }
 
         /// <summary>Loads normal data.</summary>
@@ -2634,17 +2634,17 @@ namespace TriLibCore.Fbx
         /// <param name="geometryGroup">The FBX geometry group.</param>
         private static void NormalsByVertex(object[] values, FBXBlendShapeGeometryGroup geometryGroup)
         {
-            var vector3Values = new Vector3[values.Length / 3];
-            for (var i = 0; i < vector3Values.Length; i++)
+            var normals = new Vector3[values.Length / 3];
+            for (var i = 0; i < normals.Length; i++)
             {
                 var index = i * 3;
                 var x = Convert.ToSingle(values[index], CultureInfo.InvariantCulture);
                 var y = Convert.ToSingle(values[index + 1], CultureInfo.InvariantCulture);
                 var z = Convert.ToSingle(values[index + 2], CultureInfo.InvariantCulture);
-                var vector3 = new Vector3(x, y, z);
-                vector3Values[i] = vector3;
+                var normal = new Vector3(x, y, z);
+                normals[i] = normal;
             }
-            geometryGroup.Normals = vector3Values;
+            geometryGroup.Normals = normals;
         }
         
         /// <summary>Loads materials by polygon.</summary>
@@ -2684,8 +2684,8 @@ namespace TriLibCore.Fbx
             var index = baseList.Count;
             var x = Convert.ToSingle(values[0], CultureInfo.InvariantCulture);
             var y = Convert.ToSingle(values[1], CultureInfo.InvariantCulture);
-            var vector2 = new Vector2(x, y);
-            baseList.Add(vector2);
+            var uv = new Vector2(x, y);
+            baseList.Add(uv);
             foreach (var polygon in geometryGroup.Polygons)
             {
                 var indices = polygon.IndexToIndices;
@@ -2705,8 +2705,8 @@ namespace TriLibCore.Fbx
             var x = Convert.ToSingle(values[0], CultureInfo.InvariantCulture);
             var y = Convert.ToSingle(values[1], CultureInfo.InvariantCulture);
             var z = Convert.ToSingle(values[2], CultureInfo.InvariantCulture);
-            var vector3 = new Vector3(x, y, z);
-            geometryGroup.NormalsList.Add(vector3);
+            var normal = new Vector3(x, y, z);
+            geometryGroup.NormalsList.Add(normal);
             foreach (var polygon in geometryGroup.Polygons)
             {
                 var indices = polygon.IndexToIndices;
@@ -2755,8 +2755,8 @@ namespace TriLibCore.Fbx
             {
                 var x = Convert.ToSingle(values[index], CultureInfo.InvariantCulture);
                 var y = Convert.ToSingle(values[index + 1], CultureInfo.InvariantCulture);
-                var vector2 = new Vector2(x, y);
-                baseIndexList.Add(vector2);
+                var uv = new Vector2(x, y);
+                baseIndexList.Add(uv);
             }
             if (!byIndexMapping)
             {
@@ -2807,8 +2807,8 @@ namespace TriLibCore.Fbx
                 var x = Convert.ToSingle(values[i], CultureInfo.InvariantCulture);
                 var y = Convert.ToSingle(values[i + 1], CultureInfo.InvariantCulture);
                 var z = Convert.ToSingle(values[i + 2], CultureInfo.InvariantCulture);
-                var vector3 = new Vector3(x, y, z);
-                geometryGroup.NormalsList.Add(vector3);
+                var normal = new Vector3(x, y, z);
+                geometryGroup.NormalsList.Add(normal);
             }
             if (!byIndexMapping)
             {
@@ -2905,8 +2905,8 @@ namespace TriLibCore.Fbx
             {
                 var x = Convert.ToSingle(values[index], CultureInfo.InvariantCulture);
                 var y = Convert.ToSingle(values[index + 1], CultureInfo.InvariantCulture);
-                var vector2 = new Vector2(x, y);
-                baseIndexList.Add(vector2);
+                var uv = new Vector2(x, y);
+                baseIndexList.Add(uv);
             }
             if (!byIndexMapping)
             {
@@ -2951,8 +2951,8 @@ namespace TriLibCore.Fbx
                 var x = Convert.ToSingle(values[index], CultureInfo.InvariantCulture);
                 var y = Convert.ToSingle(values[index + 1], CultureInfo.InvariantCulture);
                 var z = Convert.ToSingle(values[index + 2], CultureInfo.InvariantCulture);
-                var vector3 = new Vector3(x, y, z);
-                geometryGroup.NormalsList.Add(vector3);
+                var normal = new Vector3(x, y, z);
+                geometryGroup.NormalsList.Add(normal);
             }
             if (!byIndexMapping)
             {
