@@ -261,7 +261,7 @@ namespace Zenrovik.Tests
             string old = Mathf.RoundToInt(DHConfig.WallHeight * 1000).ToString();
             Click(4, 1);
             program.Run("frames 1");
-            // The panel may still show the type of the wall it last held (UIWall.Init leaves the toggles).
+            // Common first, so that low is a change whichever type the panel shows.
             program.Run("toggle UIRoot/Canvas/UIWall/bg/type/common on");
             program.Run("toggle UIRoot/Canvas/UIWall/bg/type/low on");
             program.Run("type UIRoot/Canvas/UIWall/bg/height/InputField 1200");
