@@ -37,7 +37,6 @@ public class UIMy : MonoBehaviour
     /// Static "data" array of the last loaded page; SetGoodsBtn reads rows from it by index.
     /// </summary>
     static JsonData data;
-    private Dictionary<string, int> m_retryCount = new Dictionary<string, int>();
     public enum ClickUIMy
     {
         Up,Down
@@ -282,9 +281,8 @@ public class UIMy : MonoBehaviour
     /// <summary>
     /// 设置商品按钮
     /// </summary>
-    public IEnumerator SetGoodsBtn(int i, GameObject btn)
+    public IEnumerator SetGoodsBtn(int i, GameObject btn, int id = 0)
     {
-        int id = 0;
         string m_url = "";
 
         // Each cell downloads its own thumbnail from the row's "img" field.
@@ -296,9 +294,8 @@ public class UIMy : MonoBehaviour
             yield return www.SendWebRequest();
             if (www.isDone && www.error == null)
             {
-                // The retry count kept for this URL is cleared once the thumbnail loads.
+                // id counts the failed tries; each retry call is handed the count so far.
                 id = 0;
-                m_retryCount.Remove(m_url);
                 Texture tex = DownloadHandlerTexture.GetContent(www);
                 www.Dispose();
                 if (btn)
@@ -345,16 +342,11 @@ public class UIMy : MonoBehaviour
             {
                 if (www.error != null)
                 {
-                    m_retryCount.TryGetValue(m_url, out id);
                     id++;
-                    m_retryCount[m_url] = id;
                     if (id > 3)
-                    {
-                        m_retryCount.Remove(m_url);
                         yield break;
-                    }
                     yield return new WaitForSeconds(3f);
-                    yield return SetGoodsBtn(i, btn);
+                    yield return SetGoodsBtn(i, btn, id);
                 }
             }
         }
