@@ -70,8 +70,7 @@ public class CADExport : Singleton<CADExport>
         line1.Color = AciColor.Blue;
         yzentityObj.Add(line1);
 
-        // If the save dialog is cancelled, strPath may be empty, and this code does not check it
-        // before Save.
+        // A cancelled save dialog gives an empty path, which Save refuses without a success tip.
         string strPath = SFB.StandaloneFileBrowser.SaveFilePanel("导出CAD", "", "", new[] { new SFB.ExtensionFilter("", new string[] { "dxf" }) });
         DxfDocument dxf1 = new DxfDocument();
         foreach (List<EntityObject> item in yzentityObjs)
@@ -79,13 +78,15 @@ public class CADExport : Singleton<CADExport>
             dxf1.AddEntity(item);
         }
         dxf1.AddEntity(yzentityObj);
-        Debug.LogError(dxf1.Save(strPath));
+        bool saved = dxf1.Save(strPath);
+        Debug.LogError(saved);
         // The buffers are cleared after saving so the next export starts empty.
         yzentityObjs.Clear();
         yzentityObj.Clear();
         cenX = 0;
         cenY = 0;
-        CommonUtils.SetTips(true, "导出成功");
+        if (saved)
+            CommonUtils.SetTips(true, "导出成功");
     }
 
     public void Export()
@@ -131,12 +132,14 @@ public class CADExport : Singleton<CADExport>
             dxf.AddEntity(item);
         }
         dxf.AddEntity(entityObj);
-        Debug.LogError(dxf.Save(strPath));
+        bool saved = dxf.Save(strPath);
+        Debug.LogError(saved);
         entityObjs.Clear();
         entityObj.Clear();
         cenX = 0;
         cenY = 0;
-        CommonUtils.SetTips(true, "导出成功");
+        if (saved)
+            CommonUtils.SetTips(true, "导出成功");
     }
     /// <summary>
     /// Draws a quad outline with dimensions on each edge and adds a Face3d; Export does not call

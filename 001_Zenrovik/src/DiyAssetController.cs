@@ -119,14 +119,14 @@ public class DiyAssetController : ReadAssetBase
                     closet.transform.SetParent(YiGui, false);
                     break;
                 case EnumList.PayProjec.ChuGui:  //DIY衣柜取组  不包含advance
-                    // Every kitchen cabinet goes under the one ROOT/ChuGui (each load has its own
-                    // controller, so ChuGui starts unset here).
+                    // Every kitchen cabinet goes under the one ROOT/ChuGui, found or made once per
+                    // controller.
                     if (ChuGui == null)
                     {
                         ChuGui = GameObject.Find("ROOT/ChuGui") == null ? new GameObject("ChuGui").transform : GameObject.Find("ROOT/ChuGui").transform;
                         ChuGui.SetParent(CreateHouse.Instance.Root);
-                        closet.transform.SetParent(ChuGui, false);
                     }
+                    closet.transform.SetParent(ChuGui, false);
 
                     break;
             }

@@ -174,8 +174,8 @@ public class JieGouRayline
             // float.Parse throws on text that is not a number and uses the current culture.
             float num = float.Parse(str);
             Vector3 point = hitP + (num / 1000 + Vector3.Distance(start, center)) * -noraml.normalized;
-            // Height is kept; only x and z change.
-            point = new Vector3(point.x, go.transform.position.y, point.z);
+            // The four sides keep the height and change x and z; up and down change the height only.
+            point = id < 4 ? new Vector3(point.x, go.transform.position.y, point.z) : new Vector3(go.transform.position.x, point.y, go.transform.position.z);
             go.transform.position = point;
             if (EnumList.payProject == EnumList.PayProjec.JIAJU)
             {

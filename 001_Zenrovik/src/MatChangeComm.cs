@@ -176,7 +176,11 @@ public class MatChangeComm : BaseCommand
         }
         else
         {
-            if (type == CommType.AttriChange)
+            if (type == CommType.Change)
+            {
+                HouseDeco.OnTexChangge(onReMat);
+            }
+            else if (type == CommType.AttriChange)
             {
                 SetAttribute(onReAttribute.arg_x, onReAttribute.arg_y, onReAttribute.arg_angle, onReAttribute.arg_alignMent);
             }

@@ -150,6 +150,7 @@ public class MatsUtil : Singleton<MatsUtil>
                 // Offsets are stored in thousandths and passed in units, so ofstX 300 becomes 0.3.
                 info.obj.GetComponent<MeshFilter>().mesh.uv = MeshGenerator.T_BuildUV(mes, new Vector2(info.matUVInfo.width, info.matUVInfo.height), new Vector2(info.matUVInfo.ofstX / 1000, info.matUVInfo.ofstY / 1000),
                     info.matUVInfo.angle, info.matUVInfo.aliType);
+                Destroy(mes);
 
             }
             else

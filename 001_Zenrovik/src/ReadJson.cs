@@ -645,12 +645,10 @@ public class ReadJson : Singleton<ReadJson>
 
     public void AnalysisParameter(JsonData parametersData,Dictionary<string, UIEditorAttrPanelDataItem> ParameterDic)
     {
-        // One item object is created before the loop and filled again for each entry, so a field
-        // that a later entry leaves out keeps the earlier entry's value.
-        UIEditorAttrPanelDataItem uIEditorAttrPanelDataItem = new UIEditorAttrPanelDataItem();
-
         for (int i = 0; i < parametersData.Count; i++)
         {
+            // Each entry gets its own item, so a stored entry keeps its own values.
+            UIEditorAttrPanelDataItem uIEditorAttrPanelDataItem = new UIEditorAttrPanelDataItem();
             //引用价格
             if (ContainsKey(parametersData[i], "quotationValue"))
             {

@@ -48,9 +48,6 @@ public class RegainHouseMgr
                     PlaneUIMgr.BaseInfo.planeName = datas["name"].ToString();
                     if (datas["user"] != null)
                     {
-                        // The user name is blanked before it is read, so UserName always ends up
-                        // as an empty string.
-                        datas["user"] = "";
                         PlaneUIMgr.BaseInfo.UserName = datas["user"].ToString();
                     }
                     if (datas["phone"] != null)

@@ -360,9 +360,8 @@ internal class RegainModel: Singleton<RegainModel>
                         yield return wt.SendWebRequest();
                         if (wt.isDone && wt.error == null)
                         {
-                            // This is the shared StdMat, not a copy. Setting its texture changes
-                            // every renderer that uses that material. mat2 is a real clone with
-                            // the fixed board-edge texture.
+                            // StdMat hands out a new copy on each read, so the texture is this
+                            // board's own. mat2 is a clone with the fixed board-edge texture.
                             Material mat = DrawBanJian.StdMat;//clone
                             mat.mainTexture = ((DownloadHandlerTexture)wt.downloadHandler).texture;//贴图
                             Material mat2 = UnityEngine.Object.Instantiate(mat);

@@ -197,7 +197,16 @@ public class SystemEvt : MonoBehaviour
                 // Bad or failed responses are ignored and the next poll is tried.
                 if (www.error == null)
                 {
-                    var srclist = JsonMapper.ToObject(www.downloadHandler.text);
+                    JsonData srclist;
+                    try
+                    {
+                        srclist = JsonMapper.ToObject(www.downloadHandler.text);
+                    }
+                    catch (JsonException)
+                    {
+                        continue;
+                    }
+                    if (!ReadJSON.ContainsKey(srclist, "code")) continue;
                     if (srclist["code"].ToString() == "200")
                     {
                         isTaken = (bool)srclist["result"];

@@ -58,12 +58,11 @@ public class TuoDongDIY : ModelSelect
                 {
 
                     // The last two mouse-up times are kept in time1 and time2. A double click is
-                    // seen when they are less than 0.3 seconds apart. Both start at zero, so the
-                    // test is also true before any mouse-up has been recorded.
+                    // seen at a mouse-up less than 0.3 seconds after the one before.
                     time2 = time1;
                     time1 = Time.time;
                 }
-                if (Mathf.Abs(time2 - time1) < 0.3f)  //两次点击时间间隔小于0.3秒
+                if (Input.GetMouseButtonUp(0) && Mathf.Abs(time2 - time1) < 0.3f)  //两次点击时间间隔小于0.3秒
                 {
                     // The cabinet collider is turned off so that later rays reach the board under
                     // it. Selecte turns it back on when the select mode is Board.

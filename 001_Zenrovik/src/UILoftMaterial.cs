@@ -167,7 +167,8 @@ public class UILoftMaterial : UIBase
 
         // Clicks are ignored until the item's texture has loaded. At the top level a click opens
         // that class at page 1 and adds a ">>" crumb. Inside a class it copies the texture to the
-        // caller's RawImage and closes.
+        // caller's RawImage and closes. A reused cell drops the listener of its earlier row.
+        item.GetComponent<Button>().onClick.RemoveAllListeners();
         item.GetComponent<Button>().onClick.AddListener(() => {
             if (item.img.texture)
             {

@@ -326,7 +326,8 @@ public class UIStyleMaterial : UIBase
         // it back from go.name.
         go.name = id;
         item.nameLab.text = name;
-        // Rows are reused by wrapContent, so each rebind adds another listener to the same button.
+        // Rows are reused by wrapContent, so a rebind drops the listener of the row's earlier data.
+        item.GetComponent<Button>().onClick.RemoveAllListeners();
         item.GetComponent<Button>().onClick.AddListener(() =>
         {
             // Clicks are ignored until the thumbnail has arrived, since every branch uses it as
@@ -343,8 +344,6 @@ public class UIStyleMaterial : UIBase
                     SetModelTexture(item.img, name);
                     return;
                 }
-                // Handle is not in the else-if chain below, so after it the doorModel check is
-                // still evaluated and then falls through to the final else.
                 if (mType == AttrType.handle)//ID和名字
                 {
                     MessageInterface<MessageDef.OnEditHandle>.Dispatch(new MessageDef.OnEditHandle()
@@ -357,7 +356,7 @@ public class UIStyleMaterial : UIBase
                     SetModelTexture(item.img, name);
 
                 }
-                if (mType == AttrType.doorModel)
+                else if (mType == AttrType.doorModel)
                 {
                     MessageInterface<PartAttrStruct>.Dispatch(new PartAttrStruct()
                     {
