@@ -166,7 +166,9 @@ namespace Zenrovik.Tests
             Assert.Equal("单门衣柜", Find(Attr + "name").GetComponent<Text>().text);
             Transform tree = Find(Attr + "attriScroll/Viewport/Content/单门衣柜/children").transform;
             Assert.Equal(new[] { "左侧板", "右侧板", "底板", "顶板", "门板", "拉手" }, tree.Cast<Transform>().Select(t => t.name).ToArray());
-            Assert.Equal(4, Find(Attr + "parameter/canshu").GetComponentsInChildren<EditorInputItem>().Length);
+            // Each parameter row shows its own name and value.
+            EditorInputItem[] rows = Find(Attr + "parameter/canshu").GetComponentsInChildren<EditorInputItem>();
+            Assert.Equal(new[] { "宽度 800", "深度 580", "高度 2000", "离地 0" }, rows.Select(r => r._name.text + " " + r._inputField.text).ToArray());
             // A part's node selects that board.
             program.Run("click " + Attr + "attriScroll/Viewport/Content/单门衣柜/children/顶板/name");
             program.Run("frames 2");

@@ -46,7 +46,7 @@ namespace Zenrovik.Tests
             Assert.Equal(b.max.z, model.Max(e => Math.Max(e.D(20), e.D(21))), 2);
         }
 
-        /// <summary>A cancelled save dialog writes nothing, and the next export holds one frame only.</summary>
+        /// <summary>A cancelled save dialog writes nothing and tells no success, and the next export holds one frame only.</summary>
         [Fact]
         public void CancelledCadExportLeavesNothingBehind()
         {
@@ -55,6 +55,8 @@ namespace Zenrovik.Tests
             program.Click(Tool + "exportCad");
             program.Run("frames 1");
             Assert.Empty(Directory.GetFiles(dir));
+            Transform tip = GameObject.Find("UIRoot").transform.Find("TopCanvas/tipsPanel");
+            Assert.False(tip.gameObject.activeSelf && tip.Find("Instruction").GetComponent<UnityEngine.UI.Text>().text == "导出成功");
 
             List<Entity> lines = Entities(Export(Tool + "exportCad", "again.dxf")).Where(e => e.Type == "LINE").ToList();
             Assert.Equal(9, lines.Count);

@@ -79,7 +79,7 @@ namespace Zenrovik.Tests
             NewPlan();
             Room(5, 4);
             string name = "再开 " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            SaveAs(name);
+            SaveAs(name, "王五");
             string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
             List<string> walls = Walls();
             NewPlan();
@@ -91,6 +91,7 @@ namespace Zenrovik.Tests
             Assert.Equal(walls, Walls());
             Assert.Single(DrawHouseUnit.Instance.regions);
             Assert.Equal(name, PlaneUIMgr.BaseInfo.planeName);
+            Assert.Equal("王五", PlaneUIMgr.BaseInfo.UserName);
             Assert.Equal(guid, LoginSucces.OrderID);
         }
 
@@ -413,10 +414,14 @@ namespace Zenrovik.Tests
         }
 
         /// <summary>The toolbar's save; a new plan gets its name in the save window.</summary>
-        private void SaveAs(string name)
+        private void SaveAs(string name, string user = null)
         {
             program.Run("click " + Frame + "save_as_btn");
             program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/InputField " + name);
+            if (user != null)
+            {
+                program.Run("type UIRoot/Canvas/UISave/bg/jibenPanel/name " + user);
+            }
             program.Run("click UIRoot/Canvas/UISave/bg/sure");
             program.Run("frames 2");
             Assert.Null(GameObject.Find("UISave"));

@@ -296,9 +296,9 @@ namespace Zenrovik.EditPloy
                 hit.point = this.WorldToLocalTM.MultiplyPoint(hit.point);
                 // The point and normal come from a world-space physics hit, so they are moved into
                 // the object's local space to match the polygon-hit branch. Normals use the
-                // inverse transpose of the world-to-local matrix so they stay perpendicular under
-                // non-uniform scale.
-                hit.normal = this.WorldToLocalTM.inverse.transpose.MultiplyVector(hit.normal);
+                // transpose of the local-to-world matrix (the world-to-local one's inverse
+                // transpose) so they stay perpendicular under non-uniform scale.
+                hit.normal = this.LocalToWorldMatrix.transpose.MultiplyVector(hit.normal);
                 return true;
             }
             else
@@ -310,7 +310,7 @@ namespace Zenrovik.EditPloy
                 if (plane.Raycast(ray, out distance))
                 {
                     hit.point = this.WorldToLocalTM.MultiplyPoint(ray.origin + ray.direction * distance);
-                    hit.normal = this.WorldToLocalTM.inverse.transpose.MultiplyVector(plane.Normal);
+                    hit.normal = this.LocalToWorldMatrix.transpose.MultiplyVector(plane.Normal);
                     return true;
                 }
             }
