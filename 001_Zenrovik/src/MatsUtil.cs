@@ -636,10 +636,9 @@ public class CopyFollowMouse : MonoBehaviour
     void Start()
     {
         obj = this.gameObject;
-        // The layer code comes from the source's TuoDongFloor type. When that component is
-        // missing, layer becomes null, no case matches, and layerMask stays 0, so the raycast
-        // below hits nothing.
-        layer = ori.GetComponent<TuoDongFloor>()?.type;
+        // The layer code comes from the source's drag component (floor, roof, wall face or
+        // cabinet), which ModelSelect's type holds.
+        layer = ori.GetComponent<ModelSelect>()?.type;
         InitLayer();
     }
     void InitLayer()

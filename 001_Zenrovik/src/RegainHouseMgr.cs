@@ -210,7 +210,8 @@ public class RegainHouseMgr
                 {
                     dwInfos.Add(new Info((LitJson.JsonData)modelinfo.ToJson()));
                 }
-                else if (modelinfo["typeId"].ToString() == "6")//材质
+                // A finish is saved with a boolean isDW and its laying pattern as typeId.
+                else if (modelinfo["typeId"].ToString() == "6" || modelinfo["isDW"].ToString() == "False")//材质
                 {
                     mats.Add(modelinfo);
                 }

@@ -243,7 +243,7 @@ public class UILoftMaterial : UIBase
         obj.GetComponent<Text>().text = m_text;
         obj.name = m_Count.ToString();
         // Crumb 0 reloads the category list and crumb 1 reloads its class at page 1. Both then
-        // trim the crumbs after the clicked one.
+        // trim the crumbs after the clicked one; crumb 1 keeps its class for the pager.
         obj.GetComponent<Button>().onClick.AddListener(() => {
             int m_Id = int.Parse(obj.name);
             if (m_Id == 0)
@@ -255,6 +255,8 @@ public class UILoftMaterial : UIBase
                 SystemEvt.StartCoroutineAction(MaterialList(IUrl._instance.material_Class + id + "&token=" + script.loginRegister.LoginSucces.tokens + "&curpage=1"));
             }
             OnDelInit(m_Id);
+            if (m_Id == 1)
+                m_currID = id;
         });
 
     }

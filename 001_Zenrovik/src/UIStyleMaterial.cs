@@ -174,8 +174,8 @@ public class UIStyleMaterial : UIBase
         }
         else
         {
-            // Non-line lists are always loaded from page 1 of category m_Intindex.
-            SystemEvt.StartCoroutineAction(CommList(m_Intindex, 1));
+            // Non-line lists load the asked page of category m_Intindex.
+            SystemEvt.StartCoroutineAction(CommList(m_Intindex, m_index));
         }
     }
 
@@ -419,7 +419,7 @@ public class UIStyleMaterial : UIBase
     }
 
     /// <summary>
-    /// The name used here is the component's own name, not the row's label.
+    /// The name used here is the row's label.
     /// </summary>
     private void SetTexture(string id,UIMaterialItem item)
     {
@@ -430,14 +430,14 @@ public class UIStyleMaterial : UIBase
             arg_attr = new AttrData()
             {
                 index = _mMyData.index,
-                name = name,
+                name = item.nameLab.text,
                 id = id,
                 texture2D = (Texture2D)item.img.texture,
                 obj = _mMyData.m_obj
             }
         });
         // Throws if id is not an integer string, such as a guid.
-        SetModelTexture(item.img, name, int.Parse(id));
+        SetModelTexture(item.img, item.nameLab.text, int.Parse(id));
     }
 
     /// <summary>

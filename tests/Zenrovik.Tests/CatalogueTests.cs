@@ -394,6 +394,24 @@ namespace Zenrovik.Tests
             GameObject lamp = Place("吸顶灯", "GD0000000104", out at);
             Assert.NotNull(lamp.GetComponent<TuoDongRoof>());
             Assert.Equal(DHConfig.WallHeight - 0.01f, lamp.transform.position.y, 2);
+            // A copy made in 3D follows the pointer on the ceiling until put down.
+            Mouse(lamp.transform.position);
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(program.RunUntil(() => GameObject.Find("UIProduct") != null), "the lamp is not selected");
+            program.Run("frames 20");
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/3D on");
+            program.RunUntil(() => !Cam.InAnimation);
+            Click(Tool + "Copy");
+            GameObject copy = Placed().Single(m => m != lamp);
+            Vector3 to = FreeSpot(new Vector3(0.6f, DHConfig.WallHeight, 0.6f), new Vector3(3.4f, DHConfig.WallHeight, 2.4f), p => Vector3.Distance(p, lamp.transform.position) > 1f);
+            Mouse(to);
+            program.Run("frames 2");
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.True(Vector3.Distance(new Vector3(to.x, DHConfig.WallHeight - 0.01f, to.z), copy.transform.position) < 0.05f, copy.transform.position + " " + to);
+            program.Run("toggle UIRoot/TopCanvas/UITitle/bg/view/2D on");
+            program.RunUntil(() => !Cam.InAnimation);
         }
 
         // ---- the user's steps ----

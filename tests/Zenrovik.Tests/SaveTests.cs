@@ -305,6 +305,31 @@ namespace Zenrovik.Tests
             Assert.Equal(1, DWManager.dwObjs.Single().transform.parent.position.x, 1);
         }
 
+        /// <summary>A tile laid on the floor comes back with the reopened plan, and the loading window closes.</summary>
+        [Fact]
+        public void PlanWithAFloorFinishReopensWithIt()
+        {
+            NewPlan();
+            Room(4, 3);
+            const string tile = "UIRoot/Canvas/UISliderPanel/list/Viewport/Content/GD0000000301";
+            program.Click("UIRoot/Canvas/UIMain/bg/dingzhi/Pnl/list/YingZhuang");
+            Assert.True(program.RunUntil(() => GameObject.Find(tile) != null), "the tile is not listed");
+            Texture former = HouseDeco.tmpTex;
+            program.Run("click " + tile);
+            Assert.True(program.RunUntil(() => HouseDeco.tmpTex != former), "the tile was not picked up");
+            Mouse(1, 0.8f);
+            program.Run("down 0");
+            program.Run("up 0");
+            Assert.Equal("GD0000000301", MatsUtil.Instance.Get("0Room0_Floor").matUVInfo.mainTexIds[0]);
+            program.Run("click UIRoot/Canvas/UIHardFitting/close");
+
+            SaveAs("铺砖 " + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string guid = Detail(LoginSucces.OrderID)["guid"].ToString();
+            NewPlan();
+            program.Run("click " + Path(OpenMyList(guid).transform));
+            Assert.True(program.RunUntil(() => GameObject.Find("UIWaitFor") == null && MatsUtil.Instance.Get("0Room0_Floor")?.matUVInfo.mainTexIds[0] == "GD0000000301"), "the floor's tile did not come back");
+        }
+
         /// <summary>
         /// The goods of a reopened plan are counted as placed ones: the Excel quotation lists them and a copy of one
         /// adds one.
