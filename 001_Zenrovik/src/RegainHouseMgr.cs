@@ -210,9 +210,9 @@ public class RegainHouseMgr
                 {
                     dwInfos.Add(new Info((LitJson.JsonData)modelinfo.ToJson()));
                 }
-                // A finish is saved with a boolean isDW and its laying pattern as typeId.
                 else if (modelinfo["typeId"].ToString() == "6" || modelinfo["isDW"].ToString() == "False")//材质
                 {
+                    // A finish is saved with a boolean isDW and its laying pattern as typeId.
                     mats.Add(modelinfo);
                 }
             }

@@ -438,7 +438,7 @@ namespace Zenrovik.Tests
             program.AddWalls(new Vector2(0, 0), new Vector2(w, 0), new Vector2(w, d), new Vector2(0, d), new Vector2(0, 0));
         }
 
-        /// <summary>The toolbar's save; a new plan gets its name in the save window.</summary>
+        /// <summary>The toolbar's save; a new plan gets its name, and the user's when given, in the save window.</summary>
         private void SaveAs(string name, string user = null)
         {
             program.Run("click " + Frame + "save_as_btn");
