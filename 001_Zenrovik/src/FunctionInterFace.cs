@@ -370,7 +370,7 @@ public class FunctionInterFace
 		// the mode of this request.
 		EnumList.onGoodsClss = m_goods;
 		//判断 http请求数据有可能会延迟，这样点击商品状态的到的不是你想要的，所以必须把之前的http请求给关闭掉
-		SystemEvt.StopCorouttineAction.Invoke(RefreshSpeciesList(CommData.curSpecies, go));
+		SystemEvt.StopCorouttineAction.Invoke(goodsLoad);
 		tryTimes = 0;
 		// Only a plain category load records the species. Search, brand and colour loads keep the
 		// category that was chosen before.
@@ -438,7 +438,8 @@ public class FunctionInterFace
 
 			// GetGoodsList runs on its own, so this coroutine finishes after one frame, before the
 			// list is filled.
-			SystemEvt.StartCoroutineAction.Invoke(GetGoodsList(url, m_goods));
+			goodsLoad = GetGoodsList(url, m_goods);
+			SystemEvt.StartCoroutineAction.Invoke(goodsLoad);
 		}
 		yield return null;
 	}
@@ -454,21 +455,22 @@ public class FunctionInterFace
 		// The go argument is ignored. The common slide panel is always used, and it must not be
 		// null here.
 		go = CommonUtils.commonSlidePanel;
-		SystemEvt.StopCorouttineAction.Invoke(RefreshSpeciesList(m_url, m_index, go));
+		SystemEvt.StopCorouttineAction.Invoke(goodsLoad);
 		UICommSliderPanel m_comm = go.GetComponent<UICommSliderPanel>();
 		wrapContent = m_comm.content;
 		pageItem = m_comm.itemPage;
 		wrapContent.Init(0);
 		//GetGoodsList接口并没有因为不同的caregory_id去获取商品列表，还是需要分类下面的子分类id子分类再往下id去获取，所以两个接口合在一起使用
 		//先获取商品列表以及总页数再根据UICommSliderPanel.pageIndex当前页数去选择更新或者加载当前页
-		SystemEvt.StartCoroutineAction.Invoke(GetGoodsList(m_url, EnumList.OnGoodsClass.none));
+		goodsLoad = GetGoodsList(m_url, EnumList.OnGoodsClass.none);
+		SystemEvt.StartCoroutineAction.Invoke(goodsLoad);
 		yield return null;
 	}
 
 	public static IEnumerator NewRefreshSpeciesList(string m_url, GameObject go = null)
 	{
 		//判断 http请求数据有可能会延迟，这样点击商品状态的到的不是你想要的，所以必须把之前的http请求给关闭掉
-		SystemEvt.StopCorouttineAction.Invoke(NewRefreshSpeciesList(CommData.curSpecies, go));
+		SystemEvt.StopCorouttineAction.Invoke(goodsLoad);
 		tryTimes = 0;
 		if (go == null)
 		{
@@ -480,10 +482,16 @@ public class FunctionInterFace
 			wrapContent = m_comm.content;
 			pageItem = m_comm.itemPage;
 			wrapContent.Init(0);
-			SystemEvt.StartCoroutineAction.Invoke(GetGoodsList(m_url, EnumList.OnGoodsClass.none));
+			goodsLoad = GetGoodsList(m_url, EnumList.OnGoodsClass.none);
+			SystemEvt.StartCoroutineAction.Invoke(goodsLoad);
 		}
 		yield return null;
 	}
+	/// <summary>
+	/// The goods list's load now running (GetGoodsList, then the LoadGoods it starts); a new list
+	/// stops it, so a late answer of the old one does not fill the new list.
+	/// </summary>
+	static IEnumerator goodsLoad;
 	/// <summary>
 	/// 得到商品列表(左侧)
 	/// </summary>
@@ -522,7 +530,8 @@ public class FunctionInterFace
 				// the caller. Only a search also shows the "no goods" tip.
 				if (pageSum != 0)//加载
 				{
-					SystemEvt.StartCoroutineAction.Invoke(LoadGoods(url));
+					goodsLoad = LoadGoods(url);
+					SystemEvt.StartCoroutineAction.Invoke(goodsLoad);
 				}
 				if (pageSum == 0 && m_goods == EnumList.OnGoodsClass.getSearch)//搜索如果没有数据
 				{

@@ -523,7 +523,7 @@ internal class RegainModel: Singleton<RegainModel>
                             }
                             else
                             {
-                                b.transform.InverseTransformPoint(GetPos(twomodel.absPosition));
+                                b.transform.localPosition = GetPos(twomodel.absPosition);
                                 Vector3 finalPos = b.transform.localPosition;
                                 b.transform.localPosition = new Vector3(finalPos.x, finalPos.y, finalPos.z);
                                 b.transform.localEulerAngles = new Vector3(-twomodel.absRotationDegree.x, twomodel.absRotationDegree.z, -twomodel.absRotationDegree.y);

@@ -487,15 +487,18 @@ public class RendedTexturesList : Singleton<RendedTexturesList>
         RenderTexture temp = RenderTexture.GetTemporary(inputTex.width, inputTex.height,
             0, RenderTextureFormat.ARGB32);
         Graphics.Blit(inputTex, temp);
+        RenderTexture oldActive = RenderTexture.active;
         RenderTexture.active = temp;
         Texture2D m_tex = new Texture2D(temp.width, temp.height, TextureFormat.ARGB32, false);
         m_tex.ReadPixels(new Rect(0, 0, temp.width, temp.height), 0, 0);
         byte[] pngShot = m_tex.EncodeToPNG();
+        UnityEngine.Object.Destroy(m_tex);
         Stream fs = new FileInfo(RenderCache + name).OpenWrite();
         fs.Write(pngShot, 0, pngShot.Length);
         fs.Flush();
         fs.Close();
         fs.Dispose();
+        RenderTexture.active = oldActive;
         RenderTexture.ReleaseTemporary(temp);
         yield return null;
     }

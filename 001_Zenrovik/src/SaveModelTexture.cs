@@ -115,6 +115,7 @@ public class SaveModelTexture : Singleton<SaveModelTexture>
             RenderTexture temp = RenderTexture.GetTemporary(inputTex.width, inputTex.height, 0, RenderTextureFormat.ARGB32);
             Graphics.Blit(inputTex, temp);
             // ReadPixels reads from the active RT, so it must be set before the read.
+            RenderTexture oldActive = RenderTexture.active;
             RenderTexture.active = temp;
 
             Texture2D myTexture2D = new Texture2D(temp.width, temp.height, TextureFormat.ARGB32, false);
@@ -129,6 +130,7 @@ public class SaveModelTexture : Singleton<SaveModelTexture>
             type.Close();
             type.Dispose();
 
+            RenderTexture.active = oldActive;
             RenderTexture.ReleaseTemporary(temp);
             yield return null;
         }

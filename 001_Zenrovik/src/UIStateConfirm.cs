@@ -1,10 +1,11 @@
+using System.Collections;
 using script.loginRegister;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
 /// <summary>
-/// Exit dialog: reports state type 2, starts saving the order, then quits the application.
+/// Exit dialog: reports state type 2, saves the order, then quits the application.
 /// </summary>
 public class UIStateConfirm : UIBase
 {
@@ -25,11 +26,16 @@ public class UIStateConfirm : UIBase
 
     private void SaveAndExit()
     {
-        StateUpdate(2);
+        UnityWebRequestAsyncOperation report = StateUpdate(2);
         StopAllCoroutines();
-        SystemEvt.StartCoroutineAction(OrderMgr.SaveOrder(false));
-        // Quit runs straight after the save and state requests are started, without waiting for
-        // either to finish.
+        SystemEvt.StartCoroutineAction(SaveThenQuit(report));
+    }
+
+    // Quit waits until the save and the state report are done.
+    private IEnumerator SaveThenQuit(UnityWebRequestAsyncOperation report)
+    {
+        yield return OrderMgr.SaveOrder(false);
+        yield return report;
         Application.Quit();
     }
 
@@ -37,10 +43,10 @@ public class UIStateConfirm : UIBase
     {
         CommInter.OnCloseWindow(EnumList.PanelName.UIStateConfirm);
     }
-    void StateUpdate(int type)
+    UnityWebRequestAsyncOperation StateUpdate(int type)
     {
         UnityWebRequest request = UnityWebRequest.Get(IUrl._instance.tokenExam + "&token=" + LoginSucces.tokens + "&type=" + type);
         CommonUtils.SendHead(request);
-        request.SendWebRequest();
+        return request.SendWebRequest();
     }
 }

@@ -119,7 +119,6 @@ public class UIStyleMaterial : UIBase
         {
             if (m_type == CommIngType.yz_KickingLine)
             {
-                // KickingLine ignores its id argument; both line types load category 161.
                 KickingLine(m_index, 23);
                 return;
             }
@@ -236,7 +235,7 @@ public class UIStyleMaterial : UIBase
 
     private void KickingLine(int m_index, int m_id)
     {
-        SystemEvt.StartCoroutineAction(KickingLineList(m_index));
+        SystemEvt.StartCoroutineAction(KickingLineList(m_index, m_id));
     }
 
 
@@ -334,7 +333,7 @@ public class UIStyleMaterial : UIBase
             // the texture.
             if (item.img.texture)
             {
-                if (m_type == CommIngType.yz_KickingLine || m_type == CommIngType.yz_DecoratingLine)
+                if (m_type == CommIngType.yz_KickingLine || m_type == CommIngType.yz_DecoratingLine || m_type == CommIngType.yz_Bodaxian)
                 {
                     MessageInterface<OnFloorMaterial>.Dispatch(new OnFloorMaterial()
                     {
@@ -470,10 +469,11 @@ public class UIStyleMaterial : UIBase
     /// 造型线条材质列表
     /// </summary>
     /// <param name="m_index"></param>
+    /// <param name="m_id"></param>
     /// <returns></returns>
-    private IEnumerator KickingLineList(int m_index)
+    private IEnumerator KickingLineList(int m_index, int m_id)
     {
-        string url = IUrl._instance.goods_by_cate + 161 + "&curpage=" + m_index;
+        string url = IUrl._instance.goods_by_cate + m_id + "&curpage=" + m_index;
 
         WWW www = new WWW(url);
         yield return www;

@@ -115,12 +115,15 @@ namespace Zenrovik.Tests
         public void RenderRunsToAnUploadedListItem()
         {
             OpenRenderPanel();
+            RenderTexture active = RenderTexture.active;
             Transform item = StartRender();
             Assert.True(program.RunUntil(() => item.name.Contains("/files/renders/")), "the render was not uploaded");
             Assert.False(BocsCyclesServer.CyclesIsRunning());
             Assert.False(item.Find("Image").gameObject.activeSelf);
             Assert.True(program.RunUntil(() => item.GetComponent<RawImage>().texture != null && item.GetComponent<RawImage>().texture.width == 800));
             Assert.Equal(450, item.GetComponent<RawImage>().texture.height);
+            // The preview is read back without leaving the active render texture on its released temporary.
+            Assert.Same(active, RenderTexture.active);
             // The renderer's frame: opaque and not black.
             Color pixel = ((Texture2D)item.GetComponent<RawImage>().texture).GetPixel(400, 225);
             Assert.True(pixel.a > 0.99f && pixel.r > 0.1f, pixel.ToString());

@@ -167,7 +167,7 @@ namespace Zenrovik.EditPloy
         }
     }
 
-    public Matrix4x4 LocalToWorldMatrix { get { return EditablePoly.transform.localToWorldMatrix; } }
+    public Matrix4x4 LocalToWorldMatrix { get { return editablePoly.transform.localToWorldMatrix; } }
     public Matrix4x4 WorldToLocalTM     { get { return editablePoly.transform.worldToLocalMatrix; } }
 
     public GameObject ShelfObject
@@ -268,7 +268,7 @@ namespace Zenrovik.EditPloy
         float distance = 0.0f;
         outPolygon = null;
         hit = new RaycastHit();
-        Ray local_ray = EditPolyEx.LocalRay;
+        Ray local_ray = this.LocalRay;
 
 
         outPolygon = EditorUtil.FindPolygonInEdMesh(canvas, this.EditableMesh, local_ray, out distance);
@@ -436,9 +436,7 @@ namespace Zenrovik.EditPloy
     public int GetTotalPolygonCount()
     {
         int polygonCount = 0;
-        // Canvas is switched directly on the mesh; a null argument is passed to the reconstructor
-        // here, unlike the drawing passes.
-        using (new CanvasReconstructor(null))
+        using (new CanvasReconstructor(this.EditableMesh))
         {
             for (int ci = 0; ci < 2; ++ci)
             {
