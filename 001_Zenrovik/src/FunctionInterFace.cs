@@ -48,6 +48,11 @@ public class FunctionInterFace
 	static UIWrapContent wrapContent = null;
 	static PageItem pageItem = null;
 	/// <summary>
+	/// The goods list's load now running (GetGoodsList, then the LoadGoods it starts); a new list
+	/// stops it, so a late answer of the old one does not fill the new list.
+	/// </summary>
+	static IEnumerator goodsLoad;
+	/// <summary>
 	/// Rows behind the list now shown. It is replaced whole on every load, and the Set*Btn
 	/// coroutines index into it by row number, so a row index only holds for the load that made it.
 	/// </summary>
@@ -487,11 +492,6 @@ public class FunctionInterFace
 		}
 		yield return null;
 	}
-	/// <summary>
-	/// The goods list's load now running (GetGoodsList, then the LoadGoods it starts); a new list
-	/// stops it, so a late answer of the old one does not fill the new list.
-	/// </summary>
-	static IEnumerator goodsLoad;
 	/// <summary>
 	/// 得到商品列表(左侧)
 	/// </summary>
